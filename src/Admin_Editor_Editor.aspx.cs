@@ -1,0 +1,24 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using MelneNex.Web;
+
+using MelneNex.Common;
+
+public class Admin_Editor_Editor : MelneNex.Web.Shop.Shop
+{
+    public string ID;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        ID = MelneNex.Common.Fetch.Get("ID");
+        if (MelneNex.Common.Fetch.Get("ID") == string.Empty)
+        {
+            this.WriteErrMsg("", Language.Get("Common/NotData"), "");
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public static class ConstantText
+{
+    public const string TeamStatusNormal = "团购中";
+    public const string TeamStatusSuccess = "团购成功";
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using MelneNex.Web;
+using MelneNex.Common;
+
+public partial class Shop_UserControls_ShopMemberTop : System.Web.UI.UserControl
+{
+    private string m_shopPath = string.Empty;
+
+    public string ShopPath
+    {
+        get
+        {
+            return m_shopPath;
+        }
+        set
+        {
+            m_shopPath = value;
+        }
+    }
+
+    #region 图片、链接
+    #endregion
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        
+    }
+}

@@ -1,0 +1,53 @@
+using MelneNex.Common;
+using MelneNex.Web.DataHelper;
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Text;
+using System.Data;
+
+
+public partial class UserControls_index_ctrl1 : System.Web.UI.UserControl
+{
+    public int classid { get; set; }        //分类id
+    public int selectcount { get; set; } //查询数量
+    public int selectindex { get; set; } //查询开端
+    public int datacount { get; set; } //查询后追加空数量（适用于样式里的格子数量判断）
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+            DataTable dts = null;
+            string cachestr = "UserControls_index_ctrl1_dt9"+classid;
+
+            dts = DataCache<System.Data.DataTable>.GetCache(cachestr);
+            if (dts == null || dts.Rows.Count == 0)
+            {
+                StringBuilder sb = new StringBuilder();
+                sb.Append("select top 9 ");
+                sb.Append(" p.ProductID,p.ProductName,p.ClassID,p.ProductImageUrl ");
+                sb.Append(" ,p.ProductType,p.CurrentPrice,p.StandPrice,p.Stocks ");
+                sb.Append(" from BraroRia_Product p ");
+                sb.Append(" where IsApprove=1 and EnableSale=1  ");
+                sb.Append(" and EnableSingleSell=1 and Stocks>0 ");
+                sb.AppendFormat(" and classid={0} ", classid);
+                sb.Append(" order by p.IsPageElite desc,p.BuyTimes desc,UpdateTime desc ");
+
+                dts = Conn.Query(sb.ToString()).Tables[0];
+                sb.Clear(); sb = null;
+                DataCache.SetCacheSecond(cachestr, dts, 1, DataCache.NoSlidingExpiration);
+            }
+
+            DataTable dt = dts;
+            dt = StaticFun.SubTable(dt, selectcount, selectindex);
+            if (datacount > 0)
+                dt = StaticFun.PlusTable(dt, datacount);
+
+            Repeater_Data.DataSource = dt;
+            Repeater_Data.DataBind();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using MelneNex.Web;
+
+public partial class Tuan_questions : MelneNex.Web.Shop.Shop
+{
+    protected void Page_Init(object sender, EventArgs e)
+    {
+        try
+        {
+            Template.BindTemplateToPage(this.Page, "TeamBuy");
+        }
+        catch (Exception ex)
+        {
+            WriteTemErrMsg(ex.Message.ToString());
+        }
+
+    }
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+            ShowCityArea();
+        }
+    }
+}

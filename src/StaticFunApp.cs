@@ -7,7 +7,6 @@ using System.Data;
 using System.Web.UI.WebControls;
 using MelneNex.Common;
 using MelneNex.Data.Bll;
-using MelneNex.Common.Model;
 using System.Linq.Expressions;
 using System.Data.SqlClient;
 

@@ -6,12 +6,9 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using MelneNex.Common;
-using Model;
-using Bll;
 using System.Security.Cryptography;
 using System.Web.Services;
 using System.Web.Configuration;
-using AspNetPager;
 using MelneNex.Web;
 
 public partial class Sucess : System.Web.UI.Page

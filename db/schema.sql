@@ -1,0 +1,538 @@
+create schema if not exists dbo;
+set search_path=dbo,public;
+
+-- PostgreSQL stands in for SQL Server (see stubs/setup.sql, which runs first). Types:
+-- bit -> smallint, datetime -> timestamp, money/decimal -> numeric(18,2), nvarchar -> varchar,
+-- ntext -> text, identity -> serial.
+
+-- ---------------------------------------------------------------------------------------------
+-- Settings: one row, one column per setting. Numbers are kept as text: the code reads them
+-- through StaticFun.IsNull / ToInt32 / Convert. Every column has a default, so no NULL reaches
+-- Convert.ToInt32.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Config (
+    ConfigID serial primary key,
+    SiteName varchar(200) not null default '',
+    SiteUrl varchar(200) not null default '',
+    ShopRootUrl varchar(200) not null default '',
+    InstallDir varchar(200) not null default '/',
+    SiteSpecialDir varchar(200) not null default 'Special/',
+    TemplateDir varchar(200) not null default '/Template/Default/',
+    Index varchar(200) not null default '',
+    otherTitle varchar(200) not null default '',
+    MetaKeywords varchar(1000) not null default '',
+    MetaDescription varchar(1000) not null default '',
+    CloseMessage text not null default '',
+    WebLiveSet varchar(10) not null default '0',
+    CityArea varchar(10) not null default '0',
+    PromotionScope varchar(20) not null default '0',
+    SecurityKey varchar(100) not null default '',
+    AdminSecurityKey varchar(100) not null default '',
+    HLIntegration varchar(10) not null default '0',
+    -- sign-in and registration
+    EnableLoginCheckCode varchar(10) not null default '0',
+    TryLoginTimes varchar(10) not null default '',
+    LoginInterval varchar(10) not null default '0',
+    LoginIPAccess text not null default '',
+    LoginIPBan text not null default '',
+    GuestBookShowIP varchar(10) not null default '0',
+    EnableReg varchar(10) not null default '1',
+    EnableRegCode varchar(10) not null default '0',
+    EnablePasswordCheck varchar(10) not null default '0',
+    EnableEmailOnce varchar(10) not null default '1',
+    RegIPOnce varchar(10) not null default '0',
+    RegNameMin varchar(10) not null default '3',
+    RegNameMax varchar(10) not null default '20',
+    RegNameSet varchar(10) not null default '0',
+    RegBanName text not null default '',
+    RegBanEmail text not null default '',
+    RegConfirm varchar(10) not null default '1',
+    RegQuestion varchar(200) not null default '',
+    RegAnswer varchar(200) not null default '',
+    RegAnswerCheck varchar(10) not null default '0',
+    RegPageSet varchar(200) not null default '',
+    RegURLSet varchar(10) not null default '1',
+    RegURL varchar(200) not null default '',
+    RegSendMsg varchar(10) not null default '0',
+    RegMsgContent text not null default '',
+    RegEmailContent text not null default '',
+    RegPresent1 varchar(10) not null default '0',
+    RegPresent2 varchar(10) not null default '0',
+    RegPresent3 varchar(10) not null default '0',
+    RegPresent4 varchar(10) not null default '0',
+    -- mail and messages
+    MailSmtpServer varchar(200) not null default '127.0.0.1:25',
+    MailServerFrom varchar(200) not null default '',
+    MailServerUserName varchar(200) not null default '',
+    MailServerPassWord varchar(200) not null default '',
+    MailObject varchar(50) not null default 'SmtpMail',
+    MessageOfConfrimEmail text not null default '',
+    MessageOfConfrimPassword text not null default '',
+    MessageOfDeliver text not null default '',
+    MessageOfOrderConfirm text not null default '',
+    MessageOfPayMoney text not null default '',
+    MessageOfReceiveMoney text not null default '',
+    MessageOfRefund text not null default '',
+    MessageReturnGoods text not null default '',
+    AgreeReturnGoods text not null default '',
+    -- payment
+    AlipayPartnerID varchar(100) not null default '',
+    AlipayKey varchar(100) not null default '',
+    AlipayEmail varchar(200) not null default '',
+    PayWay varchar(10) not null default '1',
+    PayFee varchar(20) not null default '0',
+    OnlinePay varchar(10) not null default '1',
+    VoidPay varchar(10) not null default '1',
+    LeavePay varchar(10) not null default '1',
+    -- shop display (also read from here by some pages)
+    SaleDay varchar(100) not null default '7|15|30|60',
+    ShowAction varchar(10) not null default '1',
+    ShowPromote varchar(10) not null default '1',
+    ShowQQ varchar(10) not null default '1',
+    ShowScore varchar(10) not null default '1',
+    ShowTeam varchar(10) not null default '1',
+    ShowWW varchar(10) not null default '1',
+    Showstandprice varchar(10) not null default '1',
+    TeamSet varchar(10) not null default '5',
+    Team1Name varchar(50) not null default '',
+    Team2Name varchar(50) not null default '',
+    Team3Name varchar(50) not null default '',
+    Team4Name varchar(50) not null default '',
+    Team5Name varchar(50) not null default '',
+    -- pictures
+    SamllPic_DefaultWidth varchar(10) not null default '220',
+    SamllPic_DefaultHieght varchar(10) not null default '220',
+    WatermarkText varchar(200) not null default ''
+);
+
+CREATE TABLE HLShop_Config (
+    ConfigID serial primary key,
+    PayWay varchar(10) not null default '1',
+    PayFee varchar(20) not null default '0',
+    OnlinePay varchar(10) not null default '1',
+    VoidPay varchar(10) not null default '1',
+    LeavePay varchar(10) not null default '1',
+    SaleDay varchar(100) not null default '7|15|30|60',
+    ShowAction varchar(10) not null default '1',
+    ShowPromote varchar(10) not null default '1',
+    ShowQQ varchar(10) not null default '1',
+    ShowScore varchar(10) not null default '1',
+    ShowTeam varchar(10) not null default '1',
+    ShowWW varchar(10) not null default '1',
+    ShowShop varchar(10) not null default '1',
+    Showstandprice varchar(10) not null default '1',
+    TeamSet varchar(10) not null default '5',
+    Team1Name varchar(50) not null default '',
+    Team2Name varchar(50) not null default '',
+    Team3Name varchar(50) not null default '',
+    Team4Name varchar(50) not null default '',
+    Team5Name varchar(50) not null default '',
+    FahuoTiem varchar(10) not null default '7'
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Announcements, the mall's own articles and their channels (modules)
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Announce (
+    AnnounceID serial primary key,
+    AnnounceTitle varchar(255) not null default '',
+    AnnounceContent text,
+    AnnounceOwner varchar(50) default '',
+    AnnounceType int not null default 0,
+    AnnounceImportant int not null default 0,
+    AnnounceBegin timestamp default getdate(),
+    AnnounceEnd timestamp,
+    AnnounceReadCount int not null default 0,
+    AddTime timestamp not null default getdate()
+);
+
+CREATE TABLE HLShop_Module (
+    id serial primary key,
+    Title varchar(100) not null default '',
+    Description varchar(500) default '',
+    IsActive smallint not null default 1,
+    OrderID int not null default 0
+);
+
+CREATE TABLE HLShop_IndexArticle (
+    ArticleID serial primary key,
+    ChannelID int not null default 0,
+    ClassID int not null default 0,
+    ArticleType varchar(20) not null default 'Text',
+    ModuleID int not null default 0,
+    ShortTitle varchar(255) not null default '',
+    LongTitle varchar(500) default '',
+    ArticleContent text,
+    LinkUrl varchar(500) default '',
+    OnlyYill int not null default 0,
+    UploadPicUrl varchar(500) default '',
+    PicUrl varchar(500) default '',
+    InputTime timestamp not null default getdate(),
+    UpdateTime timestamp not null default getdate(),
+    Hits int not null default 0,
+    Editor varchar(50) default '',
+    OnTop smallint not null default 0,
+    Elite smallint not null default 0,
+    Validay int not null default 0,
+    Status int not null default 1,
+    SpecialID int not null default 0,
+    IsHighDisplay smallint not null default 0,
+    LinkType smallint not null default 0,
+    TemplatePath varchar(500) default ''
+);
+CREATE INDEX IX_HLShop_IndexArticle_Channel ON HLShop_IndexArticle (ChannelID, Status);
+
+-- ---------------------------------------------------------------------------------------------
+-- Product classes: ParentPath is the comma list of the ancestors' ids starting with 0
+-- ('0' for a root, '0,1' for a child of 1); Depth 0 = root; RootID = the root's id.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_Class (
+    ClassID serial primary key,
+    ClassName varchar(100) not null default '',
+    ParentID int not null default 0,
+    ParentPath varchar(500) not null default '0',
+    Depth int not null default 0,
+    RootID int not null default 0,
+    OrderByID int not null default 0,
+    OrderID int not null default 0,
+    Child int not null default 0,
+    ShowOnTop smallint not null default 1,
+    ItemListOrderType int not null default 2,
+    Attributes_Type varchar(100) default '',
+    ItemCount int not null default 0,
+    ShopCount int not null default 0,
+    ProductCount int not null default 0,
+    ClassPic varchar(500) default '',
+    Readme varchar(1000) default ''
+);
+CREATE INDEX IX_HLShop_Class_Parent ON HLShop_Class (ParentID);
+
+-- The ids of every class below that one, each followed by a comma ('5,6,9,'); '' when none.
+CREATE OR REPLACE FUNCTION dbo.GetChildrenClassIDByParentID(int) RETURNS varchar
+LANGUAGE sql STABLE AS $$
+  WITH RECURSIVE below(ClassID, lvl) AS (
+      SELECT c.ClassID, 1 FROM dbo.HLShop_Class c WHERE c.ParentID = $1 AND c.ClassID <> $1
+    UNION ALL
+      SELECT c.ClassID, b.lvl + 1 FROM dbo.HLShop_Class c JOIN below b ON c.ParentID = b.ClassID
+      WHERE b.lvl < 50 AND c.ClassID <> c.ParentID
+  )
+  SELECT coalesce(string_agg(ClassID::text || ',', '' ORDER BY lvl, ClassID), '')::varchar FROM below
+$$;
+
+-- The names from the root down to that class joined with ' > ' ('服装服饰 > 女装 > 连衣裙');
+-- NULL when there is no such class.
+CREATE OR REPLACE FUNCTION dbo.GetClassParentPath(int) RETURNS varchar
+LANGUAGE sql STABLE AS $$
+  WITH RECURSIVE up(ClassID, ParentID, ClassName, lvl) AS (
+      SELECT c.ClassID, c.ParentID, c.ClassName, 0 FROM dbo.HLShop_Class c WHERE c.ClassID = $1
+    UNION ALL
+      SELECT c.ClassID, c.ParentID, c.ClassName, u.lvl + 1 FROM dbo.HLShop_Class c JOIN up u ON c.ClassID = u.ParentID
+      WHERE u.ParentID <> 0 AND u.lvl < 50
+  )
+  SELECT string_agg(ClassName, ' > ' ORDER BY lvl DESC)::varchar FROM up
+$$;
+
+-- ---------------------------------------------------------------------------------------------
+-- Data dictionary: the text shown for each stored value of a column; FieldValue is unique.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Dictionary (
+    FieldID serial primary key,
+    TableName varchar(100) not null default '',
+    FieldName varchar(100) not null default '',
+    Title varchar(100) not null default '',
+    FieldText varchar(200) not null default '',
+    FieldValue varchar(100) not null default ''
+);
+CREATE INDEX IX_HL_Dictionary_TableField ON HL_Dictionary (TableName, FieldName);
+CREATE INDEX IX_HL_Dictionary_Value ON HL_Dictionary (FieldValue);
+
+-- ---------------------------------------------------------------------------------------------
+-- Members, their groups, administrators and the back office's log
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Group (
+    GroupID serial primary key,
+    GroupName varchar(100) not null default '',
+    GroupIntro varchar(500) default '',
+    GroupType int not null default 0,
+    GroupPower text not null default '',
+    AllowUploadSize int not null default 1024,
+    maxpaytype int not null default 0,
+    maxproduct int not null default 0,
+    Locked smallint not null default 0,
+    IsShow smallint not null default 1,
+    OrderID int not null default 0
+);
+
+CREATE TABLE HL_User (
+    UserID serial primary key,
+    SerialNumber varchar(20),
+    UserName varchar(50) not null,
+    Password varchar(64) not null default '',
+    Email varchar(200) default '',
+    Question varchar(200) default '',
+    Answer varchar(200) default '',
+    Sex smallint not null default 0,
+    GroupID int not null default 1,
+    ShopID int not null default 0,
+    Balance numeric(18,2) not null default 0,
+    FreezeMoney numeric(18,2) not null default 0,
+    EncryptMoney varchar(200) default '',
+    UserEP int not null default 0,
+    AdsEP int not null default 0,
+    Ticket int not null default 0,
+    GoldCoin int not null default 0,
+    IdVerifiy int not null default 0,
+    CompanyVerifiy int not null default 0,
+    BandShopVerifiy int not null default 0,
+    SaleCrediet int not null default 0,
+    BuyCrediet int not null default 0,
+    IsLocked smallint not null default 0,
+    CheckNum varchar(50) default '',
+    RegTime timestamp not null default getdate(),
+    RegIP varchar(50) default '',
+    LastLoginIP varchar(50) default '',
+    LastLoginTime timestamp,
+    LoginTimes int not null default 0
+);
+CREATE UNIQUE INDEX IX_HL_User_UserName ON HL_User (UserName);
+
+CREATE TABLE HL_UserInfo (
+    UserInfoID serial primary key,
+    UserID int not null,
+    TrueName varchar(50) default '',
+    Sex smallint not null default 0,
+    Birthday varchar(50) default '',
+    Nation varchar(50) default '',
+    Country varchar(50) default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    CMArea varchar(100) default '',
+    Address varchar(255) default '',
+    ZipCode varchar(20) default '',
+    ComeFrom varchar(100) default '',
+    IDCard varchar(50) default '',
+    IDCardPhoto varchar(500) default '',
+    Eductation varchar(50) default '',
+    GraduteSchool varchar(100) default '',
+    HomePhone varchar(50) default '',
+    MobilePhone varchar(50) default '',
+    Fax varchar(50) default '',
+    ICQ varchar(50) default '',
+    OICQ varchar(50) default '',
+    MSN varchar(100) default '',
+    Taobaowangwang varchar(100) default '',
+    HomePage varchar(200) default '',
+    AuthenticationType int not null default 0,
+    CompanyIdentify int not null default 0,
+    BandShopIdentify int not null default 0,
+    CM_UsedClassID varchar(500) default ''
+);
+CREATE INDEX IX_HL_UserInfo_UserID ON HL_UserInfo (UserID);
+
+CREATE TABLE HL_AdminGroup (
+    GroupID serial primary key,
+    GroupName varchar(100) not null default '',
+    Description varchar(500) default '',
+    AdminPower text not null default ''
+);
+
+CREATE TABLE HL_Admin (
+    AdminID serial primary key,
+    AdminName varchar(50) not null,
+    Password varchar(64) not null default '',
+    GroupIDs varchar(200) not null default '',
+    IsSuperAdmin smallint not null default 0,
+    IsLocked smallint not null default 0,
+    RandCode varchar(50) default '',
+    AcceptIP varchar(500) default '',
+    EndDate timestamp,
+    Remark varchar(500) default '',
+    ProvinceArea varchar(50) default '',
+    CityArea varchar(50) default '',
+    Access smallint not null default 0,
+    CreateTime timestamp not null default getdate(),
+    LastLoginIP varchar(50) default '',
+    LastLoginTime timestamp,
+    LoginTimes int not null default 0
+);
+CREATE UNIQUE INDEX IX_HL_Admin_AdminName ON HL_Admin (AdminName);
+
+CREATE TABLE HL_Log (
+    LogID serial primary key,
+    AdminName varchar(50) default '',
+    Action varchar(50) default '',
+    Content text,
+    Module varchar(100) default '',
+    IP varchar(50) default '',
+    CreateTime timestamp not null default getdate()
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Products, orders and product specifications
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_Product (
+    ProductID serial primary key,
+    ClassID int not null default 0,
+    ShopProductClassID int not null default 0,
+    SalerID int not null default 0,
+    ShopID int not null default 0,
+    ProductName varchar(200) not null default '',
+    ProductType int not null default 1,
+    ProductImageUrl varchar(500) default '',
+    ProductSmallImageUrl varchar(500) default '',
+    ProductIntro text,
+    ProductStandard text,
+    Keyword varchar(200) default '',
+    Remark text,
+    PUnit varchar(20) default '',
+    Attributes varchar(500) default '',
+    Color varchar(500) default '',
+    Size varchar(500) default '',
+    ProductPlace varchar(100) default '',
+    ProductNum varchar(50) default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    StandPrice numeric(18,2) not null default 0,
+    CurrentPrice numeric(18,2) not null default 0,
+    MemberPrice numeric(18,2) not null default 0,
+    PartPrice numeric(18,2) not null default 0,
+    CustomPrice varchar(100) default '',
+    AuctionStartPrice numeric(18,2) not null default 0,
+    ImcrementPrice numeric(18,2) not null default 0,
+    TempSubScriptionRate numeric(18,2) not null default 0,
+    TaxRate numeric(18,2) not null default 0,
+    Stocks int not null default 0,
+    AlarmNum int not null default 0,
+    BuyTimes int not null default 0,
+    BidTimes int not null default 0,
+    Hits int not null default 0,
+    FavouriteNum int not null default 0,
+    NeedPresentExp int not null default 0,
+    Cycle int not null default 1,
+    TeamNum int not null default 0,
+    TeamNumber1 int not null default 0, TeamPrice1 numeric(18,2) not null default 0, TeamCurrentNumber1 int not null default 0,
+    TeamNumber2 int not null default 0, TeamPrice2 numeric(18,2) not null default 0, TeamCurrentNumber2 int not null default 0,
+    TeamNumber3 int not null default 0, TeamPrice3 numeric(18,2) not null default 0, TeamCurrentNumber3 int not null default 0,
+    TeamNumber4 int not null default 0, TeamPrice4 numeric(18,2) not null default 0, TeamCurrentNumber4 int not null default 0,
+    TeamNumber5 int not null default 0, TeamPrice5 numeric(18,2) not null default 0, TeamCurrentNumber5 int not null default 0,
+    PayType varchar(100) default '',
+    DeliverType varchar(100) default '',
+    DeliverPayType varchar(50) default '',
+    Guarantee varchar(200) default '',
+    NeedInvoice smallint not null default 0,
+    IntegraUse smallint not null default 0,
+    UploadFiles varchar(1000) default '',
+    prc_sp_title text,
+    prc_sp_value text,
+    prc_sp_valueDetail text,
+    EnableSale smallint not null default 1,
+    EnableSingleSell smallint not null default 1,
+    IsDeleted smallint not null default 0,
+    IsElite smallint not null default 0,
+    IsPageElite smallint not null default 0,
+    IsApprove smallint not null default 1,
+    Audited smallint not null default 1,
+    HotShow smallint not null default 0,
+    Sel smallint not null default 0,
+    ValidDay int not null default 0,
+    BeginDate timestamp default getdate(),
+    EndDate timestamp,
+    InputTime timestamp not null default getdate(),
+    UpdateTime timestamp not null default getdate(),
+    ModTime timestamp default getdate()
+);
+CREATE INDEX IX_HLShop_Product_Class ON HLShop_Product (ClassID);
+CREATE INDEX IX_HLShop_Product_Saler ON HLShop_Product (SalerID);
+
+CREATE TABLE HLShop_Order (
+    OrderFormID serial primary key,
+    OrderFormNum varchar(50) not null default '',
+    UserID int not null default 0,
+    SalerID int not null default 0,
+    ShopID int not null default 0,
+    ProductID int not null default 0,
+    BuyerName varchar(50) default '',
+    SalerName varchar(50) default '',
+    ContacterName varchar(50) default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    Area varchar(50) default '',
+    Address varchar(255) default '',
+    ZipCode varchar(20) default '',
+    Phone varchar(50) default '',
+    Mobile varchar(50) default '',
+    Email varchar(200) default '',
+    Remark text,
+    Status int not null default 0,
+    PayStatus int not null default 0,
+    DeliverStatus int not null default 0,
+    TradeType int not null default 0,
+    Cycle int not null default 1,
+    Remembereffect int not null default 0,
+    Teameffect int not null default 0,
+    AuctionEndPrice numeric(18,2) not null default 0,
+    MoneyTotal numeric(18,2) not null default 0,
+    MoneyGoods numeric(18,2) not null default 0,
+    MoneyReceipt numeric(18,2) not null default 0,
+    Deliver_TotalPrice numeric(18,2) not null default 0,
+    Invoice_TotalPrice numeric(18,2) not null default 0,
+    PresentExpTotal int not null default 0,
+    SelectedPayType varchar(50) default '',
+    PayAccount varchar(100) default '',
+    DeliverTypeName varchar(100) default '',
+    NeedInvoice smallint not null default 0,
+    Invoiced smallint not null default 0,
+    InvoiceContent text,
+    InvoiceRate numeric(18,2) not null default 0,
+    CouponItemID int not null default 0,
+    BussinessCount int not null default 0,
+    BuyerReview smallint not null default 0,
+    SalerReview smallint not null default 0,
+    InputTime timestamp not null default getdate(),
+    UpdateTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_Order_Num ON HLShop_Order (OrderFormNum);
+CREATE INDEX IX_HLShop_Order_User ON HLShop_Order (UserID);
+
+CREATE TABLE HLShop_OrderItem (
+    ItemID serial primary key,
+    OrderFormID int not null default 0,
+    OrderFormNum varchar(50) not null default '',
+    ProductID int not null default 0,
+    ProductName varchar(200) default '',
+    SalerID int not null default 0,
+    UserID int not null default 0,
+    Quantity int not null default 0,
+    PUnit varchar(20) default '',
+    StandPrice numeric(18,2) not null default 0,
+    TruePrice numeric(18,2) not null default 0,
+    SubTotal numeric(18,2) not null default 0,
+    Color varchar(100) default '',
+    Size varchar(100) default '',
+    Remark varchar(500) default '',
+    Remembereffect int not null default 0,
+    Teameffect int not null default 0,
+    InputTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_OrderItem_Order ON HLShop_OrderItem (OrderFormID);
+CREATE INDEX IX_HLShop_OrderItem_Num ON HLShop_OrderItem (OrderFormNum);
+
+CREATE TABLE HLShop_spec (
+    sp_id serial primary key,
+    sp_name varchar(100) not null default '',
+    sp_sort int not null default 0
+);
+
+CREATE TABLE HLshop_spec_value (
+    sp_value_id serial primary key,
+    sp_id int not null default 0,
+    sp_value_name varchar(100) not null default '',
+    sp_value_image varchar(500) default '',
+    sp_value_sort int not null default 0
+);
+
+CREATE TABLE HLShop_Type_Spec (
+    TypeSpecID serial primary key,
+    Attributes_Type varchar(100) not null default '',
+    sp_id int not null default 0
+);

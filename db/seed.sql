@@ -1,0 +1,162 @@
+set search_path=dbo,public;
+
+-- The rows a new site needs: settings, one administrator (admin / admin888, see db/admin.txt),
+-- the groups, the dictionary the CRM pages list, and a little content for the home page.
+
+INSERT INTO HL_Config (SiteName, SiteUrl, ShopRootUrl, InstallDir, SiteSpecialDir, TemplateDir, Index, otherTitle,
+    MetaKeywords, MetaDescription, CloseMessage, WebLiveSet, CityArea, PromotionScope, SecurityKey, AdminSecurityKey,
+    HLIntegration, EnableLoginCheckCode, TryLoginTimes, LoginInterval, LoginIPAccess, LoginIPBan, GuestBookShowIP,
+    EnableReg, EnableRegCode, EnablePasswordCheck, EnableEmailOnce, RegIPOnce, RegNameMin, RegNameMax, RegNameSet,
+    RegBanName, RegBanEmail, RegConfirm, RegQuestion, RegAnswer, RegAnswerCheck, RegPageSet, RegURLSet, RegURL,
+    RegSendMsg, RegMsgContent, RegEmailContent, RegPresent1, RegPresent2, RegPresent3, RegPresent4,
+    MailSmtpServer, MailServerFrom, MailServerUserName, MailServerPassWord, MailObject,
+    MessageOfConfrimEmail, MessageOfConfrimPassword, MessageOfDeliver, MessageOfOrderConfirm, MessageOfPayMoney,
+    MessageOfReceiveMoney, MessageOfRefund, MessageReturnGoods, AgreeReturnGoods,
+    AlipayPartnerID, AlipayKey, AlipayEmail, PayWay, PayFee, OnlinePay, VoidPay, LeavePay,
+    SaleDay, ShowAction, ShowPromote, ShowQQ, ShowScore, ShowTeam, ShowWW, Showstandprice,
+    TeamSet, Team1Name, Team2Name, Team3Name, Team4Name, Team5Name,
+    SamllPic_DefaultWidth, SamllPic_DefaultHieght, WatermarkText)
+VALUES ('美乐商城', 'http://127.0.0.1:8080/', 'localhost', '/', 'Special/', '/Template/Default', 'Index.html', '网上商城',
+    '美乐商城,网上购物,开店,团购,拍卖', '美乐商城：在线购物、开店、团购、拍卖与会员服务的网上商城。',
+    '网站正在维护，请稍后再来。', '0', '0', '10', 'melnenex-site-key', 'melnenex-admin-key',
+    '0', '0', '', '0', '', '', '0',
+    '1', '0', '0', '1', '0', '3', '20', '0',
+    'admin,administrator,system', '', '1', '', '', '0', '', '1', '',
+    '0', '欢迎您注册成为{0}的会员！', '欢迎您注册成为{0}的会员，您的用户名是{1}。', '0', '0', '0', '0',
+    '127.0.0.1:2525', 'shop@localhost', '', '', 'SmtpMail',
+    '请点击以下链接确认您的邮箱：{0}', '您的密码找回验证码是：{0}', '您的订单{0}已发货。', '您的订单{0}已确认。', '您的订单{0}已付款。',
+    '您的订单{0}的款项已收到。', '您的订单{0}已退款。', '您的订单{0}的退货已处理。', '收到商品七日内，商品完好可申请退货。',
+    '2088000000000000', 'melnenexalipaykey000000000000000', 'pay@localhost', '1', '0', '1', '1', '1',
+    '7|15|30|60', '1', '1', '1', '1', '1', '1', '1',
+    '5', '两人团', '五人团', '十人团', '二十人团', '五十人团',
+    '220', '220', '');
+
+INSERT INTO HLShop_Config (PayWay, PayFee, OnlinePay, VoidPay, LeavePay, SaleDay, ShowAction, ShowPromote, ShowQQ,
+    ShowScore, ShowTeam, ShowWW, ShowShop, Showstandprice, TeamSet, Team1Name, Team2Name, Team3Name, Team4Name,
+    Team5Name, FahuoTiem)
+VALUES ('1', '0', '1', '1', '1', '7|15|30|60', '1', '1', '1',
+    '1', '1', '1', '1', '1', '5', '两人团', '五人团', '十人团', '二十人团',
+    '五十人团', '7');
+
+-- Administrators: one group holding every numbered power, and the super administrator.
+INSERT INTO HL_AdminGroup (GroupName, Description, AdminPower)
+SELECT '系统管理员', '拥有全部后台权限', string_agg(n::text, ',' ORDER BY n) FROM generate_series(0, 200) AS n;
+
+INSERT INTO HL_Admin (AdminName, Password, GroupIDs, IsSuperAdmin, IsLocked, Remark)
+VALUES ('admin', '7fef6171469e80d32c0559f88b377245', '1', 1, 0, '超级管理员');
+
+-- Member groups; GroupPower is the comma list of power names the pages check.
+INSERT INTO HL_Group (GroupID, GroupName, GroupIntro, GroupType, GroupPower, AllowUploadSize, maxpaytype, maxproduct, Locked, IsShow, OrderID) VALUES
+(1, '普通会员', '注册后的默认会员组，可以购物和开店', 0, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia', 1024, 5, 100, 0, 1, 1),
+(2, '商家会员', '商家会员，可以使用客户关系、库存和促销管理', 1, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,useclientrelation,stockmanage,promotionmanage', 4096, 10, 1000, 0, 1, 2);
+
+-- Announcements
+INSERT INTO HL_Announce (AnnounceTitle, AnnounceContent, AnnounceOwner, AnnounceType, AnnounceImportant, AnnounceBegin, AnnounceEnd, AddTime) VALUES
+('美乐商城正式上线', '<p>美乐商城今天正式上线，欢迎各位会员注册、开店和购物。</p>', 'admin', 0, 1, getdate() - interval '3 day', getdate() + interval '10 year', getdate() - interval '3 day'),
+('新会员注册送积分', '<p>即日起新会员注册即可获得积分奖励，积分可在购物时抵扣现金。</p>', 'admin', 0, 0, getdate() - interval '2 day', getdate() + interval '10 year', getdate() - interval '2 day'),
+('商家入驻指南', '<p>开店只需三步：注册会员、填写店铺资料、发布商品。</p>', 'admin', 0, 0, getdate() - interval '1 day', getdate() + interval '10 year', getdate() - interval '1 day');
+
+-- Article channels: 19 商城资讯 and 20 行业动态 are the home page's two lists.
+INSERT INTO HLShop_Module (id, Title, Description, IsActive, OrderID) VALUES
+(19, '商城资讯', '商城的新闻与活动', 1, 1),
+(20, '行业动态', '行业新闻与趋势', 1, 2);
+
+INSERT INTO HLShop_IndexArticle (ChannelID, ClassID, ArticleType, ShortTitle, LongTitle, ArticleContent, Editor, Hits, Status, InputTime, UpdateTime) VALUES
+(19, 0, 'Text', '商城春季促销活动开始', '美乐商城春季促销活动今日开始', '<p>春季促销活动期间，全场商品满百减十。</p>', 'admin', 0, 1, getdate() - interval '3 day', getdate() - interval '3 day'),
+(19, 0, 'Text', '会员积分规则说明', '美乐商城会员积分规则说明', '<p>每消费一元可获得一个积分。</p>', 'admin', 0, 1, getdate() - interval '2 day', getdate() - interval '2 day'),
+(19, 0, 'Text', '支付方式全面升级', '美乐商城支付方式全面升级', '<p>现已支持支付宝和财付通在线支付。</p>', 'admin', 0, 1, getdate() - interval '1 day', getdate() - interval '1 day'),
+(20, 0, 'Text', '网上零售额稳步增长', '今年网上零售额稳步增长', '<p>网上零售继续保持稳步增长。</p>', 'admin', 0, 1, getdate() - interval '3 day', getdate() - interval '3 day'),
+(20, 0, 'Text', '服装行业换季上新', '服装行业迎来换季上新高峰', '<p>各大品牌陆续发布新一季服装。</p>', 'admin', 0, 1, getdate() - interval '2 day', getdate() - interval '2 day'),
+(20, 0, 'Text', '数码产品价格走势', '近期数码产品价格走势分析', '<p>手机与平板电脑价格总体平稳。</p>', 'admin', 0, 1, getdate() - interval '1 day', getdate() - interval '1 day');
+
+-- Product classes: ParentPath is '0' followed by the ancestors' ids.
+INSERT INTO HLShop_Class (ClassID, ClassName, ParentID, ParentPath, Depth, RootID, OrderByID, OrderID, Child, ShowOnTop, ItemListOrderType, Attributes_Type) VALUES
+(1, '服装服饰', 0, '0',     0, 1, 1, 1, 2, 1, 2, '服装'),
+(2, '女装',     1, '0,1',   1, 1, 1, 1, 1, 1, 2, '服装'),
+(3, '男装',     1, '0,1',   1, 1, 2, 2, 0, 1, 2, '服装'),
+(4, '连衣裙',   2, '0,1,2', 2, 1, 1, 1, 0, 1, 2, '服装'),
+(5, '数码家电', 0, '0',     0, 5, 2, 2, 1, 1, 2, '数码'),
+(6, '手机',     5, '0,5',   1, 5, 1, 1, 0, 1, 2, '数码');
+
+-- Product specifications by class type (Attributes_Type).
+INSERT INTO HLShop_spec (sp_id, sp_name, sp_sort) VALUES (1, '颜色', 1), (2, '尺码', 2);
+INSERT INTO HLshop_spec_value (sp_id, sp_value_name, sp_value_sort) VALUES
+(1, '红色', 1), (1, '黑色', 2), (1, '白色', 3), (2, 'S', 1), (2, 'M', 2), (2, 'L', 3), (2, 'XL', 4);
+INSERT INTO HLShop_Type_Spec (Attributes_Type, sp_id) VALUES ('服装', 1), ('服装', 2), ('数码', 1);
+
+-- The data dictionary: the choices of the CRM pages' lists. FieldValue is unique over the
+-- whole dictionary, so each list has its own range of numbers.
+INSERT INTO HL_Dictionary (TableName, FieldName, Title, FieldText, FieldValue) VALUES
+('HL_Client', 'ClientType', '客户类别', '个人客户', '101'),
+('HL_Client', 'ClientType', '客户类别', '企业客户', '102'),
+('HL_Client', 'Area', '区域', '华东', '111'),
+('HL_Client', 'Area', '区域', '华南', '112'),
+('HL_Client', 'Area', '区域', '华北', '113'),
+('HL_Client', 'Area', '区域', '西部', '114'),
+('HL_Client', 'ClientField', '行业', '零售', '121'),
+('HL_Client', 'ClientField', '行业', '批发', '122'),
+('HL_Client', 'ClientField', '行业', '制造', '123'),
+('HL_Client', 'ValueLevel', '价值评估', '高', '131'),
+('HL_Client', 'ValueLevel', '价值评估', '中', '132'),
+('HL_Client', 'ValueLevel', '价值评估', '低', '133'),
+('HL_Client', 'CreditLevel', '信用等级', '良好', '141'),
+('HL_Client', 'CreditLevel', '信用等级', '一般', '142'),
+('HL_Client', 'CreditLevel', '信用等级', '较差', '143'),
+('HL_Client', 'Importance', '重要程度', '重要', '151'),
+('HL_Client', 'Importance', '重要程度', '普通', '152'),
+('HL_Client', 'ConnectionLevel', '关系等级', '密切', '161'),
+('HL_Client', 'ConnectionLevel', '关系等级', '一般关系', '162'),
+('HL_Client', 'ConnectionLevel', '关系等级', '较少联系', '163'),
+('HL_Client', 'GroupID', '客户组', 'VIP客户', '171'),
+('HL_Client', 'GroupID', '客户组', '普通客户', '172'),
+('HL_Client', 'SourceType', '客户来源', '电话来访', '181'),
+('HL_Client', 'SourceType', '客户来源', '网络', '182'),
+('HL_Client', 'SourceType', '客户来源', '朋友介绍', '183'),
+('HL_Client', 'PeriodType', '阶段', '潜在客户', '191'),
+('HL_Client', 'PeriodType', '阶段', '意向客户', '192'),
+('HL_Client', 'PeriodType', '阶段', '成交客户', '193'),
+('HL_Client', 'IsBusiness', '是否成交', '已成交', '201'),
+('HL_Client', 'IsBusiness', '是否成交', '未成交', '202'),
+('HL_ClientContacter', 'Sex', '性别', '男', '211'),
+('HL_ClientContacter', 'Sex', '性别', '女', '212'),
+('HL_ClientContacter', 'Marriage', '婚姻状况', '未婚', '221'),
+('HL_ClientContacter', 'Marriage', '婚姻状况', '已婚', '222'),
+('HL_ClientContacter', 'UserType', '联系人类型', '决策人', '231'),
+('HL_ClientContacter', 'UserType', '联系人类型', '联系人', '232'),
+('HL_ClientContacter', 'Income', '收入', '3000元以下', '241'),
+('HL_ClientContacter', 'Income', '收入', '3000-8000元', '242'),
+('HL_ClientContacter', 'Income', '收入', '8000元以上', '243'),
+('HL_ClientContacter', 'Education', '学历', '高中', '251'),
+('HL_ClientContacter', 'Education', '学历', '本科', '252'),
+('HL_ClientContacter', 'Education', '学历', '研究生', '253'),
+('HL_ClientCompany', 'StatusInField', '行业地位', '领先', '261'),
+('HL_ClientCompany', 'StatusInField', '行业地位', '中等', '262'),
+('HL_ClientCompany', 'CompanySize', '公司规模', '50人以下', '271'),
+('HL_ClientCompany', 'CompanySize', '公司规模', '50-500人', '272'),
+('HL_ClientCompany', 'CompanySize', '公司规模', '500人以上', '273'),
+('HL_ClientCompany', 'ManagementForms', '经营形式', '国有', '281'),
+('HL_ClientCompany', 'ManagementForms', '经营形式', '民营', '282'),
+('HL_ClientCompany', 'ManagementForms', '经营形式', '外资', '283'),
+('HL_ClientServiceItem', 'ServiceType', '服务类型', '咨询', '291'),
+('HL_ClientServiceItem', 'ServiceType', '服务类型', '投诉', '292'),
+('HL_ClientServiceItem', 'ServiceType', '服务类型', '售后', '293'),
+('HL_ClientServiceItem', 'ServiceMode', '服务方式', '电话服务', '301'),
+('HL_ClientServiceItem', 'ServiceMode', '服务方式', '上门服务', '302'),
+('HL_ClientServiceItem', 'ServiceMode', '服务方式', '在线服务', '303'),
+('HL_ClientServiceItem', 'TakeTime', '花费时间', '半小时以内', '311'),
+('HL_ClientServiceItem', 'TakeTime', '花费时间', '一小时', '312'),
+('HL_ClientServiceItem', 'TakeTime', '花费时间', '半天', '313'),
+('HL_ClientServiceItem', 'Result', '服务结果', '已解决', '321'),
+('HL_ClientServiceItem', 'Result', '服务结果', '未解决', '322'),
+('HL_ClientAnnal', 'RelationType', '联系方式', '电话联系', '331'),
+('HL_ClientAnnal', 'RelationType', '联系方式', '上门拜访', '332'),
+('HL_ClientAnnal', 'RelationType', '联系方式', '邮件联系', '333');
+
+-- The serials continue after the ids given above.
+DO $$
+BEGIN
+  PERFORM setval(pg_get_serial_sequence('hl_group', 'groupid'), (SELECT max(GroupID) FROM HL_Group));
+  PERFORM setval(pg_get_serial_sequence('hlshop_module', 'id'), (SELECT max(id) FROM HLShop_Module));
+  PERFORM setval(pg_get_serial_sequence('hlshop_class', 'classid'), (SELECT max(ClassID) FROM HLShop_Class));
+  PERFORM setval(pg_get_serial_sequence('hlshop_spec', 'sp_id'), 2);
+END $$;

@@ -1,0 +1,4 @@
+public partial class Error_GenaricErrorPage
+{
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl errorinfo;
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Data;
+using System.Web;
+using MelneNex.Common;
+
+namespace MelneNex.Web
+{
+    /// <summary>
+    /// The administrator behind the request (HL_Admin), signed in through the cookies
+    /// Melnenex_AdminID and Melnenex_AdminPassword (the password's MD5). The rights are the numbers
+    /// in the comma-separated AdminPower of the administrator's groups (HL_AdminGroup).
+    /// </summary>
+    public class OnlineAdmin
+    {
+        public int AdminID;
+        public string AdminName = "";
+        public string LastLoginIP = "";
+        public DateTime LastLoginTime;
+        public int LoginTimes;
+        public string ErrMsg = "";
+        private DataRow row;
+        private bool checkedLogin, loggedIn;
+
+        private void Load(DataRow r)
+        {
+            row = r;
+            AdminID = Convert.ToInt32(r["AdminID"]);
+            AdminName = StaticFun.IsNull(r["AdminName"]);
+            LastLoginIP = StaticFun.IsNull(r["LastLoginIP"]);
+            LastLoginTime = r["LastLoginTime"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(r["LastLoginTime"]);
+            LoginTimes = StaticFun.ToInt32(r["LoginTimes"]);
+        }
+
+        public bool CheckAdminLogin()
+        {
+            if (checkedLogin) return loggedIn;
+            checkedLogin = true;
+            int id = StaticFun.ToInt32(Fetch.GetCookies("Melnenex_AdminID"));
+            string password = Fetch.GetCookies("Melnenex_AdminPassword");
+            if (id <= 0 || password == "") return false;
+            Conn conn = new Conn();
+            DataTable dt = conn.GetDataTable("select * from HL_Admin where AdminID=" + id + " and Password=@Password and IsLocked=0",
+                conn.CreateParameter("@Password", DbType.String, password));
+            if (dt.Rows.Count == 0) return false;
+            Load(dt.Rows[0]);
+            return loggedIn = true;
+        }
+
+        /// <summary>Signs in with the name and the password as typed; ErrMsg says why not.</summary>
+        public bool AdminLogin(string name, string password)
+        {
+            Conn conn = new Conn();
+            DataTable dt = conn.GetDataTable("select * from HL_Admin where AdminName=@AdminName",
+                conn.CreateParameter("@AdminName", DbType.String, name));
+            string md5 = Text.Md5(password);
+            if (dt.Rows.Count == 0 || StaticFun.IsNull(dt.Rows[0]["Password"]) != md5 || StaticFun.IsNull(dt.Rows[0]["IsLocked"]) == "1")
+            {
+                ErrMsg = Language.Get("PassPort/LoginErr");
+                return false;
+            }
+            Load(dt.Rows[0]);
+            conn.Execute("update HL_Admin set LastLoginIP=@IP, LastLoginTime=getdate(), LoginTimes=isnull(LoginTimes,0)+1 where AdminID=" + AdminID,
+                conn.CreateParameter("@IP", DbType.String, Fetch.UserIp));
+            SetCookie("Melnenex_AdminID", AdminID.ToString(), false);
+            SetCookie("Melnenex_AdminPassword", md5, false);
+            checkedLogin = loggedIn = true;
+            return true;
+        }
+
+        public void LogoutAdmin()
+        {
+            SetCookie("Melnenex_AdminID", "", true);
+            SetCookie("Melnenex_AdminPassword", "", true);
+            checkedLogin = true;
+            loggedIn = false;
+        }
+
+        private static void SetCookie(string name, string value, bool expire)
+        {
+            HttpCookie cookie = new HttpCookie(name, value);
+            cookie.Path = "/";
+            if (expire) cookie.Expires = DateTime.Now.AddDays(-1);
+            HttpContext.Current.Response.Cookies.Set(cookie);
+        }
+
+        public bool CheckSuperAdmin()
+        {
+            return CheckAdminLogin() && StaticFun.IsNull(row["IsSuperAdmin"]) == "1";
+        }
+
+        private DataTable Groups()
+        {
+            return new Conn().GetDataTable("select * from HL_AdminGroup where ','+@GroupIDs+',' like '%,'+cast(GroupID as varchar)+',%'",
+                new Conn().CreateParameter("@GroupIDs", DbType.String, StaticFun.IsNull(row["GroupIDs"])));
+        }
+
+        /// <summary>A super administrator has every right; others the rights of their groups.</summary>
+        public bool CheckAdminPower(int power)
+        {
+            if (!CheckAdminLogin()) return false;
+            if (CheckSuperAdmin()) return true;
+            foreach (DataRow g in Groups().Rows)
+                foreach (string p in StaticFun.IsNull(g["AdminPower"]).Split(','))
+                    if (p.Trim() == power.ToString()) return true;
+            return false;
+        }
+
+        public string GetAdminGroupName()
+        {
+            string names = "";
+            foreach (DataRow g in Groups().Rows) names += (names == "" ? "" : ",") + StaticFun.IsNull(g["GroupName"]);
+            return names;
+        }
+
+        /// <summary>What the administrator may do, in words.</summary>
+        public string GetAccess()
+        {
+            return Language.GetAdminMsg(CheckSuperAdmin() ? "Admin/SuperAdmin" : "Admin/NormalAdmin");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MelneNex.Web.Shop
+{
+    /// <summary>The base of the public shop pages.</summary>
+    public class Shop : MelneNex_Root
+    {
+    }
+}

@@ -34,7 +34,7 @@ fi
 DLL=web/bin/MelneNex.Web.dll
 if [ ! -f "$DLL" ] || [ -n "$(find src stubs MelneNex.Web.csproj -type f -newer "$DLL" \
       -not -path '*/obj/*' -not -path '*/bin/*' -print -quit)" ]; then
-  dotnet build "${BUILD_PROJECT:-MelneNex.Web.csproj}" -nologo -v q \
+  dotnet build MelneNex.Web.csproj -nologo -v q \
     || { echo "start.sh: BUILD FAILED" >&2; exit 1; }
   [ -f "$DLL" ] && touch "$DLL"
 fi
@@ -62,9 +62,8 @@ if [ -n "$fresh" ]; then
   # a failed load leaves no half-loaded data folder behind: the next start loads again
   load || { echo "start.sh: LOADING THE DATABASE FAILED" >&2; pg pg_ctl -D "$PG" -m fast -w stop >/dev/null; rm -rf "$PG"; exit 1; }
 fi
-if [ "$(psql_ -d melnenex -tAc "SELECT to_regclass('dbo.hl_config') IS NOT NULL")" = t ]; then
-  psql_ -d melnenex -c "UPDATE dbo.HL_Config SET MailSmtpServer='127.0.0.1:$SMTP_PORT'"
-fi
+# the settings point the site's own address and its mail server at this machine
+psql_ -d melnenex -c "UPDATE dbo.HL_Config SET MailSmtpServer='127.0.0.1:$SMTP_PORT', SiteUrl='http://127.0.0.1:$PORT/'"
 
 # --- mail server (maildir in $RUN_DIR/mail) ---
 if ! alive smtp; then

@@ -119,6 +119,37 @@ public class Site
     }
 }
 
+/// <summary>Signed-in visitors: the sign-in cookies the site writes (OnlineUser, OnlineAdmin), for tests whose job is not signing in.</summary>
+public static class SignedIn
+{
+    public static string Md5(string s) => Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
+
+    /// <summary>A new member (HL_User row, group 1 unless given) signed in on a new Site; its UserID comes back too.</summary>
+    public static (Site site, int userId, string name) Member(int groupId = 1)
+    {
+        string name = "m" + Guid.NewGuid().ToString("N")[..10], pass = Md5("pass1234");
+        int id = Convert.ToInt32(Db.Scalar("insert into HL_User(UserName,Password,Email,GroupID) values(@n,@p,@e,@g) returning UserID",
+            ("n", name), ("p", pass), ("e", name + "@localhost"), ("g", groupId)));
+        var site = new Site();
+        var uri = new Uri(Site.Url);
+        site.Cookies.Add(uri, new Cookie("Melnenex_UserID", id.ToString(), "/"));
+        site.Cookies.Add(uri, new Cookie("Melnenex_UserName", name, "/"));
+        site.Cookies.Add(uri, new Cookie("Melnenex_Password", pass, "/"));
+        return (site, id, name);
+    }
+
+    /// <summary>The seeded administrator signed in on a new Site.</summary>
+    public static Site Admin()
+    {
+        var row = Db.Scalar("select AdminID||' '||Password from HL_Admin where AdminName='admin'").ToString().Split(' ');
+        var site = new Site();
+        var uri = new Uri(Site.Url);
+        site.Cookies.Add(uri, new Cookie("Melnenex_AdminID", row[0], "/"));
+        site.Cookies.Add(uri, new Cookie("Melnenex_AdminPassword", row[1], "/"));
+        return site;
+    }
+}
+
 /// <summary>Rows in the site's database (DB_CONN), for arranging and checking tests.</summary>
 public static class Db
 {

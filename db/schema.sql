@@ -357,6 +357,14 @@ CREATE TABLE HL_Admin (
 );
 CREATE UNIQUE INDEX IX_HL_Admin_AdminName ON HL_Admin (AdminName);
 
+-- Linked sites of the sign-in integration: the admin menu links each one (AdminLoginOpenType 1 =
+-- same window).
+CREATE TABLE HL_Interface (
+    InterfaceID serial primary key,
+    InterfaceName varchar(100) not null default '',
+    AdminLoginOpenType smallint not null default 0
+);
+
 CREATE TABLE HL_Log (
     LogID serial primary key,
     AdminName varchar(50) default '',

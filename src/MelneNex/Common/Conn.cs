@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
+using System.Web;
 
 namespace MelneNex.Common
 {
@@ -26,6 +28,7 @@ namespace MelneNex.Common
                 {
                     connection = factory.CreateConnection();
                     connection.ConnectionString = settings.ConnectionString;
+                    KeepForRequestEnd();
                 }
                 if (connection.State != ConnectionState.Open) connection.Open();
                 return connection;
@@ -139,6 +142,27 @@ namespace MelneNex.Common
             p.Value = value ?? DBNull.Value;
             p.Direction = direction;
             return p;
+        }
+
+        private const string RequestKey = "MelneNex.Common.Conn";
+
+        // In a web request the connection is also closed when the request ends (ConnModule), so
+        // that a Conn its owner never disposes (a web service's field) gives its connection back.
+        private void KeepForRequestEnd()
+        {
+            HttpContext context = HttpContext.Current;
+            if (context == null) return;
+            List<Conn> opened = context.Items[RequestKey] as List<Conn>;
+            if (opened == null) context.Items[RequestKey] = opened = new List<Conn>();
+            opened.Add(this);
+        }
+
+        /// <summary>Disposes the Conn objects that opened a connection in that request.</summary>
+        public static void DisposeRequestConns(HttpContext context)
+        {
+            List<Conn> opened = context.Items[RequestKey] as List<Conn>;
+            context.Items.Remove(RequestKey);
+            if (opened != null) foreach (Conn conn in opened) conn.Dispose();
         }
 
         public void CloseConn()

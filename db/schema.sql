@@ -439,10 +439,33 @@ CREATE TABLE HLShop_Product (
     EndDate timestamp,
     InputTime timestamp not null default getdate(),
     UpdateTime timestamp not null default getdate(),
-    ModTime timestamp default getdate()
+    ModTime timestamp default getdate(),
+    CreateTime timestamp not null default getdate()
 );
 CREATE INDEX IX_HLShop_Product_Class ON HLShop_Product (ClassID);
 CREATE INDEX IX_HLShop_Product_Saler ON HLShop_Product (SalerID);
+
+-- The product list under the name the group-buy list and the home page's product boxes read it by.
+CREATE VIEW BraroRia_Product AS SELECT * FROM HLShop_Product;
+
+-- The fixed-price (ProductType 1), seckill (4) and group-buy (3) goods page (/Tuan/Default.aspx):
+-- 12 products on sale (EnableSale=1, not deleted) from row PageSize on (0 = the first), filtered by
+-- StrWhere (" and ..." conditions) and sorted by StrOrderby (" order by ..."), both built by the page
+-- from numbers and quoted text; TotalCount is the number of all the products that match.
+CREATE OR REPLACE FUNCTION dbo.PR_GetMarketAndSecondkillsAndTuan(StrWhere varchar, StrOrderby varchar, PageSize varchar)
+RETURNS TABLE (ProductID int, ProductName varchar, ProductSmallImageUrl varchar, ProductImageUrl varchar,
+    ProductType int, StandPrice numeric, MemberPrice numeric, TeamNum int, Stocks int, BuyTimes int, Hits int,
+    EndDate timestamp, TotalCount int)
+LANGUAGE plpgsql STABLE AS $$
+BEGIN
+  RETURN QUERY EXECUTE
+    'select ProductID, ProductName, ProductSmallImageUrl, ProductImageUrl, ProductType, StandPrice, MemberPrice,'
+    || ' TeamNum, Stocks, BuyTimes, Hits, EndDate, (count(*) over ())::int'
+    || ' from dbo.HLShop_Product where EnableSale=1 and IsDeleted=0 ' || coalesce(StrWhere, '') || ' '
+    || coalesce(nullif(StrOrderby, ''), ' order by ProductID desc')
+    || ' limit 12 offset ' || coalesce(nullif(trim(PageSize), '')::int, 0);
+END
+$$;
 
 CREATE TABLE HLShop_Order (
     OrderFormID serial primary key,
@@ -536,3 +559,82 @@ CREATE TABLE HLShop_Type_Spec (
     Attributes_Type varchar(100) not null default '',
     sp_id int not null default 0
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Shops, their decoration modules and their forum
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_Shop (
+    ShopID serial primary key,
+    ShopName varchar(100) not null default '',
+    ShopOwnerID int not null default 0,
+    ShopOwnerName varchar(50) default '',
+    ShopGroupID int not null default 0,
+    ShopStatus smallint not null default 1,
+    ShopRegDate timestamp not null default getdate(),
+    ShopImageUrl varchar(500) default '',
+    logoPath varchar(500) default '',
+    BackgroundImage varchar(500) default '',
+    ShowType varchar(50) default '',
+    CSSID int not null default 0,
+    SecUrl varchar(100) default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    ShopAddress varchar(255) default ''
+);
+CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
+
+-- A shop's home-page modules, one row per shop and ModuleID: 1 product ranking, 3 keywords,
+-- 4 picture slider, 5 elite products, 6 forum posts, 7 product list, 8/9/10 custom HTML at the
+-- top/left/right. Decoration (ShopWebService.ConfirmIssue) updates the rows the shop has.
+CREATE TABLE HLMall_StoreModule (
+    StoreModuleID serial primary key,
+    ShopID int not null default 0,
+    ModuleID int not null default 0,
+    ModuleName varchar(100) default '',
+    ClassID int not null default -1,
+    ProductType int not null default -1,
+    ShowProductNum int not null default 10,
+    Pricerange1 numeric(18,2) not null default 0,
+    Pricerange2 numeric(18,2) not null default 0,
+    ShowType varchar(50) default '',
+    Keyword varchar(500) default '',
+    Picturesize int not null default 120,
+    Sortingway varchar(50) default '',
+    PostsShowType int not null default 1,
+    ShowPostsNum int not null default 10,
+    SliderPath1 varchar(500), SliderPath2 varchar(500), SliderPath3 varchar(500), SliderPath4 varchar(500), SliderPath5 varchar(500),
+    Sliderherf1 varchar(500), Sliderherf2 varchar(500), Sliderherf3 varchar(500), Sliderherf4 varchar(500), Sliderherf5 varchar(500),
+    SliderElement int not null default 120,
+    SliderCutType int not null default 1,
+    CustomizeComment text default ''
+);
+CREATE INDEX IX_HLMall_StoreModule_Shop ON HLMall_StoreModule (ShopID, ModuleID);
+
+-- Shop forum threads: Setsgoes = sticky, EssenceArea = essence, Locking = locked.
+CREATE TABLE HLMall_Thread (
+    ThreadID serial primary key,
+    threadTitle varchar(200) not null default '',
+    ShopID int not null default 0,
+    WriterID int not null default 0,
+    Writer varchar(50) default '',
+    threadContent text default '',
+    Setsgoes smallint not null default 0,
+    EssenceArea smallint not null default 0,
+    Locking smallint not null default 0,
+    CreateTime timestamp not null default getdate(),
+    UpdateTime timestamp not null default getdate(),
+    EndReplyDate timestamp not null default getdate()
+);
+CREATE INDEX IX_HLMall_Thread_Shop ON HLMall_Thread (ShopID);
+
+-- Replies; AutoReply -1 marks the row the forum adds when the shop's owner opens a thread.
+CREATE TABLE HLMall_Threadreply (
+    ReplyID serial primary key,
+    threadID int not null default 0,
+    replyWriter varchar(50) default '',
+    IsOwner smallint not null default 0,
+    replyContent text default '',
+    AutoReply int not null default 0,
+    CreateTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLMall_Threadreply_Thread ON HLMall_Threadreply (threadID);

@@ -73,7 +73,7 @@ public partial class Tuan_Default : MelneNex.Web.Shop.Shop
                 strCityArea = HttpUtility.UrlDecode(Request.Cookies["Melnenex_City"].Values["_Name"]).ToString();
                 if (strCityArea != "全国")
                 {
-                    WhereStr = " and ProductPlace like '%" + strCityArea.Replace("'", "''") + "%'";
+                    WhereStr += " and ProductPlace like '%" + strCityArea.Replace("'", "''") + "%'";
                 }
 
             }

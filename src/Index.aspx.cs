@@ -155,7 +155,7 @@ public partial class Tuan_Index : MelneNex.Web.Shop.Shop
     public int GetTotayTuanProductID()
     {
         int proid = 0;
-        DataTable dt = conn.GetDataTable("select ProductID from HLShop_Product where ProductID=(select max(ProductID) from HLShop_Product where  ProductType=3 and EnableSale=1 and Stocks>0 and DateDiff(s,getdate(),EndDate)>0) " + WhereStr + "");
+        DataTable dt = conn.GetDataTable("select ProductID from HLShop_Product where ProductID=(select max(ProductID) from HLShop_Product where  ProductType=3 and EnableSale=1 and Stocks>0 and DateDiff(s,getdate(),EndDate)>0 " + WhereStr + ")");
         if (dt != null && dt.Rows.Count > 0)
         {
             proid = int.Parse(dt.Rows[0]["ProductID"].ToString());

@@ -1,0 +1,10 @@
+public partial class Tuan_Index
+{
+    protected global::System.Web.UI.WebControls.Label LbContactPhone;
+
+    protected global::System.Web.UI.WebControls.Label ShopName;
+
+    protected global::System.Web.UI.WebControls.Label ShopAddress;
+
+    protected global::System.Web.UI.WebControls.Repeater Repeater1;
+}

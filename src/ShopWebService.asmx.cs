@@ -36,11 +36,11 @@ public class ShopWebService : System.Web.Services.WebService
         if (dtable != null && dtable.Rows.Count > 0)
         {
             DataRow dr = dtable.Rows[0];
-            if (dr["SliderPath1"] != null) { i = i + 1; }
-            if (dr["SliderPath2"] != null) { i = i + 1; }
-            if (dr["SliderPath3"] != null) { i = i + 1; }
-            if (dr["SliderPath4"] != null) { i = i + 1; }
-            if (dr["SliderPath5"] != null) { i = i + 1; }
+            if (dr["SliderPath1"].ToString() != "") { i = i + 1; }
+            if (dr["SliderPath2"].ToString() != "") { i = i + 1; }
+            if (dr["SliderPath3"].ToString() != "") { i = i + 1; }
+            if (dr["SliderPath4"].ToString() != "") { i = i + 1; }
+            if (dr["SliderPath5"].ToString() != "") { i = i + 1; }
             list.Add(new ShopSlider()
             {
                 herfNum = i,
@@ -516,9 +516,9 @@ public class ShopWebService : System.Web.Services.WebService
                         }
 
                         strSql.Append("Update HLMall_StoreModule set ModuleName='"
-                            + SqlText(picModuleName) + "',SliderPath='" + SqlText(picAddress) + "',");
+                            + SqlText(picModuleName) + "',SliderPath1='" + SqlText(picAddress) + "',");
 
-                        strSql.Append("Sliderherf='" + SqlText(picUrlAddress) + "',SliderElement=" + picElement
+                        strSql.Append("Sliderherf1='" + SqlText(picUrlAddress) + "',SliderElement=" + picElement
                             + ",SliderCutType=" + picCut + " where ModuleID=4 and ShopID=" + ShopID);
 
                         try

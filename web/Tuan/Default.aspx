@@ -30,7 +30,7 @@
             <a href="Default.aspx?Type=<%= Server.UrlEncode(Request.QueryString["Type"]) %>&Sorting=4">人气</a></p>
         <p><asp:TextBox ID="KeyBox" runat="server" /> <asp:Button ID="SearchButton" runat="server" Text="搜索" OnClick="SearchButton_Click" /></p>
     </div>
-    <asp:DataList ID="DataList1" runat="server" RepeatColumns="4" RepeatLayout="Table">
+    <asp:DataList ID="DataList1" runat="server" RepeatColumns="4" RepeatDirection="Horizontal">
         <ItemTemplate>
             <div class="product">
                 <a href="/ShowProduct.aspx?ProductID=<%# Eval("ProductID") %>"><img src="<%# Eval("ProductSmallImageUrl") %>" alt="" /></a>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -39,7 +40,7 @@ namespace MelneNex.Common
 
         /// <summary>The value as an int: whole numbers, numbers with decimals (truncated) and
         /// booleans are read; anything else gives defaultValue[0], or 0.</summary>
-        public static int ToInt32(object obj, params int[] defaultValue)
+        public static int ToInt32(this object obj, params int[] defaultValue)
         {
             int fallback = defaultValue != null && defaultValue.Length > 0 ? defaultValue[0] : 0;
             if (obj == null || obj == DBNull.Value) return fallback;
@@ -53,7 +54,7 @@ namespace MelneNex.Common
         }
 
         /// <summary>The value as a decimal rounded to 2 places (money); 0 when it is no number.</summary>
-        public static decimal ToDecimal2(object obj)
+        public static decimal ToDecimal2(this object obj)
         {
             return Math.Round(ToDecimal(obj), 2, MidpointRounding.AwayFromZero);
         }
@@ -193,6 +194,19 @@ namespace MelneNex.Common
                 for (int i = 0; i < result.Rows.Count; i++) result.Rows[i]["rowid"] = i;
             }
             return result;
+        }
+
+        /// <summary>The rows as a JSON array of objects, one property a column ("[]" for none).</summary>
+        public static string DataTableToJson(this DataTable dt)
+        {
+            var rows = new List<Dictionary<string, object>>();
+            foreach (DataRow row in dt.Rows)
+            {
+                var item = new Dictionary<string, object>();
+                foreach (DataColumn col in dt.Columns) item[col.ColumnName] = row[col] == DBNull.Value ? null : row[col];
+                rows.Add(item);
+            }
+            return new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(rows);
         }
 
         /// <summary>The error as HTML-encoded text for the error page (inner exceptions included).</summary>

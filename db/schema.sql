@@ -536,3 +536,105 @@ CREATE TABLE HLShop_Type_Spec (
     Attributes_Type varchar(100) not null default '',
     sp_id int not null default 0
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Gift cards and VIP cards (the TORTAZO_ pages), and the VIP cards shops give their customers
+-- ---------------------------------------------------------------------------------------------
+-- Holidays: type 1 runs from FestivalBegin to FestivalEnd (saved in the current year); type 0 has no dates.
+CREATE TABLE TORTAZO_UserGiftCardFestival (
+    FestivalName varchar(50) primary key,
+    FestivalType int not null default 0,
+    FestivalBegin timestamp,
+    FestivalEnd timestamp
+);
+
+-- The card designs of each holiday.
+CREATE TABLE TORTAZO_UserGiftCardCategory (
+    id serial primary key,
+    FestivalName varchar(50) not null,
+    Title varchar(100) not null default '',
+    Picture varchar(255) not null default ''
+);
+
+-- The number of card designs of the holiday.
+CREATE OR REPLACE FUNCTION dbo.GetGiftCategoryCount(varchar) RETURNS int
+LANGUAGE sql STABLE AS $$ SELECT count(*)::int FROM dbo.TORTAZO_UserGiftCardCategory WHERE FestivalName = $1 $$;
+
+-- The face values of each holiday's cards; DiscountRate is the bonus in percent.
+CREATE TABLE TORTAZO_UserGiftCardFaceValue (
+    id serial primary key,
+    FestivalName varchar(50) not null,
+    FaceValue numeric(18,2) not null default 0,
+    DiscountRate int not null default 0
+);
+
+-- Gift cards: bought by BuyID, for the member RecieveID (0: none) or ReceiveEmail; Balance is what is left.
+CREATE TABLE TORTAZO_UserGiftCard (
+    id serial primary key,
+    CardNumber varchar(50) not null,
+    Password varchar(50) not null default '',
+    FestivalName varchar(50) default '',
+    Title varchar(100) default '',
+    Picture varchar(255) default '',
+    FaceValue numeric(18,2) not null default 0,
+    Balance numeric(18,2) not null default 0,
+    CouponAmount numeric(18,2) not null default 0,
+    BuyID int not null default 0,
+    BuyTime timestamp not null default getdate(),
+    RecieveID int default 0,
+    ReceiveEmail varchar(200) default '',
+    LeaveWords varchar(500) default ''
+);
+
+CREATE TABLE TORTAZO_UserCardCategory (
+    CardCategory varchar(20) primary key,
+    CardCategoryName varchar(100) not null default ''
+);
+
+-- The VIP cards on sale: DiscountRate is the coupon given with a card, in percent of its face value.
+CREATE TABLE TORTAZO_UserCardStore (
+    id serial primary key,
+    CardCategory varchar(20) not null,
+    FaceValue numeric(18,2) not null default 0,
+    DiscountRate int not null default 0
+);
+
+CREATE TABLE TORTAZO_UserVipCard (
+    id serial primary key,
+    CardNumber varchar(50) not null,
+    CardCategory varchar(20) not null default '',
+    FaceValue numeric(18,2) not null default 0,
+    Balance numeric(18,2) not null default 0,
+    CouponAmount numeric(18,2) not null default 0,
+    PurchaseDate timestamp not null default getdate(),
+    PurchaseUserID int not null default 0
+);
+CREATE INDEX IX_TORTAZO_UserVipCard_User ON TORTAZO_UserVipCard (PurchaseUserID);
+
+-- The uses of cards: CardType '-1' VIP card, '-2' gift card, '-3' lottery voucher.
+CREATE TABLE TORTAZO_UserCardRecord (
+    id serial primary key,
+    CardType varchar(10) not null default '',
+    CardNumber varchar(50) not null default '',
+    UserID int not null default 0,
+    Amount numeric(18,2) not null default 0,
+    UserTime timestamp not null default getdate(),
+    Remark varchar(255) default ''
+);
+
+-- Lottery vouchers: usable up to EffectiveTime.
+CREATE TABLE TORTAZO_UserLotteryCard (
+    id serial primary key,
+    UserID int not null default 0,
+    Balance numeric(18,2) not null default 0,
+    EffectiveTime timestamp,
+    IsDeleted smallint not null default 0
+);
+
+CREATE TABLE HLShop_VIPCard (
+    id serial primary key,
+    ShopID int not null default 0,
+    UserID int not null default 0,
+    Level int not null default 0,
+    AddTime timestamp not null default getdate()
+);

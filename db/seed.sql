@@ -47,8 +47,8 @@ VALUES ('admin', '7fef6171469e80d32c0559f88b377245', '1', 1, 0, '超级管理员
 
 -- Member groups; GroupPower is the comma list of power names the pages check.
 INSERT INTO HL_Group (GroupID, GroupName, GroupIntro, GroupType, GroupPower, AllowUploadSize, maxpaytype, maxproduct, Locked, IsShow, OrderID) VALUES
-(1, '普通会员', '注册后的默认会员组，可以购物和开店', 0, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia', 1024, 5, 100, 0, 1, 1),
-(2, '商家会员', '商家会员，可以使用客户关系、库存和促销管理', 1, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,useclientrelation,stockmanage,promotionmanage', 4096, 10, 1000, 0, 1, 2);
+(1, '普通会员', '注册后的默认会员组，可以购物和开店', 0, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,showgiftcard,showvipcard', 1024, 5, 100, 0, 1, 1),
+(2, '商家会员', '商家会员，可以使用客户关系、库存和促销管理', 1, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,useclientrelation,stockmanage,promotionmanage,showgiftcard,showvipcard', 4096, 10, 1000, 0, 1, 2);
 
 -- Announcements
 INSERT INTO HL_Announce (AnnounceTitle, AnnounceContent, AnnounceOwner, AnnounceType, AnnounceImportant, AnnounceBegin, AnnounceEnd, AddTime) VALUES
@@ -151,6 +151,21 @@ INSERT INTO HL_Dictionary (TableName, FieldName, Title, FieldText, FieldValue) V
 ('HL_ClientAnnal', 'RelationType', '联系方式', '电话联系', '331'),
 ('HL_ClientAnnal', 'RelationType', '联系方式', '上门拜访', '332'),
 ('HL_ClientAnnal', 'RelationType', '联系方式', '邮件联系', '333');
+
+-- Gift-card holidays with their card designs and face values; VIP-card categories and the cards on sale.
+INSERT INTO TORTAZO_UserGiftCardFestival (FestivalName, FestivalType, FestivalBegin, FestivalEnd) VALUES
+('春节', 1, make_date(extract(year FROM getdate())::int, 1, 20), make_date(extract(year FROM getdate())::int, 2, 20)),
+('生日', 0, NULL, NULL);
+INSERT INTO TORTAZO_UserGiftCardCategory (FestivalName, Title, Picture) VALUES
+('春节', '新春快乐', ''),
+('春节', '恭喜发财', ''),
+('生日', '生日快乐', '');
+INSERT INTO TORTAZO_UserGiftCardFaceValue (FestivalName, FaceValue, DiscountRate) VALUES
+('春节', 100, 5), ('春节', 200, 8), ('生日', 50, 0), ('生日', 100, 3);
+INSERT INTO TORTAZO_UserCardCategory (CardCategory, CardCategoryName) VALUES
+('silver', '银卡'), ('gold', '金卡');
+INSERT INTO TORTAZO_UserCardStore (CardCategory, FaceValue, DiscountRate) VALUES
+('silver', 100, 5), ('gold', 500, 10);
 
 -- The serials continue after the ids given above.
 DO $$

@@ -7,7 +7,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using MelneNex.Common;
-using MelneNex.Data.Bll.Blls;
+using static MelneNex.Data.Bll.Blls;
 using MelneNex.Data.Model;
 
 /// <summary>
@@ -36,7 +36,8 @@ public class Admin_TORTAZO_UserGiftCardCategorySet : MelneNex.Web.Admin.Admin
 
                 BindData();
             }
-            catch (Exception ex)
+            // The rights page ends the request by aborting it: that is no load error to report.
+            catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))
             {
                 this.WriteErrMsg("", "页面出错：" + ex.Message, Fetch.Referrer);
                 this.WriteLog("数据加载失败", "进入页面", this.GetType().Module.ToString());

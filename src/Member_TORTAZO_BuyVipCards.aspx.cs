@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using MelneNex.Common;
 using MelneNex.Data.Model;
 using MelneNex.Data.Bll;
-using MelneNex.Data.Bll.Blls;
+using static MelneNex.Data.Bll.Blls;
 
 public partial class Member_TORTAZO_BuyVipCards : MelneNex.Web.Shop.Member.Member
 {

@@ -30,7 +30,8 @@ public partial class Admin_TORTAZO_UserGiftCardFaceValueSet : MelneNex.Web.Admin
                 }
                 BindData();
             }
-            catch (Exception ex)
+            // The rights page ends the request by aborting it: that is no load error to report.
+            catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))
             {
                 WriteErrMsg("", "页面出错：" + ex.Message, Fetch.Referrer);
                 WriteLog("数据加载失败", "进入页面", this.GetType().Module.ToString());

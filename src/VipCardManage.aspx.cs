@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using MelneNex.Common;
 using MelneNex.Data;
-using MelneNex.Data.Bll.Blls;
+using static MelneNex.Data.Bll.Blls;
 using Wuqi.Webdiyer;
 
 using MelneNex.Web.Shop.Member;

@@ -19,17 +19,16 @@ namespace WebApp_deploy
         private TORTAZOWebserviceMember()
         {
         }
-        private static TORTAZOWebserviceMember _instance = null;
         /// <summary>
-        /// Created on the first read and reused after that, so every later caller shares the same
-        /// object.
+        /// A new object on each read, signed in as the request's member: user belongs to one request
+        /// and is not signed in outside a page's life cycle.
         /// </summary>
         public static TORTAZOWebserviceMember instance
         {
             get
             {
-                if (_instance == null)
-                    _instance = new TORTAZOWebserviceMember();
+                TORTAZOWebserviceMember _instance = new TORTAZOWebserviceMember();
+                _instance.user.CheckUserLogin();
                 return _instance;
             }
         }
@@ -61,7 +60,7 @@ namespace WebApp_deploy
                     break;
 
                 case (int)EnumPayType.购物卡或礼品卡:
-                    dt = Blls.bllGiftCard.GetList(" Balance >0 and recieveid=" + user.UserID + " or (BuyID=" + user.UserID + " and(recieveid=0 or recieveid is null))").Tables[0];
+                    dt = Blls.bllGiftCard.GetList(" Balance >0 and (recieveid=" + user.UserID + " or (BuyID=" + user.UserID + " and(recieveid=0 or recieveid is null)))").Tables[0];
                     break;
 
                 case (int)EnumPayType.中奖券:

@@ -1,0 +1,14 @@
+public partial class Member_TORTAZO_BuyVipCards
+{
+    protected global::System.Web.UI.WebControls.Repeater Repeater_Store;
+
+    protected global::System.Web.UI.WebControls.DropDownList DropType;
+
+    protected global::System.Web.UI.WebControls.TextBox txtFaceValueQuery;
+
+    protected global::System.Web.UI.WebControls.TextBox begindate;
+
+    protected global::System.Web.UI.WebControls.TextBox EndDate;
+
+    protected global::System.Web.UI.WebControls.GridView GridView1;
+}

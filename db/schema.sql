@@ -295,6 +295,14 @@ CREATE TABLE HL_User (
     LoginTimes int not null default 0
 );
 CREATE UNIQUE INDEX IX_HL_User_UserName ON HL_User (UserName);
+-- Registration gives a new member the UserID max(UserID)+1 itself (or UCenter's uid): the serial
+-- then moves on past the largest UserID, so that rows added without a UserID don't collide.
+CREATE FUNCTION hl_user_serial() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'), (SELECT max(UserID) FROM dbo.HL_User));
+  RETURN NULL;
+END $$;
+CREATE TRIGGER HL_User_Serial AFTER INSERT ON HL_User FOR EACH STATEMENT EXECUTE FUNCTION hl_user_serial();
 
 CREATE TABLE HL_UserInfo (
     UserInfoID serial primary key,
@@ -535,4 +543,94 @@ CREATE TABLE HLShop_Type_Spec (
     TypeSpecID serial primary key,
     Attributes_Type varchar(100) not null default '',
     sp_id int not null default 0
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Members' points record, site messages, linked sites, the header's navigation and cities,
+-- shopping carts, labels
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_UserExpRecorde (
+    ID serial primary key,
+    UserID int not null,
+    UserEP int not null default 0,
+    CType int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    Remark varchar(500) default ''
+);
+CREATE INDEX IX_HL_UserExpRecorde_UserID ON HL_UserExpRecorde (UserID);
+
+CREATE TABLE HL_Message (
+    MessageID serial primary key,
+    Sender varchar(50) not null default '',
+    Receiver varchar(50) not null default '',
+    Title varchar(200) not null default '',
+    Content text not null default '',
+    SendTime timestamp not null default getdate(),
+    IsRead smallint not null default 0,
+    IsDelReceive smallint not null default 0,
+    IsSend smallint not null default 1,
+    IsDelSend smallint not null default 0,
+    MessageType int not null default 1
+);
+CREATE INDEX IX_HL_Message_Receiver ON HL_Message (Receiver);
+
+-- Linked sites that sign-in is passed on to (Integrate): members' interface and back-office sign-in.
+CREATE TABLE HL_Interface (
+    InterfaceID serial primary key,
+    InterfaceName varchar(100) not null default '',
+    InterfaceUrl varchar(500) not null default '',
+    AdminInterfaceUrl varchar(500) not null default '',
+    AdminLoginOpenType smallint not null default 0
+);
+
+CREATE TABLE HL_Navegate (
+    id serial primary key,
+    title varchar(100) not null default '',
+    position varchar(50) not null default '',
+    link varchar(500) not null default '',
+    order_number bigint not null default 0,
+    remark varchar(200) default ''
+);
+
+-- Cities, each on its own sub-domain of ShopRootUrl; Disable=1 lists it.
+CREATE TABLE CM_Domain (
+    DomainID serial primary key,
+    DomainName varchar(50) not null default '',
+    City varchar(50) not null default '',
+    SortNumber int not null default 0,
+    Disable smallint not null default 1
+);
+
+CREATE TABLE HLShop_ShoppingCarts (
+    CartID serial primary key,
+    userID int not null,
+    productID int not null,
+    productStocks int not null default 0,
+    productPrice numeric(18,2) not null default 0,
+    buyproductNum int not null default 1,
+    productMoney numeric(18,2) not null default 0,
+    InputTime timestamp not null default getdate(),
+    UpdateTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_ShoppingCarts_userID ON HLShop_ShoppingCarts (userID);
+
+-- Labels in templates ({HL.Label ID="Name" }): Define is the definition as XML (LabelDataType,
+-- SqlStr, parms), Template the static HTML or the XSLT for the query's rows.
+CREATE TABLE HL_Label (
+    ID serial primary key,
+    Name varchar(100) not null default '',
+    Type varchar(100) not null default '',
+    LabelIntro varchar(500) default '',
+    LabelDataType varchar(50) not null default 'static',
+    LabelType varchar(50) default '',
+    OutType varchar(50) default '',
+    CacheTime int not null default 0,
+    ConnStr varchar(500) default '',
+    SqlStr text default '',
+    PageSqlStr text default '',
+    Define text default '',
+    Template text default '',
+    OutPutType varchar(50) default '',
+    StaticOutPut varchar(200) default '',
+    UpdateTime timestamp not null default getdate()
 );

@@ -19,12 +19,13 @@ INSERT INTO HL_Config (SiteName, SiteUrl, ShopRootUrl, InstallDir, SiteSpecialDi
 VALUES ('美乐商城', 'http://127.0.0.1:8080/', 'localhost', '/', 'Special/', '/Template/Default', 'Index.html', '网上商城',
     '美乐商城,网上购物,开店,团购,拍卖', '美乐商城：在线购物、开店、团购、拍卖与会员服务的网上商城。',
     '网站正在维护，请稍后再来。', '0', '0', '10', 'melnenex-site-key', 'melnenex-admin-key',
-    '0', '0', '', '0', '', '', '0',
+    '0', '0', '5', '10', '', '', '0',
     '1', '0', '0', '1', '0', '3', '20', '0',
     'admin,administrator,system', '', '1', '', '', '0', '', '1', '',
-    '0', '欢迎您注册成为{0}的会员！', '欢迎您注册成为{0}的会员，您的用户名是{1}。', '0', '0', '0', '0',
-    '127.0.0.1:2525', 'shop@localhost', '', '', 'SmtpMail',
-    '请点击以下链接确认您的邮箱：{0}', '您的密码找回验证码是：{0}', '您的订单{0}已发货。', '您的订单{0}已确认。', '您的订单{0}已付款。',
+    '0', '{$UserName$}，欢迎您注册成为{$SiteName$}的会员！', '<p>{$UserName$}，您好！欢迎您注册成为{$SiteName$}（{$SiteURL$}）的会员。</p><p>您的用户名：{$UserName$}<br />您的密码：{$Password$}<br />密码提示问题：{$Question$}<br />提示答案：{$Answer$}</p>', '0', '0', '0', '0',
+    '127.0.0.1:2525', 'shop@localhost', '', '', '{$SiteName$}会员注册通知',
+    '<p>{$UserName$}，您好！您在{$SiteName$}把电子邮件改为{$Email$}（{$InputTime$}）。</p><p>请打开以下链接确认：<a href="{$SiteURL$}Passport/ActiveAccount.aspx?CheckType=email&amp;UserName={$UserName$}&amp;CheckNum={$CheckNum$}">{$SiteURL$}Passport/ActiveAccount.aspx?CheckType=email&amp;UserName={$UserName$}&amp;CheckNum={$CheckNum$}</a></p>',
+    '<p>{$UserName$}，您好！您在{$SiteName$}申请找回密码（{$InputTime$}）。</p><p>请打开以下链接设置新密码：<a href="{$SiteUrl$}Passport/forget_password.aspx?UserName={$UserName$}&amp;CheckNum={$CheckNum$}">{$SiteUrl$}Passport/forget_password.aspx?UserName={$UserName$}&amp;CheckNum={$CheckNum$}</a></p>', '您的订单{0}已发货。', '您的订单{0}已确认。', '您的订单{0}已付款。',
     '您的订单{0}的款项已收到。', '您的订单{0}已退款。', '您的订单{0}的退货已处理。', '收到商品七日内，商品完好可申请退货。',
     '2088000000000000', 'melnenexalipaykey000000000000000', 'pay@localhost', '1', '0', '1', '1', '1',
     '7|15|30|60', '1', '1', '1', '1', '1', '1', '1',
@@ -160,3 +161,14 @@ BEGIN
   PERFORM setval(pg_get_serial_sequence('hlshop_class', 'classid'), (SELECT max(ClassID) FROM HLShop_Class));
   PERFORM setval(pg_get_serial_sequence('hlshop_spec', 'sp_id'), 2);
 END $$;
+
+-- The site header: navigation links and the hot cities.
+INSERT INTO HL_Navegate (title, position, link, order_number, remark) VALUES
+('首页', 'top', '/index.aspx', 1, ''),
+('商品', 'top', '/ProductList.aspx', 2, ''),
+('店铺', 'top', '/Search_Shop.aspx', 3, ''),
+('团购', 'top', '/Tuan/Index.aspx', 4, ''),
+('积分换购', 'top', '/ProductList.aspx?showProType=5', 5, '');
+INSERT INTO CM_Domain (DomainName, City, SortNumber, Disable) VALUES
+('beijing', '北京', 2, 1),
+('shanghai', '上海', 1, 1);

@@ -19,6 +19,11 @@ public partial class Passport_PasswordManager : MelneNex.Web.Shop.Member.Member
     #region 页面执行顺序
     protected void Page_PreInit(object sender, EventArgs e)
     {
+        if (Fetch.Get("other") != string.Empty)
+            other = Fetch.Get("other");
+        m_ComeUrl = Text.GetComeUrl(Fetch.Get("ComeUrl"));
+        if (m_ComeUrl == string.Empty)
+            m_ComeUrl = config["SiteUrl"].ToString();
         SelectAction();
         try
         {
@@ -107,13 +112,6 @@ public partial class Passport_PasswordManager : MelneNex.Web.Shop.Member.Member
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (Fetch.Get("other") != string.Empty)
-            other = Fetch.Get("other");
-        m_ComeUrl = Text.GetComeUrl(Fetch.Get("ComeUrl"));
-        if (m_ComeUrl == string.Empty)
-            m_ComeUrl = config["SiteUrl"].ToString();
-
-
         if (!IsPostBack)
         {
             if (Fetch.Get("action") == "edit")

@@ -83,7 +83,7 @@ public class Passport_confirm_email : MelneNex.Web.Shop.Member.Member, System.We
 
                     //更新数据
                     string sql;
-                    sql = "update HL_User set Email='" + strEmail.Replace("'", "''") + "' where UserID= " + user.UserID;
+                    sql = "update HL_User set Email='" + strEmail.Replace("'", "''") + "', CheckNum='" + s_CheckNum + "' where UserID= " + user.UserID;
                     int ER = conn.Execute(sql);
 
                     if (config["HLIntegration"].ToString() == "1")

@@ -13,7 +13,8 @@ namespace MelneNex.Web
     public class MelneNex_Root : Page
     {
         protected Conn conn = new Conn();
-        protected OnlineUser user = new OnlineUser();
+        /// <summary>The signed-in member (public: the site header reads it from a page it builds).</summary>
+        public OnlineUser user = new OnlineUser();
         protected OnlineAdmin admin = new OnlineAdmin();
 
         /// <summary>The site settings (HL_Config).</summary>
@@ -109,6 +110,32 @@ namespace MelneNex.Web
         {
             object kept = Session["CheckCode"];
             return kept != null && code != "" && string.Equals(kept.ToString(), code, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>A random check number of 8 letters and digits (activation, e-mail and password links).</summary>
+        public string MakePassword()
+        {
+            return Text.MakePassword();
+        }
+
+        /// <summary>Closes the page's connection before the page stops early.</summary>
+        public void Finish()
+        {
+            conn.CloseConn();
+        }
+
+        /// <summary>The security questions a member picks from (PassPort/QuestionList, split at '|').</summary>
+        public string[] GetQuestionList()
+        {
+            return Language.Get("PassPort/QuestionList").Split('|');
+        }
+
+        /// <summary>The name's length lies between min and max, a Chinese (non-ASCII) character counting 2.</summary>
+        public bool CheckNameLength(string name, int min, int max)
+        {
+            int length = 0;
+            foreach (char c in name ?? "") length += c > 127 ? 2 : 1;
+            return length >= min && length <= max;
         }
 
         protected override void OnUnload(EventArgs e)

@@ -257,24 +257,7 @@ namespace MelneNex.Web
         /// </summary>
         public string ShowPagePanel(string linkHead)
         {
-            string head = linkHead ?? "";
-            int pages = Math.Max(1, (recordCount + pageSize - 1) / pageSize);
-            StringBuilder sb = new StringBuilder();
-            sb.Append("<div class=\"pagePanel\">共 " + recordCount + " 篇文章 每页 " + pageSize + " 篇 第 " + pageIndex + "/" + pages + " 页 ");
-            Func<int, string, string> link = (page, text) => "<a href=\"?Page=" + page + head + "\">" + text + "</a> ";
-            if (pageIndex > 1)
-                sb.Append(link(1, "首页")).Append(link(pageIndex - 1, "上一页"));
-            else
-                sb.Append("首页 上一页 ");
-            int from = Math.Max(1, pageIndex - 4), to = Math.Min(pages, pageIndex + 4);
-            for (int i = from; i <= to; i++)
-                sb.Append(i == pageIndex ? "<b>" + i + "</b> " : link(i, i.ToString()));
-            if (pageIndex < pages)
-                sb.Append(link(pageIndex + 1, "下一页")).Append(link(pages, "尾页"));
-            else
-                sb.Append("下一页 尾页");
-            sb.Append("</div>");
-            return sb.ToString();
+            return Paging.Html(recordCount, pageSize, pageIndex, linkHead, "文章", "篇", true);
         }
 
         /// <summary>

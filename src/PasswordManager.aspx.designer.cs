@@ -1,0 +1,20 @@
+public partial class Passport_PasswordManager
+{
+    protected global::System.Web.UI.WebControls.Panel ModifyQuestionZone;
+
+    protected global::System.Web.UI.WebControls.Panel ChangePasswordZone;
+
+    protected global::System.Web.UI.WebControls.DropDownList H_SaveQuestion;
+
+    protected global::System.Web.UI.WebControls.Panel SaveQuestionZone;
+
+    protected global::System.Web.UI.WebControls.Panel EditQuestionZone;
+
+    protected global::System.Web.UI.WebControls.Label H_UserQuestion;
+
+    protected global::System.Web.UI.WebControls.PlaceHolder fieldId;
+
+    protected global::System.Web.UI.WebControls.PlaceHolder fieldzq;
+
+    protected global::System.Web.UI.WebControls.TextBox H_UserEmail;
+}

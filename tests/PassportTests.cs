@@ -352,4 +352,65 @@ public class PassportTests
         Assert.Equal("两次输入的密码不一致！", Message(page));
         Assert.Equal(SignedIn.Md5("pass1234"), Db.Scalar("select Password from HL_User where UserID=" + m.id));
     }
+
+    /// <summary>The ids of the member centre's blocks the page shows (li elements with an id).</summary>
+    static string[] Blocks(PageResult page) => Regex.Matches(page.Html, "<li id=\"(\\w+)\"").Select(m => m.Groups[1].Value).ToArray();
+
+    [Fact]
+    public async Task MemberCentreShowsTheBlocksOfTheMembersGroup()
+    {
+        var (buyer, _, name) = SignedIn.Member(1);
+        var (trader, _, _) = SignedIn.Member(2);
+
+        var page = await buyer.GetAsync("/Member/Index.aspx");
+        var traderPage = await trader.GetAsync("/Member/Index.aspx");
+
+        Assert.Contains("会员中心：" + name, page.Html);
+        Assert.Equal(new[] { "Lbuyer", "Lsaler", "Lmanageshop", "OpenShop", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(page));
+        Assert.Equal(new[] { "Lbuyer", "LClientRelation", "Lsaler", "Lmanageshop", "OpenShop", "LStock", "LPromotion_ProductScore", "LPromotion_ProductPromotion",
+            "LPromotion_ManageOrder", "LPromotion_SaleView", "LPromotion_SaleOrderView", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(traderPage));
+        Assert.Contains("href=\"/Passport/PasswordManager.aspx\"", page.Html);
+    }
+
+    [Fact]
+    public async Task MemberCentreOffersAShopOwnerTheShopLinksInsteadOfOpeningOne()
+    {
+        var (site, id, _) = SignedIn.Member();
+        Db.Execute("update HL_User set ShopID=77 where UserID=" + id);
+
+        var page = await site.GetAsync("/Member/Index.aspx?mainurl=Shop_BuyOrder.aspx");
+
+        Assert.Contains($"href=\"../Store/ShopIndex.aspx?ShopID=77&amp;SalerID={id}\"", page.Html);
+        Assert.Contains($"href=\"../Store/ShopEdit.aspx?ShopID=77&amp;SalerID={id}\"", page.Html);
+        Assert.Contains("Lmyshop", Blocks(page));
+        Assert.DoesNotContain("OpenShop", Blocks(page));
+        Assert.Contains("<iframe name=\"main\" src=\"shop_buyorder.aspx\"", page.Html);
+    }
+
+    [Fact]
+    public async Task HeaderShowsCitiesNavigationClassesAndTheMembersCartCount()
+    {
+        var (site, id, _) = SignedIn.Member();
+        var carts = new[] { 5, 6 }.Select(p => Convert.ToInt32(Db.Scalar("insert into HLShop_ShoppingCarts(userID,productID) values(@u,@p) returning CartID", ("u", id), ("p", p)))).ToArray();
+
+        var page = await site.GetAsync("/Passport/confirm_email.aspx");
+        var visitor = await new Site().GetAsync("/Passport/Login.aspx");
+
+        Assert.Contains("<a  href='http://beijing.localhost'>北京</a>", page.Html);
+        Assert.Matches("href=\"/index.aspx\">首页</a>.*href=\"/ProductList.aspx\">商品</a>", page.Html);
+        Assert.Matches("服装服饰</a>\\s*<a href=\"/ProductList.aspx\\?classid=2\">女装</a>\\s*<a href=\"/ProductList.aspx\\?classid=4\">连衣裙</a>", page.Html);
+        Assert.Contains("<span id=\"Top1_LabelShopCarNum\">2</span>", page.Html);
+        Assert.Contains($"setSendAndPayment.aspx?shopcartID={carts[0]},{carts[1]}", page.Html);
+        Assert.Contains("<span id=\"Top1_LabelShopCarNum\">0</span>", visitor.Html);
+    }
+
+    [Fact]
+    public async Task HeaderSearchGoesToTheProductList()
+    {
+        var site = new Site();
+        var page = await site.PostBackAsync("/Passport/Login.aspx", new() { ["txtProductName"] = "连衣裙" }, "btnSearchService");
+
+        Assert.Equal("/ProductList.aspx", page.Url.AbsolutePath);
+        Assert.Equal("连衣裙", Uri.UnescapeDataString(page.Url.Query).Replace("?productname=", ""));
+    }
 }

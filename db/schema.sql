@@ -749,6 +749,9 @@ CREATE TABLE HLShop_VIPCard (
     UserID int not null default 0,
     Level int not null default 0,
     AddTime timestamp not null default getdate()
+);
+
+-- ---------------------------------------------------------------------------------------------
 -- Members' points record, site messages, linked sites, the header's navigation and cities,
 -- shopping carts, labels
 -- ---------------------------------------------------------------------------------------------

@@ -22,7 +22,7 @@ public class GroupBuyTests
         => AddProduct(name, 3, 100, "TeamNum=2,TeamNumber1=2,TeamPrice1=90,TeamNumber2=5,TeamPrice2=" + price + (set == "" ? "" : "," + set));
 
     static int AddClass(string name, int parentId) => Convert.ToInt32(Db.Scalar(
-        "insert into HLShop_Class(ClassName,ParentID) values(@n,@p) returning ClassID", ("n", name), ("p", parentId)));
+        "insert into HLShop_Class(ClassName,ParentID,RootID) values(@n,@p,1000) returning ClassID", ("n", name), ("p", parentId)));
 
     static int Count(string html, string text) => Regex.Matches(html, Regex.Escape(text)).Count;
 

@@ -21,7 +21,7 @@ public class HomeTests
 
     /// <summary>A class row under the given parent (0 = root), with the parent path the code keeps.</summary>
     static int AddClass(string name, int parentId) => Convert.ToInt32(Db.Scalar(
-        "insert into HLShop_Class(ClassName,ParentID,ParentPath) values(@n,@p,coalesce((select ParentPath||','||ClassID from HLShop_Class where ClassID=@p),'0')) returning ClassID",
+        "insert into HLShop_Class(ClassName,ParentID,RootID,ParentPath) values(@n,@p,1000,coalesce((select ParentPath||','||ClassID from HLShop_Class where ClassID=@p),'0')) returning ClassID",
         ("n", name), ("p", parentId)));
 
     [Fact]

@@ -536,3 +536,129 @@ CREATE TABLE HLShop_Type_Spec (
     Attributes_Type varchar(100) not null default '',
     sp_id int not null default 0
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Ads: zones and their ads (scripts under ~/AD/), regional ads, promotion clicks
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_ADZone (
+    ZoneID serial primary key,
+    ZoneName varchar(100) not null default '',
+    ZoneJsName varchar(200) not null default '',
+    ZoneType int not null default 1,
+    ZoneWidth int not null default 0,
+    ZoneHeight int not null default 0,
+    ZoneIntro varchar(500) default '',
+    Active smallint not null default 1
+);
+
+CREATE TABLE HL_AD (
+    ADID serial primary key,
+    ZoneID varchar(200) not null default '',
+    ADType int not null default 1,
+    ADName varchar(100) not null default '',
+    ImgUrl varchar(500) default '',
+    ImgWidth int not null default 0,
+    ImgHeight int not null default 0,
+    FlashWmode int not null default 0,
+    ADIntro text default '',
+    LinkUrl varchar(500) default '',
+    LinkTarget int not null default 1,
+    LinkAlt varchar(200) default '',
+    Priority int not null default 1,
+    CountView smallint not null default 1,
+    CountClick smallint not null default 1,
+    Views int not null default 0,
+    Clicks int not null default 0,
+    AddTime timestamp not null default getdate(),
+    EndTime timestamp,
+    Passed smallint not null default 0
+);
+
+CREATE TABLE CM_Advertisement (
+    AdID serial primary key,
+    AdName varchar(100) not null default '',
+    AdLocation varchar(50) not null default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    Area varchar(50) default '',
+    SortID int not null default -1,
+    BeginTime timestamp,
+    EndTime timestamp,
+    LinkUrl varchar(500) default '',
+    LinkTip varchar(200) default '',
+    ImgPath varchar(500) default '',
+    AdIntro text default '',
+    Enabled smallint not null default 1,
+    IsDel smallint not null default 1,
+    CreateTime timestamp not null default getdate()
+);
+
+CREATE TABLE HL_AdsClickRecorde (
+    ID serial primary key,
+    CreateTime timestamp not null default getdate(),
+    ComeIP varchar(50) default '',
+    ComeUrl varchar(1000) default '',
+    AddPoint int not null default 0,
+    UserID int not null default 0
+);
+
+-- Members' point changes (UserEP: the signed change; CType: why)
+CREATE TABLE HL_UserExpRecorde (
+    ID serial primary key,
+    UserID int not null default 0,
+    UserEP int not null default 0,
+    CType int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    Remark varchar(500) default ''
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Provinces, cities and areas (a row with an empty Area is a city); Flag 1 = open on the site
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_CityArea (
+    ID serial primary key,
+    Province varchar(50) not null default '',
+    City varchar(50) not null default '',
+    Area varchar(50) not null default '',
+    AreaCode varchar(20) default '',
+    Flag smallint not null default 1
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Specials, template projects and their skins (CSS files under ~/Skin/<SkinDir>)
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Special (
+    SpecialID serial primary key,
+    ClassID varchar(50) default '',
+    SpecialName varchar(100) not null default '',
+    SpecialDir varchar(100) not null default '',
+    Readme text default '',
+    Tips varchar(500) default '',
+    SpecialPicUrl varchar(500) default '',
+    Template varchar(200) default '',
+    SkinID int not null default -1,
+    OpenType int not null default 0,
+    MaxPerPage int not null default 20,
+    OrderID int not null default 0,
+    IsElite smallint not null default 0,
+    IsVisible smallint not null default 1,
+    CreateTime timestamp not null default getdate()
+);
+
+CREATE TABLE HL_TemplateProject (
+    TemplateProjectID serial primary key,
+    TemplateProjectName varchar(100) not null default '',
+    SkinDir varchar(100) not null default '',
+    IsDefault smallint not null default 0
+);
+
+CREATE TABLE HL_Skin (
+    SkinID serial primary key,
+    SkinName varchar(100) not null default '',
+    SkinType varchar(50) not null default '',
+    ProjectName varchar(100) not null default '',
+    SkinPath varchar(200) not null default '',
+    SkinPreviewImg varchar(500) default '',
+    IsDefault smallint not null default 0,
+    CreateTime timestamp not null default getdate()
+);

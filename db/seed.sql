@@ -152,6 +152,34 @@ INSERT INTO HL_Dictionary (TableName, FieldName, Title, FieldText, FieldValue) V
 ('HL_ClientAnnal', 'RelationType', '联系方式', '上门拜访', '332'),
 ('HL_ClientAnnal', 'RelationType', '联系方式', '邮件联系', '333');
 
+-- Ads: one banner zone (script AD/Zone_Banner.js) with an approved picture ad
+INSERT INTO HL_ADZone (ZoneID, ZoneName, ZoneJsName, ZoneType, ZoneWidth, ZoneHeight, ZoneIntro, Active) VALUES
+(1, '首页横幅', 'Zone_Banner.js', 1, 760, 90, '首页顶部的横幅广告', 1);
+INSERT INTO HL_AD (ADID, ZoneID, ADType, ADName, ImgUrl, ImgWidth, ImgHeight, LinkUrl, LinkTarget, LinkAlt, Priority, EndTime, Passed) VALUES
+(1, '1', 1, '美乐商城开业', '/AD/Images/banner.gif', 760, 90, '/index.aspx', 1, '美乐商城开业大酬宾', 1, getdate() + interval '10 year', 1);
+
+-- Regional ads
+INSERT INTO CM_Advertisement (AdName, AdLocation, Province, City, Area, BeginTime, EndTime, LinkUrl, LinkTip, ImgPath, AdIntro, Enabled) VALUES
+('北京地区推荐', '首页横幅', '北京市', '', '', getdate(), getdate() + interval '1 year', '/index.aspx', '示例商家', '/AD/Images/banner.gif', '北京地区的推荐商家', 1);
+
+-- Provinces, cities and areas
+INSERT INTO HLShop_CityArea (Province, City, Area, Flag) VALUES
+('北京市', '北京市', '', 1), ('北京市', '北京市', '东城区', 1), ('北京市', '北京市', '西城区', 1), ('北京市', '北京市', '朝阳区', 1),
+('上海市', '上海市', '', 1), ('上海市', '上海市', '黄浦区', 1), ('上海市', '上海市', '浦东新区', 1),
+('广东省', '广州市', '', 1), ('广东省', '广州市', '天河区', 1), ('广东省', '广州市', '越秀区', 1),
+('广东省', '深圳市', '', 1), ('广东省', '深圳市', '南山区', 1), ('广东省', '深圳市', '福田区', 1),
+('浙江省', '杭州市', '', 1), ('浙江省', '杭州市', '西湖区', 1), ('浙江省', '宁波市', '', 0);
+
+-- The template project in use and its special skin
+INSERT INTO HL_TemplateProject (TemplateProjectName, SkinDir, IsDefault) VALUES ('默认方案', 'Default', 1);
+INSERT INTO HL_Skin (SkinName, SkinType, ProjectName, SkinPath, IsDefault) VALUES
+('专题默认风格', 'Special', '默认方案', '/Special/default.css', 1),
+('店铺默认风格', 'Shop', '默认方案', '/Shop/default.css', 1);
+
+-- Specials
+INSERT INTO HL_Special (SpecialName, SpecialDir, Readme, Tips, SkinID, OpenType, MaxPerPage, IsElite, IsVisible) VALUES
+('春季促销专题', 'spring', '<p>春季促销活动的文章汇总。</p>', '春季促销', -1, 0, 20, 1, 1);
+
 -- The serials continue after the ids given above.
 DO $$
 BEGIN
@@ -159,4 +187,6 @@ BEGIN
   PERFORM setval(pg_get_serial_sequence('hlshop_module', 'id'), (SELECT max(id) FROM HLShop_Module));
   PERFORM setval(pg_get_serial_sequence('hlshop_class', 'classid'), (SELECT max(ClassID) FROM HLShop_Class));
   PERFORM setval(pg_get_serial_sequence('hlshop_spec', 'sp_id'), 2);
+  PERFORM setval(pg_get_serial_sequence('hl_adzone', 'zoneid'), (SELECT max(ZoneID) FROM HL_ADZone));
+  PERFORM setval(pg_get_serial_sequence('hl_ad', 'adid'), (SELECT max(ADID) FROM HL_AD));
 END $$;

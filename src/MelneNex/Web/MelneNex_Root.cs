@@ -111,6 +111,12 @@ namespace MelneNex.Web
             return kept != null && code != "" && string.Equals(kept.ToString(), code, StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>Closes the page's connection, before a page ends the response early.</summary>
+        public void Finish()
+        {
+            conn.CloseConn();
+        }
+
         protected override void OnUnload(EventArgs e)
         {
             conn.Dispose();

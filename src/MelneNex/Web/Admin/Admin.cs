@@ -26,5 +26,13 @@ namespace MelneNex.Web.Admin
                 conn.CreateParameter("@Module", System.Data.DbType.String, module),
                 conn.CreateParameter("@IP", System.Data.DbType.String, Fetch.UserIp));
         }
+
+        /// <summary>The text of some HTML: tags dropped, &amp;nbsp; as a space, runs of white space as one.</summary>
+        public string HtmlReplace(string html)
+        {
+            string text = System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>", "");
+            text = System.Web.HttpUtility.HtmlDecode(text.Replace("&nbsp;", " "));
+            return System.Text.RegularExpressions.Regex.Replace(text, @"\s+", " ").Trim();
+        }
     }
 }

@@ -60,7 +60,7 @@ public class SeltaRa_Admin_HelpManage : MelneNex.Web.Admin.Admin
         // A null resolver keeps the loader from fetching external DTDs or entities named in the
         // file.
         xmlDoc.XmlResolver = null;
-        xmlDoc.Load(Server.MapPath("~/") + "App_Data\\Help.config");
+        xmlDoc.Load(Server.MapPath("~/") + "App_Data/Help.config");
 
 
         DataTable dt = new DataTable();
@@ -86,7 +86,7 @@ public class SeltaRa_Admin_HelpManage : MelneNex.Web.Admin.Admin
     {
         XmlDocument xmlDoc = new XmlDocument();
         xmlDoc.XmlResolver = null;
-        xmlDoc.Load(Server.MapPath("~/") + "App_Data\\Help.config");
+        xmlDoc.Load(Server.MapPath("~/") + "App_Data/Help.config");
 
 
         DataTable dt = new DataTable();
@@ -117,7 +117,7 @@ public class SeltaRa_Admin_HelpManage : MelneNex.Web.Admin.Admin
 
         XmlDocument xmlDoc = new XmlDocument();
         xmlDoc.XmlResolver = null;
-        xmlDoc.Load(Server.MapPath("~/") + "App_Data\\Help.config");
+        xmlDoc.Load(Server.MapPath("~/") + "App_Data/Help.config");
         // O_TxtSys holds the key the topic was loaded under, so it can be found even when the key
         // was edited.
         XmlNode node = xmlDoc.SelectSingleNode("root/" + txtO_Msys.Text);
@@ -147,7 +147,7 @@ public class SeltaRa_Admin_HelpManage : MelneNex.Web.Admin.Admin
 
         try
         {
-            xmlDoc.Save(Server.MapPath("~/") + "App_Data\\Help.config");
+            xmlDoc.Save(Server.MapPath("~/") + "App_Data/Help.config");
 
         }
         catch (Exception ex)
@@ -188,7 +188,7 @@ public class SeltaRa_Admin_HelpManage : MelneNex.Web.Admin.Admin
 
         XmlDocument xmlDoc = new XmlDocument();
         xmlDoc.XmlResolver = null;
-        xmlDoc.Load(Server.MapPath("~/") + "App_Data\\Help.config");
+        xmlDoc.Load(Server.MapPath("~/") + "App_Data/Help.config");
         XmlNode node = xmlDoc.SelectSingleNode("root/" + txtsys.Text);
         if (node != null)
         {
@@ -210,7 +210,7 @@ public class SeltaRa_Admin_HelpManage : MelneNex.Web.Admin.Admin
 
         try
         {
-            xmlDoc.Save(Server.MapPath("~/") + "App_Data\\Help.config");
+            xmlDoc.Save(Server.MapPath("~/") + "App_Data/Help.config");
 
         }
         catch (Exception ex)
@@ -234,13 +234,13 @@ public class SeltaRa_Admin_HelpManage : MelneNex.Web.Admin.Admin
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(Server.MapPath("~/") + "App_Data\\Help.config");
+                xmlDoc.Load(Server.MapPath("~/") + "App_Data/Help.config");
                 XmlNode node = xmlDoc.SelectSingleNode("root/" + id);
 
                 xmlDoc.DocumentElement.RemoveChild(node);
                 try
                 {
-                    xmlDoc.Save(Server.MapPath("~/") + "App_Data\\Help.config");
+                    xmlDoc.Save(Server.MapPath("~/") + "App_Data/Help.config");
                 }
                 catch (Exception ex)
                 {

@@ -355,7 +355,7 @@ public partial class SeltaRa_Admin_ShopIndexArticle : MelneNex.Web.Admin.Admin, 
     /// <param name="e"></param>
     protected void GridView1_DataBound(object sender, EventArgs e)
     {
-        string BaseUrl = "";
+        string BaseUrl = InstallDir;
         foreach (GridViewRow Row in this.GridView1.Rows)
         {
             if (Row.RowType == DataControlRowType.DataRow)
@@ -400,7 +400,7 @@ public partial class SeltaRa_Admin_ShopIndexArticle : MelneNex.Web.Admin.Admin, 
                 // Only articles linking to themselves get a preview URL. The article id is taken
                 // from the second cell of the row.
                 if (link.Text == "本文章链接")
-                    Detail.NavigateUrl = BaseUrl + "Shop/Article/Index.aspx?aid=" + Row.Cells[1].Text;
+                    Detail.NavigateUrl = BaseUrl + "ShowArticle.aspx?id=" + Row.Cells[1].Text;
 
                 // Stored status 0, 1 and -1 map to localized labels. Any other value is shown as
                 // unknown.

@@ -7,7 +7,6 @@ using System.Data;
 using MelneNex.Common;
 using MelneNex.Web;
 using MelneNex.Web.DataHelper;
-using MelneNex.Web.UserControls;
 
 public partial class SeltaRa_CM_Ad_Update : MelneNex.Web.Admin.Admin
 {
@@ -388,8 +387,8 @@ public partial class SeltaRa_CM_Ad_Update : MelneNex.Web.Admin.Admin
     /// </summary>
     protected void rblAddArea_SelectedIndexChanged(object sender, EventArgs e)
     {
-        // Only toggles visibility. Hidden lists keep their selection, and the save passes all
-        // three SelectedValues whatever level was chosen.
+        // Only toggles visibility. Hidden lists keep their selection; the save stores only the
+        // levels chosen.
         RadioButtonList rbl = (RadioButtonList)(sender);
         string tt = rbl.SelectedValue;
         switch (tt)
@@ -514,7 +513,7 @@ public partial class SeltaRa_CM_Ad_Update : MelneNex.Web.Admin.Admin
         CM_AD_Manage adMange = new CM_AD_Manage();
         // -1 is passed positionally in both add and update calls. Convert.ToDateTime throws on
         // unparsable date text. The start-before-end check only runs on update.
-        if (adMange.AddAdvertisment(txtAdName.Text.Trim(), ddlLocation.SelectedValue, ddlAddProvince.SelectedValue, ddlAddCity.SelectedValue, ddlAddArea.SelectedValue, -1, Convert.ToDateTime(this.txtBeginTime.Value), Convert.ToDateTime(TxtEndTime.Text), txtLinkUrl.Text.Trim(), txtLinkTip.Text.Trim(), ImgUrlAdd.Value, txtIntroduce.Text, (cbEnable.Checked ? 1 : 0)))
+        if (adMange.AddAdvertisment(txtAdName.Text.Trim(), ddlLocation.SelectedValue, ddlAddProvince.SelectedValue, rblAddArea.SelectedValue == "1" ? "" : ddlAddCity.SelectedValue, rblAddArea.SelectedValue == "3" ? ddlAddArea.SelectedValue : "", -1, Convert.ToDateTime(this.txtBeginTime.Value), Convert.ToDateTime(TxtEndTime.Text), txtLinkUrl.Text.Trim(), txtLinkTip.Text.Trim(), ImgUrlAdd.Value, txtIntroduce.Text, (cbEnable.Checked ? 1 : 0)))
         {
             // Both choices navigate away, so the form is never left showing the submitted values.
             this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "msg", "<script>if(confirm('是否继续添加？')){location.href='CM_Ad_Update.aspx?act=add&MenuID=7&MenuName=服务&FileName=添加广告'}else{location.href='CM_Ad_Manage.aspx?MenuID=7&MenuName=服务&FileName=添加广告'}</script>");
@@ -575,7 +574,7 @@ public partial class SeltaRa_CM_Ad_Update : MelneNex.Web.Admin.Admin
         }
 
         CM_AD_Manage adMange = new CM_AD_Manage();
-        if (adMange.UpdateAdvertisment(Request.QueryString["adid"], UtxtAdName.Text.Trim(), UddlLocation.SelectedValue, ddlUpdateProvince.SelectedValue, ddlUpdateCity.SelectedValue, ddlUpdateArea.SelectedValue, -1, Convert.ToDateTime(UtxtBeginDate.Text), Convert.ToDateTime(UtxtEndDate.Text), UtxtLinkUrl.Text.Trim(), UtxtLinkTip.Text.Trim(), ImgUrlUpdate.Value, UtxtIntro.Text, (UcbEnable.Checked ? 1 : 0)))
+        if (adMange.UpdateAdvertisment(Request.QueryString["adid"], UtxtAdName.Text.Trim(), UddlLocation.SelectedValue, ddlUpdateProvince.SelectedValue, rblUpdateArea.SelectedValue == "1" ? "" : ddlUpdateCity.SelectedValue, rblUpdateArea.SelectedValue == "3" ? ddlUpdateArea.SelectedValue : "", -1, Convert.ToDateTime(UtxtBeginDate.Text), Convert.ToDateTime(UtxtEndDate.Text), UtxtLinkUrl.Text.Trim(), UtxtLinkTip.Text.Trim(), ImgUrlUpdate.Value, UtxtIntro.Text, (UcbEnable.Checked ? 1 : 0)))
         {
             // adid is URL-encoded here because it comes straight from the query string into the
             // script URL.

@@ -36,10 +36,9 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
         {
             float curAd = 0;
             float allAd = 0;
-            // Cells 4 and 5 must hold plain integers at this point; cell 4 is only replaced by
-            // zone names further down this loop, after the ratio is computed.
+            // Cells 5 (clicks) and 7 (views) hold plain integers; cell 4 holds the zone ids.
             curAd = (int)int.Parse(GridView1.Rows[i].Cells[5].Text);
-            allAd = (int)int.Parse(GridView1.Rows[i].Cells[4].Text);
+            allAd = (int)int.Parse(GridView1.Rows[i].Cells[7].Text);
 
             if (allAd != 0)
             {
@@ -100,7 +99,6 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
             }
             catch { }
 
-            // Replaced last, because the percentage above parses this same cell as a number.
             GridView1.Rows[i].Cells[4].Text = GetZoneNameByZoneID(GridView1.Rows[i].Cells[4].Text);
         }
     }
@@ -253,8 +251,6 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
 
 
             }
-            // This sits inside the loop, so it runs once for every row, checked or not.
-            MessageBox.Show(this, "审核成功！");
         }//end foreach
         if (id != "")
         {
@@ -262,6 +258,7 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
             aIdList = id.Remove(id.Length - 1);
             AdBll ab = new AdBll();
             ab.PassedAd(true, aIdList);
+            MessageBox.Show(this, "审核成功！");
         }
         //dataBind
         AdDatasource.Update();
@@ -322,13 +319,13 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
 
 
             }
-            MessageBox.Show(this, "反审核成功！");
         }//end foreach
         if (id != "")
         {
             aIdList = id.Remove(id.Length - 1);
             AdBll ab = new AdBll();
             ab.PassedAd(false, aIdList);
+            MessageBox.Show(this, "反审核成功！");
         }
         //dataBind
         AdDatasource.Update();
@@ -395,7 +392,7 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
         //dataBind
         AdDatasource.Update();
         // The message is shown even when no row was checked.
-        MessageBox.Show(this, "审核成功");
+        MessageBox.Show(this, "删除成功");
     }
 
     /// <summary>
@@ -421,7 +418,7 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
         // catches a failure here.
         string Path = az.GetSingeAdZone(int.Parse(ZoneID)).Rows[0]["ZoneJsName"].ToString();
         // Zone scripts live in an AD folder beside the parent of the current folder.
-        Path = Server.MapPath("..") + "\\AD\\" + Path;
+        Path = Server.MapPath("..") + "/AD/" + Path;
 
         StringBuilder str1 = new StringBuilder();
         StringBuilder strBld1 = new StringBuilder();
@@ -429,9 +426,8 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
         try
         {
 
-            // Read with the system default code page but written back as GB2312; the two match
-            // only where the default is GB2312.
-            using (StreamReader sr = new StreamReader(Path, Encoding.Default))
+            // Read and written back as GB2312.
+            using (StreamReader sr = new StreamReader(Path, Encoding.GetEncoding("GB2312")))
             {
                 while ((row = sr.ReadLine()) != null)
                 {
@@ -561,14 +557,14 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
             Path = az.GetSingeAdZone(int.Parse(ZoneID)).Rows[0]["ZoneJsName"].ToString();
         }
         catch { return; }
-        Path = Server.MapPath("..") + "\\AD\\" + Path;
+        Path = Server.MapPath("..") + "/AD/" + Path;
         StringBuilder str1 = new StringBuilder();
         StringBuilder strBld1 = new StringBuilder();
         string row;
         try
         {
 
-            using (StreamReader sr = new StreamReader(Path, Encoding.Default))
+            using (StreamReader sr = new StreamReader(Path, Encoding.GetEncoding("GB2312")))
             {
                 while ((row = sr.ReadLine()) != null)
                 {

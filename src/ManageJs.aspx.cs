@@ -61,7 +61,7 @@ public partial class SeltaRa_Admin_ManageJs : MelneNex.Web.Admin.Admin
     {
         // The resolved path must stay under the AD folder; a ZoneType such as "..\x" resolves
         // outside it and yields null, so the editor panel is never shown for it.
-        string baseDir = Path.GetFullPath(Server.MapPath("..") + "\\AD\\");
+        string baseDir = Path.GetFullPath(Server.MapPath("..") + "/AD/");
         string fullPath = Path.GetFullPath(baseDir + zoneType);
         // The base path ends with a separator, so a sibling folder whose name merely begins with
         // "AD" cannot pass this prefix test.
@@ -73,9 +73,8 @@ public partial class SeltaRa_Admin_ManageJs : MelneNex.Web.Admin.Admin
     }
     protected void BandJsCode(string JsFileName)
     {
-        // Read with the system default ANSI code page, while saving uses GB2312; both match only
-        // on servers whose default code page is GB2312.
-        using (StreamReader sr = new StreamReader(JsFileName, System.Text.Encoding.Default))
+        // Read as GB2312, as saving writes it.
+        using (StreamReader sr = new StreamReader(JsFileName, System.Text.Encoding.GetEncoding("GB2312")))
         {
             string codes;
             while ((codes = sr.ReadLine()) != null)
@@ -89,41 +88,41 @@ public partial class SeltaRa_Admin_ManageJs : MelneNex.Web.Admin.Admin
     }
     protected void GetFileSize()
     {
-        if (System.IO.File.Exists(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Banner.js"))
+        if (System.IO.File.Exists(Server.MapPath("..") + "/AD/ADTemplate/Template_Banner.js"))
         {
-            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Banner.js");
+            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "/AD/ADTemplate/Template_Banner.js");
 
             // Integer division on long before converting to decimal, so sizes are truncated whole
             // units of 1000 bytes: 2999 bytes shows as 2, and anything under 1000 shows as 0.
             FileSize1 = fileInfo.Length / 1000;
         }
-        if (System.IO.File.Exists(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Pop.js"))
+        if (System.IO.File.Exists(Server.MapPath("..") + "/AD/ADTemplate/Template_Pop.js"))
         {
-            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Pop.js");
+            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "/AD/ADTemplate/Template_Pop.js");
 
             FileSize2 = fileInfo.Length / 1000;
         }
-        if (System.IO.File.Exists(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Move.js"))
+        if (System.IO.File.Exists(Server.MapPath("..") + "/AD/ADTemplate/Template_Move.js"))
         {
-            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Move.js");
+            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "/AD/ADTemplate/Template_Move.js");
 
             FileSize3 = fileInfo.Length / 1000;
         }
-        if (System.IO.File.Exists(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Fixed.js"))
+        if (System.IO.File.Exists(Server.MapPath("..") + "/AD/ADTemplate/Template_Fixed.js"))
         {
-            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Fixed.js");
+            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "/AD/ADTemplate/Template_Fixed.js");
 
             FileSize4 = fileInfo.Length / 1000;
         }
-        if (System.IO.File.Exists(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Float.js"))
+        if (System.IO.File.Exists(Server.MapPath("..") + "/AD/ADTemplate/Template_Float.js"))
         {
-            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Float.js");
+            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "/AD/ADTemplate/Template_Float.js");
 
             FileSize5 = fileInfo.Length / 1000;
         }
-        if (System.IO.File.Exists(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Code.js"))
+        if (System.IO.File.Exists(Server.MapPath("..") + "/AD/ADTemplate/Template_Code.js"))
         {
-            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "\\AD\\ADTemplate\\Template_Code.js");
+            FileInfo fileInfo = new FileInfo(Server.MapPath("..") + "/AD/ADTemplate/Template_Code.js");
 
             FileSize6 = fileInfo.Length / 1000;
         }

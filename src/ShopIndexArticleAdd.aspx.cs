@@ -335,7 +335,7 @@ public partial class SeltaRa_Admin_ShopIndexArticleAdd : MelneNex.Web.Admin.Admi
             xml.XmlResolver = null;
             // After a successful update the chosen template is also written to the site config as
             // the Article template.
-            string strFile = (Server.MapPath("~/") + "\\App_Data\\SiteConfig.config");
+            string strFile = (Server.MapPath("~/") + "/App_Data/SiteConfig.config");
             xml.Load(strFile);
             XmlNode xn = xml.SelectSingleNode("SiteConfigInfo/" + "TemplateSetList" + "/" + "Article" + "");
             xn.InnerText = TemplatePath; ;

@@ -63,8 +63,8 @@ public partial class SeltaRa_Admin_AddAnnounce : MelneNex.Web.Admin.Admin
                 auth=admin.AdminName;
             }
             this.txtzuozhe.Text =auth;
-            this.dropImportant.SelectedValue = dt.Rows[0]["AnnounceType"].ToString();
-            this.droptype.SelectedValue = dt.Rows[0]["AnnounceImportant"].ToString();
+            this.dropImportant.SelectedValue = dt.Rows[0]["AnnounceImportant"].ToString();
+            this.droptype.SelectedValue = dt.Rows[0]["AnnounceType"].ToString();
 
 
         }

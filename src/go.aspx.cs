@@ -8,7 +8,6 @@ using System.Data;
 using MelneNex.Common;
 using MelneNex.Data.Model;
 using System.Data.SqlClient;
-using AspNetPager;
 using MelneNex.Web;
 
 public partial class Go : MelneNex.Web.MelneNex_Root

@@ -23,7 +23,7 @@ namespace MelneNex.Web
             string Sign = "";
             string R = "";
 
-            Sign = Text.Md5(Ip + "_" + "YOUR_SIGN_SALT" + "_" + UID);
+            Sign = Text.Md5(Ip + "_SIGN_SALT_" + UID);
             R = "<html><head><title></title><script language='javascript'>\n";
             R += "    if(top != self){\n";
             R += "        alert('不允许嵌套代码；如果您是正常浏览该网页看到此信息，请联系我们。');\n";
@@ -33,8 +33,8 @@ namespace MelneNex.Web
             R +="    }\n";
             R +="</script></head><body></body></html>";
 
-            Response.Cookies["nordelia"].Value = Sign;
-            Response.Cookies["nordelia"].Expires = DateTime.Now.AddHours(1);
+            Response.Cookies["itnet"].Value = Sign;
+            Response.Cookies["itnet"].Expires = DateTime.Now.AddHours(1);
 
             Response.Write(R);
         }

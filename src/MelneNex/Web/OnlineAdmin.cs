@@ -38,9 +38,10 @@ namespace MelneNex.Web
             int id = StaticFun.ToInt32(Fetch.GetCookies("Melnenex_AdminID"));
             string password = Fetch.GetCookies("Melnenex_AdminPassword");
             if (id <= 0 || password == "") return false;
-            Conn conn = new Conn();
-            DataTable dt = conn.GetDataTable("select * from HL_Admin where AdminID=" + id + " and Password=@Password and IsLocked=0",
-                conn.CreateParameter("@Password", DbType.String, password));
+            DataTable dt;
+            using (Conn conn = new Conn())
+                dt = conn.GetDataTable("select * from HL_Admin where AdminID=" + id + " and Password=@Password and IsLocked=0",
+                    conn.CreateParameter("@Password", DbType.String, password));
             if (dt.Rows.Count == 0) return false;
             Load(dt.Rows[0]);
             return loggedIn = true;
@@ -90,8 +91,9 @@ namespace MelneNex.Web
 
         private DataTable Groups()
         {
-            return new Conn().GetDataTable("select * from HL_AdminGroup where ','+@GroupIDs+',' like '%,'+cast(GroupID as varchar)+',%'",
-                new Conn().CreateParameter("@GroupIDs", DbType.String, StaticFun.IsNull(row["GroupIDs"])));
+            using (Conn conn = new Conn())
+                return conn.GetDataTable("select * from HL_AdminGroup where ','+@GroupIDs+',' like '%,'+cast(GroupID as varchar)+',%'",
+                    conn.CreateParameter("@GroupIDs", DbType.String, StaticFun.IsNull(row["GroupIDs"])));
         }
 
         /// <summary>A super administrator has every right; others the rights of their groups.</summary>

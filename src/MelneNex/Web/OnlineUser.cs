@@ -52,7 +52,8 @@ namespace MelneNex.Web
 
         public void GetUserInfor()
         {
-            DataTable dt = new Conn().GetDataTable("select * from HL_UserInfo where UserID=" + UserID);
+            DataTable dt;
+            using (Conn conn = new Conn()) dt = conn.GetDataTable("select * from HL_UserInfo where UserID=" + UserID);
             userInforRes = dt.Rows.Count > 0 ? dt.Rows[0] : null;
         }
 
@@ -84,9 +85,10 @@ namespace MelneNex.Web
             int id = StaticFun.ToInt32(Fetch.GetCookies("Melnenex_UserID"));
             string password = Fetch.GetCookies("Melnenex_Password");
             if (id <= 0 || password == "") return false;
-            Conn conn = new Conn();
-            DataTable dt = conn.GetDataTable("select * from HL_User where UserID=" + id + " and Password=@Password and IsLocked=0",
-                conn.CreateParameter("@Password", DbType.String, password));
+            DataTable dt;
+            using (Conn conn = new Conn())
+                dt = conn.GetDataTable("select * from HL_User where UserID=" + id + " and Password=@Password and IsLocked=0",
+                    conn.CreateParameter("@Password", DbType.String, password));
             if (dt.Rows.Count == 0) return false;
             Load(dt.Rows[0]);
             return loggedIn = true;
@@ -144,8 +146,8 @@ namespace MelneNex.Web
         /// <summary>A HL_User row has that value in that column (the column is one of the code's own names).</summary>
         public bool CheckUserExist(string field, string value)
         {
-            Conn conn = new Conn();
-            return conn.ExecuteCount("select count(*) from HL_User where " + field + "=@Value", conn.CreateParameter("@Value", DbType.String, value)) > 0;
+            using (Conn conn = new Conn())
+                return conn.ExecuteCount("select count(*) from HL_User where " + field + "=@Value", conn.CreateParameter("@Value", DbType.String, value)) > 0;
         }
 
         private DataRow Group
@@ -154,7 +156,8 @@ namespace MelneNex.Web
             {
                 if (group == null)
                 {
-                    DataTable dt = new Conn().GetDataTable("select * from HL_Group where GroupID=" + GroupID);
+                    DataTable dt;
+                    using (Conn conn = new Conn()) dt = conn.GetDataTable("select * from HL_Group where GroupID=" + GroupID);
                     if (dt.Rows.Count > 0) group = dt.Rows[0];
                 }
                 return group;

@@ -43,11 +43,17 @@ public class Site
     public Task<PageResult> PostBackAsync(string pathOrHtml, Dictionary<string, string> fields, string buttonName)
         => PostAsync(pathOrHtml, fields, buttonName, null, null);
 
+    /// <summary>Posts the form back as multipart/form-data (as a form with a file input does), with these files
+    /// (field name or id -> file name and bytes); every other file input goes as an empty file.</summary>
+    public Task<PageResult> PostMultipartAsync(string pathOrHtml, Dictionary<string, string> fields, string buttonName, Dictionary<string, (string fileName, byte[] data)> files)
+        => PostAsync(pathOrHtml, fields, buttonName, null, null, files ?? new());
+
     /// <summary>Posts the form back as a LinkButton does: __EVENTTARGET / __EVENTARGUMENT, no button.</summary>
     public Task<PageResult> PostBackAsync(string pathOrHtml, Dictionary<string, string> fields, string eventTarget, string eventArgument)
         => PostAsync(pathOrHtml, fields, null, eventTarget, eventArgument ?? "");
 
-    async Task<PageResult> PostAsync(string pathOrHtml, Dictionary<string, string> fields, string button, string target, string argument)
+    async Task<PageResult> PostAsync(string pathOrHtml, Dictionary<string, string> fields, string button, string target, string argument,
+        Dictionary<string, (string fileName, byte[] data)> files = null)
     {
         string html = pathOrHtml; Uri pageUrl = Last?.Url;
         if (!pathOrHtml.Contains('<')) { var p = await GetAsync(pathOrHtml); html = p.Html; pageUrl = p.Url; }
@@ -57,6 +63,7 @@ public class Site
         var data = new List<KeyValuePair<string, string>>();
         var names = new List<string>();
         var buttons = new Dictionary<string, (string type, string value)>();
+        var fileInputs = new List<string>();
         foreach (Match m in Regex.Matches(body, @"<input\b[^>]*>", RegexOptions.IgnoreCase))
         {
             var a = Attrs(m.Value);
@@ -64,6 +71,7 @@ public class Site
             string type = a.GetValueOrDefault("type", "text").ToLowerInvariant(), value = a.GetValueOrDefault("value", "");
             names.Add(name);
             if (type is "submit" or "image" or "button" or "reset") { buttons[name] = (type, value); continue; }
+            if (type == "file") fileInputs.Add(name);
             if (type == "file" || (type is "checkbox" or "radio" && !a.ContainsKey("checked"))) continue;
             data.Add(new(name, type is "checkbox" or "radio" && !a.ContainsKey("value") ? "on" : value));
         }
@@ -97,7 +105,23 @@ public class Site
         if (target != null) { Set("__EVENTTARGET", Resolve(target)); Set("__EVENTARGUMENT", argument); }
         var action = WebUtility.HtmlDecode(Attrs(form.Groups[1].Value).GetValueOrDefault("action", ""));
         var to = new Uri(pageUrl ?? new Uri(Url + "/"), action == "" ? (pageUrl?.ToString() ?? "") : action);
-        return await SendAsync(Http, new HttpRequestMessage(HttpMethod.Post, to) { Content = new FormUrlEncodedContent(data) });
+        HttpContent content = new FormUrlEncodedContent(data);
+        if (files != null)
+        {
+            var multipart = new MultipartFormDataContent();
+            foreach (var kv in data) multipart.Add(new StringContent(kv.Value), kv.Key);
+            foreach (var input in fileInputs)
+            {
+                var file = files.FirstOrDefault(f => Resolve(f.Key) == input).Value;
+                var part = new ByteArrayContent(file.data ?? Array.Empty<byte>());
+                part.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data")
+                    { Name = "\"" + input + "\"", FileName = "\"" + (file.fileName ?? "") + "\"" };
+                part.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                multipart.Add(part);
+            }
+            content = multipart;
+        }
+        return await SendAsync(Http, new HttpRequestMessage(HttpMethod.Post, to) { Content = content });
     }
 
     async Task<PageResult> SendAsync(HttpClient client, HttpRequestMessage req)

@@ -444,7 +444,7 @@ public class AdTests
         {
             var admin = SignedIn.Admin();
             var list = await admin.GetAsync("/SeltaRa/Admin_ManageJs.aspx");
-            Assert.Matches(@"横幅</td><td>[1-9]\d*</td>", list.Html);
+            Assert.Matches(@"横幅</td><td>\d+</td><td><a href=""Admin_ManageJs.aspx\?ZoneType=ADTemplate/Template_Banner.js"">", list.Html);
 
             var form = await admin.GetAsync("/SeltaRa/Admin_ManageJs.aspx?ZoneType=" + Path.GetFileName(file));
             Assert.Contains("new ZoneAD(", form.Html);

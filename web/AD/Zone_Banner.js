@@ -1,5 +1,6 @@
-// Ad zone script template (Banner: shows an ad in the page where the zone script is included): a zone script is this code, then "var ZoneAD_<id> = new ZoneAD(<id>);",
-// the ads' blocks (ZoneAD_<id>.AddAD(objAD)) and a last line "ZoneAD_<id>.Show();".
+// Ad zone scripts: the code every zone shares. A zone script is this code, then one of the
+// ADTemplate/Template_*.js (the zone's Show), then "var ZoneAD_<id> = new ZoneAD(<id>);", the ads'
+// blocks (ZoneAD_<id>.AddAD(objAD)) and a last line "ZoneAD_<id>.Show();".
 function ObjectAD() {
     this.ADID = 0; this.ADType = 1; this.ADName = ""; this.ImgUrl = ""; this.ImgWidth = 0; this.ImgHeight = 0;
     this.FlashWmode = 0; this.ADIntro = ""; this.LinkUrl = ""; this.LinkTarget = 1; this.LinkAlt = "";
@@ -39,6 +40,7 @@ ZoneAD.prototype.Pick = function () {
     for (i = 0; i < this.ADs.length; i++) { r -= Math.max(1, this.ADs[i].Priority); if (r < 0) return this.ADs[i]; }
     return null;
 };
+// Ad zone template Banner: the Show of a zone script, which follows ADCommon.js.
 // Shows the zone in the page where the zone script is included.
 ZoneAD.prototype.Show = function () {
     var o = this.Pick();

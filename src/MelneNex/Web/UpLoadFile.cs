@@ -44,6 +44,14 @@ namespace MelneNex.Web
             return Path.GetExtension(upload.PostedFile.FileName).ToLowerInvariant();
         }
 
+        // Something was posted and it has one of the extensions; else ErrString says which is wrong.
+        private bool Accepts(FileUpload upload, string[] extensions, string what)
+        {
+            ErrString = !Posted(upload) ? "没有选择上传的" + what + "！"
+                : Array.IndexOf(extensions, Extension(upload)) < 0 ? "上传的" + what + "格式错误！" : "";
+            return ErrString == "";
+        }
+
         private static string SitePath(string path)
         {
             return "/" + (path ?? "").Replace('\\', '/').TrimStart('~', '/');
@@ -98,17 +106,7 @@ namespace MelneNex.Web
         /// </summary>
         public string UploadPic(FileUpload upload, DataRow config, string oldPath)
         {
-            ErrString = "";
-            if (!Posted(upload))
-            {
-                ErrString = "没有选择上传的图片！";
-                return "";
-            }
-            if (Array.IndexOf(Pictures, Extension(upload)) < 0)
-            {
-                ErrString = "上传的图片格式错误！";
-                return "";
-            }
+            if (!Accepts(upload, Pictures, "图片")) return "";
             string path = Target(oldPath, SaveInFoder == "" ? "/UpLoadFile/Product/" : SaveInFoder, NewFileName, Extension(upload));
             int width = config == null ? 0 : StaticFun.ToInt32(config["SamllPic_DefaultWidth"]);
             int height = config == null ? 0 : StaticFun.ToInt32(config["SamllPic_DefaultHieght"]);
@@ -149,17 +147,7 @@ namespace MelneNex.Web
         /// </summary>
         public string UploadVideo(FileUpload upload, DataRow config, string oldPath)
         {
-            ErrString = "";
-            if (!Posted(upload))
-            {
-                ErrString = "没有选择上传的视频！";
-                return "";
-            }
-            if (Array.IndexOf(Videos, Extension(upload)) < 0)
-            {
-                ErrString = "上传的视频格式错误！";
-                return "";
-            }
+            if (!Accepts(upload, Videos, "视频")) return "";
             string path = Target(Path.GetExtension(oldPath ?? "").ToLowerInvariant() == Extension(upload) ? oldPath : "",
                 SaveInFoder == "" ? "/UpLoadFile/Video/" : SaveInFoder, NewFileName, Extension(upload));
             myfile = upload;

@@ -4,12 +4,13 @@ using MelneNex.Common;
 namespace MelneNex.Web
 {
     /// <summary>
-    /// A member's points (HL_User.UserEP) and their record (HL_UserExpRecorde: UserID, UserEP signed,
-    /// CType, CreateTime, Remark). Works on the caller's connection, so inside its transaction too.
+    /// Members' points (HL_User.UserEP) and their record (HL_UserExpRecorde: ID, UserID, UserEP
+    /// (the signed change), CType (why), CreateTime, Remark). Works on the page's Conn, inside its
+    /// transaction when one is open.
     /// </summary>
     public class UserExpAction
     {
-        /// <summary>Why points changed (HL_UserExpRecorde.CType): 0 lost, 1 gained through goods.</summary>
+        /// <summary>Why points change when goods are returned: the buyer gets back, the seller loses.</summary>
         public enum eExpChangeType
         {
             LossProduct = 0,
@@ -23,30 +24,40 @@ namespace MelneNex.Web
             this.conn = conn;
         }
 
-        /// <summary>Records points the member got (the caller changes HL_User.UserEP itself).</summary>
-        public bool AddUserExp(int userID, int exp, int cType, string remark)
+        /// <summary>Records points the member was given (the caller has added them to UserEP itself).</summary>
+        public bool AddUserExp(int UserID, int Exp, int CType, string Remark)
         {
-            return conn.Execute("insert into HL_UserExpRecorde(UserID,UserEP,CType,CreateTime,Remark) values(" + userID + "," + exp + "," + cType + ",getdate(),@Remark)",
-                conn.CreateParameter("@Remark", DbType.String, remark ?? "")) > 0;
+            return Record(UserID, Exp, CType, Remark);
         }
 
-        /// <summary>Adds (sign "+") or takes (sign "-") the points from HL_User.UserEP and records the change.</summary>
-        public bool AddUserExpSql(int userID, int exp, int cType, string remark, string sign)
+        /// <summary>Adds (<paramref name="sign"/> "+") or takes ("-") the points from the member's UserEP and records the change.</summary>
+        public bool AddUserExpSql(int UserID, int Exp, int CType, string Remark, string sign)
         {
-            int change = sign == "-" ? -exp : exp;
-            if (conn.Execute("update HL_User set UserEP=UserEP+(" + change + ") where UserID=" + userID) == 0) return false;
-            return AddUserExp(userID, change, cType, remark);
+            int change = sign == "-" ? -Exp : Exp;
+            if (conn.Execute("update HL_User set UserEP=isnull(UserEP,0)+@Change where UserID=@UserID",
+                conn.CreateParameter("@Change", DbType.Int32, change),
+                conn.CreateParameter("@UserID", DbType.Int32, UserID)) <= 0) return false;
+            return Record(UserID, change, CType, Remark);
         }
 
-        public bool AddUserExpSql(int userID, int exp, eExpChangeType cType, string remark, string sign)
+        public bool AddUserExpSql(int UserID, int Exp, eExpChangeType CType, string Remark, string sign)
         {
-            return AddUserExpSql(userID, exp, (int)cType, remark, sign);
+            return AddUserExpSql(UserID, Exp, (int)CType, Remark, sign);
         }
 
-        /// <summary>As AddUserExpSql, inside the transaction the caller opened on the connection.</summary>
-        public bool AddUserExpTransaction(int userID, int exp, int cType, string remark, string sign)
+        /// <summary>As AddUserExpSql, inside the transaction the page opened on its Conn.</summary>
+        public bool AddUserExpTransaction(int UserID, long Exp, int CType, string Remark, string sign)
         {
-            return AddUserExpSql(userID, exp, cType, remark, sign);
+            return AddUserExpSql(UserID, (int)Exp, CType, Remark, sign);
+        }
+
+        private bool Record(int UserID, int change, int CType, string Remark)
+        {
+            return conn.Execute("insert into HL_UserExpRecorde(UserID,UserEP,CType,CreateTime,Remark) values(@UserID,@UserEP,@CType,getdate(),@Remark)",
+                conn.CreateParameter("@UserID", DbType.Int32, UserID),
+                conn.CreateParameter("@UserEP", DbType.Int32, change),
+                conn.CreateParameter("@CType", DbType.Int32, CType),
+                conn.CreateParameter("@Remark", DbType.String, Remark ?? "")) > 0;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Xml;
 
@@ -7,7 +8,8 @@ namespace MelneNex.Common
     /// <summary>
     /// The site's message texts, from the XML files under web/Language/: Common.xml (Get), Admin.xml
     /// (GetAdminMsg) and Member.xml (GetMemberMsg). A key is the element path, e.g. "PassPort/LoginErr";
-    /// the arguments fill {0}, {1}, ... A key with no text comes back as itself.
+    /// the arguments fill {0}, {1}, ... (without arguments the placeholders are left out). A key with no
+    /// text comes back as itself.
     /// </summary>
     public static class Language
     {
@@ -27,7 +29,7 @@ namespace MelneNex.Common
             }
             XmlNode node = doc.DocumentElement.SelectSingleNode(key);
             if (node == null) return key;
-            return args.Length == 0 ? node.InnerText : string.Format(node.InnerText, args);
+            return args.Length == 0 ? Regex.Replace(node.InnerText, @"\{\d+\}", "") : string.Format(node.InnerText, args);
         }
 
         public static string Get(string key, params string[] args)

@@ -8,7 +8,8 @@ namespace MelneNex.Common
 {
     /// <summary>
     /// Data access through the provider that web.config names for MelnenexConnectionString.
-    /// A command text without white space is a stored procedure's name.
+    /// A command text without white space is a stored procedure's name. Outside a transaction each
+    /// call gives its connection back to the pool when it is done, so a Conn never disposed holds none.
     /// </summary>
     public class Conn : IDisposable
     {
@@ -44,15 +45,24 @@ namespace MelneNex.Common
             return cmd;
         }
 
+        private void Release()
+        {
+            if (transaction == null && connection != null) connection.Close();
+        }
+
         public DataSet GetDataSet(string sql, params IDbDataParameter[] parameters)
         {
             DataSet ds = new DataSet();
-            using (DbCommand cmd = Command(sql, parameters))
+            try
             {
-                DbDataAdapter adapter = factory.CreateDataAdapter();
-                adapter.SelectCommand = cmd;
-                adapter.Fill(ds);
+                using (DbCommand cmd = Command(sql, parameters))
+                {
+                    DbDataAdapter adapter = factory.CreateDataAdapter();
+                    adapter.SelectCommand = cmd;
+                    adapter.Fill(ds);
+                }
             }
+            finally { Release(); }
             if (ds.Tables.Count == 0) ds.Tables.Add();
             return ds;
         }
@@ -64,34 +74,46 @@ namespace MelneNex.Common
 
         public IDataReader GetReader(string sql, params IDbDataParameter[] parameters)
         {
-            return Command(sql, parameters).ExecuteReader();
+            return Command(sql, parameters).ExecuteReader(transaction == null ? CommandBehavior.CloseConnection : CommandBehavior.Default);
         }
 
         public object GetScalar(string sql, params IDbDataParameter[] parameters)
         {
-            using (DbCommand cmd = Command(sql, parameters))
+            try
             {
-                object value = cmd.ExecuteScalar();
-                return value == DBNull.Value ? null : value;
+                using (DbCommand cmd = Command(sql, parameters))
+                {
+                    object value = cmd.ExecuteScalar();
+                    return value == DBNull.Value ? null : value;
+                }
             }
+            finally { Release(); }
         }
 
         /// <summary>Runs the text as the given CommandType (1 = Text, 4 = StoredProcedure).</summary>
         public object GetScalar(string sql, int commandType)
         {
-            using (DbCommand cmd = Command(sql, null))
+            try
             {
-                cmd.CommandType = (CommandType)commandType;
-                object value = cmd.ExecuteScalar();
-                return value == DBNull.Value ? null : value;
+                using (DbCommand cmd = Command(sql, null))
+                {
+                    cmd.CommandType = (CommandType)commandType;
+                    object value = cmd.ExecuteScalar();
+                    return value == DBNull.Value ? null : value;
+                }
             }
+            finally { Release(); }
         }
 
         /// <summary>Returns the number of rows affected.</summary>
         public int Execute(string sql, params IDbDataParameter[] parameters)
         {
-            using (DbCommand cmd = Command(sql, parameters))
-                return cmd.ExecuteNonQuery();
+            try
+            {
+                using (DbCommand cmd = Command(sql, parameters))
+                    return cmd.ExecuteNonQuery();
+            }
+            finally { Release(); }
         }
 
         /// <summary>The first cell of the result as a number (0 when there is none).</summary>
@@ -116,12 +138,14 @@ namespace MelneNex.Common
         {
             if (transaction != null) transaction.Commit();
             transaction = null;
+            Release();
         }
 
         public void Rollback()
         {
             if (transaction != null) transaction.Rollback();
             transaction = null;
+            Release();
         }
 
         public IDbDataParameter CreateParameter(string name, DbType type, object value)

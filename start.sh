@@ -75,7 +75,7 @@ fi
 
 # --- FastCGI (Mono) ---
 if ! alive fastcgi; then
-  MELNENEX_DB_PORT=$DB_PORT setsid env -u MONO_IOMAP fastcgi-mono-server4 /applications=/:"$ROOT/web" \
+  MELNENEX_DB_PORT=$DB_PORT MELNENEX_SMS_LOG=$RUN_DIR/sms.log setsid env -u MONO_IOMAP fastcgi-mono-server4 /applications=/:"$ROOT/web" \
     /socket=tcp:127.0.0.1:"$FCGI_PORT" /logfile="$RUN_DIR/fastcgi-server.log" /loglevels=Standard \
     >"$RUN_DIR/fastcgi.log" 2>&1 </dev/null & echo $! >"$RUN_DIR/fastcgi.pid"
   wait_port "$FCGI_PORT"

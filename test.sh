@@ -11,5 +11,5 @@ trap './start.sh stop' EXIT
 ./start.sh
 SITE_URL=http://127.0.0.1:$PORT \
 DB_CONN="Host=127.0.0.1;Port=$DB_PORT;Database=melnenex;Username=postgres;Search Path=dbo,public" \
-MAIL_DIR=$RUN_DIR/mail \
+MAIL_DIR=$RUN_DIR/mail SMS_LOG=$RUN_DIR/sms.log \
   dotnet test tests/Tests.csproj

@@ -536,3 +536,185 @@ CREATE TABLE HLShop_Type_Spec (
     Attributes_Type varchar(100) not null default '',
     sp_id int not null default 0
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Provinces, cities and districts: a row names a city (Area '') or one of its districts;
+-- Flag 1 = the city is opened on the site.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_CityArea (
+    ID serial primary key,
+    Province varchar(50) not null default '',
+    City varchar(50) not null default '',
+    Area varchar(50) not null default '',
+    ZipCode varchar(20) not null default '',
+    Flag smallint not null default 1
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Customer relations (CRM) of the shop owners: customers, their contacts, a company customer's
+-- details, records of contact, appointment reminders and services. The coded columns hold
+-- HL_Dictionary.FieldValue; Owner is the member's UserID, Inputer/Creater/Processor a UserName.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Client (
+    ClientID serial primary key,
+    ParentID int not null default 0,
+    ClientNum varchar(50) default '',
+    ClientType varchar(50) default '',
+    ClientName varchar(200) default '',
+    ShortedForm varchar(100) default '',
+    Area varchar(50) default '',
+    ClientField varchar(50) default '',
+    ValueLevel varchar(50) default '',
+    CreditLevel varchar(50) default '',
+    Importance varchar(50) default '',
+    ConnectionLevel varchar(50) default '',
+    GroupID varchar(50) default '',
+    SourceType varchar(50) default '',
+    PeriodType varchar(50) default '',
+    Remark text default '',
+    VisitTimes int not null default 0,
+    LastVisitTime timestamp,
+    LastRelationTime timestamp,
+    CreateTime timestamp default getdate(),
+    UpdateTime timestamp default getdate(),
+    Owner int not null default 0,
+    IsBusiness varchar(50) default ''
+);
+CREATE INDEX IX_HL_Client_Owner ON HL_Client (Owner);
+
+CREATE TABLE HL_ClientContacter (
+    ContacterID serial primary key,
+    ClientID int not null default 0,
+    Owner int not null default 0,
+    UserName varchar(50) default '',
+    TrueName varchar(50) default '',
+    Title varchar(50) default '',
+    UserType varchar(50) default '',
+    Sex int not null default 0,
+    Birthday timestamp,
+    NativePlace varchar(100) default '',
+    Nation varchar(50) default '',
+    IDCard varchar(50) default '',
+    Marriage int not null default 0,
+    Family varchar(500) default '',
+    Income varchar(50) default '',
+    Education varchar(50) default '',
+    GraduateFrom varchar(100) default '',
+    InterestsOfLife varchar(500) default '',
+    InterestsOfCulture varchar(500) default '',
+    InterestsOfAmusement varchar(500) default '',
+    InterestsOfSport varchar(500) default '',
+    InterestsOfOther varchar(500) default '',
+    Company varchar(200) default '',
+    Department varchar(100) default '',
+    Position varchar(100) default '',
+    Operation varchar(200) default '',
+    CompanyAddress varchar(200) default '',
+    Country varchar(50) default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    Districts varchar(50) default '',
+    Address varchar(200) default '',
+    ZipCode varchar(20) default '',
+    HomePhone varchar(50) default '',
+    OfficePhone varchar(50) default '',
+    Mobile varchar(50) default '',
+    Fax varchar(50) default '',
+    Email varchar(100) default '',
+    Homepage varchar(200) default '',
+    QQ varchar(50) default '',
+    MSN varchar(100) default '',
+    Yahoo varchar(100) default '',
+    UC varchar(50) default '',
+    CreateTime timestamp default getdate(),
+    UpdateTime timestamp default getdate()
+);
+CREATE INDEX IX_HL_ClientContacter_Client ON HL_ClientContacter (ClientID);
+
+CREATE TABLE HL_ClientCompany (
+    CompanyID serial primary key,
+    ClientID int not null default 0,
+    CompanyName varchar(200) default '',
+    Country varchar(50) default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    Districts varchar(50) default '',
+    Address varchar(200) default '',
+    ZipCode varchar(20) default '',
+    Phone varchar(50) default '',
+    Fax varchar(50) default '',
+    Homepage varchar(200) default '',
+    BankOfDeposit varchar(100) default '',
+    BankAccount varchar(50) default '',
+    TaxNum varchar(50) default '',
+    StatusInField varchar(50) default '',
+    CompanySize varchar(50) default '',
+    BusinessScope text default '',
+    AnnualSales varchar(50) default '',
+    ManagementForms varchar(50) default '',
+    RegisteredCapital varchar(50) default '',
+    CompanyIntro text default '',
+    CompanyPic varchar(200) default ''
+);
+
+CREATE TABLE HL_ClientAnnal (
+    ClientAnnalID serial primary key,
+    ClientID int not null default 0,
+    Contacter varchar(50) default '',
+    RelationType varchar(50) default '',
+    RelationTime timestamp,
+    AnnalTime timestamp default getdate(),
+    AnnalContent text default '',
+    Inputer varchar(50) default ''
+);
+
+CREATE TABLE HL_ClientRemindItem (
+    RemindId serial primary key,
+    CorrelativeClient int not null default 0,
+    CorrelativeContacter varchar(50) default '',
+    Creater varchar(50) default '',
+    CreateTime timestamp default getdate(),
+    RemindTime timestamp,
+    RelationType varchar(50) default '',
+    RemindContent text default '',
+    RemindByEmail smallint not null default 0,
+    RemindBySms smallint not null default 0,
+    RemindByTips smallint not null default 0,
+    Status smallint not null default 0
+);
+
+CREATE TABLE HL_ClientServiceItem (
+    ItemID serial primary key,
+    ClientID int not null default 0,
+    ContacterID int not null default 0,
+    ServiceTitle varchar(200) default '',
+    ServiceType varchar(50) default '',
+    ServiceMode varchar(50) default '',
+    ServiceTime timestamp,
+    TakeTime varchar(50) default '',
+    ServiceContent text default '',
+    ServiceResult varchar(50) default '',
+    Remark varchar(500) default '',
+    ServicePoint int not null default 0,
+    Processor varchar(50) default '',
+    Inputer varchar(50) default ''
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Members' identity applications (Shop_Application): IdentifyType 1 person, 2 company;
+-- IdentifyDetail "Name#value" items joined by '$'; Status 9 waiting, 1 passed, -1 refused.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_Application (
+    IdentifyID serial primary key,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    IdentifyType int not null default 0,
+    IdentifyDetail text default '',
+    IdentifyImg varchar(500) default '',
+    Remark varchar(500) default '',
+    Status int not null default 0,
+    Checker varchar(50) default '',
+    Editor varchar(50) default '',
+    AddTime timestamp default getdate(),
+    UpdateTime timestamp default getdate()
+);

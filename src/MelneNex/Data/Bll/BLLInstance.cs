@@ -1,0 +1,31 @@
+namespace MelneNex.Data.Bll
+{
+    /// <summary>Shared instances of the business classes, for the pages that reach them as BLLInstance.BllX.</summary>
+    public static class BLLInstance
+    {
+        private static readonly ClientAnnal clientAnnal = new ClientAnnal();
+        private static readonly ClientRemindItem clientRemindItem = new ClientRemindItem();
+        private static readonly ClientServiceItemBll clientServiceItem = new ClientServiceItemBll();
+        private static readonly ClientByPage clientByPage = new ClientByPage();
+
+        public static ClientAnnal BllClientAnnal
+        {
+            get { return clientAnnal; }
+        }
+
+        public static ClientRemindItem BllClientRemindItem
+        {
+            get { return clientRemindItem; }
+        }
+
+        public static ClientServiceItemBll BllClientServiceItem
+        {
+            get { return clientServiceItem; }
+        }
+
+        public static ClientByPage BllClientByPage
+        {
+            get { return clientByPage; }
+        }
+    }
+}

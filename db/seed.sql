@@ -85,7 +85,8 @@ INSERT INTO HLshop_spec_value (sp_id, sp_value_name, sp_value_sort) VALUES
 INSERT INTO HLShop_Type_Spec (Attributes_Type, sp_id) VALUES ('服装', 1), ('服装', 2), ('数码', 1);
 
 -- The data dictionary: the choices of the CRM pages' lists. FieldValue is unique over the
--- whole dictionary, so each list has its own range of numbers.
+-- whole dictionary, so each list has its own range of numbers; IsBusiness and the unsolved
+-- Result keep the values the CRM pages write themselves (IsBusiness_0/1, Result_no).
 INSERT INTO HL_Dictionary (TableName, FieldName, Title, FieldText, FieldValue) VALUES
 ('HL_Client', 'ClientType', '客户类别', '个人客户', '101'),
 ('HL_Client', 'ClientType', '客户类别', '企业客户', '102'),
@@ -115,8 +116,8 @@ INSERT INTO HL_Dictionary (TableName, FieldName, Title, FieldText, FieldValue) V
 ('HL_Client', 'PeriodType', '阶段', '潜在客户', '191'),
 ('HL_Client', 'PeriodType', '阶段', '意向客户', '192'),
 ('HL_Client', 'PeriodType', '阶段', '成交客户', '193'),
-('HL_Client', 'IsBusiness', '是否成交', '已成交', '201'),
-('HL_Client', 'IsBusiness', '是否成交', '未成交', '202'),
+('HL_Client', 'IsBusiness', '是否成交', '已成交', 'IsBusiness_1'),
+('HL_Client', 'IsBusiness', '是否成交', '未成交', 'IsBusiness_0'),
 ('HL_ClientContacter', 'Sex', '性别', '男', '211'),
 ('HL_ClientContacter', 'Sex', '性别', '女', '212'),
 ('HL_ClientContacter', 'Marriage', '婚姻状况', '未婚', '221'),
@@ -147,10 +148,24 @@ INSERT INTO HL_Dictionary (TableName, FieldName, Title, FieldText, FieldValue) V
 ('HL_ClientServiceItem', 'TakeTime', '花费时间', '一小时', '312'),
 ('HL_ClientServiceItem', 'TakeTime', '花费时间', '半天', '313'),
 ('HL_ClientServiceItem', 'Result', '服务结果', '已解决', '321'),
-('HL_ClientServiceItem', 'Result', '服务结果', '未解决', '322'),
+('HL_ClientServiceItem', 'Result', '服务结果', '未解决', 'Result_no'),
 ('HL_ClientAnnal', 'RelationType', '联系方式', '电话联系', '331'),
 ('HL_ClientAnnal', 'RelationType', '联系方式', '上门拜访', '332'),
 ('HL_ClientAnnal', 'RelationType', '联系方式', '邮件联系', '333');
+
+-- Provinces, cities (Area '') and districts for the province / city / district lists.
+INSERT INTO HLShop_CityArea (Province, City, Area, ZipCode, Flag) VALUES
+('北京市', '北京市', '', '100000', 1),
+('北京市', '北京市', '朝阳区', '100020', 1),
+('北京市', '北京市', '海淀区', '100080', 1),
+('浙江省', '杭州市', '', '310000', 1),
+('浙江省', '杭州市', '西湖区', '310013', 1),
+('浙江省', '杭州市', '上城区', '310002', 1),
+('浙江省', '宁波市', '', '315000', 1),
+('浙江省', '宁波市', '海曙区', '315010', 1),
+('江苏省', '南京市', '', '210000', 1),
+('江苏省', '南京市', '玄武区', '210018', 1),
+('江苏省', '苏州市', '', '215000', 0);
 
 -- The serials continue after the ids given above.
 DO $$

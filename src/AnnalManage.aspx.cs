@@ -423,7 +423,7 @@ public partial class Member_ClientRelation_AnnalManage : MelneNex.Web.Shop.Membe
     //返回
     protected void btnBack_Click(object sender, EventArgs e)
     {
-        String url = "AnnalManage.aspx?TabMenu=Myclient" + linkHead + "&pageindex";
+        String url = "AnnalManage.aspx?TabMenu=tabMnage" + linkHead + "&pageindex";
         Response.Redirect(url);
     }
 

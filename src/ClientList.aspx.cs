@@ -104,6 +104,7 @@ public partial class Member_ClientRelation_ClientList : MelneNex.Web.Shop.Member
         }
         
         string txtValue = txtClientName.Text.Trim();
+        if (txtValue == "") txtValue = Fetch.Get("ClientName");
         if (!string.IsNullOrEmpty(txtValue))
         {
             strSql += " and ClientName like '%" + txtValue.Replace("'", "''") + "%'";

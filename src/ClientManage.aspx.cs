@@ -1088,7 +1088,6 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
     protected void txtClientName_TextChanged(object sender, EventArgs e)
     {
         string txtLoginName = txtClientName.Text.Trim();
-        Response.Write("<br>A" + HttpUtility.HtmlEncode(hfClientName.Value) + "A<br>B" + HttpUtility.HtmlEncode(txtLoginName) + "B");
         if (txtLoginName != "")
         {
             Client clientModel = Bll.Client.instance.GetClientByClientName(txtLoginName, user.UserID);
@@ -1266,18 +1265,20 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
 
         Bll.ClientAnnal annalBll = new Bll.ClientAnnal();
         ClientAnnal annalModel = annalBll.GetAnnalItem(" ClientID=" + ciClient.ClientID + "");
-        if (annalModel != null)
+        while (annalModel != null)
         {
             annalModel.ClientID = zhuClient.ClientID;
             isOk=annalBll.Update(annalModel);
+            annalModel = annalBll.GetAnnalItem(" ClientID=" + ciClient.ClientID + "");
         }
 
         Bll.ClientRemindItem cmBll = new Bll.ClientRemindItem();
         ClientRemindItem cmModel = cmBll.GetRemindItem(" CorrelativeClient=" + ciClient.ClientID + "");
-        if (cmModel != null)
+        while (cmModel != null)
         {
             cmModel.CorrelativeClient = zhuClient.ClientID;
             isOk=cmBll.Update(cmModel);
+            cmModel = cmBll.GetRemindItem(" CorrelativeClient=" + ciClient.ClientID + "");
         }
 
         isOk=Bll.Client.instance.Delete(ciClient.ClientID);

@@ -225,6 +225,7 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
             model.Status = false;
 
         }
+        else model = null;
       
         return model;
     }

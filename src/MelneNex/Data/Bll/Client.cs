@@ -4,7 +4,7 @@ using MelneNex.Common;
 namespace MelneNex.Data.Bll
 {
     /// <summary>The members' customers (HL_Client).</summary>
-    public class Client
+    public class Client : ModelTable<MelneNex.Data.Model.Client>
     {
         private static readonly Client _instance = new Client();
 
@@ -13,42 +13,17 @@ namespace MelneNex.Data.Bll
             get { return _instance; }
         }
 
-        private const string Table = "HL_Client", Key = "ClientID";
-
-        public MelneNex.Data.Model.Client GetModel(int clientID)
+        /// <summary>Update leaves CreateTime as it is.</summary>
+        public Client() : base("HL_Client", "ClientID", "CreateTime")
         {
-            return ModelTable.Get<MelneNex.Data.Model.Client>(Table, Key, clientID);
         }
 
         /// <summary>The member's customer with that name, null when there is none.</summary>
         public MelneNex.Data.Model.Client GetClientByClientName(string clientName, int owner)
         {
             using (Conn conn = new Conn())
-                return ModelTable.First<MelneNex.Data.Model.Client>(Table, "ClientName=@ClientName and Owner=@Owner",
+                return First("ClientName=@ClientName and Owner=@Owner",
                     conn.CreateParameter("@ClientName", DbType.String, clientName ?? ""), conn.CreateParameter("@Owner", DbType.Int32, owner));
-        }
-
-        /// <summary>Adds the customer; returns its new ClientID (0 when nothing was added).</summary>
-        public int Add(MelneNex.Data.Model.Client model)
-        {
-            return ModelTable.Insert(model, Table, Key);
-        }
-
-        /// <summary>Saves the customer with model.ClientID (all but its CreateTime); true when there was one.</summary>
-        public bool Update(MelneNex.Data.Model.Client model)
-        {
-            return ModelTable.Update(model, Table, Key, "CreateTime");
-        }
-
-        public bool Delete(int clientID)
-        {
-            return ModelTable.Delete(Table, Key, clientID);
-        }
-
-        /// <summary>Removes the customers with the comma-separated ClientIDs; true when any was.</summary>
-        public bool DeleteList(string clientIDs)
-        {
-            return ModelTable.DeleteList(Table, Key, clientIDs);
         }
 
         /// <summary>The number of customers matching the where clause.</summary>

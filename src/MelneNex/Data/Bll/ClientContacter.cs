@@ -5,7 +5,7 @@ using MelneNex.Common;
 namespace MelneNex.Data.Bll
 {
     /// <summary>The contact persons of the members' customers (HL_ClientContacter).</summary>
-    public class ClientContacter
+    public class ClientContacter : ModelTable<MelneNex.Data.Model.ClientContacter>
     {
         private static readonly ClientContacter _instance = new ClientContacter();
 
@@ -14,25 +14,23 @@ namespace MelneNex.Data.Bll
             get { return _instance; }
         }
 
-        private const string Table = "HL_ClientContacter", Key = "ContacterID";
-
-        public MelneNex.Data.Model.ClientContacter GetModel(int contacterID)
+        /// <summary>Update leaves CreateTime as it is.</summary>
+        public ClientContacter() : base("HL_ClientContacter", "ContacterID", "CreateTime")
         {
-            return ModelTable.Get<MelneNex.Data.Model.ClientContacter>(Table, Key, contacterID);
         }
 
         /// <summary>The first contact (of any member) with that name, null when there is none.</summary>
         public MelneNex.Data.Model.ClientContacter GetContacterByTrueName(string trueName)
         {
             using (Conn conn = new Conn())
-                return ModelTable.First<MelneNex.Data.Model.ClientContacter>(Table, "TrueName=@TrueName", conn.CreateParameter("@TrueName", DbType.String, trueName ?? ""));
+                return First("TrueName=@TrueName", conn.CreateParameter("@TrueName", DbType.String, trueName ?? ""));
         }
 
         /// <summary>The member's first contact of that customer, null when there is none.</summary>
         public MelneNex.Data.Model.ClientContacter GetContacterByClientId(int clientID, int owner)
         {
             using (Conn conn = new Conn())
-                return ModelTable.First<MelneNex.Data.Model.ClientContacter>(Table, "ClientID=@ClientID and Owner=@Owner",
+                return First("ClientID=@ClientID and Owner=@Owner",
                     conn.CreateParameter("@ClientID", DbType.Int32, clientID), conn.CreateParameter("@Owner", DbType.Int32, owner));
         }
 
@@ -63,12 +61,6 @@ namespace MelneNex.Data.Bll
             return new ClientByPage().GetListPage(strSql, rowName, startIndex, endIndex);
         }
 
-        /// <summary>Adds the contact; returns its new ContacterID (0 when nothing was added).</summary>
-        public int Add(MelneNex.Data.Model.ClientContacter model)
-        {
-            return ModelTable.Insert(model, Table, Key);
-        }
-
         /// <summary>Adds a contact with only its customer, owner, name, phones, QQ and e-mail (a company's quick contact).</summary>
         public int AddShort(MelneNex.Data.Model.ClientContacter model)
         {
@@ -85,23 +77,6 @@ namespace MelneNex.Data.Bll
                     conn.CreateParameter("@Email", DbType.String, model.Email));
                 return id == null ? 0 : Convert.ToInt32(id);
             }
-        }
-
-        /// <summary>Saves the contact with model.ContacterID (all but its CreateTime); true when there was one.</summary>
-        public bool Update(MelneNex.Data.Model.ClientContacter model)
-        {
-            return ModelTable.Update(model, Table, Key, "CreateTime");
-        }
-
-        public bool Delete(int contacterID)
-        {
-            return ModelTable.Delete(Table, Key, contacterID);
-        }
-
-        /// <summary>Removes the contacts with the comma-separated ContacterIDs; true when any was.</summary>
-        public bool DeleteList(string contacterIDs)
-        {
-            return ModelTable.DeleteList(Table, Key, contacterIDs);
         }
     }
 }

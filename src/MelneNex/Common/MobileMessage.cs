@@ -7,25 +7,24 @@ using System.Text;
 namespace MelneNex.Common
 {
     /// <summary>
-    /// Text messages: each one is posted (mobile, content, username) to the gateway whose address is
-    /// the appSetting MobileMessageGateway. Without that setting nothing is sent.
+    /// Sends text messages through the SMS gateway whose address is the setting SmsGatewayUrl
+    /// (web.config); an address starting with "/" is on this site. The gateway takes a form post of
+    /// mobile, content and name and answers "OK".
     /// </summary>
     public class MobileMessage
     {
-        /// <summary>Sends the message; false when there is no gateway or it does not answer "OK".</summary>
-        public bool Send(string mobile, string content, string userName)
+        /// <summary>Sends the content to the mobile number (name: who it is for); false when it was not sent.</summary>
+        public bool Send(string mobile, string content, string name)
         {
-            string gateway = ConfigurationManager.AppSettings["MobileMessageGateway"];
-            if (string.IsNullOrEmpty(gateway)) return false;
+            string url = ConfigurationManager.AppSettings["SmsGatewayUrl"] ?? "";
+            if (url.StartsWith("/")) url = Fetch.webDomain + url;
             try
             {
                 using (WebClient client = new WebClient())
                 {
-                    NameValueCollection form = new NameValueCollection();
-                    form["mobile"] = mobile ?? "";
-                    form["content"] = content ?? "";
-                    form["username"] = userName ?? "";
-                    return Encoding.UTF8.GetString(client.UploadValues(gateway, form)).Trim() == "OK";
+                    client.Encoding = Encoding.UTF8;
+                    NameValueCollection form = new NameValueCollection { { "mobile", mobile ?? "" }, { "content", content ?? "" }, { "name", name ?? "" } };
+                    return Encoding.UTF8.GetString(client.UploadValues(url, form)).Trim() == "OK";
                 }
             }
             catch (Exception ex)

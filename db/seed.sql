@@ -169,7 +169,8 @@ INSERT INTO HLShop_CityArea (Province, City, Area, Flag) VALUES
 ('上海市', '上海市', '', 1), ('上海市', '上海市', '黄浦区', 1), ('上海市', '上海市', '浦东新区', 1),
 ('广东省', '广州市', '', 1), ('广东省', '广州市', '天河区', 1), ('广东省', '广州市', '越秀区', 1),
 ('广东省', '深圳市', '', 1), ('广东省', '深圳市', '南山区', 1), ('广东省', '深圳市', '福田区', 1),
-('浙江省', '杭州市', '', 1), ('浙江省', '杭州市', '西湖区', 1), ('浙江省', '宁波市', '', 0);
+('浙江省', '杭州市', '', 1), ('浙江省', '杭州市', '西湖区', 1), ('浙江省', '杭州市', '上城区', 1), ('浙江省', '宁波市', '', 0),
+('北京市', '北京市', '海淀区', 1), ('江苏省', '南京市', '', 1), ('江苏省', '南京市', '玄武区', 1), ('江苏省', '苏州市', '', 0);
 
 -- The template project in use and its special skin
 INSERT INTO HL_TemplateProject (TemplateProjectName, SkinDir, IsDefault) VALUES ('默认方案', 'Default', 1);
@@ -196,20 +197,6 @@ INSERT INTO TORTAZO_UserCardCategory (CardCategory, CardCategoryName) VALUES
 ('silver', '银卡'), ('gold', '金卡');
 INSERT INTO TORTAZO_UserCardStore (CardCategory, FaceValue, DiscountRate) VALUES
 ('silver', 100, 5), ('gold', 500, 10);
-
--- Provinces, cities (Area '') and districts for the province / city / district lists.
-INSERT INTO HLShop_CityArea (Province, City, Area, ZipCode, Flag) VALUES
-('北京市', '北京市', '', '100000', 1),
-('北京市', '北京市', '朝阳区', '100020', 1),
-('北京市', '北京市', '海淀区', '100080', 1),
-('浙江省', '杭州市', '', '310000', 1),
-('浙江省', '杭州市', '西湖区', '310013', 1),
-('浙江省', '杭州市', '上城区', '310002', 1),
-('浙江省', '宁波市', '', '315000', 1),
-('浙江省', '宁波市', '海曙区', '315010', 1),
-('江苏省', '南京市', '', '210000', 1),
-('江苏省', '南京市', '玄武区', '210018', 1),
-('江苏省', '苏州市', '', '215000', 0);
 
 -- The serials continue after the ids given above.
 DO $$

@@ -142,13 +142,13 @@ public class ClientRelationTests
         Assert.Contains(person, all.Html);
         Assert.Contains(company, all.Html);
         Assert.DoesNotContain(foreign, all.Html);
-        Assert.Contains("共<b>2</b>条记录", all.Html);
+        Assert.Contains("共 2 条记录", all.Html);
         Assert.Contains("VIP客户", all.Html);
         var companies = await site.GetAsync(Dir + "ClientManage.aspx?TabMenu=Myclient&ClientType=102");
         Assert.DoesNotContain(person, companies.Html);
         Assert.Contains(company, companies.Html);
         var byName = await site.PostBackAsync(Dir + "ClientManage.aspx?TabMenu=Myclient", Fields(("txtSearchClientName", person)), "SeachBut");
-        Assert.Contains("共<b>1</b>条记录", byName.Html);
+        Assert.Contains("共 1 条记录", byName.Html);
         Assert.Contains(person, byName.Html);
     }
 
@@ -234,11 +234,11 @@ public class ClientRelationTests
 
         var first = await site.PostBackAsync(Dir + $"ClientList.aspx?ClientOwner={uid}&TypeSelectZhuCi=Zhu", Fields(("txtClientName", word)), "SeachBut");
         Assert.Contains("选择主客户名称", first.Html);
-        Assert.Contains("共<b>12</b>条记录", first.Html);
+        Assert.Contains("共 12 条记录", first.Html);
         Assert.Contains($"data-name=\"{word}-11\"", first.Html);
         string next = System.Net.WebUtility.HtmlDecode(Regex.Match(first.Html, "<a href=\"([^\"]+)\">下一页</a>").Groups[1].Value);
         var second = await site.GetAsync(Dir + "ClientList.aspx" + next);
-        Assert.Contains("共<b>12</b>条记录", second.Html);
+        Assert.Contains("共 12 条记录", second.Html);
         Assert.Contains($"data-name=\"{word}-0\"", second.Html);
         Assert.DoesNotContain(unrelated, second.Html);
     }
@@ -349,15 +349,15 @@ public class ClientRelationTests
             ("c", id), ("t", today), ("u", user)));
 
         var list = await site.GetAsync(Dir + $"AnnalManage.aspx?TabMenu=tabMnage&KeHuName={name}");
-        Assert.Contains("共<b>2</b>条记录", list.Html);
+        Assert.Contains("共 2 条记录", list.Html);
         Assert.Contains("邮件联系", list.Html);
         var todays = await site.GetAsync(Dir + $"AnnalManage.aspx?TabMenu=tabMnage&KeHuName={name}&RelationTime=today");
-        Assert.Contains("共<b>1</b>条记录", todays.Html);
+        Assert.Contains("共 1 条记录", todays.Html);
         var view = await site.PostBackAsync(todays.Html, null, "gvManage$ctl02$lbtnCheck", "");
         Assert.Contains(today, view.Html);
         Assert.Contains("电话联系", view.Html);
         var wrongRange = await site.GetAsync(Dir + "AnnalManage.aspx?TabMenu=tabMnage&BeginTime=2026-02-01&EndTime=2026-01-01");
-        Assert.Equal("开始日期不能晚于结束日期！", Message(wrongRange));
+        Assert.Equal("结束日期不能早于开始日期！", Message(wrongRange));
 
         var deleted = await site.PostBackAsync(todays.Html, null, "gvManage$ctl02$lbtnDel", "");
         Assert.Equal("删除成功！", Message(deleted));
@@ -413,7 +413,7 @@ public class ClientRelationTests
         Assert.Contains("已处理", handled.Html);
         Assert.Equal(1, Count("select Status from HL_ClientRemindItem where RemindId=@r", ("r", remind)));
         var pending = await site.GetAsync(Dir + $"RemindManage.aspx?TabMenu=tabMnage&KeHuName={name}&Status=0");
-        Assert.Contains("共<b>0</b>条记录", pending.Html);
+        Assert.Contains("共 0 条记录", pending.Html);
     }
 
     [Fact]
@@ -454,7 +454,7 @@ public class ClientRelationTests
         Assert.Equal(0, Count("select count(*) from HL_ClientRemindItem where RemindContent=@t", ("t", content)));
 
         var wrongRange = await site.GetAsync(Dir + "RemindManage.aspx?TabMenu=tabMnage&BeginTime=2026-02-01&EndTime=2026-01-01");
-        Assert.Equal("开始日期不能晚于结束日期！", Message(wrongRange));
+        Assert.Equal("结束日期不能早于开始日期！", Message(wrongRange));
         int a = AddClient(uid, Unique("提删"));
         for (int i = 0; i < 2; i++) Db.Execute("insert into HL_ClientRemindItem(CorrelativeClient,Creater,RemindTime) values(@c,@u,getdate())", ("c", a), ("u", user));
         string ids = Db.Scalar("select string_agg(RemindId::text, ',') from HL_ClientRemindItem where CorrelativeClient=@c", ("c", a)).ToString();

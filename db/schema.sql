@@ -325,7 +325,11 @@ CREATE TABLE HL_UserInfo (
     AuthenticationType int not null default 0,
     CompanyIdentify int not null default 0,
     BandShopIdentify int not null default 0,
-    CM_UsedClassID varchar(500) default ''
+    CM_UsedClassID varchar(500) default '',
+    ShopSkype varchar(100) default '',
+    ShopMsn varchar(100) default '',
+    ShopYahoo varchar(100) default '',
+    ShopID int not null default 0
 );
 CREATE INDEX IX_HL_UserInfo_UserID ON HL_UserInfo (UserID);
 
@@ -748,3 +752,69 @@ CREATE TABLE HLShop_VIPCard (
     Level int not null default 0,
     AddTime timestamp not null default getdate()
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Try-outs: products a seller offers for free trial (IsElite 1 = recommended on the seller's
+-- other trials, 0 = listed on /Try/MytestList.aspx), members' applications (Through 0 waiting,
+-- 1 approved, -1 refused; DeliverStatus 0 not sent, 1 sent, 2 received), their comments (audit
+-- 1 = approved by the seller; Leavel the mark given) and the members' delivery addresses.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_TryProduct (
+    TryID serial primary key,
+    SalerID int not null default 0,
+    ProductName varchar(100) not null default '',
+    ClassID int not null default 0,
+    ProductPlace varchar(1000) not null default '全国',
+    ProductImagePath varchar(500) default '',
+    ConsignmentType varchar(50) default '',
+    ProductNum int not null default 0,
+    marketPrice numeric(18,2) not null default 0,
+    DiscountPrice numeric(18,2) not null default 0,
+    Postage numeric(18,2) not null default 0,
+    BeginDate timestamp not null default getdate(),
+    EndDate timestamp not null default getdate(),
+    ProductIntroduction text default '',
+    BuyOnlineAddress varchar(500) default '',
+    IsElite smallint not null default 0,
+    Hits int not null default 0,
+    CreateTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_TryProduct_Saler ON HLShop_TryProduct (SalerID);
+
+CREATE TABLE HLShop_TryAppcation (
+    ApplicationID serial primary key,
+    UserID int not null default 0,
+    UserName varchar(50) not null default '',
+    ProductID int not null default 0,
+    AddressID int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    ApplicationReason varchar(1000) default '',
+    Through smallint not null default 0,
+    DeliverStatus smallint not null default 0
+);
+CREATE INDEX IX_HLShop_TryAppcation_Product ON HLShop_TryAppcation (ProductID);
+CREATE INDEX IX_HLShop_TryAppcation_User ON HLShop_TryAppcation (UserID);
+
+CREATE TABLE HLShop_TryComment (
+    CommentID serial primary key,
+    UserID int not null default 0,
+    ProductID int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    Leavel int not null default 0,
+    Content text default '',
+    audit smallint not null default 0
+);
+CREATE INDEX IX_HLShop_TryComment_Product ON HLShop_TryComment (ProductID);
+
+CREATE TABLE HLShop_Address (
+    AddressID serial primary key,
+    UserID int not null default 0,
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    ZipCode varchar(20) default '',
+    Address varchar(255) default '',
+    UserName varchar(50) default '',
+    MobilePhone varchar(50) default '',
+    ConectPhone varchar(50) default ''
+);
+CREATE INDEX IX_HLShop_Address_User ON HLShop_Address (UserID);

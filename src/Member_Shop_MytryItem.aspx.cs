@@ -69,11 +69,11 @@ public partial class Member_Shop_MytryItem : MelneNex.Web.Shop.Member.Member
                                                       + "from HLShop_TryAppcation where UserID=" + user.UserID + " " + tag_sql + " "
                                                       + "order by CreateTime Desc) and b.TryID=a.ProductID "
                                                       + "and a.UserID=" + user.UserID + " " + tag_sql + " "
-                                                      + "order by b.CreateTime Desc");
+                                                      + "order by a.CreateTime Desc");
         Repeater1.DataSource = dt;
         Repeater1.DataBind();
         dt.Dispose();
-        lbPage.Text = currpage.CurrPageLink(pageindex, 16, count, "个商品", "Shop_TryApplication.aspx?pageindex");
+        lbPage.Text = currpage.CurrPageLink(pageindex, 16, count, "个商品", "Shop_MytryItem.aspx?tag=" + tag + "&pageindex");
     }
 
     public string GetStatus(string Through)
@@ -142,7 +142,7 @@ public partial class Member_Shop_MytryItem : MelneNex.Web.Shop.Member.Member
     public string ShowCommentWriting(string ProductID)
     {
         string str = "";
-        int count = conn.ExecuteCount("select count(*) from HLShop_TryAppcation where Through=1 and ProductID=" + int.Parse(ProductID) + "");
+        int count = conn.ExecuteCount("select count(*) from HLShop_TryAppcation where Through=1 and UserID=" + user.UserID + " and ProductID=" + int.Parse(ProductID) + "");
 
         if (count > 0)
         {

@@ -139,7 +139,7 @@ public partial class Member_Shop_TryApplication : Member
         Repeater1.DataSource = dt;
         Repeater1.DataBind();
         dt.Dispose();
-        lbPage.Text = links.CurrPageLink(Page, 16, AppTotalCount, "个商品", "Shop_TryApplication.aspx?ProductID=" + ProductID + StrThrough + StrName + StrDate + "&pageindex");
+        lbPage.Text = links.CurrPageLink(Page, 16, conn.ExecuteCount("select count(*) from HLShop_TryAppcation where ProductID=" + ProductID + StrWhere), "个商品", "Shop_TryApplication.aspx?ProductID=" + ProductID + StrThrough + StrName + StrDate + "&pageindex");
 
         for (int i = 0; i < Repeater1.Items.Count; i++)
         {

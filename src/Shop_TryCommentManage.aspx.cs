@@ -45,6 +45,11 @@ public partial class Member_Shop_TryCommentManage : MelneNex.Web.Shop.Member.Mem
                 BindTryProduct();
             }
         }
+        else
+        {
+            // a post-back (approve, delete) rebinds the comments of the same product
+            int.TryParse(Request.QueryString["ProductID"], out ProductID);
+        }
     }
 
     public void BindTryProduct()
@@ -122,7 +127,7 @@ public partial class Member_Shop_TryCommentManage : MelneNex.Web.Shop.Member.Mem
         DataTable dt = conn.GetDataTable(strsql);
         Repeater2.DataSource = dt;
         Repeater2.DataBind();
-        lbPage2.Text = pg.CurrPageLink(pageIndex, 16, Nums, "个评论", "/Member/Shop_TryCommentManage.aspx?pageindex&tag=Show");
+        lbPage2.Text = pg.CurrPageLink(pageIndex, 16, Nums, "个评论", "/Member/Shop_TryCommentManage.aspx?tag=Show&ProductID=" + ProductID + "&pageindex");
     }
 
     public string ShowUserName(string UserID)

@@ -238,6 +238,8 @@ public partial class Member_Shop_TryManagement : Member
         {
             // This bulk delete is limited to this seller's rows by SalerID.
             Result = conn.Execute("delete HLShop_TryProduct where TryID in(" + TryIDArr.Substring(0, TryIDArr.Length - 1) + ") and SalerID=" + user.UserID);
+            // as the single delete does: the deleted products' applications go with them
+            conn.Execute("delete HLShop_TryAppcation where ProductID in(" + TryIDArr.Substring(0, TryIDArr.Length - 1) + ") and ProductID not in(select TryID from HLShop_TryProduct)");
         }
         catch (Exception ex)
         {

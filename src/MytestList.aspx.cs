@@ -65,7 +65,7 @@ public partial class Try_MytestList : MelneNex.Web.Shop.Shop
         }
         if (Request.QueryString["title"] != null && Request.QueryString["title"] != "")
         {
-            StrWhere1 = " and ProductName like '%" + Request.QueryString["title"].Replace("'", "''") + "%'";
+            StrWhere1 += " and ProductName like '%" + Request.QueryString["title"].Replace("'", "''") + "%'";
         }
         if (Request.QueryString["tag"] != null)
         {
@@ -76,13 +76,13 @@ public partial class Try_MytestList : MelneNex.Web.Shop.Shop
         }
         int n = (pageIndex - 1) * 16;
         DataTable dt = conn.GetDataTable(@"select top 16 * from HLShop_TryProduct where IsElite=0 and TryID not in(select top " + n 
-                                                + @" TryID from HLShop_TryProduct where TryID>0 " + StrWhere1 + @" " + StrOrderBy + @") " + StrWhere1
+                                                + @" TryID from HLShop_TryProduct where IsElite=0 " + StrWhere1 + @" " + StrOrderBy + @") " + StrWhere1
                                                 + @" " + StrOrderBy);
-        mtotalRecord = dt.Rows.Count;
+        mtotalRecord = conn.ExecuteCount("select count(*) from HLShop_TryProduct where IsElite=0 " + StrWhere1);
         
         DataList1.DataSource = dt;
         DataList1.DataBind();
-		LbPage.Text = cls.CurrPageLink(pageIndex, 16, mtotalRecord, "个商品", "/Try/ShowMytestProduct.aspx?pageindex");
+		LbPage.Text = cls.CurrPageLink(pageIndex, 16, mtotalRecord, "个商品", "/Try/MytestList.aspx?pageindex");
     }
 
 

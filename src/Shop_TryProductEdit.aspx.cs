@@ -163,11 +163,12 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
     {
         string AllValue = "checked";//全选
         string[] checkarray = ShowPlace.Split(',');
-        if (checkarray[0] != "全国")
+        if (checkarray[0] != "全国" && checkarray.Length > 1)
         {
+            AllValue = "";//只选中保存的市
             for (int i = 1; i < checkarray.Length; i++)
             {
-                if (checkarray[i] != CityValue)
+                if (checkarray[i] == CityValue)
                 {
                     AllValue = "checked";
                     break;

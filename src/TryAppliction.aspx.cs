@@ -74,11 +74,11 @@ public partial class Try_TryAppliction : MelneNex.Web.Shop.Shop
         if (!IsPostBack)
         {
             BindProvince();
+            BindAddress();
         }
         BindCity(DropProvince.SelectedValue);
-        BindAddress();
         ShowUserInfo();
-        if (AddressList.Items.Count > 0)
+        if (AddressList.Items.Count > 0 && !tabAddress.Visible)
         {
             SelectAddress.Visible = true;
             IsNewAddress = false;

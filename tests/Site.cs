@@ -152,8 +152,15 @@ public static class SignedIn
     public static (Site site, int userId, string name) Member(int groupId = 1)
     {
         string name = "m" + Guid.NewGuid().ToString("N")[..10], pass = Md5("pass1234");
-        int id = Convert.ToInt32(Db.Scalar("insert into HL_User(UserName,Password,Email,GroupID) values(@n,@p,@e,@g) returning UserID",
-            ("n", name), ("p", pass), ("e", name + "@localhost"), ("g", groupId)));
+        // registration takes max(UserID)+1 itself, so a test running beside it may meet that id once: try again
+        int id = 0;
+        for (int attempt = 0; id == 0; attempt++)
+            try
+            {
+                id = Convert.ToInt32(Db.Scalar("insert into HL_User(UserName,Password,Email,GroupID) values(@n,@p,@e,@g) returning UserID",
+                    ("n", name), ("p", pass), ("e", name + "@localhost"), ("g", groupId)));
+            }
+            catch (PostgresException e) when (e.SqlState == "23505" && attempt < 3) { }
         var site = new Site();
         var uri = new Uri(Site.Url);
         site.Cookies.Add(uri, new Cookie("Melnenex_UserID", id.ToString(), "/"));

@@ -12,7 +12,17 @@ namespace MelneNex.Web
     /// </summary>
     public class OnlineUser
     {
-        public int UserID;
+        private int userID;
+
+        /// <summary>The signed-in member's UserID (0 when none): read before any check, it checks the cookies first.</summary>
+        public int UserID
+        {
+            get
+            {
+                if (!checkedLogin && userID == 0) CheckUserLogin();
+                return userID;
+            }
+        }
         public string UserName = "";
         /// <summary>The password's MD5, as HL_User keeps it.</summary>
         public string Password = "";
@@ -59,7 +69,7 @@ namespace MelneNex.Web
         private void Load(DataRow row)
         {
             UserRes = row;
-            UserID = Convert.ToInt32(row["UserID"]);
+            userID = Convert.ToInt32(row["UserID"]);
             UserName = StaticFun.IsNull(row["UserName"]);
             Password = StaticFun.IsNull(row["Password"]);
             UserEmail = StaticFun.IsNull(row["Email"]);

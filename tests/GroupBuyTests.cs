@@ -219,4 +219,22 @@ public class GroupBuyCityTests
         Assert.DoesNotContain("城搜" + Stamp + "沪", page.Html);
         Assert.DoesNotContain("别的" + Stamp + "京", page.Html);
     });
+
+    [Fact]
+    public Task TheStepsPageShowsTheGroupBuyTemplateWithTheVisitorsCity() => InCityArea(async () =>
+    {
+        var page = (await InCity("北京").GetAsync("/Tuan/StepPage.aspx")).Html;
+        Assert.Contains("团购步骤</h2>", page);
+        Assert.Contains("北京 <a href=\"/AllCity.aspx?doGet=%2fTuan%2fStepPage.aspx\">[切换城市]</a>", page);
+        Assert.Contains("<a href=\"/Tuan/questions.aspx\">常见问题</a>", page);
+    });
+
+    [Fact]
+    public Task TheQuestionsPageShowsTheGroupBuyTemplateWithTheVisitorsCity() => InCityArea(async () =>
+    {
+        var page = (await InCity(null).GetAsync("/Tuan/questions.aspx")).Html;
+        Assert.Contains("常见问题</h2>", page);
+        Assert.Contains("全国 <a href=\"/AllCity.aspx?doGet=%2fTuan%2fquestions.aspx\">[切换城市]</a>", page);
+        Assert.Contains("<a href=\"/Tuan/StepPage.aspx\">团购步骤</a>", page);
+    });
 }

@@ -1127,3 +1127,46 @@ CREATE TABLE HLShop_Application (
     AddTime timestamp default getdate(),
     UpdateTime timestamp default getdate()
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Witkey tasks (Shop_Witkey): ww_TradeType 1 a reward task (ww_xsPrice, paid from ww_AliPay,
+-- ww_PayMode 1), else a call for bids (price band ww_zbPrice, ww_PayMode 2); ww_Statu a number
+-- (Shop_Witkey.StatuNames); ww_Complete counts the finished entries. Members who joined a task:
+-- HLShop_WitkeyUser. Task types, two levels: HLShop_WitkeyType (TypeFId 0 at the top).
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLShop_Witkey (
+    ww_ID serial primary key,
+    ww_TradeType int not null default 1,
+    ww_TypeID varchar(50) default '',
+    ww_TaskTitle varchar(200) default '',
+    ww_Content text default '',
+    ww_WorkType1 varchar(50) default '',
+    ww_WorkType2 varchar(50) default '',
+    ww_Uid int not null default 0,
+    ww_UserName varchar(50) default '',
+    ww_CreateTime timestamp default getdate(),
+    ww_EndTime timestamp,
+    ww_zbPrice varchar(50) default '',
+    ww_xsPrice numeric(18,2) not null default 0,
+    ww_Statu int not null default 0,
+    ww_Attachment varchar(500) default '',
+    ww_PayMode int not null default 0,
+    ww_AliPay varchar(100) default '',
+    ww_Email varchar(200) default '',
+    ww_Mobile varchar(50) default '',
+    ww_Complete int not null default 0
+);
+
+CREATE TABLE HLShop_WitkeyUser (
+    wu_ID serial primary key,
+    ww_ID int not null,
+    wu_Uid int not null,
+    wu_CreateTime timestamp default getdate()
+);
+
+CREATE TABLE HLShop_WitkeyType (
+    TypeID serial primary key,
+    TypeName varchar(50) not null,
+    TypeFId int not null default 0,
+    OrderID int not null default 0
+);

@@ -219,3 +219,11 @@ INSERT INTO HL_Navegate (title, position, link, order_number, remark) VALUES
 INSERT INTO CM_Domain (DomainName, City, SortNumber, Disable) VALUES
 ('beijing', '北京', 2, 1),
 ('shanghai', '上海', 1, 1);
+
+-- Witkey task types: the top ones (TypeFId 0) and those under them.
+INSERT INTO HLShop_WitkeyType (TypeID, TypeName, TypeFId, OrderID) VALUES
+(1, '设计', 0, 1), (2, '文案', 0, 2), (3, '程序开发', 0, 3),
+(4, '标志设计', 1, 1), (5, '网页设计', 1, 2),
+(6, '起名', 2, 1), (7, '广告语', 2, 2),
+(8, '网站开发', 3, 1), (9, '软件开发', 3, 2);
+SELECT setval(pg_get_serial_sequence('hlshop_witkeytype', 'typeid'), (SELECT max(TypeID) FROM HLShop_WitkeyType));

@@ -19,7 +19,7 @@ public partial class SaleWitkey : MelneNex.Web.Shop.Shop
     {
         if (!user.CheckUserLogin())
         {
-            WriteErrMsg("", Language.GetMemberMsg("Common/NotLogin"), "Passport/Login.aspx?ComeUrl=" + InstallDir + "SaleProduct.aspx");
+            WriteErrMsg("", Language.GetMemberMsg("Common/NotLogin"), "Passport/Login.aspx?ComeUrl=" + InstallDir + "SaleWitkey.aspx");
         }
         try
         {

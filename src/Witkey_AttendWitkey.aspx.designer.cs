@@ -1,0 +1,10 @@
+public partial class Witkey_AttendWitkey
+{
+    protected global::System.Web.UI.WebControls.Label Label_Title;
+
+    protected global::System.Web.UI.WebControls.DropDownList DropDownList_Statu;
+
+    protected global::System.Web.UI.WebControls.TextBox TextBox_Title;
+
+    protected global::System.Web.UI.WebControls.GridView GridView1;
+}

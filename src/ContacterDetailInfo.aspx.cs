@@ -38,10 +38,10 @@ public partial class Member_ClientRelation_ContacterDetailInfo : Member
     }
     protected void InitPage()
     {
-        ClientContacter clientContacter = ClientContacter.instance.GetModel(ContacID);
+        MelneNex.Data.Model.ClientContacter clientContacter = MelneNex.Data.Bll.ClientContacter.instance.GetModel(ContacID);
         if (clientContacter != null && clientContacter.Owner == user.UserID)
         {
-            Client client = Client.instance.GetModel(Convert.ToInt16(clientContacter.ClientID));
+            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt16(clientContacter.ClientID));
             if (client != null)
             {
                 lblClient.Text = client.ClientName;
@@ -90,7 +90,7 @@ public partial class Member_ClientRelation_ContacterDetailInfo : Member
     protected string GetDictionaryTitle(string fieldValue)
     {
         string dicName = "";
-        Dictionary dic = Dictionary.instance.GetDictionary(fieldValue);
+        MelneNex.Data.Model.Dictionary dic = MelneNex.Data.Bll.Dictionary.instance.GetDictionary(fieldValue);
         if (dic != null)
         {
             dicName = dic.FieldText;

@@ -9,8 +9,6 @@ using MelneNex.Data.Model;
 using MelneNex.Data.Bll;
 using MelneNex.Web.Shop.Member;
 using MelneNex.Common;
-using MelneNex.Web.UserController;
-using MelneNex.Web.Pager;
 using MelneNex.Web;
 using MelneNex.Data;
 
@@ -127,9 +125,9 @@ public partial class Member_ClientRelation_ContacterManage : Member
         //绑定年收入
         StaticFunApp.bindDataToDropDownList(ddlIncome, "HL_ClientContacter", "Income", true, false);
     }
-    protected ClientContacter GetClientContacter()
+    protected MelneNex.Data.Model.ClientContacter GetClientContacter()
     {
-        ClientContacter clientContacter = new ClientContacter();
+        MelneNex.Data.Model.ClientContacter clientContacter = new MelneNex.Data.Model.ClientContacter();
         //客户信息
         string clientName = txtClient.Text.Trim();
         //基本信息
@@ -291,11 +289,11 @@ public partial class Member_ClientRelation_ContacterManage : Member
     }
     protected void InitPage()
     { 
-        ClientContacter clientContacter = ClientContacter.instance.GetModel(ContacID);
+        MelneNex.Data.Model.ClientContacter clientContacter = MelneNex.Data.Bll.ClientContacter.instance.GetModel(ContacID);
         if(clientContacter!=null && clientContacter.Owner == user.UserID)
         {
             hfContacterID.Value = ContacID.ToString();
-            Client client = Client.instance.GetModel(Convert.ToInt16(clientContacter.ClientID));
+            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt16(clientContacter.ClientID));
             if (client != null)
             {
                 txtClient.Text = client.ClientName;
@@ -347,7 +345,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
     protected int GetClientId(string clientName)
     {
         int cleintId = 0;
-        Client client = Client.instance.GetClientByClientName(clientName, user.UserID);
+        MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetClientByClientName(clientName, user.UserID);
         if (client != null)
         {
             cleintId = client.ClientID;
@@ -361,11 +359,11 @@ public partial class Member_ClientRelation_ContacterManage : Member
             int clientID=GetClientId(hfDuiYingKeHu.Value.Trim());
             if (clientID > 0)
             {
-                ClientContacter clientContacter = GetClientContacter();
+                MelneNex.Data.Model.ClientContacter clientContacter = GetClientContacter();
                 clientContacter.ClientID = clientID;           
                 if (ActionTab == "addinfo")
                 {
-                    int intResult = ClientContacter.instance.Add(clientContacter);
+                    int intResult = MelneNex.Data.Bll.ClientContacter.instance.Add(clientContacter);
                     if (intResult > 0)
                     {
                         WriteSuccessMsg("", "添加联系人信息成功！", "ContacterManage.aspx?TabMenu=tabMnage");
@@ -379,8 +377,8 @@ public partial class Member_ClientRelation_ContacterManage : Member
                 else if (ActionTab == "editinfo")
                 {
                     clientContacter.ContacterID = Convert.ToInt32(hfContacterID.Value);
-                    ClientContacter storedContacter = ClientContacter.instance.GetModel(clientContacter.ContacterID);
-                    bool boolResult = storedContacter != null && storedContacter.Owner == user.UserID && ClientContacter.instance.Update(clientContacter);
+                    MelneNex.Data.Model.ClientContacter storedContacter = MelneNex.Data.Bll.ClientContacter.instance.GetModel(clientContacter.ContacterID);
+                    bool boolResult = storedContacter != null && storedContacter.Owner == user.UserID && MelneNex.Data.Bll.ClientContacter.instance.Update(clientContacter);
                     if (boolResult)
                     {
                         WriteSuccessMsg("", "更新联系人信息成功！", "ContacterManage.aspx?TabMenu=tabMnage");
@@ -411,12 +409,12 @@ public partial class Member_ClientRelation_ContacterManage : Member
 
         //每页总记录
         int pageSize = gvContacterManage.PageSize;
-        int totalRecord = ClientContacter.instance.GetListCount("select count(*)" + tableName + queryStr);//总记录
+        int totalRecord = MelneNex.Data.Bll.ClientContacter.instance.GetListCount("select count(*)" + tableName + queryStr);//总记录
         int startIndex = (pageIndex - 1) * pageSize + 1;
         int endIndex = pageIndex * pageSize;
         string selectRow = "c.GroupID,c.ClientType,c.ClientName,ROW_NUMBER() OVER (order by cc.ContacterID desc) as row,cc.* ";
         string selectStr = "select " + selectRow + tableName + queryStr; 
-        DataTable dt = ClientContacter.instance.GetContacterListByPage(selectStr, "row", startIndex, endIndex);
+        DataTable dt = MelneNex.Data.Bll.ClientContacter.instance.GetContacterListByPage(selectStr, "row", startIndex, endIndex);
         gvContacterManage.DataSource = dt;
         gvContacterManage.DataBind();
 
@@ -480,7 +478,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
     protected string GetDictionaryTitle(string fieldValue)
     {
         string dicName = "";
-        Dictionary dic = Dictionary.instance.GetDictionary(fieldValue);
+        MelneNex.Data.Model.Dictionary dic = MelneNex.Data.Bll.Dictionary.instance.GetDictionary(fieldValue);
         if (dic != null)
         {
             dicName = dic.FieldText;
@@ -545,10 +543,10 @@ public partial class Member_ClientRelation_ContacterManage : Member
                         {
                             continue;
                         }
-                        ClientContacter listContacter = ClientContacter.instance.GetModel(listId);
+                        MelneNex.Data.Model.ClientContacter listContacter = MelneNex.Data.Bll.ClientContacter.instance.GetModel(listId);
                         if (listContacter != null && listContacter.Owner == user.UserID)
                         {
-                            intresult=ClientContacter.instance.DeleteList(myid);
+                            intresult=MelneNex.Data.Bll.ClientContacter.instance.DeleteList(myid);
                         }
                     }
                     if (intresult)
@@ -577,11 +575,11 @@ public partial class Member_ClientRelation_ContacterManage : Member
                 break;
             case "DelInfo"://删除
                 string _infoid = e.CommandArgument.ToString();
-                ClientContacter tempClientContacter = ClientContacter.instance.GetModel(Convert.ToInt32(_infoid));
+                MelneNex.Data.Model.ClientContacter tempClientContacter = MelneNex.Data.Bll.ClientContacter.instance.GetModel(Convert.ToInt32(_infoid));
                 bool _result = false;
                 if (tempClientContacter != null && tempClientContacter.Owner == user.UserID)
                 {
-                    _result=ClientContacter.instance.Delete(Convert.ToInt32(_infoid));
+                    _result=MelneNex.Data.Bll.ClientContacter.instance.Delete(Convert.ToInt32(_infoid));
                     if (_result)
                     {
                         WriteErrMsg("", "删除成功！", "ContacterManage.aspx?TabMenu=tabMnage" + linkHead + "&pageindex"); 

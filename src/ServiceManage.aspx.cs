@@ -152,7 +152,7 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
         string result = ddlServiceResult.SelectedValue;
         string remark = txtRemark.Text;
 
-        Client client = MelneNex.Data.Bll.Client.instance.GetClientByClientName(clientName,user.UserID);
+        MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetClientByClientName(clientName,user.UserID);
 
         if (client != null)
         {
@@ -202,7 +202,7 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
         ClientServiceItem model = MelneNex.Data.Bll.BLLInstance.BllClientServiceItem.GetModel(ServiceItemID);
         if (model != null)
         {
-            Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt32(model.ClientID));
+            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt32(model.ClientID));
             if(client!=null)
             {
                 string name = client.ClientName;
@@ -211,7 +211,7 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
                 lblClientName.Text = name;
             }
             
-            ClientContacter ContacterModel = MelneNex.Data.Bll.ClientContacter.instance.GetModel(Convert.ToInt32(model.ContacterID));
+            MelneNex.Data.Model.ClientContacter ContacterModel = MelneNex.Data.Bll.ClientContacter.instance.GetModel(Convert.ToInt32(model.ContacterID));
             if(model.ContacterID != 0 && ContacterModel != null)
             {
                 lblContacter.Text = ContacterModel.TrueName;

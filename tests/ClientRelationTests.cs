@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// Shop owners keep customers (issue 15): customers (ClientManage), the customer picker (ClientList),
-/// customer details (ClientDetailInfo), records of contact (AnnalManage) and reminders (RemindManage).
+/// customer details (ClientDetailInfo), contacts (ContacterManage, ContacterDetailInfo), records of contact (AnnalManage),
+/// reminders (RemindManage) and services (ServiceManage).
 /// The owners are members of group 2, whose GroupPower holds useclientrelation.
 /// </summary>
 public class ClientRelationTests
@@ -214,7 +215,8 @@ public class ClientRelationTests
     {
         var (site, _, _) = SignedIn.Member(1);
         foreach (string page in new[] { "ClientManage.aspx?TabMenu=Myclient", "ClientDetailInfo.aspx?clientType=PersonType&clientID=1",
-            "AnnalManage.aspx?TabMenu=tabMnage", "RemindManage.aspx?TabMenu=tabMnage" })
+            "AnnalManage.aspx?TabMenu=tabMnage", "RemindManage.aspx?TabMenu=tabMnage", "ContacterManage.aspx?TabMenu=tabMnage",
+            "ContacterDetailInfo.aspx?contacterID=1", "ServiceManage.aspx?TabMenu=tabMnage" })
             Assert.Equal("对不起，您没有此操作的权限！", Message(await site.GetAsync(Dir + page)));
         var picker = await site.GetAsync(Dir + "ClientList.aspx");
         Assert.Contains("对不起，您没有执行此操作的权限！", picker.Html);
@@ -461,5 +463,162 @@ public class ClientRelationTests
         var ticked = await site.PostBackAsync(Dir + "RemindManage.aspx?TabMenu=tabMnage", Fields(("RemindIdSelect", ids)), "btnMoreDelete");
         Assert.Equal("批量信息删除成功！", Message(ticked));
         Assert.Equal(0, Count("select count(*) from HL_ClientRemindItem where CorrelativeClient=@c", ("c", a)));
+    }
+
+    // ---- ContacterManage, ContacterDetailInfo: contacts ------------------------------------------
+
+    [Fact]
+    public async Task ContactIsAddedToTheChosenCustomer()
+    {
+        var (site, uid, _) = SignedIn.Member(2);
+        string client = Unique("联");
+        int id = AddClient(uid, client);
+
+        var page = await site.PostBackAsync(Dir + "ContacterManage.aspx?TabMenu=tabAdd&action=addinfo", Fields(("hfDuiYingKeHu", client),
+            ("txtTrueName", "陈一"), ("txtPosition", "经理"), ("txtOfficePhone", "010-12345678"), ("txtMobile", "13812345678"),
+            ("txtEmail", "chen@mail.example"), ("txtIDCard", "11010119900307123X"), ("rblSex", "212"), ("ddlEducation", "252"), ("txtBirthday", "1990-03-07")), "btnSave");
+
+        Assert.Equal("添加联系人信息成功！", Message(page));
+        Assert.Equal(1, Count("select count(*) from HL_ClientContacter where ClientID=@c and Owner=@o and TrueName='陈一' and Position='经理'"
+            + " and OfficePhone='010-12345678' and Mobile='13812345678' and Sex=212 and Education='252' and Birthday='1990-03-07'", ("c", id), ("o", uid)));
+    }
+
+    [Fact]
+    public async Task ContactIsRefusedForBadFormatsOrAnUnknownCustomer()
+    {
+        var (site, uid, _) = SignedIn.Member(2);
+        string client = Unique("格联");
+        int id = AddClient(uid, client);
+        string path = Dir + "ContacterManage.aspx?TabMenu=tabAdd&action=addinfo";
+
+        var bad = await site.PostBackAsync(path, Fields(("hfDuiYingKeHu", client), ("txtTrueName", "错一"), ("txtOfficePhone", "abc"),
+            ("txtHomePhone", "12"), ("txtMobile", "123"), ("txtEmail", "no-mail"), ("txtIDCard", "12345")), "btnSave");
+        Assert.Equal("办公电话格式不对|住宅电话格式不对|移动电话格式不对|Email地址格式不对|证件号码格式不对", Alerts(bad));
+        var unknown = await site.PostBackAsync(path, Fields(("hfDuiYingKeHu", Unique("没有的客户")), ("txtTrueName", "错二")), "btnSave");
+        Assert.Equal("", Message(unknown));   // nothing is saved and nothing said
+        Assert.Equal(0, Count("select count(*) from HL_ClientContacter where Owner=@o", ("o", uid)));
+    }
+
+    [Fact]
+    public async Task ContactsAreListedFilteredEditedAndDeletedOnlyByTheirOwner()
+    {
+        var (site, uid, _) = SignedIn.Member(2);
+        var (_, other, _) = SignedIn.Member(2);
+        string person = Unique("列人"), company = Unique("列企");
+        int p = AddClient(uid, person, "101"), c = AddClient(uid, company, "102");
+        int a = AddContact(p, uid, "褚甲", mobile: "13811112222"), b = AddContact(c, uid, "卫乙");
+        int foreign = AddContact(AddClient(other, Unique("他客")), other, "蒋丙");
+
+        var list = await site.GetAsync(Dir + "ContacterManage.aspx?TabMenu=tabMnage");
+        Assert.Contains("共 2 条记录", list.Html);
+        Assert.Contains("手机：13811112222", list.Html);
+        Assert.DoesNotContain("蒋丙", list.Html);
+        Assert.Contains("卫乙", (await site.GetAsync(Dir + "ContacterManage.aspx?TabMenu=tabMnage&ClientType=102")).Html);
+        var byName = await site.PostBackAsync(list.Html, Fields(("txtSearchTrueName", "褚")), "SeachBut");
+        Assert.Contains("共 1 条记录", byName.Html);
+        Assert.Contains("个人客户", byName.Html);
+
+        // edit: the form is filled in; saving with the customer picked again updates the row
+        var form = await site.PostBackAsync(byName.Html, null, "gvContacterManage$ctl02$lbtnEdit", "");
+        Assert.Contains($"action=editinfo&contacterID={a}", form.Url.ToString());
+        Assert.Contains("value=\"褚甲\"", form.Html);
+        var saved = await site.PostBackAsync(form.Html, Fields(("hfDuiYingKeHu", person), ("txtTitle", "先生"), ("txtQQ", "8888")), "btnSave");
+        Assert.Equal("更新联系人信息成功！", Message(saved));
+        Assert.Equal(1, Count("select count(*) from HL_ClientContacter where ContacterID=@k and Title='先生' and QQ='8888' and Mobile='13811112222'", ("k", a)));
+        var notMine = await site.PostBackAsync(Dir + $"ContacterManage.aspx?TabMenu=tabAdd&action=editinfo&contacterID={foreign}", Fields(("hfDuiYingKeHu", person), ("hfContacterID", foreign.ToString()), ("txtTrueName", "改")), "btnSave");
+        Assert.Equal("更新联系人信息失败！", Message(notMine));
+
+        var none = await site.PostBackAsync(Dir + "ContacterManage.aspx?TabMenu=tabMnage", null, "btnMoreDelete");
+        Assert.Equal("请选您要删除的信息", Message(none));
+        var one = await site.PostBackAsync(list.Html, null, "gvContacterManage$ctl02$lbtnDel", "");   // newest first: b
+        Assert.Equal("删除成功！", Message(one));
+        var ticked = await site.PostBackAsync(Dir + "ContacterManage.aspx?TabMenu=tabMnage", Fields(("contacterSelect", $"{a},{foreign}")), "btnMoreDelete");
+        Assert.Equal("批量信息删除成功！", Message(ticked));
+        Assert.Equal(0, Count("select count(*) from HL_ClientContacter where ContacterID in (@a,@b)", ("a", a), ("b", b)));
+        Assert.Equal(1, Count("select count(*) from HL_ClientContacter where ContacterID=@f", ("f", foreign)));
+    }
+
+    [Fact]
+    public async Task ContactDetailsShowTheCustomerAndDictionaryTextsToTheOwnerOnly()
+    {
+        var (site, uid, _) = SignedIn.Member(2);
+        var (otherSite, _, _) = SignedIn.Member(2);
+        string client = Unique("详联");
+        int k = AddContact(AddClient(uid, client), uid, "杨丁", "yang@localhost");
+        Db.Execute("update HL_ClientContacter set Education='253',Income='243',Address='湖滨路2号' where ContacterID=@k", ("k", k));
+
+        var list = await site.GetAsync(Dir + "ContacterManage.aspx?TabMenu=tabMnage");
+        var view = await site.PostBackAsync(list.Html, null, "gvContacterManage$ctl02$lbtnCheck", "");
+        Assert.Contains($"ContacterDetailInfo.aspx?contacterID={k}", view.Url.ToString());
+        foreach (string text in new[] { client, "杨丁", "yang@localhost", "湖滨路2号", ">女<", ">已婚<", ">研究生<", ">8000元以上<" })
+            Assert.Contains(text, view.Html);
+        var other = await otherSite.GetAsync(Dir + $"ContacterDetailInfo.aspx?contacterID={k}");
+        Assert.DoesNotContain("杨丁", other.Html);
+    }
+
+    // ---- ServiceManage: services ------------------------------------------------------------------
+
+    [Fact]
+    public async Task ServiceIsLoggedForTheChosenCustomerAndContact()
+    {
+        var (site, uid, user) = SignedIn.Member(2);
+        string client = Unique("服"), title = Unique("上门维修");
+        int id = AddClient(uid, client);
+        int contact = AddContact(id, uid, "秦戊");
+
+        var page = await site.PostBackAsync(Dir + "ServiceManage.aspx?TabMenu=tabAdd&action=addinfo", Fields(("txtServiceTitle", title),
+            ("hfClientName", client), ("hfContacterID", contact.ToString()), ("ddlServiceType", "293"), ("ddlServiceMode", "302"),
+            ("txtServiceTime", "2026-01-10 14:00"), ("ddlTakeTime", "312"), ("txtServiceContent", "换了零件"), ("ddlServiceResult", "321"), ("txtRemark", "满意")), "btnSave");
+
+        Assert.Equal("添加服务记录信息成功！", Message(page));
+        Assert.Equal(1, Count("select count(*) from HL_ClientServiceItem where ClientID=@c and ContacterID=@k and ServiceTitle=@t and ServiceType='293'"
+            + " and ServiceMode='302' and ServiceTime='2026-01-10 14:00' and TakeTime='312' and ServiceContent='换了零件' and ServiceResult='321'"
+            + " and Remark='满意' and Processor=@u and Inputer=@u", ("c", id), ("k", contact), ("t", title), ("u", user)));
+        var noResult = await site.PostBackAsync(Dir + "ServiceManage.aspx?TabMenu=tabAdd&action=addinfo", Fields(("txtServiceTitle", title + "2"),
+            ("hfClientName", client), ("txtServiceTime", "2026-01-11")), "btnSave");
+        Assert.Equal("添加服务记录信息成功！", Message(noResult));
+        Assert.Equal(1, Count("select count(*) from HL_ClientServiceItem where ServiceTitle=@t and ServiceResult='Result_no' and ContacterID=0", ("t", title + "2")));
+    }
+
+    [Fact]
+    public async Task ServicesAreListedFilteredViewedEditedAndDeleted()
+    {
+        var (site, uid, user) = SignedIn.Member(2);
+        string client = Unique("服列");
+        int id = AddClient(uid, client);
+        int contact = AddContact(id, uid, "尤己");
+        int Add(string title, string type, string when) => Convert.ToInt32(Db.Scalar("insert into HL_ClientServiceItem(ClientID,ContacterID,ServiceTitle,ServiceType,"
+            + $"ServiceMode,ServiceTime,ServiceResult,Inputer) values(@c,@k,@t,@y,'301',{when},'Result_no',@u) returning ItemID", ("c", id), ("k", contact), ("t", title), ("y", type), ("u", user)));
+        int old = Add("旧服务", "291", "getdate()-interval '50 day'"), recent = Add("新服务", "292", "getdate()");
+        string path = Dir + $"ServiceManage.aspx?TabMenu=tabMnage&KeHuName={client}";
+
+        var list = await site.GetAsync(path);
+        Assert.Contains("共 2 条记录", list.Html);
+        Assert.Contains("电话服务", list.Html);
+        Assert.Contains("共 1 条记录", (await site.GetAsync(path + "&ServiceTime=10")).Html);
+        var complaints = await site.GetAsync(path + "&ServiceType=292");
+        Assert.Contains("新服务", complaints.Html);
+        Assert.DoesNotContain("旧服务", complaints.Html);
+        Assert.Contains("共 0 条记录", (await site.PostBackAsync(list.Html, Fields(("txtSearchServiceTitle", "没有这个")), "SeachBut")).Html);
+        var wrongRange = await site.GetAsync(Dir + "ServiceManage.aspx?TabMenu=tabMnage&BeginTime=2026-02-01&EndTime=2026-01-01");
+        Assert.Equal("结束日期不能早于开始日期！", Message(wrongRange));
+
+        var view = await site.PostBackAsync(list.Html, null, "gvManage$ctl02$lbtnCheck", "");   // newest first: recent
+        Assert.Contains("投诉", view.Html);
+        Assert.Contains("尤己", view.Html);
+        Assert.Contains("未解决", view.Html);
+        var form = await site.PostBackAsync(list.Html, null, "gvManage$ctl02$lbtnEdit", "");
+        Assert.Contains("修改服务记录", form.Html);
+        var saved = await site.PostBackAsync(form.Html, Fields(("txtServiceTitle", "已回访"), ("ddlServiceResult", "321")), "btnSave");
+        Assert.Equal("更新服务记录信息成功！", Message(saved));
+        Assert.Equal(1, Count("select count(*) from HL_ClientServiceItem where ItemID=@i and ServiceTitle='已回访' and ServiceResult='321' and ClientID=@c", ("i", recent), ("c", id)));
+
+        var one = await site.PostBackAsync((await site.GetAsync(path)).Html, null, "gvManage$ctl02$lbtnDel", "");
+        Assert.Equal("删除成功！", Message(one));
+        var none = await site.PostBackAsync(path, null, "btnMoreDelete");
+        Assert.Equal("请选您要删除的信息", Message(none));
+        var ticked = await site.PostBackAsync(path, Fields(("IdSelect", old.ToString())), "btnMoreDelete");
+        Assert.Equal("批量信息删除成功！", Message(ticked));
+        Assert.Equal(0, Count("select count(*) from HL_ClientServiceItem where ClientID=@c", ("c", id)));
     }
 }

@@ -526,7 +526,7 @@ CREATE INDEX IX_HLShop_Order_Num ON HLShop_Order (OrderFormNum);
 CREATE INDEX IX_HLShop_Order_User ON HLShop_Order (UserID);
 
 CREATE TABLE HLShop_OrderItem (
-    ItemID serial primary key,
+    ID serial primary key,
     OrderFormID int not null default 0,
     OrderFormNum varchar(50) not null default '',
     ProductID int not null default 0,
@@ -748,3 +748,127 @@ CREATE TABLE HLShop_VIPCard (
     Level int not null default 0,
     AddTime timestamp not null default getdate()
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Stock and accounts (JXC): stock documents and their product lines, the chart of accounts,
+-- vouchers and their lines, arrival-notice bookings
+-- ---------------------------------------------------------------------------------------------
+-- The kinds of stock movement a loss ('out') or overflow ('in') document names.
+CREATE TABLE HLJXC_StockType (
+    StockTypeID serial primary key,
+    StockTypeName varchar(50) not null default '',
+    StockTypeStatue varchar(10) not null default ''
+);
+
+-- A stock document: StockOrderType 'outSell' (a sale's stock-out, OrderID = HLShop_Order.OrderFormID),
+-- 'bad' (loss), 'baoyi' (overflow), ...; StockStatus 0 waiting to go in, 1 in, 2 being handled, 3 out.
+CREATE TABLE HLJXC_StockInfoOrder (
+    InfoOrderID serial primary key,
+    InfoNumber varchar(50) not null default '',
+    OrderID int not null default 0,
+    StockOrderType varchar(20) not null default '',
+    StocktTypeID int not null default 0,
+    StockStatus int not null default 0,
+    StockDate timestamp,
+    CreateDate timestamp not null default getdate(),
+    UpdateDate timestamp,
+    ReceiptDate timestamp,
+    ReceiptEndDate timestamp,
+    Fee numeric(18,2) not null default 0,
+    ReceiptMoney numeric(18,2) not null default 0,
+    AlreadyReceiptMoney numeric(18,2) not null default 0,
+    TotalMoney numeric(18,2) not null default 0,
+    Inputer varchar(50) default '',
+    Remark text,
+    OwnerID int not null default 0
+);
+CREATE INDEX IX_HLJXC_StockInfoOrder_Order ON HLJXC_StockInfoOrder (OrderID);
+
+CREATE TABLE HLJXC_StockItemOrder (
+    ItemOrderID serial primary key,
+    InfoOrderID int not null default 0,
+    InfoNumber varchar(50) default '',
+    ProductID int not null default 0,
+    StockCount int not null default 0,
+    Price numeric(18,2) not null default 0
+);
+CREATE INDEX IX_HLJXC_StockItemOrder_Info ON HLJXC_StockItemOrder (InfoOrderID);
+
+-- The documents' product lines with their document and product; Goods_serial is the product's number.
+CREATE VIEW View_JXC_StockOrderInfoItemProduct AS
+SELECT i.ItemOrderID, i.InfoOrderID, i.ProductID, i.StockCount, i.Price,
+    s.InfoNumber, s.OrderID, s.StockOrderType, s.StocktTypeID, s.StockStatus, s.StockDate, s.CreateDate, s.OwnerID,
+    p.ProductName, p.ProductType, p.ProductNum AS Goods_serial, p.ProductSmallImageUrl, p.PUnit AS Unit, p.StandPrice
+FROM HLJXC_StockItemOrder i
+JOIN HLJXC_StockInfoOrder s ON s.InfoOrderID = i.InfoOrderID
+LEFT JOIN HLShop_Product p ON p.ProductID = i.ProductID;
+
+-- The chart of accounts: top subjects have AccountSParentID 0; AccountSLend is 借 or 贷.
+CREATE TABLE HLJXC_AccountSubject (
+    AccountSubjectID serial primary key,
+    AccountSParentID int not null default 0,
+    AccountSRootID int not null default 0,
+    AccountSDepth int not null default 0,
+    AccountSNumber varchar(50) not null default '',
+    AccountSName varchar(100) not null default '',
+    AccountSSpell varchar(100) default '',
+    AccountSLend varchar(10) default '',
+    AccountSAuxiliaryCheck varchar(50) default '',
+    Remark varchar(500) default ''
+);
+
+-- A member's voucher for a stock document (StockOrderID), and its lines (debit BorrowPrice, credit LoanPrice).
+CREATE TABLE HLJXC_AccountAoucher (
+    AccountAoucherID serial primary key,
+    StockOrderID int not null default 0,
+    AccountANumber varchar(50) not null default '',
+    AccountACount int not null default 0,
+    AccountAExplain varchar(500) default '',
+    Inputer varchar(50) default '',
+    IsCaudit smallint not null default 0,
+    CauditName varchar(50) default '',
+    CauditDate timestamp,
+    IsAccount smallint not null default 0,
+    AccountName varchar(50) default '',
+    AccountDate timestamp,
+    InputDate timestamp not null default getdate(),
+    UpdateDate timestamp,
+    OwnerID int not null default 0
+);
+
+CREATE TABLE HLJXC_AccountAoucherItem (
+    AccountAItemID serial primary key,
+    AccountAoucherID int not null default 0,
+    AAItemAccountSID int not null default 0,
+    AAItemExplain varchar(500) default '',
+    BorrowPrice numeric(18,2) not null default 0,
+    LoanPrice numeric(18,2) not null default 0
+);
+CREATE INDEX IX_HLJXC_AccountAoucherItem_Aoucher ON HLJXC_AccountAoucherItem (AccountAoucherID);
+
+-- The voucher lines with their voucher and subject (the ledgers read this).
+CREATE VIEW HLJXC_View_AccountAoucherItemSubjcet AS
+SELECT a.AccountAoucherID, a.StockOrderID, a.AccountANumber, a.AccountACount, a.AccountAExplain, a.Inputer,
+    a.IsCaudit, a.IsAccount, a.InputDate, a.OwnerID,
+    i.AccountAItemID, i.AAItemAccountSID, i.AAItemExplain, i.BorrowPrice, i.LoanPrice,
+    s.AccountSNumber, s.AccountSName, s.AccountSLend
+FROM HLJXC_AccountAoucherItem i
+JOIN HLJXC_AccountAoucher a ON a.AccountAoucherID = i.AccountAoucherID
+LEFT JOIN HLJXC_AccountSubject s ON s.AccountSubjectID = i.AAItemAccountSID;
+
+-- Arrival-notice bookings for products out of stock; NoticeStatue 0 = not yet answered.
+CREATE TABLE HL_OutStockLog (
+    OutStockLogID serial primary key,
+    UserID int not null default 0,
+    Email varchar(200) default '',
+    MobilePhone varchar(50) default '',
+    ProductID int not null default 0,
+    BookCount int not null default 0,
+    InputDate timestamp not null default getdate(),
+    EmailStatus smallint not null default 0,
+    MobileStatus smallint not null default 0,
+    MessageStatus smallint not null default 0,
+    NoticeStatue int not null default 0,
+    NoticeDate timestamp
+);
+CREATE INDEX IX_HL_OutStockLog_Product ON HL_OutStockLog (ProductID, NoticeStatue);

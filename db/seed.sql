@@ -48,7 +48,7 @@ VALUES ('admin', '7fef6171469e80d32c0559f88b377245', '1', 1, 0, '超级管理员
 -- Member groups; GroupPower is the comma list of power names the pages check.
 INSERT INTO HL_Group (GroupID, GroupName, GroupIntro, GroupType, GroupPower, AllowUploadSize, maxpaytype, maxproduct, Locked, IsShow, OrderID) VALUES
 (1, '普通会员', '注册后的默认会员组，可以购物和开店', 0, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,showgiftcard,showvipcard', 1024, 5, 100, 0, 1, 1),
-(2, '商家会员', '商家会员，可以使用客户关系、库存和促销管理', 1, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,useclientrelation,stockmanage,promotionmanage,showgiftcard,showvipcard', 4096, 10, 1000, 0, 1, 2);
+(2, '商家会员', '商家会员，可以使用客户关系、库存、财务和促销管理', 1, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,useclientrelation,stockmanage,financemanage,promotionmanage,showgiftcard,showvipcard', 4096, 10, 1000, 0, 1, 2);
 
 -- Announcements
 INSERT INTO HL_Announce (AnnounceTitle, AnnounceContent, AnnounceOwner, AnnounceType, AnnounceImportant, AnnounceBegin, AnnounceEnd, AddTime) VALUES
@@ -166,6 +166,24 @@ INSERT INTO TORTAZO_UserCardCategory (CardCategory, CardCategoryName) VALUES
 ('silver', '银卡'), ('gold', '金卡');
 INSERT INTO TORTAZO_UserCardStore (CardCategory, FaceValue, DiscountRate) VALUES
 ('silver', 100, 5), ('gold', 500, 10);
+
+-- Stock and accounts (JXC): the kinds of loss and overflow, and the chart of accounts. A top subject's
+-- number is its root id, its depth and "01"; a child's is its parent's and a two-digit suffix from 10 on.
+-- The sales vouchers book on 应收账款, 商品销售收入, 运输费, 发票费 and 手续费 by name.
+INSERT INTO HLJXC_StockType (StockTypeName, StockTypeStatue) VALUES
+('报损出库', 'out'), ('盘亏出库', 'out'), ('报溢入库', 'in'), ('盘盈入库', 'in');
+INSERT INTO HLJXC_AccountSubject (AccountSParentID, AccountSRootID, AccountSDepth, AccountSNumber, AccountSName, AccountSSpell, AccountSLend, AccountSAuxiliaryCheck) VALUES
+(0, 1, 0, '1001', '资产', 'zc', '借', '无'),
+(0, 2, 0, '2001', '负债', 'fz', '贷', '无'),
+(0, 3, 0, '3001', '损益', 'sy', '贷', '无');
+INSERT INTO HLJXC_AccountSubject (AccountSParentID, AccountSRootID, AccountSDepth, AccountSNumber, AccountSName, AccountSSpell, AccountSLend, AccountSAuxiliaryCheck)
+SELECT p.AccountSubjectID, p.AccountSRootID, 1, p.AccountSNumber || c.suffix, c.name, c.spell, c.lend, c.aux
+FROM (VALUES ('1001', '10', '应收账款', 'yszk', '借', '客户'), ('1001', '11', '库存商品', 'kcsp', '借', '无'),
+             ('2001', '10', '应付账款', 'yfzk', '贷', '供应商'),
+             ('3001', '10', '商品销售收入', 'spxssr', '贷', '无'), ('3001', '11', '运输费', 'ysf', '贷', '无'),
+             ('3001', '12', '发票费', 'fpf', '贷', '无'), ('3001', '13', '手续费', 'sxf', '贷', '无')) AS c(parent, suffix, name, spell, lend, aux)
+JOIN HLJXC_AccountSubject p ON p.AccountSNumber = c.parent
+ORDER BY c.parent, c.suffix;
 
 -- The serials continue after the ids given above.
 DO $$

@@ -33,6 +33,12 @@ namespace MelneNex.Web
             }
         }
 
+        /// <summary>Which view of a page is asked for: the query's "action" (checkinfo, editinfo, ...), "" when none.</summary>
+        public string ActionTabInfo
+        {
+            get { return Fetch.Get("action"); }
+        }
+
         public void WriteErrMsg(string title, string msg)
         {
             WriteErrMsg(title, msg, "");

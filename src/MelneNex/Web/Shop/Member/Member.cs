@@ -16,7 +16,10 @@ namespace MelneNex.Web.Shop.Member
             base.OnPreInit(e);
         }
 
-        /// <summary>The group of the member with that ID has the power named.</summary>
+        /// <summary>
+        /// The group of the member with that ID has the power named. The names are those of
+        /// HL_Group.GroupPower that the member centre's menu checks (Index.4.aspx.cs).
+        /// </summary>
         private bool OwnerPower(int userID, string power)
         {
             return OnlineUser.GroupHasPower(conn.GetDataTable("select g.* from HL_Group g inner join HL_User u on u.GroupID=g.GroupID where u.UserID=" + userID), power);
@@ -24,7 +27,7 @@ namespace MelneNex.Web.Shop.Member
 
         public bool OwnerPowerClientRelation(int userID)
         {
-            return OwnerPower(userID, "ClientRelation");
+            return OwnerPower(userID, "useclientrelation");
         }
 
         public bool OwnerPowerFinancemanage(int userID)
@@ -34,12 +37,12 @@ namespace MelneNex.Web.Shop.Member
 
         public bool OwnerStockPower(int userID)
         {
-            return OwnerPower(userID, "Stock");
+            return OwnerPower(userID, "stockmanage");
         }
 
         public bool OwnerPromotionPower(int userID)
         {
-            return OwnerPower(userID, "Promotion");
+            return OwnerPower(userID, "promotionmanage");
         }
     }
 }

@@ -347,7 +347,7 @@ namespace MelneNex.Web.Shop.Member
                                 {//判断分录科目ID 修改信息
 
                                     modifyEntity.AccountAItemID = i_AccountAItemID;
-                                    AccountSubject accountSubject = BLLInstance.BllAccountSubject.GetModel(i_AAItemAccountSID);
+                                    MelneNex.Data.Model.AccountSubject accountSubject = BLLInstance.BllAccountSubject.GetModel(i_AAItemAccountSID);
 
                                     if (accountSubject != null)
                                     {

@@ -512,7 +512,7 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
                         if (aai != null)
                         {
                             aai.AccountAItemID = itemID;
-                            AccountSubject AS = BLLInstance.BllAccountSubject.GetModel(AAItemAccountSID);
+                            MelneNex.Data.Model.AccountSubject AS = BLLInstance.BllAccountSubject.GetModel(AAItemAccountSID);
                             if (AS != null)
                             {
 

@@ -75,7 +75,7 @@ public class Member_StockManage_StockInManage : MelneNex.Web.Shop.Member.Member
         DataTable dt = bp.GetListPage(SQL, "row", startIndex, endIndex);
         gvManage.DataSource = dt;
         gvManage.DataBind();
-        string URL = "StockManage/StockInManage.aspx?1=1" + linkHead + "&pageindex";
+        string URL = "StockInManage.aspx?1=1" + linkHead + "&pageindex";
         ltrPagePanel.Text = MelneNex.Web.CurrPageLinks.instance.CurrPageLinkStr(pageIndex, pageSize, iTotlalRecord, "条记录&nbsp;&nbsp;每页&nbsp;" + pageSize + "&nbsp;条记录", URL);
 
         //调整补库存
@@ -137,7 +137,7 @@ public class Member_StockManage_StockInManage : MelneNex.Web.Shop.Member.Member
         string proName = MelneNex.Common.Fetch.Get("ProductName");
         if (!string.IsNullOrEmpty(proName))
         {
-            if (proName != txtProductName.Text.Trim())
+            if (IsPostBack && proName != txtProductName.Text.Trim())
             {
                 proName = txtProductName.Text.Trim();
             }

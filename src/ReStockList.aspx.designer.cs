@@ -1,0 +1,12 @@
+public partial class Admin_Admin_Stock_ReStockList
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddlProdcutType;
+
+    protected global::System.Web.UI.WebControls.DropDownList ddlDetailSearchType;
+
+    protected global::System.Web.UI.WebControls.TextBox DetailSearchName;
+
+    protected global::System.Web.UI.WebControls.GridView gvManage;
+
+    protected global::System.Web.UI.WebControls.Literal ltrPagePanel;
+}

@@ -30,7 +30,7 @@ public class CardTests
     }
 
     /// <summary>An administrator whose group has the rights 0-200 except those given.</summary>
-    static Site AdminWithout(params int[] rights)
+    internal static Site AdminWithout(params int[] rights)
     {
         string powers = string.Join(",", Enumerable.Range(0, 201).Except(rights));
         int group = Convert.ToInt32(Db.Scalar("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", Name("组")), ("p", powers)));

@@ -10,9 +10,7 @@ namespace MelneNex.Data.Bll
     /// </summary>
     public class AccountAoucherBll : ModelTable<MelneNex.Data.Model.AccountAoucher>
     {
-        private const string Table = "HLJXC_AccountAoucher", Key = "AccountAoucherID";
-
-        public AccountAoucherBll() : base(Table, Key)
+        public AccountAoucherBll() : base("HLJXC_AccountAoucher", "AccountAoucherID")
         {
         }
 

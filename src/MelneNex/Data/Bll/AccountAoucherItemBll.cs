@@ -6,9 +6,7 @@ namespace MelneNex.Data.Bll
     /// <summary>The lines of the vouchers (HLJXC_AccountAoucherItem), reached as BLLInstance.BllAccountAoucherItem.</summary>
     public class AccountAoucherItemBll : ModelTable<MelneNex.Data.Model.AccountAoucherItem>
     {
-        private const string Table = "HLJXC_AccountAoucherItem", Key = "AccountAItemID";
-
-        public AccountAoucherItemBll() : base(Table, Key)
+        public AccountAoucherItemBll() : base("HLJXC_AccountAoucherItem", "AccountAItemID")
         {
         }
 

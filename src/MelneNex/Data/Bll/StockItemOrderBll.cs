@@ -11,9 +11,7 @@ namespace MelneNex.Data.Bll
     /// </summary>
     public class StockItemOrderBll : ModelTable<MelneNex.Data.Model.StockItemOrder>
     {
-        private const string Table = "HLJXC_StockItemOrder", Key = "ItemOrderID";
-
-        public StockItemOrderBll() : base(Table, Key)
+        public StockItemOrderBll() : base("HLJXC_StockItemOrder", "ItemOrderID")
         {
         }
 

@@ -367,7 +367,7 @@ public class PassportTests
 
         Assert.Contains("会员中心：" + name, page.Html);
         Assert.Equal(new[] { "Lbuyer", "Lsaler", "Lmanageshop", "OpenShop", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(page));
-        Assert.Equal(new[] { "Lbuyer", "LClientRelation", "Lsaler", "Lmanageshop", "OpenShop", "LStock", "LPromotion_ProductScore", "LPromotion_ProductPromotion",
+        Assert.Equal(new[] { "Lbuyer", "LClientRelation", "Lsaler", "Lmanageshop", "OpenShop", "LStock", "LFinance", "LPromotion_ProductScore", "LPromotion_ProductPromotion",
             "LPromotion_ManageOrder", "LPromotion_SaleView", "LPromotion_SaleOrderView", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(traderPage));
         Assert.Contains("href=\"/Passport/PasswordManager.aspx\"", page.Html);
     }

@@ -147,7 +147,7 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
     #region 绑定市
     public void BindCity(string Value)
     {
-        System.Data.DataTable dtCity = conn.GetDataTable("select City from HLShop_CityArea where Province='" + (Value ?? "").Replace("'", "''") + "'");
+        System.Data.DataTable dtCity = conn.GetDataTable("select City from HLShop_CityArea where Province='" + (Value ?? "").Replace("'", "''") + "' and Area=''");
         if (dtCity != null && dtCity.Rows.Count > 0)
         {
             //使用编辑的隐藏域保存省份信息
@@ -400,11 +400,11 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
             }
             string strPOPlace = "";
             //取得发货地
-            if (Fetch.GetOrPost("CheckCity") != null)
+            if (Fetch.GetOrPost("CheckCity") != "")
             {
                 strPOPlace = DropProvince.SelectedValue + "," + Fetch.GetOrPost("CheckCity");
             }
-            else if (Fetch.GetOrPost("CheckProvince") != null)
+            else if (Fetch.GetOrPost("CheckProvince") != "")
             {
                 strPOPlace = Fetch.GetOrPost("CheckProvince");
             }

@@ -76,7 +76,10 @@ public partial class Try_TryAppliction : MelneNex.Web.Shop.Shop
             BindProvince();
             BindAddress();
         }
-        BindCity(DropProvince.SelectedValue);
+        if (!IsPostBack || Request.Form["__EVENTTARGET"] == DropProvince.UniqueID)
+        {
+            BindCity(DropProvince.SelectedValue);
+        }
         ShowUserInfo();
         if (AddressList.Items.Count > 0 && !tabAddress.Visible)
         {
@@ -135,7 +138,7 @@ public partial class Try_TryAppliction : MelneNex.Web.Shop.Shop
     /// <param name="Value"></param>
     public void BindCity(string Value)
     {
-        DataTable dtCity = conn.GetDataTable("select City from HLShop_CityArea where Province='" + SqlText(Value) + "'");
+        DataTable dtCity = conn.GetDataTable("select City from HLShop_CityArea where Province='" + SqlText(Value) + "' and Area=''");
         if (dtCity != null && dtCity.Rows.Count > 0)
         {
             DropCity.DataSource = dtCity;

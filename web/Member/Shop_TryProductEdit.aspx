@@ -18,7 +18,7 @@
         <tr><td>发货地：</td><td>
             <asp:UpdatePanel ID="UpdatePanel1" runat="server">
                 <ContentTemplate>
-                    <label><input type="checkbox" name="CheckProvince" value="<%= StrProvince %>" <%= StrProvince != "" && ShowPlace == StrProvince ? "checked" : "" %> />整个省份</label>
+                    <label><input type="checkbox" name="CheckProvince" value="<%= DropProvince.SelectedValue %>" <%= StrProvince != "" && ShowPlace == StrProvince ? "checked" : "" %> />整个省份</label>
                     <asp:DropDownList ID="DropProvince" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DropProvince_SelectedIndexChanged" />
                     <asp:DataList ID="DataList1" runat="server" RepeatColumns="6" RepeatLayout="Flow">
                         <ItemTemplate><label><input type="checkbox" name="CheckCity" value="<%# Eval("City") %>" <%# IsSelectCity(Eval("City").ToString()) %> /><%# Eval("City") %></label></ItemTemplate>

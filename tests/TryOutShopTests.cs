@@ -4,25 +4,26 @@ using Xunit;
 
 /// <summary>Try-outs on the public site: the trial list (/Try/MytestList.aspx), a trial product
 /// (/Try/ShowMytestProduct.aspx), applying (/Try/TryAppliction.aspx); and the seller's edit page
-/// (/Member/Shop_TryProductEdit.aspx). Their pages wait on other issues' classes (see README).</summary>
+/// (/Member/Shop_TryProductEdit.aspx). The trial product's page waits on another issue's class (see README).</summary>
 public class TryOutShopTests
 {
-    const string WaitsOnTemplate = "the page waits on issue 3's Template class (skin SaleProduct)";
-    const string WaitsOnShopProduct = "the page waits on issue 3's Template and the products issues' Shop_Product class";
-    const string WaitsOnUpload = "the page waits on issue 12's UpLoadFile class";
+    const string WaitsOnShopProduct = "the page waits on the products issue's Shop_Product class (issue 6)";
 
     static readonly string Stamp = TryOutTests.Stamp;
     static int AddTry(int saler, string name, string set = "") => TryOutTests.AddTry(saler, name, set);
     static int Int(string sql) => Convert.ToInt32(Db.Scalar(sql));
     static int Count(string html, string text) => Regex.Matches(html, Regex.Escape(text)).Count;
 
-    /// <summary>A province of its own with two cities, so the lists hold what the test chose.</summary>
+    /// <summary>A province of its own with two cities (each with an area row too), so the lists hold what the test chose.</summary>
     static string Province(string tag)
     {
         string province = tag + "省" + Stamp;
-        Db.Execute("insert into HLShop_CityArea(Province,City) values(@p,@a),(@p,@b)", ("p", province), ("a", tag + "甲市"), ("b", tag + "乙市"));
+        Db.Execute("insert into HLShop_CityArea(Province,City,Area) values(@p,@a,''),(@p,@a,'一区'),(@p,@b,''),(@p,@b,'二区')",
+            ("p", province), ("a", tag + "甲市"), ("b", tag + "乙市"));
         return province;
     }
+
+    static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACwAAAAAAQABAAACAkQBADs=");
 
     static int AddClass(string name) => Convert.ToInt32(Db.Scalar("insert into HLShop_Class(ClassName,ParentID) values(@n,0) returning ClassID", ("n", name)));
 
@@ -32,7 +33,7 @@ public class TryOutShopTests
         ["UserNameBox"] = "李四", ["TelBox"] = "13912345678", ["HomeTelBox"] = "", ["AgreeMent"] = "on",
     };
 
-    [Fact(Skip = WaitsOnTemplate)]
+    [Fact]
     public async Task MemberAppliesWithANewAddress()
     {
         var (_, sellerId, _) = SignedIn.Member();
@@ -43,9 +44,15 @@ public class TryOutShopTests
         var page = await member.GetAsync($"/Try/TryAppliction.aspx?ProductID={product}");
         Assert.Contains("id=\"tabAddress\"", page.Html);
         page = await member.PostBackAsync(page.Html, new() { ["DropProvince"] = province }, "DropProvince", "");
-        Assert.Contains("<option value=\"申乙市\">申乙市</option>", page.Html);
+        Assert.Equal(1, Count(page.Html, "<option value=\"申乙市\">申乙市</option>"));
 
-        page = await member.PostBackAsync(page.Html, NewAddress("申乙市"), "Submit");
+        // a mistake first: the page comes back with the chosen city still chosen, and the second try saves it
+        var fields = NewAddress("申乙市");
+        fields["ApplicationBox"] = "";
+        page = await member.PostBackAsync(page.Html, fields, "Submit");
+        Assert.Contains("申请理由不能为空！", page.Html);
+        Assert.Contains("<option selected=\"selected\" value=\"申乙市\">", page.Html);
+        page = await member.PostBackAsync(page.Html, new() { ["ApplicationBox"] = "我想试用" + Stamp }, "Submit");
         Assert.Contains("恭喜你，申请成功！", page.Html);
         Assert.Contains("href=\"../Member/Shop_MytryItem.aspx?tag=all\"", page.Html);
         int address = Int($"select AddressID from HLShop_TryAppcation where UserID={memberId} and ProductID={product} and Through=0 and ApplicationReason='我想试用{Stamp}'");
@@ -54,7 +61,7 @@ public class TryOutShopTests
         Assert.Equal(memberName, Db.Scalar($"select UserName from HLShop_TryAppcation where UserID={memberId}"));
     }
 
-    [Fact(Skip = WaitsOnTemplate)]
+    [Fact]
     public async Task MemberWithSavedAddressesChoosesOneOrWritesANewOne()
     {
         var (_, sellerId, _) = SignedIn.Member();
@@ -82,7 +89,7 @@ public class TryOutShopTests
         Assert.Equal("址甲市", Db.Scalar($"select City from HLShop_Address where AddressID={used}"));
     }
 
-    [Fact(Skip = WaitsOnTemplate)]
+    [Fact]
     public async Task ApplyingChecksTheFormTheProductAndTheMember()
     {
         var (seller, sellerId, sellerName) = SignedIn.Member();
@@ -126,7 +133,7 @@ public class TryOutShopTests
         Assert.Contains("Passport/Login.aspx?ComeUrl=", visitor.Html);
     }
 
-    [Fact(Skip = WaitsOnTemplate)]
+    [Fact]
     public async Task VisitorsBrowseTheTrialsOfAClassSixteenAPage()
     {
         var (_, sellerId, _) = SignedIn.Member();
@@ -185,7 +192,7 @@ public class TryOutShopTests
         Assert.Contains("href=\"/Try/MytestList.aspx\"", bad);
     }
 
-    [Fact(Skip = WaitsOnUpload)]
+    [Fact]
     public async Task SellerEditsATrialProduct()
     {
         var (seller, sellerId, _) = SignedIn.Member();
@@ -195,27 +202,65 @@ public class TryOutShopTests
         string begin = DateTime.Now.ToString("yyyy-MM-dd"), end = DateTime.Now.AddDays(10).ToString("yyyy-MM-dd");
 
         var page = await seller.GetAsync(path);
-        Assert.Contains("value=\"编乙市\" checked", page.Html);
-        Assert.Contains("value=\"编甲市\"  />", page.Html);
-        page = await seller.PostBackAsync(page.Html, new()
+        Assert.Equal(1, Count(page.Html, "value=\"编乙市\" checked"));
+        Assert.Equal(1, Count(page.Html, "value=\"编甲市\"  />"));
+        page = await seller.PostMultipartAsync(page.Html, new()
         {
             ["ProductNameBox"] = "", ["ProductNumBox"] = "0", ["BeginDate"] = begin, ["EndDateBox"] = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"),
-        }, "ButEdit");
+        }, "ButEdit", new() { ["FileUpload1"] = ("a.txt", new byte[] { 1, 2, 3 }) });
         Assert.Contains("产品名称不能为空！", page.Html);
         Assert.Contains("产品数量必须为大于0的整数", page.Html);
         Assert.Contains("结束时间必须大于等于现在的时间", page.Html);
-        Assert.Contains("共：3处错误！", page.Html);
+        Assert.Contains("图片格式错误！", page.Html);
+        Assert.Contains("共：4处错误！", page.Html);
         Assert.Equal("编辑前" + Stamp, Db.Scalar($"select ProductName from HLShop_TryProduct where TryID={product}"));
 
-        page = await seller.PostBackAsync(path, new()
+        page = await seller.PostMultipartAsync(path, new()
         {
             ["ProductNameBox"] = "编辑后" + Stamp, ["ProductNumBox"] = "8", ["PriceBox"] = "120", ["DisCountBox"] = "9.5", ["PostageBox"] = "10",
             ["RadioButtonList1"] = "EMS", ["BeginDate"] = begin, ["EndDateBox"] = end, ["FCKeditor1"] = "新介绍",
-        }, "ButEdit");
+        }, "ButEdit", new() { ["FileUpload1"] = ("new.gif", Gif) });
         Assert.Contains("商品修改成功！", page.Html);
         Assert.Contains("href=\"Shop_TryManagement.aspx\"", page.Html);
         Assert.Equal(1, Int($"select count(*) from HLShop_TryProduct where TryID={product} and ProductName='编辑后{Stamp}' and ProductNum=8 " +
             $"and marketPrice=120 and DiscountPrice=9.5 and Postage=10 and ConsignmentType='EMS' and ProductIntroduction='新介绍' " +
-            $"and ProductPlace='{province},编乙市' and ProductImagePath='/UpLoadFile/TryProduct/x.jpg' and BeginDate='{begin}' and EndDate='{end}'"));
+            $"and ProductPlace='{province},编乙市' and ProductImagePath like '/UpLoadFile/TryProduct/%.gif' and BeginDate='{begin}' and EndDate='{end}'"));
+        string image = Db.Scalar($"select ProductImagePath from HLShop_TryProduct where TryID={product}").ToString();
+        Assert.Equal(200, (await new Site().GetAsync(image)).Status);
+    }
+
+    [Fact]
+    public async Task ShipFromIsTheTickedCitiesElseTheWholeProvinceElseTheCountry()
+    {
+        var (seller, sellerId, _) = SignedIn.Member();
+        string province = Province("发");
+        int product = AddTry(sellerId, "发货地" + Stamp, $"ProductPlace='{province},发乙市'");
+        string path = $"/Member/Shop_TryProductEdit.aspx?ProductID={product}";
+        string Place() => Db.Scalar($"select ProductPlace from HLShop_TryProduct where TryID={product}").ToString();
+        Dictionary<string, string> Form(string name) => new()
+        {
+            ["ProductNameBox"] = name, ["ProductNumBox"] = "5", ["PriceBox"] = "100", ["DisCountBox"] = "0", ["PostageBox"] = "0",
+            ["BeginDate"] = DateTime.Now.ToString("yyyy-MM-dd"), ["EndDateBox"] = DateTime.Now.AddDays(5).ToString("yyyy-MM-dd"),
+        };
+
+        var fields = Form("发货地" + Stamp);
+        fields["CheckCity"] = "发甲市,发乙市";
+        Assert.Contains("商品修改成功！", (await seller.PostBackAsync(path, fields, "ButEdit")).Html);
+        Assert.Equal($"{province},发甲市,发乙市", Place());
+
+        // no city ticked, the whole province ticked (after a mistake: the box still names the province)
+        var page = await seller.PostBackAsync(path, Form(""), "ButEdit");
+        Assert.Contains("产品名称不能为空！", page.Html);
+        string whole = Regex.Match(page.Html, "name=\"CheckProvince\" value=\"([^\"]*)\"").Groups[1].Value;
+        Assert.Equal(province, whole);
+        fields = Form("发货地" + Stamp);
+        fields["CheckCity"] = null;
+        fields["CheckProvince"] = whole;
+        Assert.Contains("商品修改成功！", (await seller.PostBackAsync(page.Html, fields, "ButEdit")).Html);
+        Assert.Equal(province, Place());
+
+        fields["CheckProvince"] = null;
+        Assert.Contains("商品修改成功！", (await seller.PostBackAsync(path, fields, "ButEdit")).Html);
+        Assert.Equal("全国", Place());
     }
 }

@@ -82,7 +82,8 @@ public partial class Try_MytestList : MelneNex.Web.Shop.Shop
         
         DataList1.DataSource = dt;
         DataList1.DataBind();
-		LbPage.Text = cls.CurrPageLink(pageIndex, 16, mtotalRecord, "个商品", "/Try/MytestList.aspx?pageindex");
+		string query = System.Text.RegularExpressions.Regex.Replace(Request.Url.Query.TrimStart('?'), "(^|&)pageindex=[^&]*", "");//翻页保留分类、搜索和排序
+		LbPage.Text = cls.CurrPageLink(pageIndex, 16, mtotalRecord, "个商品", "/Try/MytestList.aspx?" + (query == "" ? "" : query.TrimStart('&') + "&") + "pageindex");
     }
 
 

@@ -146,10 +146,12 @@ public class TryOutShopTests
         var first = (await site.GetAsync($"/Try/MytestList.aspx?ClassID={cls}")).Html;
         Assert.Equal(16, Count(first, "class=\"try\""));
         Assert.Contains("共 17 个商品 页次 1/2", first);
-        Assert.Contains("href=\"/Try/MytestList.aspx?pageindex=2\"", first);
         Assert.DoesNotContain("推荐的" + Stamp, first);
         Assert.Matches($"列3-{Stamp}</a></p>\\s*<p>市场价：￥100.00 数量：5</p>\\s*<p>已发布 <span class=\"days\">3</span> 天", first);
-        var second = (await site.GetAsync($"/Try/MytestList.aspx?ClassID={cls}&pageindex=2")).Html;
+        string next = $"/Try/MytestList.aspx?ClassID={cls}&pageindex=2";
+        Assert.Contains($"href=\"{next}\">下一页", first);
+        var second = (await site.GetAsync(next)).Html;
+        Assert.Contains($"href=\"/Try/MytestList.aspx?ClassID={cls}&pageindex=1\">上一页", second);
         Assert.Equal(1, Count(second, "class=\"try\""));
         Assert.Contains($"列17-{Stamp}<", second);
 

@@ -106,14 +106,15 @@ public class JxcAdminTests
     {
         string saler = Name("补货商");
         int s = Seller(saler);
-        int shortOne = Jxc.Product(s, Name("缺"), 5, 1), enough = Jxc.Product(s, Name("足"), 5, 9);
+        string enoughName = Name("足");
+        int shortOne = Jxc.Product(s, Name("缺"), 5, 1), enough = Jxc.Product(s, enoughName, 5, 9);
         Db.Execute("insert into HL_OutStockLog(ProductID,BookCount,NoticeStatue) values(@a,4,0),(@a,10,1),(@b,2,0)", ("a", shortOne), ("b", enough));
 
         var page = await SignedIn.Admin().PostBackAsync("/Admin/Admin_Stock_ReStockList.aspx",
             new() { ["ddlDetailSearchType"] = "saler_name", ["DetailSearchName"] = saler }, "SeachBut");
 
         Assert.Matches($"<td>{shortOne}</td><td>[^<]*</td><td>{saler}</td><td>5.00</td><td>4</td><td>1</td><td>3</td>", page.Html);
-        Assert.DoesNotContain($"<td>{enough}</td>", page.Html);
+        Assert.DoesNotContain(enoughName, page.Html);
     }
 
     [Fact]

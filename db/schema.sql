@@ -102,7 +102,13 @@ CREATE TABLE HL_Config (
     -- pictures
     SamllPic_DefaultWidth varchar(10) not null default '220',
     SamllPic_DefaultHieght varchar(10) not null default '220',
-    WatermarkText varchar(200) not null default ''
+    WatermarkText varchar(200) not null default '',
+    -- shown by the templates' {HL.Config.X} tags (SysLabel)
+    Logo varchar(200) not null default '',
+    Banner varchar(200) not null default '',
+    WebMaster varchar(100) not null default '',
+    WebMasterEmail varchar(200) not null default '',
+    CopyRight text not null default ''
 );
 
 CREATE TABLE HLShop_Config (
@@ -841,6 +847,15 @@ CREATE TABLE HL_Label (
     UpdateTime timestamp not null default getdate()
 );
 
+-- Page labels: reusable pieces of template ({HL.PageLabel ID="Name" }), Template their text.
+CREATE TABLE HL_PageLabel (
+    ID serial primary key,
+    Name varchar(100) not null default '',
+    Type varchar(100) not null default '',
+    Template text not null default '',
+    CreateTime timestamp not null default getdate()
+);
+
 -- ---------------------------------------------------------------------------------------------
 -- Ads: zones and their ads (scripts under ~/AD/), regional ads, promotion clicks
 -- ---------------------------------------------------------------------------------------------
@@ -940,9 +955,13 @@ CREATE TABLE HL_Special (
     CreateTime timestamp not null default getdate()
 );
 
+-- Template projects: Content is the project's settings as XML (TemplateDir, Intro, SkinDir,
+-- TemplateSetList: the template file of each page), as in the project's .config file.
 CREATE TABLE HL_TemplateProject (
     TemplateProjectID serial primary key,
     TemplateProjectName varchar(100) not null default '',
+    Intro varchar(500) not null default '',
+    Content text not null default '',
     SkinDir varchar(100) not null default '',
     IsDefault smallint not null default 0
 );

@@ -16,7 +16,7 @@ INSERT INTO HL_Config (SiteName, SiteUrl, ShopRootUrl, InstallDir, SiteSpecialDi
     SaleDay, ShowAction, ShowPromote, ShowQQ, ShowScore, ShowTeam, ShowWW, Showstandprice,
     TeamSet, Team1Name, Team2Name, Team3Name, Team4Name, Team5Name,
     SamllPic_DefaultWidth, SamllPic_DefaultHieght, WatermarkText)
-VALUES ('美乐商城', 'http://127.0.0.1:8080/', 'localhost', '/', 'Special/', '/Template/Default', 'Index.html', '网上商城',
+VALUES ('美乐商城', 'http://127.0.0.1:8080/', 'localhost', '/', 'Special/', '/Template/Default/', 'Index.html', '网上商城',
     '美乐商城,网上购物,开店,团购,拍卖', '美乐商城：在线购物、开店、团购、拍卖与会员服务的网上商城。',
     '网站正在维护，请稍后再来。', '0', '0', '10', 'melnenex-site-key', 'melnenex-admin-key',
     '0', '0', '5', '10', '', '', '0',
@@ -171,10 +171,15 @@ INSERT INTO HLShop_CityArea (Province, City, Area, Flag) VALUES
 ('浙江省', '杭州市', '', 1), ('浙江省', '杭州市', '西湖区', 1), ('浙江省', '宁波市', '', 0);
 
 -- The template project in use and its special skin
-INSERT INTO HL_TemplateProject (TemplateProjectName, SkinDir, IsDefault) VALUES ('默认方案', 'Default', 1);
+-- (a project's name is also its template folder: Template/<name>/<name>.config holds its settings)
+INSERT INTO HL_TemplateProject (TemplateProjectName, Intro, Content, SkinDir, IsDefault) VALUES ('Default', '默认方案',
+    '<TemplateDir>/Template/Default/</TemplateDir><Intro>默认方案</Intro><SkinDir>Default</SkinDir><TemplateSetList><UserReg>UserReg.html</UserReg><Login>Login.html</Login><Password>Password.html</Password><Passport>Passport.html</Passport><ShowProduct>ShowProduct.html</ShowProduct><Sell>Sell.html</Sell><ProductCompare>ProductCompare.html</ProductCompare><Browseoffer>Browseoffer.html</Browseoffer><PublishPreview>PublishPreview.html</PublishPreview><EditProduct>EditProduct.html</EditProduct><SaleProduct>SaleProduct.html</SaleProduct><ClassChoose>ClassChoose.html</ClassChoose><RequestProduct>RequestProduct.html</RequestProduct><CategoryList>CategoryList.html</CategoryList><ProductList>ProductList.html</ProductList><ShopList>ShopList.html</ShopList><ShopIndex>ShopIndex.html</ShopIndex><ShopBuy>ShopBuy.html</ShopBuy><Index>Index.html</Index><SpecialDefault>SpecialDefault.html</SpecialDefault><SearchProduct>SearchProduct.html</SearchProduct><SearchShop>SearchShop.html</SearchShop><Article>Article.html</Article><ArticleList>ArticleList.html</ArticleList><Announce>Announce.html</Announce><ShopReview>ShopReview.html</ShopReview><ShopIntro>ShopIntro.html</ShopIntro><SeniorShopIndex>SeniorShopIndex.html</SeniorShopIndex><CommonShopIndex>CommonShopIndex.html</CommonShopIndex><ShopAllMessage>ShopAllMessage.html</ShopAllMessage><MemberIndex>MemberIndex.html</MemberIndex><IdentifySuccess>IdentifySuccess.html</IdentifySuccess><IdentifyCompany>IdentifyCompany.html</IdentifyCompany><IdentifyUser>IdentifyUser.html</IdentifyUser><IdentifyAgree>IdentifyAgree.html</IdentifyAgree><IdentifyChoose>IdentifyChoose.html</IdentifyChoose><IdentifyAlert>IdentifyAlert.html</IdentifyAlert><ShopingCar>ShopingCar.html</ShopingCar><AdminError>AdminError.html</AdminError><AdminSuccess>AdminSuccess.html</AdminSuccess><ShopError>ShopError.html</ShopError><ShopSuccess>ShopSuccess.html</ShopSuccess><MemberError>MemberError.html</MemberError><MemberSuccess>MemberSuccess.html</MemberSuccess></TemplateSetList>',
+    'Default', 1);
 INSERT INTO HL_Skin (SkinName, SkinType, ProjectName, SkinPath, IsDefault) VALUES
-('专题默认风格', 'Special', '默认方案', '/Special/default.css', 1),
-('店铺默认风格', 'Shop', '默认方案', '/Shop/default.css', 1);
+('专题默认风格', 'Special', 'Default', '/Special/default.css', 1),
+('店铺默认风格', 'Shop', 'Default', '/Shop/default.css', 1);
+UPDATE HL_Config SET WebMaster='站长', WebMasterEmail='webmaster@localhost',
+    CopyRight='版权所有 &copy; 美乐商城';
 
 -- Specials
 INSERT INTO HL_Special (SpecialName, SpecialDir, Readme, Tips, SkinID, OpenType, MaxPerPage, IsElite, IsVisible) VALUES

@@ -127,7 +127,7 @@ namespace MelneNex.Common
 
         /// <summary>
         /// What the folder holds, folders first, then files, each by name. Columns: Name, Path (the
-        /// site path, '/'-separated, from the site root without a leading '/'), Type ("文件夹" for a
+        /// site path, '/'-separated, from the site root: "/Template/Default/a.html"), Type ("文件夹" for a
         /// folder, else the file's extension without the dot), Size (bytes, 0 for a folder),
         /// UpdateTime.
         /// </summary>
@@ -142,8 +142,8 @@ namespace MelneNex.Common
             DirectoryInfo dir = new DirectoryInfo(Disk(path));
             if (!dir.Exists) return dt;
             string root = (HttpRuntime.AppDomainAppPath ?? "").TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            Func<string, string> site = full => (full.StartsWith(root, StringComparison.OrdinalIgnoreCase) ? full.Substring(root.Length) : full)
-                .Replace(Path.DirectorySeparatorChar, '/');
+            Func<string, string> site = full => full.StartsWith(root, StringComparison.OrdinalIgnoreCase)
+                ? "/" + full.Substring(root.Length).Replace(Path.DirectorySeparatorChar, '/') : full;
             DirectoryInfo[] dirs = dir.GetDirectories();
             Array.Sort(dirs, (a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase));
             foreach (DirectoryInfo d in dirs)

@@ -14,12 +14,14 @@ namespace MelneNex.Web
     /// <summary>
     /// Page templates: HTML files (with server controls) under the setting TemplateDir. A page's
     /// template file is named by SiteConfigInfo/TemplateSetList/&lt;name&gt; in the site settings, else
-    /// &lt;name&gt;.html. In a template, {HL.Config.X} is the setting X and {HL.Label ID="n" p="v" } the
-    /// output of the label n (HL_Label) with its parameter p set to v.
+    /// &lt;name&gt;.html. In a template, {HL.Config.X} is the setting X, {HL.Label ID="n" p="v" } the
+    /// output of the label n (HL_Label) with its parameter p set to v, and {HL.PageLabel ID="n" } the
+    /// text of the page label n (HL_PageLabel), whose own tags count as the template's.
     /// </summary>
     public static class Template
     {
         private static readonly Regex LabelTag = new Regex(@"\{HL\.Label\b[^}]*\}", RegexOptions.IgnoreCase);
+        private static readonly Regex PageLabelTag = new Regex(@"\{HL\.PageLabel\b[^}]*\}", RegexOptions.IgnoreCase);
         private static readonly Regex ConfigTag = new Regex(@"\{HL\.Config\.(\w+)\}", RegexOptions.IgnoreCase);
         private static readonly Regex Attribute = new Regex(@"(\w+)\s*=\s*""([^""]*)""");
         private static readonly object CacheLock = new object();
@@ -69,12 +71,28 @@ namespace MelneNex.Web
             while (controls.Controls.Count > 0) holder.Controls.Add(controls.Controls[0]);
         }
 
-        /// <summary>The text with each {HL.Config.X} and {HL.Label ...} tag replaced by its content.</summary>
+        /// <summary>
+        /// The text with each {HL.PageLabel ...}, {HL.Config.X} and {HL.Label ...} tag replaced by its
+        /// content; tags in that content are replaced in turn, five levels deep at most.
+        /// </summary>
         public static string TransferLabelToHtml(string text, bool useCache)
         {
             DataRow config = StaticFunApp.SiteConfig;
-            string result = ConfigTag.Replace(text ?? "", m => config.Table.Columns.Contains(m.Groups[1].Value) ? StaticFun.IsNull(config[m.Groups[1].Value]) : m.Value);
-            return LabelTag.Replace(result, m => GetContentFormLabel(m.Value, "", "", useCache));
+            string result = text ?? "";
+            for (int level = 0; level < 5; level++)
+            {
+                string next = PageLabelTag.Replace(result, m =>
+                {
+                    Match id = Attribute.Match(m.Value);
+                    DataTable dt = id.Success ? new PageLabelBll().GetPageLabelByName(id.Groups[2].Value) : null;
+                    return dt != null && dt.Rows.Count > 0 ? StaticFun.IsNull(dt.Rows[0]["Template"]) : "";
+                });
+                next = ConfigTag.Replace(next, m => config.Table.Columns.Contains(m.Groups[1].Value) ? StaticFun.IsNull(config[m.Groups[1].Value]) : m.Value);
+                next = LabelTag.Replace(next, m => GetContentFormLabel(m.Value, "", "", useCache));
+                if (next == result) break;
+                result = next;
+            }
+            return result;
         }
 
         /// <summary>
@@ -82,7 +100,8 @@ namespace MelneNex.Web
         /// (root: LabelDataType, SqlStr, parms/name + parms/default) and template its template; empty
         /// ones are read from the HL_Label row named n. A "static" label (or one without SqlStr) gives
         /// its template; any other runs SqlStr (parameters as @name) and transforms the rows
-        /// (/NewDataSet/Table) with the template as XSLT, the parameters passed as xsl:param.
+        /// (/NewDataSet/Table) with the template as XSLT, the parameters passed as xsl:param; in a
+        /// static label's template {$p} stands for the parameter p.
         /// Cached for the label's CacheTime seconds when useCache is true.
         /// </summary>
         public static string GetContentFormLabel(string labelTag, string xmlDefine, string template, bool useCache)
@@ -109,6 +128,7 @@ namespace MelneNex.Web
             define.LoadXml(string.IsNullOrEmpty(xmlDefine) ? "<root />" : xmlDefine);
             XsltArgumentList args = new XsltArgumentList();
             List<IDbDataParameter> parameters = new List<IDbDataParameter>();
+            Dictionary<string, string> parmValues = new Dictionary<string, string>();
             string sql = Node(define, "root/SqlStr");
             string output;
             using (Conn conn = new Conn())
@@ -119,11 +139,13 @@ namespace MelneNex.Web
                     if (name == "") continue;
                     if (!values.TryGetValue(name, out value)) value = Node(parm, "default");
                     args.AddParam(name, "", value);
+                    parmValues[name] = value;
                     if (sql.Contains("@" + name)) parameters.Add(conn.CreateParameter("@" + name, DbType.String, value));
                 }
                 if (Node(define, "root/LabelDataType") == "static" || sql == "")
                 {
                     output = template;
+                    foreach (KeyValuePair<string, string> p in parmValues) output = output.Replace("{$" + p.Key + "}", p.Value);
                 }
                 else
                 {
@@ -131,7 +153,7 @@ namespace MelneNex.Web
                     rows.DataSetName = "NewDataSet";
                     rows.Tables[0].TableName = "Table";
                     XslCompiledTransform xslt = new XslCompiledTransform();
-                    using (XmlReader reader = XmlReader.Create(new StringReader(template)))
+                    using (XmlReader reader = XmlReader.Create(new StringReader(template.Trim())))
                         xslt.Load(reader);
                     XmlDocument data = new XmlDocument();
                     data.LoadXml(rows.GetXml());

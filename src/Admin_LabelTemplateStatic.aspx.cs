@@ -420,6 +420,8 @@ public partial class SeltaRa_Admin_LabelTemplateStatic : MelneNex.Web.Admin.Admi
 
             if (filePath != "" && LabelName.Text != null && LabelName.Text != "")
             {
+                if (lb.CreateStaticLabel(Fetch.GetID("id"))) WriteSuccessMsg("", "标签生成成功！", "Admin_Lable.aspx");
+                else WriteErrMsg("", Language.Get("Common/Fail", "标签页已被其它进程访问或该标签没有写入权限！"), "");
             }
             else
             {

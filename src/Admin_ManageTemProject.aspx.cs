@@ -81,7 +81,7 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
             {
                 this.WriteErrMsg("", "风格目录不能为空！", "");
             }
-            string newSkinDir = base.Server.MapPath("~/") + "Skin\\" + this.SkinDir.Text;
+            string newSkinDir = base.Server.MapPath("~/") + "Skin/" + this.SkinDir.Text;
             if (!IsInsideFolder(newSkinDir, base.Server.MapPath("~/") + "Skin"))
             {
                 this.WriteErrMsg("", "风格目录无效！", "");
@@ -91,7 +91,7 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
             {
                 this.WriteErrMsg("", "风格目录已经存在！", "");
             }
-            string path = base.Server.MapPath("~/") + "Template\\" + this.TemplateProjectName.Text;
+            string path = base.Server.MapPath("~/") + "Template/" + this.TemplateProjectName.Text;
             if (!IsInsideFolder(path, base.Server.MapPath("~/") + "Template")
                 || !IsInsideFolder(path + "\\" + this.TemplateProjectName.Text + ".config", base.Server.MapPath("~/") + "Template"))
             {
@@ -116,7 +116,7 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
             string skinDir = (string)conn.GetScalar("Select SkinDir From [HL_TemplateProject] Where TemplateProjectID=" + projectID, new IDbDataParameter[0]);
             fio.CopyDirectoryFile(base.Server.MapPath("~/") + "Skin\\" + skinDir, newSkinDir);
             fio.CopyDirectoryFile(base.Server.MapPath("~/") + "Template\\" + this.OldTemplateProjectName.Text, path);
-            if (File.Exists(path + "\\" + this.OldTemplateProjectName.Text + ".config"))
+            if (File.Exists(path + "/" + this.OldTemplateProjectName.Text + ".config"))
             {
                 fio.ReName(path + "\\" + this.TemplateProjectName.Text + ".config", path + "\\" + this.OldTemplateProjectName.Text + ".config");
             }
@@ -154,7 +154,7 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
             for (int i = 0; i < skinByProjectName.Rows.Count; i++)
             {
                 filesToCreate[i] = base.Server.MapPath("~/") + "Skin/" + skinDir + skinByProjectName.Rows[i]["SkinPath"].ToString().Replace("/", "\\");
-                string[] itemParts = new string[] { content, "<Item><SkinName>", skinByProjectName.Rows[i]["SkinName"].ToString(), "</SkinName><SkinPath>", skinByProjectName.Rows[i]["SkinPath"].ToString(), "</SkinPath><SkinType>", skinByProjectName.Rows[i]["SkinType"].ToString(), "</SkinType><SkinPreviewImg>", skinByProjectName.Rows[i]["SkinPreviewImg"].ToString(), "</SkinPreviewImg><IsDefault>", (skinByProjectName.Rows[i]["IsDefault"].ToString() == "True") ? "1" : "0", "</IsDefault></Item>" };
+                string[] itemParts = new string[] { content, "<Item><SkinName>", skinByProjectName.Rows[i]["SkinName"].ToString(), "</SkinName><SkinPath>", skinByProjectName.Rows[i]["SkinPath"].ToString(), "</SkinPath><SkinType>", skinByProjectName.Rows[i]["SkinType"].ToString(), "</SkinType><SkinPreviewImg>", skinByProjectName.Rows[i]["SkinPreviewImg"].ToString(), "</SkinPreviewImg><IsDefault>", (skinByProjectName.Rows[i]["IsDefault"].ToString() == "1") ? "1" : "0", "</IsDefault></Item>" };
                 content = string.Concat(itemParts);
             }
             content = content + "</Skin>";
@@ -168,12 +168,12 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
         string destinationArchiveFileName = projectName + ".rar";
         new ZipFile().Create(filesToCreate, base.Server.MapPath("~/"), base.Server.MapPath("~/") + @"\Template\" + destinationArchiveFileName, 1, content, @"Template\" + projectName + @"\" + projectName + ".config");
         base.Response.Clear();
-        FileInfo archiveInfo = new FileInfo(base.Server.MapPath("~/") + @"\Template\" + destinationArchiveFileName);
+        FileInfo archiveInfo = new FileInfo(base.Server.MapPath("~/") + "/Template/" + destinationArchiveFileName);
         base.Response.AddHeader("content-type", "application/zip");
         base.Response.Charset = "utf-8";
         base.Response.AddHeader("content-length", archiveInfo.Length.ToString());
         base.Response.AddHeader("content-disposition", "attachment;filename=" + destinationArchiveFileName);
-        base.Response.WriteFile(base.Server.MapPath("~/") + @"\Template\" + destinationArchiveFileName);
+        base.Response.WriteFile(base.Server.MapPath("~/") + "/Template/" + destinationArchiveFileName);
     }
 
     protected void Page_Load(object sender, EventArgs e)
@@ -275,8 +275,8 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
 
     private static bool IsInsideFolder(string path, string baseFolder)
     {
-        string fullBase = Path.GetFullPath(baseFolder).TrimEnd('\\', '/') + "\\";
-        string fullPath = Path.GetFullPath(path);
+        string fullBase = Path.GetFullPath(baseFolder.Replace('\\', '/')).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+        string fullPath = Path.GetFullPath(path.Replace('\\', '/'));
         return fullPath.Length > fullBase.Length && fullPath.StartsWith(fullBase, StringComparison.OrdinalIgnoreCase);
     }
 

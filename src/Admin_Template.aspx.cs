@@ -342,7 +342,7 @@ public class SeltaRa_Admin_Template : MelneNex.Web.Admin.Admin
     // 判断文件路径是否位于模板目录之内
     private bool IsInTemplateDir(string templateDir, string path)
     {
-        string root = System.IO.Path.GetFullPath(Fetch.GetTruePath(templateDir)).TrimEnd('\\') + "\\";
+        string root = System.IO.Path.GetFullPath(Fetch.GetTruePath(templateDir)).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
         string full = System.IO.Path.GetFullPath(path);
         return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
     }

@@ -30,8 +30,8 @@ public class SeltaRa_Admin_TemProjectInstall : Admin
             this.WriteRightErrMsg();
         }
         bojText = Request["obj"];
-        BingFile(Request["path"]);
         style = Request["style"];
+        BingFile(Request["path"]);
         FileList.Attributes.Add("onchange", "infiler(this.value)");
     }
     protected void BingFile(string path)
@@ -44,7 +44,7 @@ public class SeltaRa_Admin_TemProjectInstall : Admin
             this.WriteErrMsg("", Language.GetAdminMsg("Template/ProjPathErr"), "");
         }
 
-        string nodepath = Fetch.GetTruePath(rootpath) + path;
+        string nodepath = Fetch.GetTruePath(rootpath) + (path ?? "").Replace('\\', '/');
         DirectoryInfo fp;
         try
         {

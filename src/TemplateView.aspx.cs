@@ -71,9 +71,8 @@ public partial class SeltaRa_Admin_TemplateView : MelneNex.Web.Admin.Admin
         // that tag, not only the first.
         if (LabelContent.Contains("{HL.Config.Logo}"))
             LabelContent = LabelContent.Replace("{HL.Config.Logo}", "<!--{HL.Config.Logo}-->" + sl.ShowLogo() + "<!--{HL.Config.Logo/}-->");
-        // The site name tag is filled with the logo output, not a separate site name value.
         if (LabelContent.Contains("{HL.Config.SiteName}"))
-            LabelContent = LabelContent.Replace("{HL.Config.SiteName}", "<!--{HL.Config.SiteName}-->" + sl.ShowLogo() + "<!--{HL.Config.SiteName/}-->");
+            LabelContent = LabelContent.Replace("{HL.Config.SiteName}", "<!--{HL.Config.SiteName}-->" + config["SiteName"] + "<!--{HL.Config.SiteName/}-->");
         if (LabelContent.Contains("{HL.Config.InstallDir}"))
             LabelContent = LabelContent.Replace("{HL.Config.InstallDir}", "<!--{HL.Config.InstallDir}-->" + sl.ShowInstallDir() + "<!--{HL.Config.InstallDir/}-->");
         // The Banner tag is wrapped in ShowBanner comment markers, so its markers do not match the

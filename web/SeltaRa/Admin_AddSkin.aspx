@@ -23,7 +23,8 @@ function ShowImage(input) { return true; }
                 <tr><td>所属方案</td><td><asp:TextBox ID="Skin_ProjectName" runat="server" Text='<%# Eval("ProjectName") %>' /></td></tr>
                 <tr><td>保存路径</td><td><asp:TextBox ID="Skin_SavePath" runat="server" Text='<%# Eval("SkinPath") %>' /></td></tr>
                 <tr><td>默认风格</td><td><asp:CheckBox ID="IsDefault" runat="server" Checked='<%# Eval("IsDefault").ToString() == "1" %>' /></td></tr>
-                <tr><td>样式内容</td><td><asp:TextBox ID="Skin_css" runat="server" TextMode="MultiLine" Rows="15" Columns="80" /></td></tr>
+                <%-- the style sheet is bound here too: under Mono the form view binds again after Page_Load, dropping the text the code puts in --%>
+                <tr><td>样式内容</td><td><asp:TextBox ID="Skin_css" runat="server" TextMode="MultiLine" Rows="15" Columns="80" Text='<%# GetSkinContent(SkinDir + Eval("SkinPath")) %>' /></td></tr>
                 <tr><td>预览图</td><td><asp:Image ID="previewImgShow" runat="server" ImageUrl='<%# Eval("SkinPreviewImg") %>' Width="150" /> <asp:FileUpload ID="FileUpload1" runat="server" /></td></tr>
             </table>
             <asp:Button ID="UpdateSkinButton" runat="server" Text="修 改" OnClick="onUpdateSkin" />

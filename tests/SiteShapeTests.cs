@@ -6,9 +6,6 @@ using Xunit;
 /// <summary>Issue 14: administrators shape the site - labels, page labels, templates, template projects and skins.</summary>
 public static class Shape
 {
-    public static string Stamp() => Publish.Stamp();
-    public static int Int(string sql, params (string, object)[] ps) => Publish.Int(sql, ps);
-    public static string Str(string sql, params (string, object)[] ps) => Publish.Str(sql, ps);
     public static string Web(string path) => Path.Combine(Publish.WebRoot, path.TrimStart('/'));
 
     /// <summary>A label row as the wizard writes it (Define holds the data type, the query and the parms).</summary>
@@ -16,7 +13,7 @@ public static class Shape
         string parms = "", string outPutType = "activity", string staticOutPut = "", string labelType = "simple")
     {
         string define = $"<root><LabelDataType>{dataType}</LabelDataType><CacheTime>0</CacheTime><ConnStr /><SqlStr>{WebUtility.HtmlEncode(sql)}</SqlStr><PageSqlStr /><EnablePage />{parms}</root>";
-        return Int("insert into HL_Label(Name,Type,LabelDataType,LabelType,OutType,Define,Template,SqlStr,OutPutType,StaticOutPut) values(@n,@t,@d,@l,@l,@f,@p,@s,@o,@so) returning ID",
+        return Publish.Int("insert into HL_Label(Name,Type,LabelDataType,LabelType,OutType,Define,Template,SqlStr,OutPutType,StaticOutPut) values(@n,@t,@d,@l,@l,@f,@p,@s,@o,@so) returning ID",
             ("n", name), ("t", type), ("d", dataType), ("l", labelType), ("f", define), ("p", template), ("s", sql), ("o", outPutType), ("so", staticOutPut));
     }
 
@@ -32,7 +29,7 @@ public class LabelTests
     [Fact]
     public async Task WizardAddsAStaticLabelWithAParameter()
     {
-        string name = "标签" + Shape.Stamp();
+        string name = "标签" + Publish.Stamp();
         var admin = SignedIn.Admin();
         var parms = await admin.PostBackAsync("/SeltaRa/Admin_AddLabel.aspx?action=add", new()
         {
@@ -49,14 +46,14 @@ public class LabelTests
         var list = await admin.PostBackAsync(content.Html, new() { ["TemplateContent"] = "<b>你好，{$who}</b>" }, "FinishButton");
         Assert.EndsWith("/SeltaRa/Admin_Lable.aspx", list.Url.AbsolutePath);
         Assert.Contains(name, list.Html);
-        Assert.Equal("向导 static simple 60 <b>你好，{$who}</b>", Shape.Str("select Type||' '||LabelDataType||' '||LabelType||' '||CacheTime||' '||Template from HL_Label where Name=@n", ("n", name)));
-        Assert.Contains("<parms><name>who</name><default>世界</default><intro>称呼</intro></parms>", Shape.Str("select Define from HL_Label where Name=@n", ("n", name)));
+        Assert.Equal("向导 static simple 60 <b>你好，{$who}</b>", Publish.Str("select Type||' '||LabelDataType||' '||LabelType||' '||CacheTime||' '||Template from HL_Label where Name=@n", ("n", name)));
+        Assert.Contains("<parms><name>who</name><default>世界</default><intro>称呼</intro></parms>", Publish.Str("select Define from HL_Label where Name=@n", ("n", name)));
     }
 
     [Fact]
     public async Task WizardAddsAnXsltLabelFromItsSkeleton()
     {
-        string name = "程序" + Shape.Stamp();
+        string name = "程序" + Publish.Stamp();
         var admin = SignedIn.Admin();
         var parms = await admin.PostBackAsync("/SeltaRa/Admin_AddLabel.aspx?action=add", new()
         {
@@ -71,13 +68,13 @@ public class LabelTests
 
         var list = await admin.PostBackAsync(page.Html, new() { ["TemplateContent"] = skeleton }, "FinishButton");
         Assert.Contains("修改成功", list.Html);
-        Assert.Equal("programe programe " + skeleton, Shape.Str("select LabelType||' '||OutType||' '||Template from HL_Label where Name=@n", ("n", name)));
+        Assert.Equal("programe programe " + skeleton, Publish.Str("select LabelType||' '||OutType||' '||Template from HL_Label where Name=@n", ("n", name)));
     }
 
     [Fact]
     public async Task FirstStepRefusesAnEmptyNameAnEmptyClassAndATakenName()
     {
-        string taken = "已有" + Shape.Stamp();
+        string taken = "已有" + Publish.Stamp();
         Shape.NewLabel(taken);
         var admin = SignedIn.Admin();
         Assert.Contains("请输入标签名称！", (await admin.PostBackAsync("/SeltaRa/Admin_AddLabel.aspx?action=add", new() { ["LabelClass"] = "类" }, "NextSetp")).Html);
@@ -88,7 +85,7 @@ public class LabelTests
     [Fact]
     public async Task EditPageOffersTheOtherStepsAndSavesTheHeader()
     {
-        string name = "改标签" + Shape.Stamp();
+        string name = "改标签" + Publish.Stamp();
         int id = Shape.NewLabel(name, parms: Shape.Parm("p", "1", "页"));
         var admin = SignedIn.Admin();
         var form = await admin.GetAsync("/SeltaRa/Admin_AddLabel.aspx?id=" + id);
@@ -97,14 +94,14 @@ public class LabelTests
 
         var saved = await admin.PostBackAsync(form.Html, new() { ["LabelName"] = name + "新", ["LabelClass"] = "新类", ["LabelOutPutType"] = "static", ["StaticLabelOutPutName"] = "out" + id }, "SaveButton");
         Assert.Contains("修改成功", saved.Html);
-        Assert.Equal(name + "新 新类 static out" + id + ".js", Shape.Str("select Name||' '||Type||' '||OutPutType||' '||StaticOutPut from HL_Label where ID=@i", ("i", id)));
-        Assert.Contains("<name>p</name>", Shape.Str("select Define from HL_Label where ID=@i", ("i", id)));
+        Assert.Equal(name + "新 新类 static out" + id + ".js", Publish.Str("select Name||' '||Type||' '||OutPutType||' '||StaticOutPut from HL_Label where ID=@i", ("i", id)));
+        Assert.Contains("<name>p</name>", Publish.Str("select Define from HL_Label where ID=@i", ("i", id)));
     }
 
     [Fact]
     public async Task ListFiltersCopiesAndDeletes()
     {
-        string s = Shape.Stamp(), type = "类" + s;
+        string s = Publish.Stamp(), type = "类" + s;
         int a = Shape.NewLabel("甲" + s, type), b = Shape.NewLabel("乙" + s, type), c = Shape.NewLabel("丙" + s, type);
         Shape.NewLabel("丁" + s, "别类" + s);
         var admin = SignedIn.Admin();
@@ -119,17 +116,17 @@ public class LabelTests
 
         var copied = await admin.PostBackAsync(list.Html, null, Publish.RowCommand(list.Html, "甲" + s, "CopyButton"), "");
         Assert.Contains("甲" + s + "_复件", copied.Html);
-        Assert.Equal(1, Shape.Int("select count(*) from HL_Label where Name=@n", ("n", "甲" + s + "_复件")));
+        Assert.Equal(1, Publish.Int("select count(*) from HL_Label where Name=@n", ("n", "甲" + s + "_复件")));
 
         var deleted = await admin.PostBackAsync(list.Html, null, Publish.RowCommand(list.Html, "甲" + s, "DeleteButton"), "");
         Assert.DoesNotContain(">甲" + s + "<", deleted.Html);
-        Assert.Equal(0, Shape.Int("select count(*) from HL_Label where ID=@i", ("i", a)));
+        Assert.Equal(0, Publish.Int("select count(*) from HL_Label where ID=@i", ("i", a)));
 
         // the ticked IDs must be a list of numbers
         await admin.PostBackAsync(list.Html, new() { ["IDs"] = b + ",x" }, "DeleteALL");
-        Assert.Equal(1, Shape.Int("select count(*) from HL_Label where ID=@i", ("i", b)));
+        Assert.Equal(1, Publish.Int("select count(*) from HL_Label where ID=@i", ("i", b)));
         await admin.PostBackAsync(list.Html, new() { ["IDs"] = b + "," + c }, "DeleteALL");
-        Assert.Equal(0, Shape.Int("select count(*) from HL_Label where ID in (@b,@c)", ("b", b), ("c", c)));
+        Assert.Equal(0, Publish.Int("select count(*) from HL_Label where ID in (@b,@c)", ("b", b), ("c", c)));
     }
 
     const string Xslt = "<?xml version=\"1.0\" encoding=\"utf-8\"?><xsl:transform version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\">"
@@ -138,7 +135,7 @@ public class LabelTests
     [Fact]
     public async Task QueryLabelTemplateIsPreviewedSavedAndWrittenAsAScript()
     {
-        string s = Shape.Stamp(), name = "查询" + s;
+        string s = Publish.Stamp(), name = "查询" + s;
         Db.Execute("insert into HL_Announce(AnnounceTitle,AnnounceContent,AnnounceOwner,AnnounceEnd) values(@t,'x',@o,'2099-01-01')", ("t", "公告" + s), ("o", s));
         int id = Shape.NewLabel(name, dataType: "sql", template: Xslt, sql: "select top 5 AnnounceTitle as Title from HL_Announce where AnnounceOwner=@owner",
             parms: Shape.Parm("owner", "nobody", "发布人"), outPutType: "static", staticOutPut: "q" + s + ".js", labelType: "programe");
@@ -164,14 +161,14 @@ public class LabelTests
         string changed = Xslt.Replace("<ul>", "<ol>").Replace("</ul>", "</ol>");
         var done = await admin.PostBackAsync(page.Html, new() { ["TemplateContent"] = changed }, "FinishButton");
         Assert.EndsWith("/SeltaRa/Admin_Lable.aspx", done.Url.AbsolutePath);
-        Assert.Equal(changed, Shape.Str("select Template from HL_Label where ID=@i", ("i", id)));
+        Assert.Equal(changed, Publish.Str("select Template from HL_Label where ID=@i", ("i", id)));
     }
 
     [Fact]
     public async Task TemplateStepsRefuseMissingOrBrokenLabels()
     {
-        string broken = "坏" + Shape.Stamp();
-        int id = Shape.Int("insert into HL_Label(Name,Type,LabelDataType,Define) values(@n,'测试','sql','') returning ID", ("n", broken));
+        string broken = "坏" + Publish.Stamp();
+        int id = Publish.Int("insert into HL_Label(Name,Type,LabelDataType,Define) values(@n,'测试','sql','') returning ID", ("n", broken));
         var admin = SignedIn.Admin();
         Assert.Contains("错误的标签！", (await admin.GetAsync("/SeltaRa/Admin_LabelTemplate.aspx?action=modify&id=" + id + "&name=" + Uri.EscapeDataString(broken))).Html);
         Assert.Contains("没有找到相关数据", (await admin.GetAsync("/SeltaRa/Admin_LabelTemplate.aspx?action=modify&id=0&name=nosuch" + broken)).Html);
@@ -181,7 +178,7 @@ public class LabelTests
     [Fact]
     public async Task StaticLabelContentIsPreviewedWithPageLabelsSavedAndWritten()
     {
-        string s = Shape.Stamp(), name = "静态" + s;
+        string s = Publish.Stamp(), name = "静态" + s;
         Db.Execute("insert into HL_PageLabel(Name,Type,Template) values(@n,'测试','<i>页面片段</i>')", ("n", "片段" + s));
         int id = Shape.NewLabel(name, template: "<p>旧</p>", outPutType: "static", staticOutPut: "s" + s + ".html");
         var admin = SignedIn.Admin();
@@ -197,7 +194,7 @@ public class LabelTests
         Assert.Contains("&lt;p&gt;&lt;i&gt;页面片段&lt;/i&gt;美乐商城&lt;/p&gt;", source.Html);
 
         await admin.PostBackAsync(page.Html, new() { ["TemplateContent"] = content }, "FinishButton");
-        Assert.Equal(content, Shape.Str("select Template from HL_Label where ID=@i", ("i", id)));
+        Assert.Equal(content, Publish.Str("select Template from HL_Label where ID=@i", ("i", id)));
         string file = Shape.Web("Label/LabelOutPut/s" + s + ".html");
         try
         {
@@ -213,7 +210,7 @@ public class LabelTests
     [Fact]
     public async Task ParameterStepSavesTheParametersOfALabel()
     {
-        string name = "参" + Shape.Stamp();
+        string name = "参" + Publish.Stamp();
         int id = Shape.NewLabel(name, parms: Shape.Parm("a", "1", "甲") + Shape.Parm("b", "2", "乙"));
         var admin = SignedIn.Admin();
         var page = await admin.GetAsync("/SeltaRa/Admin_LabelParms.aspx?action=modify&id=" + id + "&name=" + Uri.EscapeDataString(name));
@@ -225,7 +222,7 @@ public class LabelTests
         Assert.Contains("<td>参数</td><td>3</td><td>丙</td>", page.Html);
 
         Assert.Contains("修改成功", (await admin.PostBackAsync(page.Html, null, "UpdateButton")).Html);
-        var parms = Regex.Matches(Shape.Str("select Define from HL_Label where ID=@i", ("i", id)), "<name>([^<]*)</name>").Select(m => m.Groups[1].Value);
+        var parms = Regex.Matches(Publish.Str("select Define from HL_Label where ID=@i", ("i", id)), "<name>([^<]*)</name>").Select(m => m.Groups[1].Value);
         Assert.Equal(new[] { "b", "参数" }, parms);
     }
 }
@@ -235,14 +232,14 @@ public class PageLabelTests
     [Fact]
     public async Task AdministratorAddsAPageLabelThatTheListShows()
     {
-        string s = Shape.Stamp(), name = "页签" + s;
+        string s = Publish.Stamp(), name = "页签" + s;
         var admin = SignedIn.Admin();
         var added = await admin.PostBackAsync("/SeltaRa/Admin_AddPageLabel.aspx", new()
         {
             ["LabelName"] = name, ["LabelClass"] = "页类" + s, ["TemplateContent"] = "<div>{HL.Config.SiteName}</div>"
         }, "submit");
         Assert.Contains("添加成功", added.Html);
-        Assert.Equal("页类" + s + " <div>{HL.Config.SiteName}</div>", Shape.Str("select Type||' '||Template from HL_PageLabel where Name=@n", ("n", name)));
+        Assert.Equal("页类" + s + " <div>{HL.Config.SiteName}</div>", Publish.Str("select Type||' '||Template from HL_PageLabel where Name=@n", ("n", name)));
 
         var list = await admin.GetAsync("/SeltaRa/Admin_PageLable.aspx?types=" + Uri.EscapeDataString("页类" + s));
         Assert.Contains("<td>" + name + "</td><td>页类" + s + "</td>", list.Html);
@@ -252,36 +249,36 @@ public class PageLabelTests
     [Fact]
     public async Task FormRefusesEmptyFieldsATakenNameAndAnUnknownLabel()
     {
-        string taken = "占用" + Shape.Stamp();
+        string taken = "占用" + Publish.Stamp();
         Db.Execute("insert into HL_PageLabel(Name,Type,Template) values(@n,'类','x')", ("n", taken));
         var admin = SignedIn.Admin();
         Assert.Contains("请输入标签名称！", (await admin.PostBackAsync("/SeltaRa/Admin_AddPageLabel.aspx", new() { ["LabelClass"] = "类", ["TemplateContent"] = "x" }, "submit")).Html);
         Assert.Contains("请输入标签分类", (await admin.PostBackAsync("/SeltaRa/Admin_AddPageLabel.aspx", new() { ["LabelName"] = "新" + taken, ["TemplateContent"] = "x" }, "submit")).Html);
         Assert.Contains("请输入标签的内容！", (await admin.PostBackAsync("/SeltaRa/Admin_AddPageLabel.aspx", new() { ["LabelName"] = "新" + taken, ["LabelClass"] = "类", ["TemplateContent"] = "" }, "submit")).Html);
         Assert.Contains("输入的标签重复！", (await admin.PostBackAsync("/SeltaRa/Admin_AddPageLabel.aspx", new() { ["LabelName"] = taken, ["LabelClass"] = "类", ["TemplateContent"] = "x" }, "submit")).Html);
-        Assert.Equal(0, Shape.Int("select count(*) from HL_PageLabel where Name=@n", ("n", "新" + taken)));
+        Assert.Equal(0, Publish.Int("select count(*) from HL_PageLabel where Name=@n", ("n", "新" + taken)));
         Assert.Contains("没有找到相关数据", (await admin.GetAsync("/SeltaRa/Admin_AddPageLabel.aspx?action=modify&id=999999")).Html);
     }
 
     [Fact]
     public async Task PageLabelIsEditedCopiedAndDeleted()
     {
-        string s = Shape.Stamp(), type = "编类" + s;
-        int id = Shape.Int("insert into HL_PageLabel(Name,Type,Template) values(@n,@t,'<p>旧</p>') returning ID", ("n", "编" + s), ("t", type));
+        string s = Publish.Stamp(), type = "编类" + s;
+        int id = Publish.Int("insert into HL_PageLabel(Name,Type,Template) values(@n,@t,'<p>旧</p>') returning ID", ("n", "编" + s), ("t", type));
         var admin = SignedIn.Admin();
         var form = await admin.GetAsync("/SeltaRa/Admin_AddPageLabel.aspx?action=modify&id=" + id);
         Assert.Equal("<p>旧</p>", Shape.TextArea(form.Html, "TemplateContent"));
         Assert.Contains("修改成功", (await admin.PostBackAsync(form.Html, new() { ["TemplateContent"] = "<p>新</p>" }, "submit")).Html);
-        Assert.Equal("<p>新</p>", Shape.Str("select Template from HL_PageLabel where ID=@i", ("i", id)));
+        Assert.Equal("<p>新</p>", Publish.Str("select Template from HL_PageLabel where ID=@i", ("i", id)));
 
         var list = await admin.GetAsync("/SeltaRa/Admin_PageLable.aspx?types=" + Uri.EscapeDataString(type));
         var copied = await admin.PostBackAsync(list.Html, null, Publish.RowCommand(list.Html, "编" + s, "CopyButton"), "");
         Assert.Contains("<td>编" + s + "_复件</td>", copied.Html);
-        Assert.Equal("<p>新</p>", Shape.Str("select Template from HL_PageLabel where Name=@n", ("n", "编" + s + "_复件")));
+        Assert.Equal("<p>新</p>", Publish.Str("select Template from HL_PageLabel where Name=@n", ("n", "编" + s + "_复件")));
 
         var deleted = await admin.PostBackAsync(copied.Html, null, Publish.RowCommand(copied.Html, "<td>编" + s + "</td>", "DeleteButton"), "");
         Assert.DoesNotContain("<td>编" + s + "</td>", deleted.Html);
-        Assert.Equal(0, Shape.Int("select count(*) from HL_PageLabel where ID=@i", ("i", id)));
+        Assert.Equal(0, Publish.Int("select count(*) from HL_PageLabel where ID=@i", ("i", id)));
     }
 }
 
@@ -292,7 +289,7 @@ public class TemplateTests
     [Fact]
     public async Task AdministratorWritesANewTemplateAndEditsIt()
     {
-        string name = "t" + Shape.Stamp(), file = Path.Combine(Dir, name + ".html");
+        string name = "t" + Publish.Stamp(), file = Path.Combine(Dir, name + ".html");
         var admin = SignedIn.Admin();
         try
         {
@@ -329,7 +326,7 @@ public class TemplateTests
     [Fact]
     public async Task ViewShowsSystemLabelValuesAndLabelIcons()
     {
-        string name = "v" + Shape.Stamp() + ".html", file = Path.Combine(Dir, name);
+        string name = "v" + Publish.Stamp() + ".html", file = Path.Combine(Dir, name);
         File.WriteAllText(file, "<h1>{HL.Config.SiteName}</h1><p>{HL.Config.WebMaster}</p>{HL.Label ID=\"热卖\" }");
         try
         {
@@ -345,7 +342,7 @@ public class TemplateTests
     [Fact]
     public async Task FolderViewCreatesCopiesRenamesUploadsAndDeletes()
     {
-        string folder = "d" + Shape.Stamp(), path = Path.Combine(Dir, folder), url = "/SeltaRa/Admin_ManageTemplate.aspx?Dir=%2f" + folder;
+        string folder = "d" + Publish.Stamp(), path = Path.Combine(Dir, folder), url = "/SeltaRa/Admin_ManageTemplate.aspx?Dir=%2f" + folder;
         Directory.CreateDirectory(path);
         File.WriteAllText(Path.Combine(path, "a.html"), "<p>a</p>");
         var admin = SignedIn.Admin();
@@ -394,7 +391,7 @@ public class TemplateProjectTests
 
     static int CopyOfDefault(string name, string content = null)
     {
-        int id = Shape.Int("insert into HL_TemplateProject(TemplateProjectName,Intro,Content,SkinDir,IsDefault) select @n,'测试方案',coalesce(@c,Content),@n,0 from HL_TemplateProject where TemplateProjectName='Default' returning TemplateProjectID",
+        int id = Publish.Int("insert into HL_TemplateProject(TemplateProjectName,Intro,Content,SkinDir,IsDefault) select @n,'测试方案',coalesce(@c,Content),@n,0 from HL_TemplateProject where TemplateProjectName='Default' returning TemplateProjectID",
             ("n", name), ("c", content));
         Db.Execute("insert into HL_Skin(SkinName,SkinType,ProjectName,SkinPath,IsDefault) values('风格','Shop',@n,'/Shop/a.css',0),('风格','Shop',@n,'/Shop/b.css',0)", ("n", name));
         return id;
@@ -409,7 +406,7 @@ public class TemplateProjectTests
     [Fact]
     public async Task AnotherProjectBecomesTheSitesAndItsSettingsAreApplied()
     {
-        string s = Shape.Stamp(), name = "p" + s, config = Shape.Web("App_Data/SiteConfig.config"), before = File.ReadAllText(config);
+        string s = Publish.Stamp(), name = "p" + s, config = Shape.Web("App_Data/SiteConfig.config"), before = File.ReadAllText(config);
         int id = CopyOfDefault(name), empty = CopyOfDefault("e" + s, "");
         var admin = SignedIn.Admin();
         try
@@ -421,8 +418,8 @@ public class TemplateProjectTests
 
             var after = await admin.PostBackAsync(list.Html, null, Publish.RowCommand(list.Html, "<td>" + name + "<", "SetDefaultButton"), "");
             Assert.Matches("<td>" + name + "</td><td>是</td>", after.Html);
-            Assert.Equal(name, Shape.Str("select string_agg(TemplateProjectName,',') from HL_TemplateProject where IsDefault=1"));
-            Assert.Equal("/Shop/a.css", Shape.Str("select SkinPath from HL_Skin where ProjectName=@n and IsDefault=1", ("n", name)));
+            Assert.Equal(name, Publish.Str("select string_agg(TemplateProjectName,',') from HL_TemplateProject where IsDefault=1"));
+            Assert.Equal("/Shop/a.css", Publish.Str("select SkinPath from HL_Skin where ProjectName=@n and IsDefault=1", ("n", name)));
             string set = File.ReadAllText(config);
             Assert.Contains("<TemplateDir>/Template/Default/</TemplateDir>", set);
             Assert.Contains("<MemberSuccess>MemberSuccess.html</MemberSuccess>", set);
@@ -442,20 +439,20 @@ public class TemplateProjectTests
     [Fact]
     public async Task ProjectIsUninstalledWithItsSkins()
     {
-        string name = "u" + Shape.Stamp();
+        string name = "u" + Publish.Stamp();
         CopyOfDefault(name);
         var admin = SignedIn.Admin();
         var list = await admin.GetAsync(Page);
         var after = await admin.PostBackAsync(list.Html, null, Publish.RowCommand(list.Html, "<td>" + name + "<", "UnInstallProButton"), "");
         Assert.DoesNotContain("<td>" + name + "</td>", after.Html);
-        Assert.Equal(0, Shape.Int("select count(*) from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
-        Assert.Equal(0, Shape.Int("select count(*) from HL_Skin where ProjectName=@n", ("n", name)));
+        Assert.Equal(0, Publish.Int("select count(*) from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
+        Assert.Equal(0, Publish.Int("select count(*) from HL_Skin where ProjectName=@n", ("n", name)));
     }
 
     [Fact]
     public async Task ProjectIsCopiedWithItsTemplatesAndSkins()
     {
-        string name = "c" + Shape.Stamp(), skin = Shape.Web("Skin/" + name), templates = Shape.Web("Template/" + name);
+        string name = "c" + Publish.Stamp(), skin = Shape.Web("Skin/" + name), templates = Shape.Web("Template/" + name);
         var admin = SignedIn.Admin();
         try
         {
@@ -464,8 +461,8 @@ public class TemplateProjectTests
             Assert.Contains("复制方案：Default", form.Html);
             var done = await admin.PostBackAsync(form.Html, new() { ["TemplateProjectName"] = name, ["SkinDir"] = name }, "Button1");
             Assert.Contains("<td>" + name + "</td><td>否</td><td>" + name + "</td>", done.Html);
-            Assert.StartsWith("<TemplateDir>/Template/" + name + "/</TemplateDir>", Shape.Str("select Content from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
-            Assert.Equal(Shape.Int("select count(*) from HL_Skin where ProjectName='Default'"), Shape.Int("select count(*) from HL_Skin where ProjectName=@n", ("n", name)));
+            Assert.StartsWith("<TemplateDir>/Template/" + name + "/</TemplateDir>", Publish.Str("select Content from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
+            Assert.Equal(Publish.Int("select count(*) from HL_Skin where ProjectName='Default'"), Publish.Int("select count(*) from HL_Skin where ProjectName=@n", ("n", name)));
             Assert.True(File.Exists(Path.Combine(skin, "Shop", "default.css")));
             Assert.True(File.Exists(Path.Combine(templates, "MemberIndex.html")));
             Assert.True(File.Exists(Path.Combine(templates, name + ".config")) && !File.Exists(Path.Combine(templates, "Default.config")));
@@ -515,7 +512,7 @@ public class ProjectInstallTests
     [Fact]
     public async Task AdministratorBrowsesToAProjectFileAndInstallsIt()
     {
-        string name = "i" + Shape.Stamp(), folder = Shape.Web("Template/" + name);
+        string name = "i" + Publish.Stamp(), folder = Shape.Web("Template/" + name);
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, name + ".config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><Intro>安装的方案</Intro><SkinDir>" + name
             + "</SkinDir><TemplateSetList><Index>Index.html</Index></TemplateSetList><Skin>"
@@ -533,9 +530,9 @@ public class ProjectInstallTests
 
             var done = await admin.PostBackAsync(inFolder.Html, new() { ["filename"] = "\\Template\\" + name + "\\" + name + ".config" }, "OK");
             Assert.Contains("方案安装成功", done.Html);
-            Assert.Equal("安装的方案 " + name, Shape.Str("select Intro||' '||SkinDir from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
-            Assert.StartsWith("<TemplateDir>/Template/" + name + "/</TemplateDir><Intro>安装的方案</Intro>", Shape.Str("select Content from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
-            Assert.Equal("/Shop/blue.css 1,/Shop/red.css 0", Shape.Str("select string_agg(SkinPath||' '||IsDefault,',' order by SkinID) from HL_Skin where ProjectName=@n", ("n", name)));
+            Assert.Equal("安装的方案 " + name, Publish.Str("select Intro||' '||SkinDir from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
+            Assert.StartsWith("<TemplateDir>/Template/" + name + "/</TemplateDir><Intro>安装的方案</Intro>", Publish.Str("select Content from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
+            Assert.Equal("/Shop/blue.css 1,/Shop/red.css 0", Publish.Str("select string_agg(SkinPath||' '||IsDefault,',' order by SkinID) from HL_Skin where ProjectName=@n", ("n", name)));
 
             Assert.Contains("方案已存在！", (await admin.PostBackAsync(inFolder.Html, new() { ["filename"] = "\\Template\\" + name + "\\" + name + ".config" }, "OK")).Html);
         }
@@ -553,7 +550,7 @@ public class ProjectInstallTests
         var admin = SignedIn.Admin();
         Assert.Contains("路径错误！", (await admin.GetAsync(Page + "?path=%5c..%5c..")).Html);
         Assert.Contains("文件名空！", (await admin.PostBackAsync(Page, new() { ["filename"] = "" }, "OK")).Html);
-        string broken = Shape.Web("Template/b" + Shape.Stamp() + ".config");
+        string broken = Shape.Web("Template/b" + Publish.Stamp() + ".config");
         File.WriteAllText(broken, "<root><Intro>");
         try
         {
@@ -577,7 +574,7 @@ public class SkinTests
     [Fact]
     public async Task AdministratorAddsASkinToTheSitesProject()
     {
-        string name = "s" + Shape.Stamp(), css = Shape.Web("Skin/Default/Basic/" + name + ".css");
+        string name = "s" + Publish.Stamp(), css = Shape.Web("Skin/Default/Basic/" + name + ".css");
         var admin = FromSkinList();
         try
         {
@@ -588,7 +585,7 @@ public class SkinTests
             Assert.Contains("添加成功，需要继续添加吗？", added.Html);
             Assert.Contains("window.location.href='Admin_SkinManage.aspx?t='", added.Html);
             Assert.Equal("Basic Default /Basic/" + name + ".css /UploadFile/Preview/Basic_preview__Basic_.gif 0",
-                Shape.Str("select SkinType||' '||ProjectName||' '||SkinPath||' '||SkinPreviewImg||' '||IsDefault from HL_Skin where SkinName=@n", ("n", "风格" + name)));
+                Publish.Str("select SkinType||' '||ProjectName||' '||SkinPath||' '||SkinPreviewImg||' '||IsDefault from HL_Skin where SkinName=@n", ("n", "风格" + name)));
             Assert.Equal("p { color: red; }", File.ReadAllText(css));
             Assert.Equal(Gif, File.ReadAllBytes(Shape.Web("UploadFile/Preview/Basic_preview__Basic_.gif")));
         }
@@ -603,8 +600,8 @@ public class SkinTests
     [Fact]
     public async Task AdministratorEditsASkinAndItsStyleSheet()
     {
-        string name = "e" + Shape.Stamp(), css = Shape.Web("Skin/Default/Basic/" + name + ".css");
-        int id = Shape.Int("insert into HL_Skin(SkinName,SkinType,ProjectName,SkinPath) values(@n,'Basic','Default',@p) returning SkinID", ("n", name), ("p", "/Basic/" + name + ".css"));
+        string name = "e" + Publish.Stamp(), css = Shape.Web("Skin/Default/Basic/" + name + ".css");
+        int id = Publish.Int("insert into HL_Skin(SkinName,SkinType,ProjectName,SkinPath) values(@n,'Basic','Default',@p) returning SkinID", ("n", name), ("p", "/Basic/" + name + ".css"));
         var admin = FromSkinList();
         try
         {
@@ -618,7 +615,7 @@ public class SkinTests
 
             var saved = await admin.PostBackAsync(form.Html, new() { ["SkinName"] = name + "新", ["Skin_css"] = "h1 { margin: 1px; }", ["IsDefault"] = "on" }, "UpdateSkinButton");
             Assert.Contains("修改成功！", saved.Html);
-            Assert.Equal(name + "新 1", Shape.Str("select SkinName||' '||IsDefault from HL_Skin where SkinID=@i", ("i", id)));
+            Assert.Equal(name + "新 1", Publish.Str("select SkinName||' '||IsDefault from HL_Skin where SkinID=@i", ("i", id)));
             Assert.Equal("h1 { margin: 1px; }", File.ReadAllText(css));
         }
         finally

@@ -625,3 +625,43 @@ public class SkinTests
         }
     }
 }
+
+public class SiteShapeRightsTests
+{
+    /// <summary>An administrator (not a super one) whose group holds only these rights, signed in on a new Site.</summary>
+    static Site AdminWith(string powers)
+    {
+        string name = "a" + Publish.Stamp(), pass = SignedIn.Md5("pass1234");
+        int group = Publish.Int("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", "组" + name), ("p", powers));
+        int id = Publish.Int("insert into HL_Admin(AdminName,Password,GroupIDs) values(@n,@p,@g) returning AdminID", ("n", name), ("p", pass), ("g", group.ToString()));
+        var site = new Site();
+        site.Cookies.Add(new Uri(Site.Url), new Cookie("Melnenex_AdminID", id.ToString(), "/"));
+        site.Cookies.Add(new Uri(Site.Url), new Cookie("Melnenex_AdminPassword", pass, "/"));
+        site.Http.DefaultRequestHeaders.Referrer = new Uri(Site.Url + "/SeltaRa/Admin_Main.aspx");
+        return site;
+    }
+
+    [Fact]
+    public async Task PagesAskForTheirRights()
+    {
+        var viewer = AdminWith("44");
+        foreach (string page in new[] { "Admin_Lable.aspx", "Admin_AddLabel.aspx?action=add", "Admin_PageLable.aspx", "Admin_AddPageLabel.aspx", "Admin_TemProjectInstall.aspx", "Admin_AddSkin.aspx?Action=Add" })
+            Assert.Contains("您没有此操作的权限", (await viewer.GetAsync("/SeltaRa/" + page)).Html);
+        Assert.Contains("您没有此操作的权限", (await AdminWith("").GetAsync("/SeltaRa/Admin_ManageTemProject.aspx")).Html);
+
+        // right 44 shows templates and projects; changing them asks for 45 and 46
+        var templates = await viewer.GetAsync("/SeltaRa/Admin_ManageTemplate.aspx");
+        Assert.Matches("name=\"DeleteButton\"[^>]*disabled=\"disabled\"", templates.Html);
+        Assert.Matches("name=\"CreateTemplateButton\"[^>]*disabled=\"disabled\"", templates.Html);
+        string name = "r" + Publish.Stamp();
+        Db.Execute("insert into HL_TemplateProject(TemplateProjectName,Content,SkinDir) values(@n,'<TemplateDir>/x/</TemplateDir>',@n)", ("n", name));
+        try
+        {
+            var projects = await viewer.GetAsync("/SeltaRa/Admin_ManageTemProject.aspx");
+            Assert.Contains("您没有此操作的权限", (await viewer.PostBackAsync(projects.Html, null, Publish.RowCommand(projects.Html, "<td>" + name + "<", "SetDefaultButton"), "")).Html);
+            Assert.Contains("您没有此操作的权限", (await viewer.PostBackAsync(projects.Html, null, Publish.RowCommand(projects.Html, "<td>" + name + "<", "UnInstallProButton"), "")).Html);
+            Assert.Equal("0", Publish.Str("select IsDefault from HL_TemplateProject where TemplateProjectName=@n", ("n", name)));
+        }
+        finally { Db.Execute("delete from HL_TemplateProject where TemplateProjectName=@n", ("n", name)); }
+    }
+}

@@ -10,16 +10,12 @@ namespace MelneNex.Web
     /// SkinDir, IsDefault). A project is a set of templates in Template/&lt;name&gt;/ with its skins
     /// (HL_Skin.ProjectName) in Skin/&lt;SkinDir&gt;/; Content is its settings as XML (TemplateDir,
     /// Intro, SkinDir, TemplateSetList). The project marked IsDefault is the site's. IsDefault comes
-    /// back as 'True'/'False', as the pages read it. Built with a page's Conn it works on that
-    /// connection; built without one each call opens and closes a connection of its own.
+    /// back as 'True'/'False', as the pages read it. It works on the page's Conn it is built with
+    /// (null: each call opens and closes a connection of its own).
     /// </summary>
     public class TemProjectBll
     {
         private readonly Conn conn;
-
-        public TemProjectBll()
-        {
-        }
 
         public TemProjectBll(Conn conn)
         {

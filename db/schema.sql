@@ -337,7 +337,8 @@ CREATE TABLE HL_UserInfo (
     ShopSkype varchar(100) default '',
     ShopMsn varchar(100) default '',
     ShopYahoo varchar(100) default '',
-    ShopID int not null default 0
+    ShopID int not null default 0,
+    CM_MyHead varchar(500) default ''
 );
 CREATE INDEX IX_HL_UserInfo_UserID ON HL_UserInfo (UserID);
 
@@ -454,7 +455,29 @@ CREATE TABLE HLShop_Product (
     InputTime timestamp not null default getdate(),
     UpdateTime timestamp not null default getdate(),
     ModTime timestamp default getdate(),
-    CreateTime timestamp not null default getdate()
+    CreateTime timestamp not null default getdate(),
+    -- shown on the product page and in the lists
+    Description text,
+    AutoPostBack smallint not null default 0,
+    OrderNum varchar(50) default '',
+    TeamName varchar(200) default '',
+    ShoppingCarGuige varchar(500) default '',
+    ColorAttribute varchar(200) default '',
+    SizeAttribute varchar(200) default '',
+    Goods_lbl varchar(200) default '',
+    OnTop smallint not null default 0,
+    IsHot smallint not null default 0,
+    Area varchar(50) default '',
+    ProductModel varchar(200) default '',
+    DeliverCharge varchar(100) default '',
+    JustProductID int not null default 0,
+    -- the names the hot and new goods boxes (NewGoodsList, ShopTop) read the product by
+    ProID int GENERATED ALWAYS AS (ProductID) STORED,
+    ProName varchar(200) GENERATED ALWAYS AS (ProductName) STORED,
+    SmallImgUrl varchar(500) GENERATED ALWAYS AS (ProductSmallImageUrl) STORED,
+    ShichangPrice numeric(18,2) GENERATED ALWAYS AS (CurrentPrice) STORED,
+    NorleFenPrice numeric(18,2) GENERATED ALWAYS AS (StandPrice) STORED,
+    BuyCount int GENERATED ALWAYS AS (BuyTimes) STORED
 );
 CREATE INDEX IX_HLShop_Product_Class ON HLShop_Product (ClassID);
 CREATE INDEX IX_HLShop_Product_Saler ON HLShop_Product (SalerID);
@@ -525,6 +548,10 @@ CREATE TABLE HLShop_Order (
     BussinessCount int not null default 0,
     BuyerReview smallint not null default 0,
     SalerReview smallint not null default 0,
+    TeamBuyLeavel int not null default 0,
+    DeliverTypeID int not null default 0,
+    DeliverCharge varchar(500) default '',
+    GuiGe varchar(500) default '',
     InputTime timestamp not null default getdate(),
     UpdateTime timestamp not null default getdate()
 );
@@ -1193,7 +1220,10 @@ CREATE TABLE HLShop_Address (
     Address varchar(255) default '',
     UserName varchar(50) default '',
     MobilePhone varchar(50) default '',
-    ConectPhone varchar(50) default ''
+    ConectPhone varchar(50) default '',
+    CMArea varchar(50) default '',
+    Email varchar(200) default '',
+    InputTime timestamp not null default getdate()
 );
 CREATE INDEX IX_HLShop_Address_User ON HLShop_Address (UserID);
 -- ---------------------------------------------------------------------------------------------
@@ -1237,4 +1267,222 @@ CREATE TABLE HLShop_WitkeyType (
     TypeName varchar(50) not null,
     TypeFId int not null default 0,
     OrderID int not null default 0
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Buying: product pictures, questions, favourites, ratings, carts' bundles, freight and payment
+-- ways, addresses, deliveries, group-buy tier counts and coupons
+-- ---------------------------------------------------------------------------------------------
+-- Up to five pictures of a product (ImgPath1 is the main one).
+CREATE TABLE HLShop_ProductImg (
+    ImgID serial primary key,
+    ProductID int not null default 0,
+    SalerID int not null default 0,
+    ImgPath1 varchar(500) default '',
+    ImgPath2 varchar(500) default '',
+    ImgPath3 varchar(500) default '',
+    ImgPath4 varchar(500) default '',
+    ImgPath5 varchar(500) default ''
+);
+CREATE INDEX IX_HLShop_ProductImg_Product ON HLShop_ProductImg (ProductID);
+
+-- A shop's own product classes.
+CREATE TABLE HLShop_ProductLikeCategory (
+    ShopProductClassID serial primary key,
+    ShopID int not null default 0,
+    ShopProductClassName varchar(100) not null default '',
+    OrderID int not null default 0
+);
+
+-- Questions on a product (M_UserType 'buyer') and the seller's answers ('saler', M_ReplayID: the question).
+CREATE TABLE HLShop_Message (
+    M_ID serial primary key,
+    M_ReplayID int not null default 0,
+    M_Type int not null default 0,
+    M_ProductID int not null default 0,
+    M_ShopID int not null default 0,
+    M_DateTime timestamp not null default getdate(),
+    M_UserID int not null default 0,
+    M_Status int not null default 0,
+    M_Content text,
+    M_ReceiverID int not null default 0,
+    M_SenderName varchar(50) default '',
+    M_ReceiverName varchar(50) default '',
+    M_UserType varchar(20) default ''
+);
+
+-- A member's favourites: F_Type 0 a product, 1 a shop.
+CREATE TABLE HLShop_MyFavourite (
+    F_ID serial primary key,
+    F_UserID int not null default 0,
+    F_Type int not null default 0,
+    F_ProductID int not null default 0,
+    F_ShopID int not null default 0,
+    F_AddTime timestamp not null default getdate()
+);
+
+-- Ratings after an order: the buyer rates the seller (JustSBCredit 0, JustValuerCredit 1) or the
+-- seller the buyer (1, 0); CreditScore 1 good, 0 middle, -1 bad; ByValuerID is the one rated.
+CREATE TABLE HLMall_Credit (
+    CreditID serial primary key,
+    OrderFormNum varchar(50) not null default '',
+    ProductName varchar(500) default '',
+    ValuerName varchar(50) default '',
+    ValuerID int not null default 0,
+    ByValuerID int not null default 0,
+    JustSBCredit smallint not null default 0,
+    JustValuerCredit smallint not null default 0,
+    CreditScore int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    Comment text,
+    commentType varchar(20) default 'txt',
+    commentTypeURL varchar(1000) default '',
+    Explain text
+);
+CREATE INDEX IX_HLMall_Credit_ByValuer ON HLMall_Credit (ByValuerID);
+
+-- Reviews of a product (State 1 shown, 0 hidden).
+CREATE TABLE HLShop_Comment (
+    Id serial primary key,
+    UserName varchar(50) default '',
+    ProductID int not null default 0,
+    ShopID int not null default 0,
+    DateTime timestamp not null default getdate(),
+    Level int not null default 0,
+    State int not null default 1,
+    Content text
+);
+
+-- A shop group: Power lists what its shops may do (e.g. showShopInfo, secondurl, changeskin).
+CREATE TABLE HL_ShopGroup (
+    ID serial primary key,
+    ShopGroupName varchar(100) not null default '',
+    Power text default ''
+);
+
+-- The parts sold with a main product as a bundle ("拼单"): yikouPrice is the bundle price of one
+-- part, SecondaryCount how many go with the main product.
+CREATE TABLE HLShop_PartProduct (
+    PartID serial primary key,
+    UserID int not null default 0,
+    MainProductID int not null default 0,
+    SecondaryProductID int not null default 0,
+    MainProName varchar(200) default '',
+    SecondaryProName varchar(200) default '',
+    yikouPrice numeric(18,2) not null default 0,
+    SecondaryPrice numeric(18,2) not null default 0,
+    PartKeys varchar(200) default '',
+    SecondaryCount int not null default 1
+);
+
+-- A seller's freight templates; DeliverAraa is the XML of its ways of sending (see Shop_DeliverType).
+CREATE TABLE HLShop_DeliverType (
+    TypeID serial primary key,
+    UserID int not null default 0,
+    TypeName varchar(100) not null default '',
+    Intro varchar(500) default '',
+    DeliverAraa text default '',
+    DefaultPrice numeric(18,2) not null default 0,
+    Increment numeric(18,2) not null default 0,
+    IsDisabled smallint not null default 0,
+    InputTime timestamp not null default getdate()
+);
+
+-- A seller's (UserID 0: the mall's) ways of payment: PayType 0 online, 1 balance, 2 offline.
+CREATE TABLE HLShop_PayType (
+    TypeID serial primary key,
+    UserID int not null default 0,
+    TypeName varchar(100) not null default '',
+    PayType int not null default 0,
+    OnlinePay varchar(50) default '',
+    OutlinePay varchar(100) default '',
+    Discount numeric(18,2) not null default 0,
+    PayAccount varchar(200) default '',
+    BussinessCount varchar(200) default '',
+    BussinesMD5Key varchar(200) default '',
+    payTypeFlag varchar(100) default '',
+    MemberID int not null default 0,
+    YunYingShangID varchar(100) default '',
+    CompanyName varchar(200) default '',
+    MailNotify smallint not null default 0,
+    IsDefault smallint not null default 0,
+    IsDisabled smallint not null default 0,
+    Intro text default ''
+);
+
+-- The sending (or, with UserFieldName 'saler', the sending back) of an order's goods.
+CREATE TABLE HLShop_DeliverItem (
+    ItemID serial primary key,
+    UserID int not null default 0,
+    DeliverUserID int not null default 0,
+    OrderID int not null default 0,
+    DeliverType int not null default 0,
+    DeliverTypeName varchar(100) default '',
+    DeliverDate timestamp not null default getdate(),
+    ExpressNumber varchar(100) default '',
+    ExpressCompany varchar(100) default '',
+    HandlerName varchar(50) default '',
+    UpdatePerson varchar(50) default '',
+    Remark varchar(500) default '',
+    Receiver varchar(50) default '',
+    Province varchar(50) default '',
+    City varchar(50) default '',
+    Area varchar(50) default '',
+    Address varchar(255) default '',
+    ZipCode varchar(20) default '',
+    Mobile varchar(50) default '',
+    Tel varchar(50) default '',
+    Email varchar(200) default '',
+    UserFieldName varchar(20) default '',
+    Received smallint not null default 0,
+    ReceiveDate timestamp
+);
+CREATE INDEX IX_HLShop_DeliverItem_Order ON HLShop_DeliverItem (OrderID);
+
+-- How many buyers each tier of a group buy has (TeamNumN), and each member's booking.
+CREATE TABLE HLShop_TeamRecords (
+    RecordID serial primary key,
+    ProductID int not null default 0,
+    TeamNum1 int not null default 0,
+    TeamNum2 int not null default 0,
+    TeamNum3 int not null default 0,
+    TeamNum4 int not null default 0,
+    TeamNum5 int not null default 0
+);
+CREATE TABLE HLUser_RecordTeam (
+    RecordID serial primary key,
+    UserID int not null default 0,
+    ProductID int not null default 0,
+    TeamUserNum1 int not null default 0,
+    TeamUserNum2 int not null default 0,
+    TeamUserNum3 int not null default 0,
+    TeamUserNum4 int not null default 0,
+    TeamUserNum5 int not null default 0,
+    TeamLeavel int not null default 0
+);
+
+-- Coupons: a kind (worth CouponParvalue off an order of at least NeedsMoney, of one seller or,
+-- SalerID 0, of any; GroupIDs "" or the member groups that may use it) and the ones members hold.
+CREATE TABLE HLShop_Coupon (
+    CouponID serial primary key,
+    CouponName varchar(100) not null default '',
+    CouponParvalue numeric(18,2) not null default 0,
+    NeedsMoney numeric(18,2) not null default 0,
+    SalerID int not null default 0,
+    GroupIDs varchar(200) not null default '',
+    BeginDate timestamp not null default getdate(),
+    EndDate timestamp not null default getdate()
+);
+CREATE TABLE HLShop_CouponItem (
+    CouponItemID serial primary key,
+    CouponID int not null default 0,
+    CouponNum varchar(50) not null default '',
+    UserName varchar(50) not null default '',
+    GetOrderID int not null default 0,
+    UseOrderID int not null default 0,
+    GetTime timestamp not null default getdate(),
+    UseTime timestamp,
+    MessageStatus smallint not null default 0,
+    EmailStatus smallint not null default 0,
+    MobileStatus smallint not null default 0
 );

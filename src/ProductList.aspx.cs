@@ -258,7 +258,7 @@ public partial class ProductList : Shop
         get
         {
             ///ShowProType=5 取积分兑换产品
-            if (ShowProType == "5")
+            if (ShowProType.EndsWith("5"))
             {
                 proTypeWhere = " and a.ProductType=5 ";
             }
@@ -561,7 +561,7 @@ public partial class ProductList : Shop
             HiddenField hfISTopNeedPresentExp = (HiddenField)rptIsTopProduct.Items[i].FindControl("hfIstopNeedPresentExp");
             if (ltrISTopneedPresentExp != null)
             {
-                if (ShowProType == "5")
+                if (ShowProType.EndsWith("5"))
                 {
                     ltrISTopneedPresentExp.Visible = true;
                     ltrISTopneedPresentExp.Text = ExchangeScoreStrIsTop(hfISTopNeedPresentExp.Value);
@@ -782,7 +782,7 @@ public partial class ProductList : Shop
             HiddenField hfneedPresentExp = (HiddenField)DataList1.Items[i].FindControl("hfNeedPresentExp");
             if (ltrneedPresentExp != null)
             {
-                if (ShowProType == "5")
+                if (ShowProType.EndsWith("5"))
                 {
                     ltrneedPresentExp.Visible = true;
                     // "2" selects the wider large-picture styling and "1" the auto-width list
@@ -801,7 +801,7 @@ public partial class ProductList : Shop
             HiddenField hfSmallneedPresentExp = (HiddenField)Repeater1.Items[i].FindControl("hfSmallNeedPresentExp");
             if (ltrSmallneedPresentExp != null)
             {
-                if (ShowProType == "5")
+                if (ShowProType.EndsWith("5"))
                 {
                     ltrSmallneedPresentExp.Visible = true;
                     ltrSmallneedPresentExp.Text = ExchangeScoreStr(hfSmallneedPresentExp.Value, "1");

@@ -1326,11 +1326,11 @@ public partial class ShowProduct : MelneNex.Web.Shop.Shop
 
             if (pageInt > 0 && pageInt < (CommentPageCount + EveryPageCount - 1) / EveryPageCount)
             {
-                LastLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&page=" + (pageInt + 1));
+                NextLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&page=" + (pageInt + 1));
             }
             else
             {
-                LastLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&page=" + ((CommentPageCount + EveryPageCount - 1) / EveryPageCount));
+                NextLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&page=" + ((CommentPageCount + EveryPageCount - 1) / EveryPageCount));
             }
         }
         else
@@ -1340,11 +1340,11 @@ public partial class ShowProduct : MelneNex.Web.Shop.Shop
 
             if ((CommentPageCount + EveryPageCount - 1) / EveryPageCount > 1)
             {
-                LastLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&hascontent=" + Fetch.Get("hascontent") + "&page=" + (pageInt + 1));
+                NextLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&hascontent=" + Fetch.Get("hascontent") + "&page=" + (pageInt + 1));
             }
             else
             {
-                LastLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&hascontent=" + Fetch.Get("hascontent") + "&page=1");
+                NextLink.Attributes.Add("href", "?productid=" + Fetch.Get("productid") + "&type=" + Fetch.Get("type") + "&hascontent=" + Fetch.Get("hascontent") + "&page=1");
             }
         }
 

@@ -10,5 +10,11 @@ namespace MelneNex.Common
         {
             return ConfigurationManager.AppSettings[key];
         }
+
+        /// <summary>The setting's value; "" when web.config has no such setting.</summary>
+        public static string Get(string key)
+        {
+            return ConfigurationManager.AppSettings[key] ?? "";
+        }
     }
 }

@@ -196,6 +196,30 @@ namespace MelneNex.Common
             return result;
         }
 
+        /// <summary>
+        /// The table with the named 0/1 columns (SQL Server's bit, kept as smallint here) turned into
+        /// true/false columns, as the callers read them ("True"/"False", Convert.ToBoolean).
+        /// Columns the table lacks are skipped; NULL stays NULL.
+        /// </summary>
+        public static DataTable BitsAsBool(DataTable dt, params string[] columns)
+        {
+            DataTable result = dt.Clone();
+            foreach (string name in columns)
+                if (result.Columns.Contains(name)) result.Columns[name].DataType = typeof(bool);
+            foreach (DataRow row in dt.Rows)
+            {
+                DataRow copy = result.NewRow();
+                foreach (DataColumn col in dt.Columns)
+                {
+                    object value = row[col];
+                    copy[col.ColumnName] = value != DBNull.Value && result.Columns[col.ColumnName].DataType == typeof(bool) && !(value is bool)
+                        ? (object)(ToInt32(value) != 0) : value;
+                }
+                result.Rows.Add(copy);
+            }
+            return result;
+        }
+
         /// <summary>The rows as a JSON array of objects, one property a column ("[]" for none).</summary>
         public static string DataTableToJson(this DataTable dt)
         {

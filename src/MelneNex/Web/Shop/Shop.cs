@@ -1,5 +1,8 @@
+using System;
+using System.Data;
 using System.Web;
 using System.Web.UI.WebControls;
+using MelneNex.Common;
 
 namespace MelneNex.Web.Shop
 {
@@ -11,6 +14,40 @@ namespace MelneNex.Web.Shop
         /// none; "" when the site's CityArea setting is off.
         /// </summary>
         public string CityAreaName = "";
+
+        private DataRow _shopconfig;
+
+        /// <summary>The mall's shop settings (the HLShop_Config row).</summary>
+        protected DataRow shopconfig
+        {
+            get
+            {
+                if (_shopconfig == null)
+                {
+                    DataTable dt = new ShopConfigBll().GetConfig();
+                    _shopconfig = dt.Rows.Count > 0 ? dt.Rows[0] : dt.NewRow();
+                }
+                return _shopconfig;
+            }
+        }
+
+        /// <summary>The query value "Action" (e.g. "editinfo": the page edits the row it names).</summary>
+        public string ActionTabInfo
+        {
+            get { return Fetch.Get("Action"); }
+        }
+
+        /// <summary>A member-centre message text (Language/Member.xml).</summary>
+        public string GetMemberLanguage(string key)
+        {
+            return Language.GetMemberMsg(key);
+        }
+
+        /// <summary>The message page with a link on to the URL (for a product that can't be bought now).</summary>
+        public void WriteErrMsg2(string title, string msg, string url)
+        {
+            WriteErrMsg(title, msg, url);
+        }
 
         /// <summary>
         /// When the site works by city area, reads the visitor's city and shows it, with a link to
@@ -31,6 +68,53 @@ namespace MelneNex.Web.Shop
         public void WriteCodeErrMsg(string title, string msg, string url)
         {
             WriteErrMsg(title, msg, url);
+        }
+
+        /// <summary>
+        /// The group of the member with that ID has the power named. The names are those of
+        /// HL_Group.GroupPower that the member centre's menu checks (Index.4.aspx.cs).
+        /// </summary>
+        protected bool OwnerPower(int userID, string power)
+        {
+            return OnlineUser.GroupHasPower(conn.GetDataTable("select g.* from HL_Group g inner join HL_User u on u.GroupID=g.GroupID where u.UserID=" + userID), power);
+        }
+
+        public bool OwnerPromotionPower(int userID)
+        {
+            return OwnerPower(userID, "promotionmanage");
+        }
+
+        /// <summary>
+        /// Keeps the signed-in member among the customers (HL_Client) of the shop's owner: "browse"
+        /// counts a visit, "buyorder" notes an order. Nothing for visitors or the owner himself.
+        /// </summary>
+        public void ClientRelation(int shopID, string type)
+        {
+            if (!user.CheckUserLogin()) return;
+            int owner = conn.ExecuteCount("select ShopOwnerID from HLShop_Shop where ShopID=" + shopID);
+            if (owner <= 0 || owner == user.UserID) return;
+            string set = type == "buyorder" ? "LastRelationTime=getdate()" : "VisitTimes=VisitTimes+1,LastVisitTime=getdate()";
+            if (conn.Execute("update HL_Client set " + set + " where Owner=" + owner + " and ClientName=@Name",
+                conn.CreateParameter("@Name", DbType.String, user.UserName)) == 0)
+                conn.Execute("insert into HL_Client(ClientName,SourceType,Owner,VisitTimes,LastVisitTime,LastRelationTime) values(@Name,@Type,"
+                    + owner + ",1,getdate()," + (type == "buyorder" ? "getdate()" : "null") + ")",
+                    conn.CreateParameter("@Name", DbType.String, user.UserName), conn.CreateParameter("@Type", DbType.String, type));
+        }
+
+        /// <summary>
+        /// The coupons (HLShop_CouponItem) the member can use ("use") on his own ("myself") order
+        /// of the product: not used yet, not expired, of the product's seller or of the whole mall,
+        /// and for the member's group or any group. Columns CouponItemID, CouponNum, CouponName,
+        /// CouponParvalue and NeedsMoney (the least order total). Null for other kinds.
+        /// </summary>
+        public DataTable UserUseCouponMethod(string userName, int productID, string kind, string scope, string groupID)
+        {
+            if (kind != "use" || scope != "myself") return null;
+            return conn.GetDataTable("select i.CouponItemID,i.CouponNum,c.CouponName,c.CouponParvalue,c.NeedsMoney from HLShop_CouponItem i"
+                + " join HLShop_Coupon c on c.CouponID=i.CouponID where i.UserName=@UserName and i.UseOrderID=0 and c.EndDate>getdate()"
+                + " and (c.SalerID=0 or c.SalerID=(select SalerID from HLShop_Product where ProductID=" + productID + "))"
+                + " and (c.GroupIDs='' or charindex(','+@GroupID+',', ','+c.GroupIDs+',')>0) order by c.CouponParvalue desc",
+                conn.CreateParameter("@UserName", DbType.String, userName), conn.CreateParameter("@GroupID", DbType.String, groupID ?? ""));
         }
     }
 }

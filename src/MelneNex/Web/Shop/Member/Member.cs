@@ -16,15 +16,6 @@ namespace MelneNex.Web.Shop.Member
             base.OnPreInit(e);
         }
 
-        /// <summary>
-        /// The group of the member with that ID has the power named. The names are those of
-        /// HL_Group.GroupPower that the member centre's menu checks (Index.4.aspx.cs).
-        /// </summary>
-        private bool OwnerPower(int userID, string power)
-        {
-            return OnlineUser.GroupHasPower(conn.GetDataTable("select g.* from HL_Group g inner join HL_User u on u.GroupID=g.GroupID where u.UserID=" + userID), power);
-        }
-
         public bool OwnerPowerClientRelation(int userID)
         {
             return OwnerPower(userID, "useclientrelation");
@@ -38,11 +29,6 @@ namespace MelneNex.Web.Shop.Member
         public bool OwnerStockPower(int userID)
         {
             return OwnerPower(userID, "stockmanage");
-        }
-
-        public bool OwnerPromotionPower(int userID)
-        {
-            return OwnerPower(userID, "promotionmanage");
         }
     }
 }

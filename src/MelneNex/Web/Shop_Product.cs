@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text.RegularExpressions;
+using MelneNex.Common;
+
+namespace MelneNex.Web
+{
+    /// <summary>
+    /// The products (HLShop_Product): ProductType 1 fixed price, 2 auction, 3 group buy, 4
+    /// promotion (seckill), 5 points exchange. A product is on sale while EnableSale=1,
+    /// EnableSingleSell=1, IsApprove=1, Stocks&gt;0 and BeginDate &lt;= now &lt; EndDate. The flags
+    /// (SQL Server's bit) come back as true/false. LeftTime is the seconds until EndDate.
+    /// Built with a page's Conn it works on that connection; otherwise each call opens its own.
+    /// </summary>
+    public class Shop_Product
+    {
+        private static readonly Shop_Product _instance = new Shop_Product();
+
+        public static Shop_Product instance
+        {
+            get { return _instance; }
+        }
+
+        private readonly Conn conn;
+
+        public Shop_Product()
+        {
+        }
+
+        public Shop_Product(Conn conn)
+        {
+            this.conn = conn;
+        }
+
+        private T Use<T>(Func<Conn, T> work)
+        {
+            if (conn != null) return work(conn);
+            using (Conn own = new Conn()) return work(own);
+        }
+
+        private DataTable Table(string sql, params object[] values)
+        {
+            return Use(c => c.GetDataTable(sql, Parameters(c, values)));
+        }
+
+        private int Execute(string sql, params object[] values)
+        {
+            return Use(c => c.Execute(sql, Parameters(c, values)));
+        }
+
+        private int Count(string sql, params object[] values)
+        {
+            return Use(c => c.ExecuteCount(sql, Parameters(c, values)));
+        }
+
+        // Values as @p0, @p1, ... in their order.
+        private static IDbDataParameter[] Parameters(Conn c, object[] values)
+        {
+            IDbDataParameter[] ps = new IDbDataParameter[values.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                object v = values[i];
+                DbType type = v is int ? DbType.Int32 : v is decimal ? DbType.Decimal : v is DateTime ? DbType.DateTime : DbType.String;
+                ps[i] = c.CreateParameter("@p" + i, type, v);
+            }
+            return ps;
+        }
+
+        /// <summary>The bit columns of the product tables, read back as true/false.</summary>
+        internal static readonly string[] Flags = { "EnableSale", "EnableSingleSell", "IsApprove", "AutoPostBack", "IntegraUse",
+            "NeedInvoice", "IsElite", "IsPageElite", "IsDeleted", "OnTop", "IsHot" };
+
+        internal static DataTable Rows(DataTable dt)
+        {
+            return StaticFun.BitsAsBool(dt, Flags);
+        }
+
+        private const string OnSale = " EnableSale=1 and EnableSingleSell=1 and IsApprove=1 and Stocks>0 and EndDate>getdate() ";
+
+        #region 读取商品
+
+        /// <summary>The product's row with LeftTime (an empty table when there is none).</summary>
+        public DataTable GetProductByProductID(int ProductID)
+        {
+            return Rows(Table("select *,DATEDIFF(s,getdate(),EndDate) as LeftTime from HLShop_Product where ProductID=@p0", ProductID));
+        }
+
+        /// <summary>The product's row, as GetProductByProductID (the cart checks it before keeping a row).</summary>
+        public DataTable GetProduct(int ProductID)
+        {
+            return GetProductByProductID(ProductID);
+        }
+
+        /// <summary>
+        /// The products of the comma-separated ids with their shop: ProductID, ProductName,
+        /// StandPrice, NeedInvoice, TaxRate, ShoppingCarGuige, SizeAttribute, shopID, shopName.
+        /// </summary>
+        public DataTable getProductadnshopByProductIDS(string ProductIDS)
+        {
+            string ids = Text.CheckNumList(ProductIDS);
+            if (ids == "") ids = "0";
+            return Rows(Table("select p.ProductID as productID,p.ProductName,p.StandPrice,p.NeedInvoice,p.TaxRate,p.ShoppingCarGuige,p.SizeAttribute,"
+                + "p.PUnit,s.ShopID as shopID,s.ShopName as shopName from HLShop_Product p join HLShop_Shop s on s.ShopID=p.ShopID where p.ProductID in (" + ids + ") order by p.ProductID"));
+        }
+
+        /// <summary>
+        /// The products of the comma-separated ids for the compare page: the product's columns,
+        /// LeftTime, ProductType as its name, the shop owner (ShopOwnerName) and the seller's
+        /// credit (SaleCrediet).
+        /// </summary>
+        public DataTable GetCompareProductsByPrdouctID_Array(string ProductIDs)
+        {
+            string ids = Text.CheckNumList(ProductIDs);
+            if (ids == "") ids = "0";
+            DataTable dt = Table("select p.*,DATEDIFF(s,getdate(),p.EndDate) as LeftTime,s.ShopOwnerName,"
+                + "(select isnull(sum(CreditScore),0) from HLMall_Credit where ByValuerID=p.SalerID and JustSBCredit=0) as SaleCrediet"
+                + " from HLShop_Product p left join HLShop_Shop s on s.ShopID=p.ShopID where p.ProductID in (" + ids + ") order by p.ProductID");
+            DataTable result = dt.Clone();
+            result.Columns["ProductType"].DataType = typeof(string);
+            foreach (DataRow row in dt.Rows)
+            {
+                DataRow copy = result.NewRow();
+                copy.ItemArray = row.ItemArray;
+                copy["ProductType"] = Shop.TextFormat.GetProductType(row["ProductType"].ToString());
+                result.Rows.Add(copy);
+            }
+            return result;
+        }
+
+        /// <summary>Up to 10 elite products of the seller on sale (ProductPrice: the price shown), newest first.</summary>
+        public DataTable GetRecommendProductBySalerID(int SalerID)
+        {
+            return Table("select top 10 ProductID,ProductName,ProductSmallImageUrl,StandPrice as ProductPrice from HLShop_Product where SalerID=@p0 and IsElite=1 and"
+                + OnSale + "order by ProductID desc", SalerID);
+        }
+
+        /// <summary>
+        /// A page of products on sale for the product list controls. top: rows a page; page: from
+        /// 1; ShopID 0 and ProductName "" mean any; KeyWord is looked for in the name and keywords;
+        /// ClassID "" or "0" any class, else the class and the classes below it; SortType 1 hits, 2
+        /// price up, 3 price down, 4 sales, 5 ending first, otherwise newest first; Place a part
+        /// of ProductPlace; StandPrice/Auction/Team/Promote "1" take that type (none ticked: every
+        /// type but points goods); IsNew "1" takes new goods and SecondHand "1" second-hand ones
+        /// (neither or both: all); StartPrice/EndPrice bound StandPrice when they are numbers;
+        /// OtherType "elite" or "hot" takes the elite or hot goods only; ProductIDArray, when it
+        /// is a list of numbers, takes just those products. The rows carry LeftTime and
+        /// ProductPrice (StandPrice).
+        /// </summary>
+        public DataTable SearchProductList(int top, int page, int ShopID, string ProductName, string KeyWord, string ClassID, int SortType,
+            string Place, string StandPrice, string Auction, string Team, string Promote, string IsNew, string SecondHand,
+            string StartPrice, string EndPrice, string OtherType, string ProductIDArray)
+        {
+            List<object> values = new List<object>();
+            Func<object, string> p = v => { values.Add(v); return "@p" + (values.Count - 1); };
+            string where = OnSale;
+            if (ShopID > 0) where += " and ShopID=" + p(ShopID);
+            if (!string.IsNullOrEmpty(ProductName)) where += " and ProductName like '%'+" + p(ProductName) + "+'%'";
+            if (!string.IsNullOrEmpty(KeyWord)) where += " and (ProductName like '%'+" + p(KeyWord) + "+'%' or Keyword like '%'+@p" + (values.Count - 1) + "+'%')";
+            int classID;
+            if (int.TryParse(ClassID, out classID) && classID > 0)
+            {
+                string children = StaticFun.IsNull(Use(c => c.GetScalar("select dbo.GetChildrenClassIDByParentID(" + classID + ")")));
+                where += " and ClassID in (" + children + classID + ")";
+            }
+            if (!string.IsNullOrEmpty(Place)) where += " and ProductPlace like '%'+" + p(Place) + "+'%'";
+            List<string> types = new List<string>();
+            if (StandPrice == "1") types.Add("1");
+            if (Auction == "1") types.Add("2");
+            if (Team == "1") types.Add("3");
+            if (Promote == "1") types.Add("4");
+            where += types.Count > 0 ? " and ProductType in (" + string.Join(",", types.ToArray()) + ")" : " and ProductType<>5";
+            if (IsNew == "1" && SecondHand != "1") where += " and ProductStandard<>'1'";
+            if (SecondHand == "1" && IsNew != "1") where += " and ProductStandard='1'";
+            decimal price;
+            if (decimal.TryParse(StartPrice, out price)) where += " and StandPrice>=" + p(price);
+            if (decimal.TryParse(EndPrice, out price)) where += " and StandPrice<=" + p(price);
+            if (OtherType == "elite") where += " and IsElite=1";
+            if (OtherType == "hot") where += " and IsHot=1";
+            if (Text.CheckNumList(ProductIDArray, ',')) where += " and ProductID in (" + Text.CheckNumList(ProductIDArray) + ")";
+            string order;
+            switch (SortType)
+            {
+                case 1: order = "Hits desc"; break;
+                case 2: order = "StandPrice asc"; break;
+                case 3: order = "StandPrice desc"; break;
+                case 4: order = "BuyTimes desc"; break;
+                case 5: order = "EndDate asc"; break;
+                default: order = "ProductID desc"; break;
+            }
+            if (top <= 0) top = 10;
+            if (page <= 0) page = 1;
+            return Rows(Table("select * from (select ROW_NUMBER() OVER (order by " + order + ", ProductID desc) as row,*,DATEDIFF(s,getdate(),EndDate) as LeftTime,"
+                + "StandPrice as ProductPrice from HLShop_Product where" + where + ") as t where row between " + ((page - 1) * top + 1) + " and " + (page * top)
+                + " order by row", values.ToArray()));
+        }
+
+        #endregion
+
+        #region 商品页
+
+        /// <summary>Counts a view of the product.</summary>
+        public int UpdateHits(int ProductID)
+        {
+            return Execute("update HLShop_Product set Hits=Hits+1 where ProductID=@p0", ProductID);
+        }
+
+        /// <summary>
+        /// Puts an auto-reposting product (AutoPostBack=1) on sale again for its ValidDay days (7
+        /// when none) from now; gives the seconds it is now on sale for (0 when it is no such product).
+        /// </summary>
+        public int UpdateAutoPostBack(int ProductID)
+        {
+            Execute("update HLShop_Product set BeginDate=getdate(),EndDate=dateadd(day,case when ValidDay>0 then ValidDay else 7 end,getdate()),"
+                + "UpdateTime=getdate() where ProductID=@p0 and AutoPostBack=1", ProductID);
+            return Math.Max(0, Count("select DATEDIFF(s,getdate(),EndDate) from HLShop_Product where ProductID=@p0 and AutoPostBack=1", ProductID));
+        }
+
+        /// <summary>Sets one of the product's text columns (the code's own name, e.g. ShoppingCarGuige); the rows changed.</summary>
+        public int EditFieldProduct(int ProductID, string value, string field)
+        {
+            if (!Regex.IsMatch(field ?? "", "^[A-Za-z_][A-Za-z0-9_]*$")) return 0;
+            return Execute("update HLShop_Product set " + field + "=@p1 where ProductID=@p0", ProductID, value ?? "");
+        }
+
+        /// <summary>Sets the product's JustProductID mark (the product page clears it when the product goes into a cart).</summary>
+        public int UpdateJustProductID(int ProductID, int value)
+        {
+            return Execute("update HLShop_Product set JustProductID=@p1 where ProductID=@p0", ProductID, value);
+        }
+
+        /// <summary>The seller's credit: the sum of the scores (1, 0, -1) buyers gave him (HLMall_Credit).</summary>
+        public int BindSaleCrediet(int UserID)
+        {
+            return Count("select isnull(sum(CreditScore),0) from HLMall_Credit where ByValuerID=@p0 and JustSBCredit=0", UserID);
+        }
+
+        /// <summary>The buyer's credit: the sum of the scores sellers gave him.</summary>
+        public int BindBuyCrediet(int UserID)
+        {
+            return Count("select isnull(sum(CreditScore),0) from HLMall_Credit where ByValuerID=@p0 and JustSBCredit=1", UserID);
+        }
+
+        /// <summary>Whether the product can be bought now: 0 yes, 1 off sale (or none such), 2 outside its sale time.</summary>
+        public int Justcarriage(int ProductID)
+        {
+            DataTable dt = GetProductByProductID(ProductID);
+            if (dt.Rows.Count == 0) return 1;
+            DataRow row = dt.Rows[0];
+            if (!StaticFun.IsNull(row["EnableSale"]).Equals("True") || !StaticFun.IsNull(row["EnableSingleSell"]).Equals("True")) return 1;
+            DateTime begin = StaticFun.ToDateTime(row["BeginDate"]), end = StaticFun.ToDateTime(row["EndDate"]);
+            return begin > DateTime.Now || end <= DateTime.Now ? 2 : 0;
+        }
+
+        #endregion
+
+        #region 拼单（组合商品的配件）
+
+        /// <summary>The product is a part of another product's bundle (HLShop_PartProduct).</summary>
+        public bool IfJustPart(int ProductID)
+        {
+            return Count("select count(*) from HLShop_PartProduct where SecondaryProductID=@p0", ProductID) > 0;
+        }
+
+        /// <summary>The product's part rows (yikouPrice: the bundle price of one, SecondaryCount: how many); null when it is none.</summary>
+        public DataTable GetPartProduct(int ProductID)
+        {
+            DataTable dt = Table("select * from HLShop_PartProduct where SecondaryProductID=@p0 order by PartID", ProductID);
+            return dt.Rows.Count > 0 ? dt : null;
+        }
+
+        #endregion
+
+        #region 团购
+
+        /// <summary>A group buy that takes no deposit: it is done as soon as enough buyers have ordered.</summary>
+        public bool JustAchievingMen(int ProductID)
+        {
+            return Count("select count(*) from HLShop_Product where ProductID=@p0 and TempSubScriptionRate<=0", ProductID) > 0;
+        }
+
+        /// <summary>The product has its tier counts (HLShop_TeamRecords).</summary>
+        public bool ExistTeamRecord(int ProductID)
+        {
+            return Count("select count(*) from HLShop_TeamRecords where ProductID=@p0", ProductID) > 0;
+        }
+
+        /// <summary>The member has booked the group buy (HLUser_RecordTeam).</summary>
+        public bool ExistUserTeamRecord(int UserID, int ProductID)
+        {
+            return Count("select count(*) from HLUser_RecordTeam where UserID=@p0 and ProductID=@p1", UserID, ProductID) > 0;
+        }
+
+        /// <summary>Marks the order as the product's latest group-buy order, at the tier price reached.</summary>
+        public int UpdateEachOrderFormID(int OrderFormID, int ProductID, decimal price)
+        {
+            return Execute("update HLShop_Order set ProductID=@p1,AuctionEndPrice=@p2 where OrderFormID=@p0 and TradeType=3", OrderFormID, ProductID, price);
+        }
+
+        /// <summary>
+        /// Marks the product's group-buy orders of the tier that are still open (Teameffect 0) with
+        /// the effect (1: the tier was reached).
+        /// </summary>
+        public int UpdateTeameffectOrder(int TeamLeavel, int effect, int ProductID)
+        {
+            return Execute("update HLShop_Order set Teameffect=@p1 where TradeType=3 and Teameffect=0 and TeamBuyLeavel=@p0 and OrderFormID in "
+                + "(select OrderFormID from HLShop_OrderItem where ProductID=@p2)", TeamLeavel, effect, ProductID);
+        }
+
+        /// <summary>Sets a tier count (HLShop_Product.TeamCurrentNumberN or HLShop_TeamRecords.TeamNumN) of the product.</summary>
+        public int UpdateTeamProductorRecord(int ProductID, int value, string table, string field)
+        {
+            if ((table != "HLShop_Product" && table != "HLShop_TeamRecords") || !Regex.IsMatch(field ?? "", "^Team(CurrentNumber|Num)[1-5]$")) return 0;
+            return Execute("update " + table + " set " + field + "=@p1 where ProductID=@p0", ProductID, value);
+        }
+
+        /// <summary>Some of the product's group-buy orders up to that tier have been marked reached.</summary>
+        public bool JustCycleSeparates(int ProductID, int TeamLeavel)
+        {
+            return Count("select count(*) from HLShop_Order where TradeType=3 and Teameffect=1 and TeamBuyLeavel<=@p1 and OrderFormID in "
+                + "(select OrderFormID from HLShop_OrderItem where ProductID=@p0)", ProductID, TeamLeavel) > 0;
+        }
+
+        /// <summary>The product's group-buy orders of the cycle, tiers up to TeamNum, take the price of the tier reached.</summary>
+        public int AttimesUpdateTeamPrice(int TeamNum, int ProductID, int Cycle, decimal price)
+        {
+            return Execute("update HLShop_Order set AuctionEndPrice=@p3 where TradeType=3 and Cycle=@p2 and TeamBuyLeavel<=@p0 and OrderFormID in "
+                + "(select OrderFormID from HLShop_OrderItem where ProductID=@p1)", TeamNum, ProductID, Cycle, price);
+        }
+
+        #endregion
+    }
+}

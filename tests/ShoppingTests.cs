@@ -197,3 +197,84 @@ public class ProductPageTests
         Assert.Contains("<a href=\"ProductList.aspx\">积分兑换商品</a>", page.Html);
     }
 }
+
+/// <summary>The cart (/ShoppingCart.aspx).</summary>
+public class CartTests
+{
+    static int CartRow(int user, int product, int num = 1, string set = "") => Convert.ToInt32(Db.Scalar(
+        "insert into HLShop_ShoppingCarts(userID,productID,productStocks,productPrice,buyproductNum,productMoney" + (set == "" ? "" : ",InputTime") + ") " +
+        "values(@u,@p,10,12,@n,12*@n" + (set == "" ? "" : "," + set) + ") returning CartID", ("u", user), ("p", product), ("n", num)));
+
+    /// <summary>The full name of a row's control (e.g. GridView1$ctl02$cb_select) for the row holding the cart row's ID.</summary>
+    static string RowField(string html, int cartId, string id)
+    {
+        string hidden = Regex.Match(html, "name=\"([^\"]*)\\$hfCartID\" value=\"" + cartId + "\"").Groups[1].Value;
+        return hidden + "$" + id;
+    }
+
+    [Fact]
+    public async Task CartButtonPutsTheProductInTheCartAndAgainRaisesItsQuantity()
+    {
+        var seller = Goods.Seller();
+        string name = Goods.Unique("购物车货");
+        int id = Goods.Product(seller, name, 12.5m);
+        var (site, uid, _) = SignedIn.Member();
+
+        var cart = await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, Goods.Fields(("quantity", "2")), "ShoppingCartImage");
+        Assert.Contains(name, cart.Html);
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_ShoppingCarts where userID=@u and productID=@p and buyproductNum=2 and productPrice=12.5 and productMoney=25", ("u", uid), ("p", id)));
+        await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, Goods.Fields(("quantity", "3")), "ShoppingCartImage");
+        Assert.Equal(5, Goods.Count("select buyproductNum from HLShop_ShoppingCarts where userID=@u and productID=@p", ("u", uid), ("p", id)));
+    }
+
+    [Fact]
+    public async Task CartDropsGoodsNoLongerOnSaleAndRowsOlderThanTenDays()
+    {
+        var seller = Goods.Seller();
+        var (site, uid, _) = SignedIn.Member();
+        int good = CartRow(uid, Goods.Product(seller, Goods.Unique("在售"), 12));
+        CartRow(uid, Goods.Product(seller, Goods.Unique("下架"), 12, set: "EnableSale=0"));
+        CartRow(uid, Goods.Product(seller, Goods.Unique("无货"), 12, set: "Stocks=0"));
+        CartRow(uid, Goods.Product(seller, Goods.Unique("过期"), 12, set: "EndDate=getdate()-interval '1 hour'"));
+        CartRow(uid, Goods.Product(seller, Goods.Unique("久放"), 12), set: "getdate()-interval '11 day'");
+
+        await site.GetAsync("/ShoppingCart.aspx");
+
+        Assert.Equal(good, Goods.Count("select CartID from HLShop_ShoppingCarts where userID=@u", ("u", uid)));
+    }
+
+    [Fact]
+    public async Task CartTakesOnlyGoodsTheMemberCanBuy()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("检查"), 12);
+        Assert.Equal("请先登录！", Goods.Message(await new Site().GetAsync("/ShoppingCart.aspx?ProductID=" + id)));
+        var (site, uid, _) = SignedIn.Member();
+        Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSingleSell=0"))));
+        Assert.Equal("该商品库存不足，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("缺"), 1, set: "Stocks=0"))));
+        Assert.Equal("该商品还没有开始销售！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("未"), 1, set: "BeginDate=getdate()+interval '1 day'"))));
+        Db.Execute("update HLShop_Product set SalerID=@u where ProductID=@p", ("u", uid), ("p", id));
+        Assert.Equal("不能购买自己的商品！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + id)));
+        Assert.Equal(0, Goods.Count("select count(*) from HLShop_ShoppingCarts where userID=@u", ("u", uid)));
+    }
+
+    [Fact]
+    public async Task CartButtonsChangeQuantitiesDeleteTickedRowsAndGoOnToDelivery()
+    {
+        var seller = Goods.Seller();
+        var (site, uid, _) = SignedIn.Member();
+        int keep = CartRow(uid, Goods.Product(seller, Goods.Unique("留"), 12)), drop = CartRow(uid, Goods.Product(seller, Goods.Unique("删"), 12));
+        var page = await site.GetAsync("/ShoppingCart.aspx");
+
+        page = await site.PostBackAsync(page.Html, Goods.Fields((RowField(page.Html, keep, "txt_productNum"), "4")), "btn_changeNum");
+        Assert.Equal(48, Goods.Count("select productMoney from HLShop_ShoppingCarts where CartID=@c and buyproductNum=4", ("c", keep)));
+        page = await site.PostBackAsync(page.Html, Goods.Fields((RowField(page.Html, keep, "cb_select"), null)), "btn_delete");
+        Assert.Equal(keep, Goods.Count("select CartID from HLShop_ShoppingCarts where userID=@u", ("u", uid)));
+        var none = await site.PostBackAsync(page.Html, Goods.Fields((RowField(page.Html, keep, "cb_select"), null)), "btn_next");
+        Assert.Equal("未选中购物车中的商品项，请您选择要购买的商品项！", Goods.Message(none));
+        var next = await site.PostBackAsync(page.Html, null, "btn_next");
+        Assert.EndsWith("/setSendAndPayment.aspx?shopcartID=" + keep, next.Url.ToString());
+        var more = await site.PostBackAsync(page.Html, null, "btn_buyagain");
+        Assert.EndsWith("/ProductList.aspx?Type=market", more.Url.ToString());
+    }
+}

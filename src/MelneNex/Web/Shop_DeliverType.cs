@@ -19,7 +19,7 @@ namespace MelneNex.Web
     /// freights for the provinces of its area). A chosen freight travels as "key#value" parts
     /// joined by "$": deliverTypeID, deliverName, area, defaultPrice, deincrementPrice.
     /// </summary>
-    public class Shop_DeliverType
+    public class Shop_DeliverType : BllBase
     {
         /// <summary>The ways of sending, with the form fields of the template editor (Shop_AddDeliver.aspx).</summary>
         private static readonly string[][] Ways =
@@ -30,33 +30,14 @@ namespace MelneNex.Web
             new[] { "EMS", "has_ems", "ems_default", "ems_default_increment", "ems" }
         };
 
-        private readonly Conn conn;
         private Paging paging = new Paging();
 
         public Shop_DeliverType()
         {
         }
 
-        public Shop_DeliverType(Conn conn)
+        public Shop_DeliverType(Conn conn) : base(conn)
         {
-            this.conn = conn;
-        }
-
-        private DataTable Table(string sql, params IDbDataParameter[] ps)
-        {
-            if (conn != null) return conn.GetDataTable(sql, ps);
-            using (Conn own = new Conn()) return own.GetDataTable(sql, ps);
-        }
-
-        private int Execute(string sql, Func<Conn, IDbDataParameter[]> ps)
-        {
-            if (conn != null) return conn.Execute(sql, ps(conn));
-            using (Conn own = new Conn()) return own.Execute(sql, ps(own));
-        }
-
-        private static IDbDataParameter Int(string name, int value)
-        {
-            return new Conn().CreateParameter(name, DbType.Int32, value);
         }
 
         #region 模板
@@ -64,33 +45,32 @@ namespace MelneNex.Web
         /// <summary>The template's row (IsDisabled as true/false); an empty table when there is none.</summary>
         public DataTable GetDeliverTypeByID(int TypeID)
         {
-            return StaticFun.BitsAsBool(Table("select * from HLShop_DeliverType where TypeID=@TypeID", Int("@TypeID", TypeID)), "IsDisabled");
+            return StaticFun.BitsAsBool(Table("select * from HLShop_DeliverType where TypeID=@p0", TypeID), "IsDisabled");
         }
 
         /// <summary>The seller's templates that are in use.</summary>
         public DataTable GetDeliverTypeByUserID(int UserID)
         {
-            return Table("select * from HLShop_DeliverType where UserID=@UserID and IsDisabled=0 order by TypeID", Int("@UserID", UserID));
+            return Table("select * from HLShop_DeliverType where UserID=@p0 and IsDisabled=0 order by TypeID", UserID);
         }
 
         /// <summary>The seller's template with that TypeID (given as text; none when it is no number).</summary>
         public DataTable GetDeliverTypeByUserIDTypeID(int UserID, string TypeID)
         {
-            return Table("select * from HLShop_DeliverType where UserID=@UserID and TypeID=@TypeID",
-                Int("@UserID", UserID), Int("@TypeID", StaticFun.ToInt32(TypeID)));
+            return Table("select * from HLShop_DeliverType where UserID=@p0 and TypeID=@p1", UserID, StaticFun.ToInt32(TypeID));
         }
 
         /// <summary>The seller's templates: TypeID -1 for all of them; Status 0 those in use, 1 those disabled, -1 both.</summary>
         public DataTable GetDeliverTypeByUserIDTypeIDStatus(int UserID, int TypeID, int Status)
         {
-            return Table("select * from HLShop_DeliverType where UserID=@UserID" + (TypeID >= 0 ? " and TypeID=" + TypeID : "")
-                + (Status >= 0 ? " and IsDisabled=" + Status : "") + " order by TypeID", Int("@UserID", UserID));
+            return Table("select * from HLShop_DeliverType where UserID=@p0" + (TypeID >= 0 ? " and TypeID=" + TypeID : "")
+                + (Status >= 0 ? " and IsDisabled=" + Status : "") + " order by TypeID", UserID);
         }
 
         /// <summary>The seller has fewer templates than the limit.</summary>
         public bool CheckSalerDeliverTypeLimit(int limit, int UserID)
         {
-            return Table("select TypeID from HLShop_DeliverType where UserID=@UserID", Int("@UserID", UserID)).Rows.Count < limit;
+            return Count("select count(*) from HLShop_DeliverType where UserID=@p0", UserID) < limit;
         }
 
         /// <summary>
@@ -100,21 +80,15 @@ namespace MelneNex.Web
         public bool InsertDeliverType(bool IsDisabled, string TypeName, decimal DefaultPrice, decimal Increment, string Intro, int UserID, bool fromForm)
         {
             string araa = fromForm ? AraaFromForm() : "";
-            return Execute("insert into HLShop_DeliverType(UserID,TypeName,Intro,DeliverAraa,DefaultPrice,Increment,IsDisabled) values(@UserID,@TypeName,@Intro,@Araa,@Default,@Increment,@IsDisabled)",
-                c => new[] { c.CreateParameter("@UserID", DbType.Int32, UserID), c.CreateParameter("@TypeName", DbType.String, TypeName ?? ""),
-                    c.CreateParameter("@Intro", DbType.String, Intro ?? ""), c.CreateParameter("@Araa", DbType.String, araa),
-                    c.CreateParameter("@Default", DbType.Decimal, DefaultPrice), c.CreateParameter("@Increment", DbType.Decimal, Increment),
-                    c.CreateParameter("@IsDisabled", DbType.Int32, IsDisabled ? 1 : 0) }) > 0;
+            return Execute("insert into HLShop_DeliverType(UserID,TypeName,Intro,DeliverAraa,DefaultPrice,Increment,IsDisabled) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6)",
+                UserID, TypeName ?? "", Intro ?? "", araa, DefaultPrice, Increment, IsDisabled) > 0;
         }
 
         /// <summary>Saves the template's name, intro and flag, and its ways of sending as posted by the template editor.</summary>
         public bool UpDateDeliverType(int TypeID, bool IsDisabled, string TypeName, decimal DefaultPrice, decimal Increment, string Intro)
         {
-            return Execute("update HLShop_DeliverType set TypeName=@TypeName,Intro=@Intro,DeliverAraa=@Araa,DefaultPrice=@Default,Increment=@Increment,IsDisabled=@IsDisabled where TypeID=@TypeID",
-                c => new[] { c.CreateParameter("@TypeName", DbType.String, TypeName ?? ""), c.CreateParameter("@Intro", DbType.String, Intro ?? ""),
-                    c.CreateParameter("@Araa", DbType.String, AraaFromForm()), c.CreateParameter("@Default", DbType.Decimal, DefaultPrice),
-                    c.CreateParameter("@Increment", DbType.Decimal, Increment), c.CreateParameter("@IsDisabled", DbType.Int32, IsDisabled ? 1 : 0),
-                    c.CreateParameter("@TypeID", DbType.Int32, TypeID) }) > 0;
+            return Execute("update HLShop_DeliverType set TypeName=@p0,Intro=@p1,DeliverAraa=@p2,DefaultPrice=@p3,Increment=@p4,IsDisabled=@p5 where TypeID=@p6",
+                TypeName ?? "", Intro ?? "", AraaFromForm(), DefaultPrice, Increment, IsDisabled, TypeID) > 0;
         }
 
         // The DeliverAraa XML of the posted template editor.
@@ -152,12 +126,12 @@ namespace MelneNex.Web
         /// <summary>Turns the template on (false) or off (true).</summary>
         public bool SetDisenabled(bool IsDisabled, int TypeID)
         {
-            return Execute("update HLShop_DeliverType set IsDisabled=" + (IsDisabled ? 1 : 0) + " where TypeID=@TypeID", c => new[] { Int("@TypeID", TypeID) }) > 0;
+            return Execute("update HLShop_DeliverType set IsDisabled=@p0 where TypeID=@p1", IsDisabled, TypeID) > 0;
         }
 
         public bool DeleteDeliver(int TypeID)
         {
-            return Execute("delete from HLShop_DeliverType where TypeID=@TypeID", c => new[] { Int("@TypeID", TypeID) }) > 0;
+            return Execute("delete from HLShop_DeliverType where TypeID=@p0", TypeID) > 0;
         }
 
         /// <summary>
@@ -168,12 +142,12 @@ namespace MelneNex.Web
         public DataTable GetAllDeliverType(int page, int pageSize, string where, string order, params IDbDataParameter[] ps)
         {
             string from = "HLShop_DeliverType d left join HL_User u on u.UserID=d.UserID where 1=1 " + where;
-            int count = conn != null ? conn.ExecuteCount("select count(*) from " + from, ps) : new Conn().ExecuteCount("select count(*) from " + from, ps);
+            int count = Use(c => c.ExecuteCount("select count(*) from " + from, ps));
             paging = new Paging { RecordCount = count, PageSize = pageSize > 0 ? pageSize : 15 };
             paging.PageIndex = Math.Min(Math.Max(1, page), Math.Max(1, (count + paging.PageSize - 1) / paging.PageSize));
             string by = string.IsNullOrEmpty(order) ? "d.TypeID desc" : order;
-            return StaticFun.BitsAsBool(Table("select * from (select ROW_NUMBER() OVER (order by " + by + ") as row,d.*,u.UserName from " + from + ") as t where row between "
-                + ((paging.PageIndex - 1) * paging.PageSize + 1) + " and " + (paging.PageIndex * paging.PageSize) + " order by row", ps), "IsDisabled");
+            return StaticFun.BitsAsBool(Use(c => c.GetDataTable("select * from (select ROW_NUMBER() OVER (order by " + by + ") as row,d.*,u.UserName from " + from + ") as t where row between "
+                + ((paging.PageIndex - 1) * paging.PageSize + 1) + " and " + (paging.PageIndex * paging.PageSize) + " order by row", ps)), "IsDisabled");
         }
 
         /// <summary>The page links of the last GetAllDeliverType (linkHead: the filters, each "&amp;Name=value").</summary>

@@ -10,44 +10,22 @@ namespace MelneNex.Web
     /// balance, 2 offline (OutlinePay names how, e.g. a bank); IsDefault marks the seller's
     /// default, IsDisabled one not in use (both read back as true/false).
     /// </summary>
-    public class Shop_PayType
+    public class Shop_PayType : BllBase
     {
-        private readonly Conn conn;
-
         public Shop_PayType()
         {
         }
 
-        public Shop_PayType(Conn conn)
+        public Shop_PayType(Conn conn) : base(conn)
         {
-            this.conn = conn;
-        }
-
-        private T Use<T>(Func<Conn, T> work)
-        {
-            if (conn != null) return work(conn);
-            using (Conn own = new Conn()) return work(own);
         }
 
         // The rows with the flags as true/false, and the column names the back office reads too.
         private DataTable Select(string where, params object[] values)
         {
-            DataTable dt = Use(c => c.GetDataTable("select *,PayAccount as U_Email,BussinessCount as OnlinePayAccount,payTypeFlag as OnlinePayFlag,"
-                + "PayType as PayAttribute from HLShop_PayType where " + where + " order by IsDefault desc,TypeID", Parameters(c, values)));
+            DataTable dt = Table("select *,PayAccount as U_Email,BussinessCount as OnlinePayAccount,payTypeFlag as OnlinePayFlag,"
+                + "PayType as PayAttribute from HLShop_PayType where " + where + " order by IsDefault desc,TypeID", values);
             return StaticFun.BitsAsBool(dt, "IsDefault", "IsDisabled", "MailNotify");
-        }
-
-        private static IDbDataParameter[] Parameters(Conn c, object[] values)
-        {
-            IDbDataParameter[] ps = new IDbDataParameter[values.Length];
-            for (int i = 0; i < values.Length; i++)
-                ps[i] = c.CreateParameter("@p" + i, values[i] is int ? DbType.Int32 : values[i] is decimal ? DbType.Decimal : DbType.String, values[i]);
-            return ps;
-        }
-
-        private int Execute(string sql, params object[] values)
-        {
-            return Use(c => c.Execute(sql, Parameters(c, values)));
         }
 
         /// <summary>Every way of payment of the seller, the default first.</summary>
@@ -101,7 +79,7 @@ namespace MelneNex.Web
         /// <summary>The member's payment fee (paytip, in percent): the mall's PayFee setting.</summary>
         public DataTable GetShousuPay(int UserID)
         {
-            DataTable dt = Use(c => c.GetDataTable("select PayFee as paytip from HLShop_Config"));
+            DataTable dt = Table("select PayFee as paytip from HLShop_Config");
             if (dt.Rows.Count == 0) dt.Rows.Add("0");
             return dt;
         }
@@ -109,7 +87,7 @@ namespace MelneNex.Web
         /// <summary>How many ways of payment the seller has.</summary>
         public int CountUserPayTypeNum(int UserID)
         {
-            return Use(c => c.ExecuteCount("select count(*) from HLShop_PayType where UserID=@p0", Parameters(c, new object[] { UserID })));
+            return Count("select count(*) from HLShop_PayType where UserID=@p0", UserID);
         }
 
         /// <summary>
@@ -121,7 +99,7 @@ namespace MelneNex.Web
             return Execute("insert into HLShop_PayType(OnlinePay,Discount,TypeName,UserID,PayAccount,BussinesMD5Key,BussinessCount,payTypeFlag,MailNotify,"
                 + "IsDisabled,Intro,PayType,OutlinePay) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12)",
                 OnlinePay ?? "", Discount, TypeName ?? "", UserID, PayAccount ?? "", BussinesMD5Key ?? "", BussinessCount ?? "", payTypeFlag ?? "",
-                MailNotify ? 1 : 0, IsDisabled ? 1 : 0, Intro ?? "", PayType, OutlinePay ?? "") > 0;
+                MailNotify, IsDisabled, Intro ?? "", PayType, OutlinePay ?? "") > 0;
         }
 
         /// <summary>Adds the mall's own way of payment through a gateway (TypeName is the gateway, kept as OnlinePay too).</summary>
@@ -131,7 +109,7 @@ namespace MelneNex.Web
             return Execute("insert into HLShop_PayType(TypeName,OnlinePay,Discount,BussinessCount,MemberID,PayAccount,BussinesMD5Key,YunYingShangID,CompanyName,"
                 + "IsDefault,IsDisabled,Intro,PayType,UserID) values(@p0,@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,0)",
                 TypeName ?? "", Discount, BussinessCount ?? "", MemberID, PayAccount ?? "", BussinesMD5Key ?? "", YunYingShangID ?? "", CompanyName ?? "",
-                IsDefault ? 1 : 0, IsDisabled ? 1 : 0, Intro ?? "", OnlinePay) > 0;
+                IsDefault, IsDisabled, Intro ?? "", OnlinePay) > 0;
         }
 
         /// <summary>Saves a seller's way of payment.</summary>
@@ -141,7 +119,7 @@ namespace MelneNex.Web
             return Execute("update HLShop_PayType set OnlinePay=@p0,Discount=@p1,TypeName=@p2,PayAccount=@p4,BussinesMD5Key=@p5,BussinessCount=@p6,"
                 + "payTypeFlag=@p7,IsDisabled=@p8,Intro=@p9,PayType=@p10,OutlinePay=@p12 where TypeID=@p11 and UserID=@p3",
                 OnlinePay ?? "", Discount, TypeName ?? "", UserID, PayAccount ?? "", BussinesMD5Key ?? "", BussinessCount ?? "", payTypeFlag ?? "",
-                IsDisabled ? 1 : 0, Intro ?? "", PayType, TypeID, OutlinePay ?? "") > 0;
+                IsDisabled, Intro ?? "", PayType, TypeID, OutlinePay ?? "") > 0;
         }
 
         /// <summary>Saves the mall's own way of payment through a gateway.</summary>
@@ -151,7 +129,7 @@ namespace MelneNex.Web
             return Execute("update HLShop_PayType set TypeName=@p0,OnlinePay=@p0,Discount=@p1,BussinessCount=@p2,MemberID=@p3,PayAccount=@p4,BussinesMD5Key=@p5,"
                 + "YunYingShangID=@p6,CompanyName=@p7,IsDisabled=@p8,Intro=@p9,PayType=@p10 where TypeID=@p11",
                 TypeName ?? "", Discount, BussinessCount ?? "", MemberID, PayAccount ?? "", BussinesMD5Key ?? "", YunYingShangID ?? "", CompanyName ?? "",
-                IsDisabled ? 1 : 0, Intro ?? "", OnlinePay, TypeID) > 0;
+                IsDisabled, Intro ?? "", OnlinePay, TypeID) > 0;
         }
 
         /// <summary>Removes the seller's way of payment.</summary>

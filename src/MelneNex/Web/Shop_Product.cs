@@ -13,7 +13,7 @@ namespace MelneNex.Web
     /// (SQL Server's bit) come back as true/false. LeftTime is the seconds until EndDate.
     /// Built with a page's Conn it works on that connection; otherwise each call opens its own.
     /// </summary>
-    public class Shop_Product
+    public class Shop_Product : BllBase
     {
         private static readonly Shop_Product _instance = new Shop_Product();
 
@@ -22,49 +22,12 @@ namespace MelneNex.Web
             get { return _instance; }
         }
 
-        private readonly Conn conn;
-
         public Shop_Product()
         {
         }
 
-        public Shop_Product(Conn conn)
+        public Shop_Product(Conn conn) : base(conn)
         {
-            this.conn = conn;
-        }
-
-        private T Use<T>(Func<Conn, T> work)
-        {
-            if (conn != null) return work(conn);
-            using (Conn own = new Conn()) return work(own);
-        }
-
-        private DataTable Table(string sql, params object[] values)
-        {
-            return Use(c => c.GetDataTable(sql, Parameters(c, values)));
-        }
-
-        private int Execute(string sql, params object[] values)
-        {
-            return Use(c => c.Execute(sql, Parameters(c, values)));
-        }
-
-        private int Count(string sql, params object[] values)
-        {
-            return Use(c => c.ExecuteCount(sql, Parameters(c, values)));
-        }
-
-        // Values as @p0, @p1, ... in their order.
-        private static IDbDataParameter[] Parameters(Conn c, object[] values)
-        {
-            IDbDataParameter[] ps = new IDbDataParameter[values.Length];
-            for (int i = 0; i < values.Length; i++)
-            {
-                object v = values[i];
-                DbType type = v is int ? DbType.Int32 : v is decimal ? DbType.Decimal : v is DateTime ? DbType.DateTime : DbType.String;
-                ps[i] = c.CreateParameter("@p" + i, type, v);
-            }
-            return ps;
         }
 
         /// <summary>The bit columns of the product tables, read back as true/false.</summary>
@@ -160,7 +123,7 @@ namespace MelneNex.Web
             int classID;
             if (int.TryParse(ClassID, out classID) && classID > 0)
             {
-                string children = StaticFun.IsNull(Use(c => c.GetScalar("select dbo.GetChildrenClassIDByParentID(" + classID + ")")));
+                string children = StaticFun.IsNull(Scalar("select dbo.GetChildrenClassIDByParentID(@p0)", classID));
                 where += " and ClassID in (" + children + classID + ")";
             }
             if (!string.IsNullOrEmpty(Place)) where += " and ProductPlace like '%'+" + p(Place) + "+'%'";

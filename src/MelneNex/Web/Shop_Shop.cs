@@ -11,62 +11,45 @@ namespace MelneNex.Web
     /// the owner, -1 closed by the mall; ShopGroupID the shop's group (HL_ShopGroup, whose Power
     /// lists what its shops may do, e.g. "secondurl").
     /// </summary>
-    public class Shop_Shop
+    public class Shop_Shop : BllBase
     {
-        private readonly Conn conn;
-
         public Shop_Shop()
         {
         }
 
-        public Shop_Shop(Conn conn)
+        public Shop_Shop(Conn conn) : base(conn)
         {
-            this.conn = conn;
-        }
-
-        private T Use<T>(Func<Conn, T> work)
-        {
-            if (conn != null) return work(conn);
-            using (Conn own = new Conn()) return work(own);
-        }
-
-        private static IDbDataParameter Int(Conn c, string name, int value)
-        {
-            return c.CreateParameter(name, DbType.Int32, value);
         }
 
         /// <summary>The shop's row (an empty table when there is none).</summary>
         public DataTable GetShopByShopID(int ShopID)
         {
-            return Use(c => c.GetDataTable("select * from HLShop_Shop where ShopID=@ShopID", Int(c, "@ShopID", ShopID)));
+            return Table("select * from HLShop_Shop where ShopID=@p0", ShopID);
         }
 
         /// <summary>The member's shop's ShopID, 0 when he has none.</summary>
         public int GetShopIDByShopOwerID(int UserID)
         {
-            return Use(c => c.ExecuteCount("select ShopID from HLShop_Shop where ShopOwnerID=@UserID", Int(c, "@UserID", UserID)));
+            return Count("select ShopID from HLShop_Shop where ShopOwnerID=@p0", UserID);
         }
 
         /// <summary>How many products of the shop are on sale.</summary>
         public int GetProductCountByShopID(int ShopID)
         {
-            return Use(c => c.ExecuteCount("select count(*) from HLShop_Product where ShopID=@ShopID and EnableSale=1 and IsApprove=1 and EndDate>getdate()",
-                Int(c, "@ShopID", ShopID)));
+            return Count("select count(*) from HLShop_Product where ShopID=@p0 and EnableSale=1 and IsApprove=1 and EndDate>getdate()", ShopID);
         }
 
         /// <summary>The shop's group lets it have a second-level domain (power "secondurl").</summary>
         public bool IsSecUrl(int ShopID)
         {
-            DataTable dt = Use(c => c.GetDataTable("select g.Power from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@ShopID",
-                Int(c, "@ShopID", ShopID)));
+            DataTable dt = Table("select g.Power from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0", ShopID);
             return dt.Rows.Count > 0 && Array.IndexOf(StaticFun.IsNull(dt.Rows[0]["Power"]).Split(','), "secondurl") >= 0;
         }
 
         /// <summary>Sets the shop's skin (CSSID).</summary>
         public bool UpdateShopTem(string CSSID, int ShopID)
         {
-            return Use(c => c.Execute("update HLShop_Shop set CSSID=@CSSID where ShopID=@ShopID",
-                Int(c, "@CSSID", StaticFun.ToInt32(CSSID)), Int(c, "@ShopID", ShopID))) > 0;
+            return Execute("update HLShop_Shop set CSSID=@p0 where ShopID=@p1", StaticFun.ToInt32(CSSID), ShopID) > 0;
         }
 
         /// <summary>A link to the style sheet at that path, for the page's head.</summary>

@@ -5,24 +5,14 @@ using MelneNex.Common;
 namespace MelneNex.Web
 {
     /// <summary>A member's details: HL_User with his HL_UserInfo (contact, IM and address).</summary>
-    public class UserInfoBll
+    public class UserInfoBll : BllBase
     {
-        private readonly Conn conn;
-
         public UserInfoBll()
         {
         }
 
-        public UserInfoBll(Conn conn)
+        public UserInfoBll(Conn conn) : base(conn)
         {
-            this.conn = conn;
-        }
-
-        private DataTable Table(string sql, int UserID)
-        {
-            Func<Conn, DataTable> read = c => c.GetDataTable(sql, c.CreateParameter("@UserID", DbType.Int32, UserID));
-            if (conn != null) return read(conn);
-            using (Conn own = new Conn()) return read(own);
         }
 
         /// <summary>
@@ -33,20 +23,20 @@ namespace MelneNex.Web
         public DataTable GetUserInfoByUserID(int UserID)
         {
             return Table("select i.*,u.UserName,u.Email,u.RegTime,u.GroupID,u.SaleCrediet,u.BuyCrediet"
-                + " from HL_User u left join HL_UserInfo i on i.UserID=u.UserID where u.UserID=@UserID", UserID);
+                + " from HL_User u left join HL_UserInfo i on i.UserID=u.UserID where u.UserID=@p0", UserID);
         }
 
         /// <summary>The member as a shop owner shows: UserName, ShopID, SaleCrediet, BuyCrediet and AuthenticationType.</summary>
         public DataTable GetShopUserBaseInfoByUserID(int UserID)
         {
             return Table("select u.UserName,u.ShopID,u.SaleCrediet,u.BuyCrediet,i.AuthenticationType"
-                + " from HL_User u left join HL_UserInfo i on i.UserID=u.UserID where u.UserID=@UserID", UserID);
+                + " from HL_User u left join HL_UserInfo i on i.UserID=u.UserID where u.UserID=@p0", UserID);
         }
 
         /// <summary>The member's QQ (OICQ) and Taobao Wangwang names.</summary>
         public DataTable GetQQTaobaoByUserID(int UserID)
         {
-            return Table("select OICQ,Taobaowangwang from HL_UserInfo where UserID=@UserID", UserID);
+            return Table("select OICQ,Taobaowangwang from HL_UserInfo where UserID=@p0", UserID);
         }
     }
 }

@@ -333,9 +333,31 @@ CREATE TABLE HL_UserInfo (
     AuthenticationType int not null default 0,
     CompanyIdentify int not null default 0,
     BandShopIdentify int not null default 0,
+    MobileIdentify int not null default 0,
+    OtherIdentify1 int not null default 0,
+    OtherIdentify2 int not null default 0,
+    OtherIdentify3 int not null default 0,
+    OtherIdentify4 int not null default 0,
     CM_UsedClassID varchar(500) default ''
 );
 CREATE INDEX IX_HL_UserInfo_UserID ON HL_UserInfo (UserID);
+
+-- Members' verification requests: IdentifyType 1 identity, 2 company, 3 brand shop; IdentifyDetail
+-- the fields as "Name#value" items joined by '$'; Status 9 waiting, 1 passed, 0 cancelled, -1 refused.
+CREATE TABLE HLShop_Application (
+    IdentifyID serial primary key,
+    UserID int not null,
+    UserName varchar(50) not null default '',
+    IdentifyType int not null default 1,
+    IdentifyDetail text not null default '',
+    UploadUrl varchar(500) default '',
+    Remark varchar(500) default '',
+    Status int not null default 9,
+    Editor varchar(50) default '',
+    CreateTime timestamp not null default getdate(),
+    UpdateTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_Application_UserID ON HLShop_Application (UserID, IdentifyType);
 
 CREATE TABLE HL_AdminGroup (
     GroupID serial primary key,
@@ -592,6 +614,16 @@ CREATE TABLE HLShop_Shop (
     ShopAddress varchar(255) default ''
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
+
+-- Shop groups (HLShop_Shop.ShopGroupID): Power is the comma list of the powers the shop pages
+-- check; a group's closing date is kept in App_Data/CloseDate.xml (node s<ID>).
+CREATE TABLE HL_ShopGroup (
+    ID serial primary key,
+    GroupName varchar(100) not null default '',
+    GroupIntro varchar(500) default '',
+    Power text not null default '',
+    IsUseSecUrl smallint not null default 0
+);
 
 -- A shop's home-page modules, one row per shop and ModuleID: 1 product ranking, 3 keywords,
 -- 4 picture slider, 5 elite products, 6 forum posts, 7 product list, 8/9/10 custom HTML at the
@@ -956,4 +988,30 @@ CREATE TABLE HL_Skin (
     SkinPreviewImg varchar(500) default '',
     IsDefault smallint not null default 0,
     CreateTime timestamp not null default getdate()
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Prepaid point cards (CardState 0 unsold, 1 sold, 2 used, 3 expired) and hot search keywords
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Card (
+    CardID serial primary key,
+    CardNum varchar(50) not null,
+    CardPassword varchar(50) not null default '',
+    CardType int not null default 1,
+    CardAgentName varchar(100) default '',
+    CardValidNum int not null default 0,
+    CardMoney numeric(18,2) not null default 0,
+    CardValidUnit varchar(20) default '',
+    CardEndDate timestamp,
+    CardState int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    SellTime timestamp
+);
+CREATE UNIQUE INDEX IX_HL_Card_CardNum ON HL_Card (CardNum);
+
+CREATE TABLE HLShop_HotKey (
+    ID serial primary key,
+    KeyName varchar(100) not null default '',
+    hits int not null default 0,
+    search_url varchar(500) not null default ''
 );

@@ -217,3 +217,11 @@ INSERT INTO HL_Navegate (title, position, link, order_number, remark) VALUES
 INSERT INTO CM_Domain (DomainName, City, SortNumber, Disable) VALUES
 ('beijing', '北京', 2, 1),
 ('shanghai', '上海', 1, 1);
+
+-- Shop groups (their closing dates are in web/App_Data/CloseDate.xml) and hot search keywords.
+INSERT INTO HL_ShopGroup (GroupName, GroupIntro, Power, IsUseSecUrl) VALUES
+('普通店铺', '新开店铺的默认分组', 'changeskin,showShopInfo', 0),
+('认证店铺', '修改资料需重新审核', 'needcheck,changeskin,showShopInfo', 1);
+INSERT INTO HLShop_HotKey (KeyName, hits, search_url) VALUES
+('手机', 120, '/Shop/Search/Search_Product.aspx?title=%e6%89%8b%e6%9c%ba'),
+('连衣裙', 80, '/Shop/Search/Search_Product.aspx?title=%e8%bf%9e%e8%a1%a3%e8%a3%99');

@@ -335,13 +335,13 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
         }
         GridView1.DataSource = conn.GetDataSet("select top 15 * from HL_User as a,HL_Group as b " + str + "  a.GroupID=b.GroupID");
         GridView1.DataBind();
-        PagePanel.Text = page.CurrPageLink(pageindex, PageCount, count, "个会员", "Admin_Passport.aspx?selectGroup=" + DDL_MemberTypeSearch.SelectedValue + "&pageindex");      
+        PagePanel.Text = page.CurrPageLink(pageindex, 15, count, "个会员", "Admin_Passport.aspx?selectGroup=" + DDL_MemberTypeSearch.SelectedValue + "&pageindex");      
     }
 
     public void BindGroupMember()
     {
         CurrPageLinks page = new CurrPageLinks();
-        int count = conn.ExecuteCount("select count(*) from HL_User");
+        int count = conn.ExecuteCount("select count(*) from HL_User where GroupID=" + int.Parse(Request.QueryString["selectGroup"].ToString()));
         int pageindex = int.Parse(Request.QueryString["pageindex"].ToString());
         int selectGroup = int.Parse(Request.QueryString["selectGroup"].ToString());
         DDL_MemberTypeSearch.SelectedValue = selectGroup.ToString();

@@ -140,6 +140,7 @@ public partial class SeltaRa_Admin_ShopGroup : MelneNex.Web.Admin.Admin
         if (e.ReturnValue == null) this.WriteErrMsg("", Language.GetAdminMsg("Common/AddFail", e.Exception.Message.ToString()), "");
         if (e.ReturnValue.ToString().ToLower() == "true")
         {
+            gid = Convert.ToInt32(conn.GetScalar("select max(ID) from HL_ShopGroup")); // the new group's ID (there is no ?ID when adding)
             XmlDocument xdoc = new XmlDocument();
             xdoc.XmlResolver = null;
             xdoc.Load(Server.MapPath("..") + "/App_Data/CloseDate.xml");

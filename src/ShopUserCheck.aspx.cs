@@ -36,7 +36,7 @@ public partial class SeltaRa_Admin_ShopUserCheck : MelneNex.Web.Admin.Admin
     }
     protected string wherestr = "";
     protected string linkhead = "";
-    protected bool tag = false;
+    protected bool tag = true;
     private Pagination _p;
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -122,7 +122,7 @@ public partial class SeltaRa_Admin_ShopUserCheck : MelneNex.Web.Admin.Admin
             // Application rows for the same users and types get the same status, and the current
             // administrator is recorded as editor.
             sql = "Update HLShop_Application Set Status=" + status + " ,Editor='" + editor + "' ,UpdateTime='" + System.DateTime.Now + "'  Where IdentifyType in(" + identifytype + ") AND UserID in(" + userid_Lists + ")";
-            conn.Execute(sql);
+            if (identifytype != "") conn.Execute(sql);
             GridView1DataSoucreBind();
         }
 

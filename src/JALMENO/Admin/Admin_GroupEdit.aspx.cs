@@ -104,13 +104,14 @@ namespace JALMENO.Admin
 		/// <param name="e"></param>
         protected void OnSubmit(object sender, ObjectDataSourceMethodEventArgs e)
         {
-            if (e.InputParameters["GroupName"] == null)
+            // Mono's ObjectDataSource passes an empty box as "" where ASP.NET passes null.
+            if (string.IsNullOrEmpty(e.InputParameters["GroupName"] as string))
             {
 
                 WriteErrMsg("", Language.Get("Common/LostParam", "GroupName"), "");
             }
 
-            if (e.InputParameters["GroupIntro"] == null)
+            if (string.IsNullOrEmpty(e.InputParameters["GroupIntro"] as string))
             {
                 WriteErrMsg("", Language.Get("Common/LostParam", "GroupIntro"), "");
             }

@@ -118,6 +118,18 @@ namespace MelneNex.Web
             return Text.MakePassword();
         }
 
+        /// <summary>A random code of that many letters and digits.</summary>
+        public string MakePassword(int length)
+        {
+            return Text.MakePassword(length);
+        }
+
+        /// <summary>A trade number of digits only: the time of day (HHmmss) and four random digits.</summary>
+        public string MakeOutTradeNo()
+        {
+            return DateTime.Now.ToString("HHmmss") + Text.Random(4, 0);
+        }
+
         /// <summary>Closes the page's connection before the page stops early.</summary>
         public void Finish()
         {

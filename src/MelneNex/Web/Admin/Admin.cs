@@ -27,6 +27,12 @@ namespace MelneNex.Web.Admin
                 conn.CreateParameter("@IP", System.Data.DbType.String, Fetch.UserIp));
         }
 
+        /// <summary>The whole numbers of the comma list (e.g. ticked boxes), joined by ","; "" when none is left.</summary>
+        public string CheckNumList(string list)
+        {
+            return Text.CheckNumList(list);
+        }
+
         /// <summary>The text of some HTML: tags dropped, &amp;nbsp; as a space, runs of white space as one.</summary>
         public string HtmlReplace(string html)
         {

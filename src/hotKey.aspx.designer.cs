@@ -1,0 +1,20 @@
+public partial class SeltaRa_Admin_HotKey
+{
+    protected global::System.Web.UI.WebControls.GridView GridView1;
+
+    protected global::System.Web.UI.WebControls.Literal JavascriptLiteral;
+
+    protected global::System.Web.UI.WebControls.HiddenField hotkey_id;
+
+    protected global::System.Web.UI.WebControls.TextBox hot_key_name;
+
+    protected global::System.Web.UI.WebControls.TextBox hot_key_hits;
+
+    protected global::System.Web.UI.WebControls.DropDownList hot_key_type;
+
+    protected global::System.Web.UI.WebControls.TextBox hot_key_url;
+
+    protected global::System.Web.UI.WebControls.Button AddNewHotKey;
+
+    protected global::System.Web.UI.WebControls.Button btn_updateHotKey;
+}

@@ -1,0 +1,59 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SeltaRa_Admin_Passport" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" /><title>会员管理</title></head>
+<body>
+    <form id="form1" runat="server">
+    <h3>会员管理</h3>
+    <p>
+        <a href="Admin_AddPassport.aspx?Action=Add" target="_blank">添加会员</a>
+        快速查找：<asp:DropDownList ID="SelectUserType" runat="server" AutoPostBack="true" OnSelectedIndexChanged="SelectUserType_SelectedIndexChanged">
+            <asp:ListItem Value="all">所有会员</asp:ListItem>
+            <asp:ListItem Value="24hourlogin">24小时内登录</asp:ListItem>
+            <asp:ListItem Value="24hourreg">24小时内注册</asp:ListItem>
+            <asp:ListItem Value="loginmost">登录次数最多</asp:ListItem>
+            <asp:ListItem Value="balanceasc">余额最多</asp:ListItem>
+        </asp:DropDownList>
+        会员组：<asp:DropDownList ID="DDL_MemberTypeSearch" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DDL_MemberTypeSearch_SelectedIndexChanged" />
+    </p>
+    <p>
+        用户名：<asp:TextBox ID="SearchUserTextBox" runat="server" />
+        <asp:DropDownList ID="DDL_SearchType" runat="server">
+            <asp:ListItem Value="0">精确</asp:ListItem>
+            <asp:ListItem Value="1">模糊</asp:ListItem>
+        </asp:DropDownList>
+        <asp:Button ID="SearchButton" runat="server" Text="搜索" OnClick="SearchButton_Click" />
+    </p>
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" PageSize="15" OnRowDataBound="GridView1_RowDataBound" EmptyDataText="没有会员">
+        <Columns>
+            <asp:TemplateField HeaderText="选择">
+                <ItemTemplate><input type="checkbox" name="chkSelect" value='<%# Eval("UserID") %>' /></ItemTemplate>
+            </asp:TemplateField>
+            <asp:BoundField DataField="UserID" HeaderText="ID" />
+            <asp:BoundField DataField="UserName" HeaderText="用户名" />
+            <asp:BoundField DataField="GroupName" HeaderText="会员组" />
+            <asp:BoundField DataField="Balance" HeaderText="余额" />
+            <asp:BoundField DataField="UserEP" HeaderText="积分" />
+            <asp:BoundField DataField="LoginTimes" HeaderText="登录次数" />
+            <asp:TemplateField HeaderText="状态">
+                <ItemTemplate><asp:Label ID="labelIsLocked" runat="server" Text='<%# Eval("IsLocked") %>' /></ItemTemplate>
+            </asp:TemplateField>
+            <asp:TemplateField HeaderText="操作">
+                <ItemTemplate>
+                    <a href='Admin_AddPassport.aspx?Action=Show&amp;UserID=<%# Eval("UserID") %>' target="_blank">查看</a>
+                    <a href='Admin_AddPassport.aspx?Action=Modify&amp;UserID=<%# Eval("UserID") %>' target="_blank">修改</a>
+                    <a href='<%# UserLogUrl(Eval("UserID")) %>' target="_blank">以此身份登录</a>
+                    <asp:LinkButton ID="DeleteUser" runat="server" Text="删除" CommandName='<%# Eval("UserID") %>' OnCommand="Delete_OnClick" OnClientClick="return confirm('确定删除吗？');" />
+                </ItemTemplate>
+            </asp:TemplateField>
+        </Columns>
+    </asp:GridView>
+    <asp:Literal ID="PagePanel" runat="server" />
+    <p>选中的会员：
+        <asp:Button ID="BtnDelete" runat="server" Text="删除" CommandName="Delete" OnCommand="UserButtonOnCommon" OnClientClick="return confirm('确定删除吗？');" />
+        <asp:Button ID="BtnLock" runat="server" Text="锁定" CommandName="Lock" OnCommand="UserButtonOnCommon" />
+        <asp:Button ID="BtnUnLock" runat="server" Text="解锁" CommandName="UnLock" OnCommand="UserButtonOnCommon" />
+    </p>
+    </form>
+</body>
+</html>

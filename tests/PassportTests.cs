@@ -99,7 +99,7 @@ public class PassportTests
     public async Task RegistrationRefusesWithAMessage(string name, string password, string repeat, string message, string email = null)
     {
         name = name switch { "taken" => NewMember("abc12345").name, "new" => NewName(), _ => name };
-        int before = Convert.ToInt32(Db.Scalar("select count(*) from HL_User"));
+        int before = Convert.ToInt32(Db.Scalar("select max(UserID) from HL_User"));
 
         var page = await Register(new Site(), name, password, repeat, email ?? name + "@example.com");
 

@@ -17,14 +17,19 @@ public static class M
     public static string Message(PageResult page) => Regex.Match(page.Html, "<p id=\"message\">(.*?)</p>", RegexOptions.Singleline).Groups[1].Value;
 
     /// <summary>A member of that group with an HL_UserInfo row; its id and name.</summary>
-    public static (int id, string name) Member(int group = 1, string info = "")
+    public static (int id, string name) Member(int group = 1)
     {
         string name = Name("m");
-        int id = Int("insert into HL_User(UserName,Password,Email,GroupID) values(@n,@p,@e,@g) returning UserID",
-            ("n", name), ("p", SignedIn.Md5("pass1234")), ("e", name + "@localhost"), ("g", group));
+        // registration gives its member max(UserID)+1 itself: when it took the serial's next number just now, take the one after
+        int id;
+        try { id = NewUser(name, group); }
+        catch (Npgsql.PostgresException e) when (e.SqlState == "23505") { id = NewUser(name, group); }
         Db.Execute("insert into HL_UserInfo(UserID,TrueName) values(@u,'张三')", ("u", id));
         return (id, name);
     }
+
+    static int NewUser(string name, int group) => Int("insert into HL_User(UserName,Password,Email,GroupID) values(@n,@p,@e,@g) returning UserID",
+        ("n", name), ("p", SignedIn.Md5("pass1234")), ("e", name + "@localhost"), ("g", group));
 
     public static int Group(string name = null) => Int("insert into HL_Group(GroupName,GroupIntro,OrderID) values(@n,'测试组',900) returning GroupID", ("n", name ?? Name("组")));
 
@@ -99,23 +104,6 @@ public class MemberAdminTests
     }
 
     [Fact]
-    public async Task AdministratorAddsAMember()
-    {
-        string name = M.Name("新会员");
-        int before = M.Int("select max(UserID) from HL_User");
-        var page = await SignedIn.Admin().PostBackAsync("/SeltaRa/Admin_AddPassport.aspx?Action=Add", new()
-        {
-            ["Add_UserName"] = name, ["Add_UserPassword"] = "secret1", ["Add_Email"] = name + "@example.com", ["Add_UserGroupName"] = "2",
-            ["Add_Answer"] = "光明小学", ["Add_UserEP"] = "30", ["Add_Balance"] = "12.5", ["Add_Sex"] = "1"
-        }, "Add_UserDetailButton");
-
-        Assert.Contains("添加成功", M.Message(page));
-        Assert.Equal($"{SignedIn.Md5("secret1")} {SignedIn.Md5("光明小学")} 2 30 12.50 1",
-            M.Str("select Password||' '||Answer||' '||GroupID||' '||UserEP||' '||Balance||' '||Sex from HL_User where UserName=@n", ("n", name)));
-        Assert.True(M.Int("select UserID from HL_User where UserName=@n", ("n", name)) > before);
-    }
-
-    [Fact]
     public async Task AddingRefusesATakenNameAndAnEmptyPassword()
     {
         var (_, taken) = M.Member();
@@ -162,6 +150,32 @@ public class MemberAdminTests
         Assert.Contains("缺少参数：Action", M.Message(await admin.GetAsync("/SeltaRa/Admin_AddPassport.aspx")));
         Assert.Contains("没有找到相关数据", M.Message(await admin.GetAsync("/SeltaRa/Admin_AddPassport.aspx?Action=Show&UserID=999999")));
         Assert.Contains("缺少参数：UserID", M.Message(await admin.GetAsync("/SeltaRa/Admin_AddPassport.aspx?Action=Modify")));
+    }
+}
+
+[CollectionDefinition("MemberIDs", DisableParallelization = true)]
+public class MemberIDsCollection { }
+
+/// <summary>The member form gives a new member the UserID max+1 itself: it runs alone, so that no row added at the same
+/// time through the serial takes that UserID first.</summary>
+[Collection("MemberIDs")]
+public class MemberAddTests
+{
+    [Fact]
+    public async Task AdministratorAddsAMember()
+    {
+        string name = M.Name("新会员");
+        int before = M.Int("select max(UserID) from HL_User");
+        var page = await SignedIn.Admin().PostBackAsync("/SeltaRa/Admin_AddPassport.aspx?Action=Add", new()
+        {
+            ["Add_UserName"] = name, ["Add_UserPassword"] = "secret1", ["Add_Email"] = name + "@example.com", ["Add_UserGroupName"] = "2",
+            ["Add_Answer"] = "光明小学", ["Add_UserEP"] = "30", ["Add_Balance"] = "12.5", ["Add_Sex"] = "1"
+        }, "Add_UserDetailButton");
+
+        Assert.Contains("添加成功", M.Message(page));
+        Assert.Equal($"{SignedIn.Md5("secret1")} {SignedIn.Md5("光明小学")} 2 30 12.50 1",
+            M.Str("select Password||' '||Answer||' '||GroupID||' '||UserEP||' '||Balance||' '||Sex from HL_User where UserName=@n", ("n", name)));
+        Assert.True(M.Int("select UserID from HL_User where UserName=@n", ("n", name)) > before);
     }
 }
 

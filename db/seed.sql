@@ -250,3 +250,10 @@ INSERT INTO HLShop_WitkeyType (TypeID, TypeName, TypeFId, OrderID) VALUES
 (6, '起名', 2, 1), (7, '广告语', 2, 2),
 (8, '网站开发', 3, 1), (9, '软件开发', 3, 2);
 SELECT setval(pg_get_serial_sequence('hlshop_witkeytype', 'typeid'), (SELECT max(TypeID) FROM HLShop_WitkeyType));
+-- Shop groups (their closing dates are in web/App_Data/CloseDate.xml) and hot search keywords.
+INSERT INTO HL_ShopGroup (GroupName, GroupIntro, Power, IsUseSecUrl) VALUES
+('普通店铺', '新开店铺的默认分组', 'changeskin,showShopInfo', 0),
+('认证店铺', '修改资料需重新审核', 'needcheck,changeskin,showShopInfo', 1);
+INSERT INTO HLShop_HotKey (KeyName, hits, search_url) VALUES
+('手机', 120, '/Shop/Search/Search_Product.aspx?title=%e6%89%8b%e6%9c%ba'),
+('连衣裙', 80, '/Shop/Search/Search_Product.aspx?title=%e8%bf%9e%e8%a1%a3%e8%a3%99');

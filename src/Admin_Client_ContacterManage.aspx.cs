@@ -182,7 +182,7 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
             lblDepartment.Text = model.Department;
             lblPosition.Text = model.Position;
             lblOperation.Text = model.Operation;
-            lblCountry.Text = model.Company;
+            lblCountry.Text = model.Country;
             lblProvinceCity.Text = model.Province + "&nbsp;" + model.City +"&nbsp;"+ model.Districts;
             lblAddress.Text = model.Address;
             lblZipCode.Text = model.ZipCode;

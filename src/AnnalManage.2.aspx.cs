@@ -205,7 +205,7 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
         {
             DateTime now = DateTime.Now;
             //本周的起始时间为这周的第一天到最后一天
-            DateTime today = now.AddDays(1 - Convert.ToInt32(now.DayOfWeek.ToString("d")));
+            DateTime today = now.AddDays(-((Convert.ToInt32(now.DayOfWeek.ToString("d")) + 6) % 7));
             DateTime todayEnd = today.AddDays(6);
             switch (temp)
             {
@@ -213,10 +213,10 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
                     strQuery += " and (DATEDIFF(DD,RelationTime,GETDATE())=0)";
                     break;
                 case "week"://本周
-                    strQuery += " and (RelationTime>='" + today.ToString("yyyy-MM-dd") + "' and RelationTime<='" + todayEnd.ToString("yyyy-MM-dd") + "')";
+                    strQuery += " and (RelationTime>='" + today.ToString("yyyy-MM-dd") + "' and RelationTime<='" + todayEnd.ToString("yyyy-MM-dd 23:59:59") + "')";
                     break;
                 case "weeklast"://上周
-                    strQuery += " and (RelationTime>='" + today.AddDays(-7).ToString("yyyy-MM-dd") + "' and RelationTime<='" + todayEnd.AddDays(-7).ToString("yyyy-MM-dd") + "')";
+                    strQuery += " and (RelationTime>='" + today.AddDays(-7).ToString("yyyy-MM-dd") + "' and RelationTime<='" + todayEnd.AddDays(-7).ToString("yyyy-MM-dd 23:59:59") + "')";
                     break;
                 case "month":
                     strQuery += " and (DATEDIFF(MM,RelationTime,GETDATE())=0)";

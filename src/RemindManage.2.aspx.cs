@@ -135,16 +135,15 @@ public partial class Admin_Admin_Client_RemindManage : Admin
 
             lblResult.Text = GetResult(model.Status.ToString());
 
-            // Only the first enabled reminder channel is shown, even when several are set.
             if (model.RemindByEmail)
             {
                 lblRemindFashion.Text = "邮件提醒&nbsp;";
             }
-            else if (model.RemindBySms)
+            if (model.RemindBySms)
             {
                 lblRemindFashion.Text += "手机短信提醒&nbsp;";
             }
-            else if (model.RemindByTips)
+            if (model.RemindByTips)
             {
                 lblRemindFashion.Text += "冒泡提示提醒";
             }

@@ -129,7 +129,7 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
 
             // 联系人基本信息
             MelneNex.Data.Model.ClientContacter contacter = MelneNex.Data.Bll.ClientContacter.instance.GetModel(Convert.ToInt32(model.ContacterID));
-            if (model.ContacterID != 0)
+            if (contacter != null)
             {
                 lblContacter.Text = contacter.TrueName;
             }

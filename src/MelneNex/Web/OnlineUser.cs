@@ -26,7 +26,17 @@ namespace MelneNex.Web
         public string UserName = "";
         /// <summary>The password's MD5, as HL_User keeps it.</summary>
         public string Password = "";
-        public string UserEmail = "";
+        private string userEmail = "";
+
+        /// <summary>The signed-in member's e-mail ("" when none): like UserID, read first it checks the cookies.</summary>
+        public string UserEmail
+        {
+            get
+            {
+                if (!checkedLogin && userID == 0) CheckUserLogin();
+                return userEmail;
+            }
+        }
         public int GroupID;
         public int ShopID;
         public decimal Balance;
@@ -72,7 +82,7 @@ namespace MelneNex.Web
             userID = Convert.ToInt32(row["UserID"]);
             UserName = StaticFun.IsNull(row["UserName"]);
             Password = StaticFun.IsNull(row["Password"]);
-            UserEmail = StaticFun.IsNull(row["Email"]);
+            userEmail = StaticFun.IsNull(row["Email"]);
             GroupID = StaticFun.ToInt32(row["GroupID"]);
             ShopID = StaticFun.ToInt32(row["ShopID"]);
             Balance = StaticFun.ToDecimal2(row["Balance"]);

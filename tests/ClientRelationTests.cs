@@ -14,11 +14,11 @@ public class ClientRelationTests
     static int seq;
     static string Unique(string prefix) => prefix + Stamp + Interlocked.Increment(ref seq);
 
-    static int AddClient(int owner, string name, string type = "101", string area = "", string groupId = "") => Convert.ToInt32(Db.Scalar(
+    internal static int AddClient(int owner, string name, string type = "101", string area = "", string groupId = "") => Convert.ToInt32(Db.Scalar(
         "insert into HL_Client(ClientName,ClientType,Owner,Area,GroupID,ClientNum) values(@n,@t,@o,@a,@g,'C1') returning ClientID",
         ("n", name), ("t", type), ("o", owner), ("a", area), ("g", groupId)));
 
-    static int AddContact(int clientId, int owner, string name, string email = "", string mobile = "") => Convert.ToInt32(Db.Scalar(
+    internal static int AddContact(int clientId, int owner, string name, string email = "", string mobile = "") => Convert.ToInt32(Db.Scalar(
         "insert into HL_ClientContacter(ClientID,Owner,TrueName,Email,Mobile,Sex,Marriage) values(@c,@o,@n,@e,@m,212,222) returning ContacterID",
         ("c", clientId), ("o", owner), ("n", name), ("e", email), ("m", mobile)));
 

@@ -1,8 +1,9 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Administrators oversee stock and accounts (issue 17): stock numbers and their lines, loss and overflow
-/// totals, the restock and alarm lists, the chart of accounts and its picker, the ledgers, receivables.</summary>
+/// <summary>Administrators oversee stock, accounts and customers (issue 17): stock numbers and their lines, loss and overflow
+/// totals, the restock and alarm lists, the chart of accounts and its picker, the ledgers, receivables, and the members'
+/// customers, contact records, reminders, services and contacts.</summary>
 public class JxcAdminTests
 {
     static string Name(string head) => Jxc.Name(head);
@@ -305,5 +306,154 @@ public class JxcAdminTests
         Assert.Empty(Labels(page.Html, "lblNoReceiptMoney"));
         page = await admin.PostBackAsync(page.Html, new() { ["txtSearchBeginDate"] = "2024-05-02", ["txtSearchEndDate"] = "2024-05-01" }, "btnSearch");
         Assert.Equal(Jxc.DateTimeErr, Jxc.Message(page));
+    }
+
+    // ---- customer views ----
+
+    static int Client(string name, string type = "101") => ClientRelationTests.AddClient(Seller(Name("会员")), name, type, "111", "171");
+
+    static string Path(string page, string query) => $"/Admin/Admin_Client_{page}.aspx?{query}";
+
+    [Fact]
+    public async Task AdminListsEveryMembersCustomersFiltersThemAndViewsAPersonAndACompany()
+    {
+        string name = Name("客户");
+        int person = Client(name + "甲"), company = Client(name + "乙", "102");
+        int owner = Convert.ToInt32(Db.Scalar("select Owner from HL_Client where ClientID=" + person));
+        ClientRelationTests.AddContact(person, owner, Name("张"), "zhang@mail.example");
+        Db.Execute("update HL_ClientContacter set Country='中国',Company='某公司' where ClientID=" + person);
+        Db.Execute("insert into HL_ClientCompany(ClientID,CompanyName,BankAccount) values(@c,@n,'6222')", ("c", company), ("n", name + "有限公司"));
+        string boss = Name("李");
+        ClientRelationTests.AddContact(company, owner, boss, "", "13900000001");
+        var admin = SignedIn.Admin();
+
+        var page = await admin.GetAsync(Path("ClientManage", "KeHuName=" + Uri.EscapeDataString(name)));
+        Assert.Contains($"<td>{name}甲</td><td>个人客户</td><td>VIP客户</td>", page.Html);
+        Assert.Contains($"<td>{name}乙</td><td>企业客户</td>", page.Html);
+        page = await admin.PostBackAsync(page.Html, new() { ["ddl_ClientType"] = "101" }, "SeachBut");
+        Assert.DoesNotContain(name + "乙", page.Html);
+
+        page = await admin.PostBackAsync(page.Html, null, "lbtnCheck", "");
+        Assert.Contains($"clientType=PersonType&action=checkinfo&clientID={person}", page.Url.ToString());
+        Assert.Equal(name + "甲", Jxc.Label(page.Html, "lblClientName"));
+        Assert.Equal("zhang@mail.example", Jxc.Label(page.Html, "lblEmail"));
+        Assert.Contains("<td>区域</td><td>华东</td>", page.Html);
+        Assert.Contains("<td>性别</td><td>女</td>", page.Html);
+
+        page = await admin.GetAsync(Path("ClientManage", $"action=checkinfo&clientType=CompanyType&clientID={company}"));
+        Assert.Equal(name + "有限公司", Jxc.Label(page.Html, "lblCompanyName"));
+        Assert.Contains($"<td>{boss}</td><td>&nbsp;</td><td>13900000001</td>", page.Html);
+        Assert.DoesNotContain("tb_person", page.Html);
+    }
+
+    [Fact]
+    public async Task CustomerViewsNeedTheCustomerRight()
+    {
+        var admin = CardTests.AdminWithout(44);
+        foreach (string page in new[] { "ClientManage", "AnnalManage", "RemindManage", "ServiceManage", "ContacterManage" })
+            Assert.Equal(Jxc.NoRight, Jxc.Message(await admin.GetAsync(Path(page, ""))));
+    }
+
+    [Fact]
+    public async Task RecordReminderAndServiceListsRefuseABeginDateAfterTheEnd()
+    {
+        var admin = SignedIn.Admin();
+        foreach (string page in new[] { "AnnalManage", "RemindManage", "ServiceManage" })
+        {
+            var result = await admin.PostBackAsync(Path(page, ""), new() { ["txtBeginTime"] = "2024-05-02", ["txtEndTime"] = "2024-05-01" }, "SeachBut");
+            Assert.Equal(Jxc.DateTimeErr, Jxc.Message(result));
+        }
+    }
+
+    [Fact]
+    public async Task ContactRecordsAreListedByWeekAndOneIsViewed()
+    {
+        string name = Name("记录客户"), now = Name("本周人"), before = Name("上周人");
+        int client = Client(name);
+        ClientRelationTests.AddContact(client, 0, now);
+        int annal = Convert.ToInt32(Db.Scalar("insert into HL_ClientAnnal(ClientID,Contacter,RelationType,RelationTime,AnnalContent,Inputer) " +
+            "values(@c,@w,'332',getdate(),'谈了价格','录入员') returning ClientAnnalID", ("c", client), ("w", now)));
+        Db.Execute("insert into HL_ClientAnnal(ClientID,Contacter,RelationTime) values(@c,@w,getdate()-interval '7 day')", ("c", client), ("w", before));
+        var admin = SignedIn.Admin();
+
+        var page = await admin.GetAsync(Path("AnnalManage", "RelationTime=week&KeHuName=" + Uri.EscapeDataString(name)));
+        Assert.Contains($"<td>{name}</td>", page.Html);
+        Assert.Contains(now, page.Html);
+        Assert.DoesNotContain(before, page.Html);
+        page = await admin.GetAsync(Path("AnnalManage", "RelationTime=weeklast&KeHuName=" + Uri.EscapeDataString(name)));
+        Assert.Contains(before, page.Html);
+        Assert.DoesNotContain(now, page.Html);
+
+        page = await admin.GetAsync(Path("AnnalManage", "action=checkinfo&annalID=" + annal));
+        Assert.Equal(now, Jxc.Label(page.Html, "lblContacter"));
+        Assert.Equal("上门拜访", Jxc.Label(page.Html, "lblRelationType"));
+        Assert.Equal("谈了价格", Jxc.Label(page.Html, "lblAnnalContent"));
+    }
+
+    [Fact]
+    public async Task RemindersAreListedByStatusWithTheirChannelsAndOneIsViewed()
+    {
+        string name = Name("提醒客户"), open = Name("待办"), done = Name("已办");
+        int client = Client(name);
+        int id = Convert.ToInt32(Db.Scalar("insert into HL_ClientRemindItem(CorrelativeClient,CorrelativeContacter,RemindContent,RemindTime,RemindByEmail,RemindBySms,Status) " +
+            "values(@c,'',@t,getdate(),1,1,0) returning RemindId", ("c", client), ("t", open)));
+        Db.Execute("insert into HL_ClientRemindItem(CorrelativeClient,CorrelativeContacter,RemindTime,Status) values(@c,@t,getdate(),1)", ("c", client), ("t", done));
+        var admin = SignedIn.Admin();
+
+        var page = await admin.PostBackAsync(Path("RemindManage", ""), new() { ["ddlStatus"] = "0", ["txtSearchClientName"] = name }, "SeachBut");
+        Assert.Contains("src=\"../Images/Client/mail.gif\"", page.Html);
+        Assert.Contains("src=\"../Images/Client/phone.gif\"", page.Html);
+        Assert.Contains($"RemindId={id}", page.Html);
+        Assert.DoesNotContain(done, page.Html);
+
+        page = await admin.GetAsync(Path("RemindManage", "action=checkinfo&RemindId=" + id));
+        Assert.Equal(open, Jxc.Label(page.Html, "lblRemindContent"));
+        Assert.Equal("未处理", Jxc.Label(page.Html, "lblResult"));
+        Assert.Equal("邮件提醒&nbsp;手机短信提醒&nbsp;", Jxc.Label(page.Html, "lblRemindFashion"));
+    }
+
+    [Fact]
+    public async Task ServicesAreFilteredByTypeAndTitleAndOneWhoseContactIsGoneIsViewed()
+    {
+        string name = Name("服务客户"), title = Name("安装");
+        int client = Client(name, "102");
+        int contact = ClientRelationTests.AddContact(client, 0, Name("王"));
+        int Service(string type) => Convert.ToInt32(Db.Scalar("insert into HL_ClientServiceItem(ClientID,ContacterID,ServiceTitle,ServiceType,ServiceMode,ServiceTime,ServiceResult) " +
+            "values(@c,@k,@t,@y,'302',getdate(),'321') returning ItemID", ("c", client), ("k", contact), ("t", title + type), ("y", type)));
+        Service("291");
+        int id = Service("292");
+        Db.Execute("delete from HL_ClientContacter where ContacterID=" + contact);
+        var admin = SignedIn.Admin();
+
+        var page = await admin.PostBackAsync(Path("ServiceManage", ""), new() { ["ddlSearchServiceType"] = "292", ["txtSearchServiceTitle"] = title }, "SeachBut");
+        Assert.Contains($"<td>{title}292</td><td>{name}</td><td>投诉</td><td>上门服务</td>", page.Html);
+        Assert.DoesNotContain(title + "291", page.Html);
+
+        page = await admin.GetAsync(Path("ServiceManage", "action=checkinfo&serviceItemID=" + id));
+        Assert.Equal(200, page.Status);
+        Assert.Equal(title + "292", Jxc.Label(page.Html, "lblServiceTitle"));
+        Assert.Equal("", Jxc.Label(page.Html, "lblContacter"));
+        Assert.Equal("已解决", Jxc.Label(page.Html, "lblServiceResult"));
+    }
+
+    [Fact]
+    public async Task ContactsAreListedByCustomerAndNameAndOneIsViewedWithItsCountry()
+    {
+        string name = Name("联系客户"), wang = Name("王"), zhao = Name("赵");
+        int client = Client(name);
+        ClientRelationTests.AddContact(client, 0, wang, "", "13700000001");
+        ClientRelationTests.AddContact(client, 0, zhao);
+        Db.Execute("update HL_ClientContacter set Country='中国',Company='某公司',OfficePhone='0571-1' where TrueName=@n", ("n", wang));
+        var admin = SignedIn.Admin();
+
+        var page = await admin.PostBackAsync(Path("ContacterManage", ""), new() { ["txtSearchClientName"] = name, ["txtSearchTrueName"] = wang }, "SeachBut");
+        Assert.Contains($"<td>{wang}</td><td>{name}</td><td>个人客户</td><td>VIP客户</td><td>办公：0571-1<br>手机：13700000001</td>", page.Html);
+        Assert.DoesNotContain(zhao, page.Html);
+
+        page = await admin.PostBackAsync(page.Html, null, "lbtnCheck", "");
+        Assert.Contains("action=checkinfo&contacterID=", page.Url.ToString());
+        Assert.Equal(name, Jxc.Label(page.Html, "lblClient"));
+        Assert.Equal("中国", Jxc.Label(page.Html, "lblCountry"));
+        Assert.Equal("女", Jxc.Label(page.Html, "lblSex"));
     }
 }

@@ -61,7 +61,7 @@ static class Jxc
 }
 
 /// <summary>Shop owners keep stock and accounts (issue 16): voucher lines by subject, sales stock-out documents,
-/// receivables, loss and overflow documents, restocking, and the payables and profit pages.</summary>
+/// receivables, loss and overflow documents, restocking, the payables and profit pages, and shoppers booking an arrival notice.</summary>
 public class JxcTests
 {
     static string Name(string head) => Jxc.Name(head);
@@ -361,5 +361,39 @@ public class JxcTests
 
         var (plain, _, _) = SignedIn.Member(1);
         Assert.Contains(Jxc.NoRight, Jxc.Message(await plain.GetAsync("/Member/StockManage/StockInManage.aspx")));
+    }
+
+    // ---- arrival notices ----
+
+    static (Site site, int me, int product) Shopper()
+    {
+        var (site, me, _) = SignedIn.Member();
+        Db.Execute("insert into HL_UserInfo(UserID,MobilePhone) values(@u,'13700001111')", ("u", me));
+        return (site, me, Jxc.Product(0, Name("缺货杯"), 9, 0));
+    }
+
+    [Fact]
+    public async Task ShopperBooksAnArrivalNoticeWithTheAccountsMailAndMobile()
+    {
+        var (site, me, product) = Shopper();
+        var page = await site.GetAsync("/ShopOutStockLogAdd.aspx?ProductID=" + product);
+        Assert.Contains("缺货杯", page.Html);
+        Assert.Matches("value=\"m[0-9a-f]+@localhost\" name=\"txtEmail\"", page.Html);
+        Assert.Contains("value=\"13700001111\" name=\"txtMobilePhone\"", page.Html);
+
+        page = await site.PostBackAsync(page.Html, new() { ["txtBookCount"] = "3", ["txtEmail"] = "me@mail.example" }, "btnSave");
+        Assert.Equal("登记成功！", Jxc.Message(page));
+        Assert.Equal("me@mail.example 13700001111 3 0", Db.Scalar("select Email||' '||MobilePhone||' '||BookCount||' '||NoticeStatue from HL_OutStockLog where UserID=@u and ProductID=@p", ("u", me), ("p", product)));
+        Assert.Contains("href=\"member/Index.aspx?mainurl=MyShop.aspx\"", page.Html);   // relative to the site's root
+        Assert.Contains("会员中心", (await site.GetAsync("/member/Index.aspx?mainurl=MyShop.aspx")).Html);
+    }
+
+    [Fact]
+    public async Task AnArrivalNoticeWithABadMailIsRefused()
+    {
+        var (site, me, product) = Shopper();
+        var page = await site.PostBackAsync("/ShopOutStockLogAdd.aspx?ProductID=" + product, new() { ["txtBookCount"] = "1", ["txtEmail"] = "not-mail" }, "btnSave");
+        Assert.Contains("alert('Email地址格式不正确！')", page.Html);
+        Assert.Equal(0L, Db.Scalar("select count(*) from HL_OutStockLog where UserID=" + me));
     }
 }

@@ -431,7 +431,7 @@ CREATE TABLE HLShop_Product (
     TeamNumber4 int not null default 0, TeamPrice4 numeric(18,2) not null default 0, TeamCurrentNumber4 int not null default 0,
     TeamNumber5 int not null default 0, TeamPrice5 numeric(18,2) not null default 0, TeamCurrentNumber5 int not null default 0,
     PayType varchar(100) default '',
-    DeliverType varchar(100) default '',
+    DeliverType varchar(100) default '0',
     DeliverPayType varchar(50) default '',
     Guarantee varchar(200) default '',
     NeedInvoice smallint not null default 0,
@@ -549,6 +549,7 @@ CREATE TABLE HLShop_Order (
     BuyerReview smallint not null default 0,
     SalerReview smallint not null default 0,
     TeamBuyLeavel int not null default 0,
+    PayTime timestamp,
     DeliverTypeID int not null default 0,
     DeliverCharge varchar(500) default '',
     GuiGe varchar(500) default '',
@@ -574,8 +575,6 @@ CREATE TABLE HLShop_OrderItem (
     Color varchar(100) default '',
     Size varchar(100) default '',
     Remark varchar(500) default '',
-    Remembereffect int not null default 0,
-    Teameffect int not null default 0,
     InputTime timestamp not null default getdate()
 );
 CREATE INDEX IX_HLShop_OrderItem_Order ON HLShop_OrderItem (OrderFormID);
@@ -1460,6 +1459,26 @@ CREATE TABLE HLUser_RecordTeam (
     TeamUserNum5 int not null default 0,
     TeamLeavel int not null default 0
 );
+
+-- The payments of orders (OrderAction): eBankID ShopBank (the member's balance), AliPay, OffLine;
+-- MoneyTrue the money paid (less than 0: given back); Status pay, NotPaySaler (the mall still holds
+-- it for the seller), return.
+CREATE TABLE HLShop_PayInfo (
+    PaymentID serial primary key,
+    OrderFormNum varchar(50) not null default '',
+    OrderFormID int not null default 0,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    SalerID int not null default 0,
+    eBankID varchar(50) default '',
+    MoneyPay numeric(18,2) not null default 0,
+    MoneyTrue numeric(18,2) not null default 0,
+    Fee numeric(18,2) not null default 0,
+    Status varchar(20) default '',
+    Remark varchar(500) default '',
+    PayTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_PayInfo_Num ON HLShop_PayInfo (OrderFormNum);
 
 -- Coupons: a kind (worth CouponParvalue off an order of at least NeedsMoney, of one seller or,
 -- SalerID 0, of any; GroupIDs "" or the member groups that may use it) and the ones members hold.

@@ -19,9 +19,7 @@ using MelneNex.Data.Bll;
 using MelneNex.Web.Shop;
 
 using MelneNex.Web.Shop.Member;
-using MelneNex.OnLinePay;
 
-using MelneNex.Alipay;
 
 public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
     protected int TeamBeforeCycleNum = 0;//HLShop_Order表团购每次Cycle值
@@ -49,7 +47,7 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
         }
     }
 
-    protected static int m_ProductID = 0;
+    protected int m_ProductID = 0;
     private MelneNex.Web.Shop.MelneNexProduct _product = null;
     protected int m_SalerID = 0;//卖家id
     protected int m_BuyUserID = 0;//买家ID
@@ -309,7 +307,7 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
                     HiddenField1.Value = Session["newprice"].ToString();
                 }
                 else {
-                    m_Price = Convert.ToDecimal(Session["StandPrice"]);
+                    m_Price = Convert.ToDecimal(row["StandPrice"]);
                 }
                 ProductPrice.Text = m_Price.ToString();
                 TxtStardPrice.Text = m_Price.ToString();
@@ -674,7 +672,7 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
                 if (dtPreInfo.Rows.Count > 0) {
                     moneyReceipt = Convert.ToDecimal(dtPreInfo.Rows[0]["MoneyReceipt"]);
                     if (moneyReceipt <= 0)
-                        WriteErrMsg("", Language.Get("Shop/Product/AuctionNotPay"), "/Member/Index.aspx?mainurl=Shop_BuyOrder.aspx?OrderFormNum=" + dtPreInfo.Rows[0]["MoneyReceipt"]);
+                        WriteErrMsg("", Language.Get("Shop/Product/AuctionNotPay"), "/Member/Index.aspx?mainurl=Shop_BuyOrder.aspx?OrderFormNum=" + dtPreInfo.Rows[0]["OrderFormNum"]);
                 }
                 if (moneyReceipt > 0) {
                     isAutoAdd = true;

@@ -278,3 +278,183 @@ public class CartTests
         Assert.EndsWith("/ProductList.aspx?Type=market", more.Url.ToString());
     }
 }
+
+/// <summary>Buying one product (/Buy.aspx).</summary>
+public class BuyTests
+{
+    /// <summary>The buy page for the product as the member reaches it from the product page, with the province chosen (its cities then load).</summary>
+    internal static async Task<PageResult> OpenBuyPage(Site site, int productId, int count, string province = "江苏省")
+    {
+        await site.GetAsync("/ShowProduct.aspx?productid=" + productId);
+        var page = await site.PostBackAsync(site.Last.Html, Goods.Fields(("quantity", count.ToString())), "BuyImage");
+        return await site.PostBackAsync(page.Html, Goods.Fields(("ddlProvince", province)), "ddlProvince", "");
+    }
+
+    internal static Dictionary<string, string> NewAddress(string name = "张三", string city = "南京市") => Goods.Fields(("ContacterName", name), ("ddlCity", city),
+        ("Address", "中山路1号"), ("zipCode", "210000"), ("mobilePhone", "13700001111"), ("Email", "zs@example.com"), ("Remark", "请尽快发货"));
+
+    [Fact]
+    public async Task MemberOrdersAFixedPriceProductWithANewAddress()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("买"), 30);
+        var (site, uid, name) = SignedIn.Member();
+        var page = await OpenBuyPage(site, id, 2);
+
+        var done = await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1");
+
+        Assert.Equal("下单成功！请尽快付款。", Goods.Message(done));
+        string num = Db.Scalar("select OrderFormNum from HLShop_Order where UserID=@u", ("u", uid)).ToString();
+        Assert.Contains("/Member/Index.aspx?mainurl=Shop_BuyOrder.aspx?OrderFormNum=" + num, done.Html);
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_Order where OrderFormNum=@n and SalerID=@s and ShopID=@shop and BuyerName=@b and TradeType=1 " +
+            "and MoneyGoods=60 and MoneyTotal=60 and ContacterName='张三' and Province='江苏省' and City='南京市' and Mobile='13700001111' and Remark='请尽快发货' and Status=0",
+            ("n", num), ("s", seller.userId), ("shop", seller.shopId), ("b", name)));
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_OrderItem where OrderFormNum=@n and ProductID=@p and Quantity=2 and TruePrice=30 and SubTotal=60", ("n", num), ("p", id)));
+        // the buyer became one of the seller's customers
+        Assert.Equal(1, Goods.Count("select count(*) from HL_Client where Owner=@o and ClientName=@n and LastRelationTime is not null", ("o", seller.userId), ("n", name)));
+    }
+
+    [Fact]
+    public async Task BuyingChecksTheBuyerTheProductAndTheForm()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("查"), 30);
+        var guest = await new Site().GetAsync($"/Buy.aspx?ProductID={id}&count=1");
+        Assert.Equal("请先登录！", Goods.Message(guest));
+        Assert.Contains("Passport/Login.aspx?ComeUrl=", guest.Html);
+        var (site, uid, _) = SignedIn.Member();
+        Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSale=0"))));
+        Assert.Equal("该商品不在销售时间内！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("未"), 1, set: "BeginDate=getdate()+interval '1 day'"))));
+        Assert.Equal("不能购买自己的商品！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product((uid, 0, ""), Goods.Unique("自"), 1))));
+
+        var page = await OpenBuyPage(site, id, 11);
+        Assert.Equal("购买数量超过了库存！", Goods.Message(await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1")));
+        Assert.Equal("购买数量必须大于0！", Goods.Message(await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["Amount"] = "0" }, "ImageButton1")));
+        Assert.Equal("请填写收货人和收货地址！", Goods.Message(await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["ContacterName"] = "" }, "ImageButton1")));
+        Assert.Equal(0, Goods.Count("select count(*) from HLShop_Order where UserID=@u", ("u", uid)));
+    }
+
+    [Fact]
+    public async Task BuyerSavesAddressesNeedingAPhoneAndBuysWithOne()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("址"), 30);
+        var (site, uid, _) = SignedIn.Member();
+        var page = await OpenBuyPage(site, id, 1);
+
+        var noPhone = await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["mobilePhone"] = "" }, "CmdNewAddress");
+        Assert.Contains("手机号码和电话号码至少填写一个！", Goods.Alerts(noPhone));
+        Assert.Equal(0, Goods.Count("select count(*) from HLShop_Address where UserID=@u", ("u", uid)));
+        var saved = await site.PostBackAsync(page.Html, NewAddress("李四"), "CmdNewAddress");
+        int address = Goods.Count("select AddressID from HLShop_Address where UserID=@u and UserName='李四' and City='南京市' and MobilePhone='13700001111'", ("u", uid));
+        Assert.Contains("value=\"" + address + "\" checked=\"checked\"", saved.Html);
+
+        var done = await site.PostBackAsync(saved.Html, Goods.Fields(("Remark", "")), "ImageButton1");
+        Assert.Equal("下单成功！请尽快付款。", Goods.Message(done));
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_Order where UserID=@u and ContacterName='李四' and Address='中山路1号'", ("u", uid)));
+        for (int i = 0; i < 9; i++) Db.Execute("insert into HLShop_Address(UserID,UserName) values(@u,'满')", ("u", uid));
+        await site.PostBackAsync((await OpenBuyPage(site, id, 1)).Html, NewAddress("王五"), "imgbtnNewAddAddress");
+        await site.PostBackAsync(site.Last.Html, NewAddress("王五"), "CmdNewAddress");
+        Assert.Equal(10, Goods.Count("select count(*) from HLShop_Address where UserID=@u", ("u", uid)));
+    }
+
+    [Fact]
+    public async Task AnAuctionBidMustBeatThePriceAndTheLeaderCannotBidAgain()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("拍"), 50, 2, "AuctionStartPrice=50,ImcrementPrice=5,CurrentPrice=50");
+        var (site, uid, _) = SignedIn.Member();
+        var page = await OpenBuyPage(site, id, 1);
+        Assert.Contains("id=\"AuctionCurrentPrice\">55", page.Html);
+
+        Assert.Equal("您的出价太低！", Goods.Message(await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["AuctionEndPrice"] = "52" }, "ImageButton1")));
+        var bid = await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["AuctionEndPrice"] = "72" }, "ImageButton1");
+        Assert.Equal("出价成功，您是当前的领先者！", Goods.Message(bid));
+        // the bid stands at the start price plus one step, 70 being his highest (whole steps only)
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_Order where UserID=@u and TradeType=2 and Status=1 and AuctionEndPrice=70", ("u", uid)));
+        Assert.Equal(55, Goods.Count("select CurrentPrice from HLShop_Product where ProductID=@p", ("p", id)));
+        var again = await OpenBuyPage(site, id, 1);
+        Assert.Equal("您已经是领先者，不用再出价！", Goods.Message(await site.PostBackAsync(again.Html, new Dictionary<string, string>(NewAddress()) { ["AuctionEndPrice"] = "90" }, "ImageButton1")));
+    }
+
+    [Fact]
+    public async Task AGroupBuyNeedsATierAndCountsTheBuyers()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("团"), 100, 3, "TeamNum=2,TeamName='小团,大团',TeamNumber1=2,TeamPrice1=90,TeamNumber2=5,TeamPrice2=80");
+        var (site, uid, _) = SignedIn.Member();
+        var page = await OpenBuyPage(site, id, 1);
+        Assert.Contains("name=\"TeamBuyLeavel\" value=\"2\"", page.Html);
+
+        var noTier = await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["otherChoice"] = "1" }, "ImageButton1");
+        Assert.Equal("请选择团购时的巴士价项！", Goods.Message(noTier));
+        var joined = await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["otherChoice"] = "1", ["TeamBuyLeavel"] = "1" }, "ImageButton1");
+        Assert.Equal("参团成功！", Goods.Message(joined));
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_Order where UserID=@u and TradeType=3 and TeamBuyLeavel=1 and MoneyGoods=90", ("u", uid)));
+        Assert.Equal(1, Goods.Count("select TeamCurrentNumber1 from HLShop_Product where ProductID=@p", ("p", id)));
+        Assert.Equal(1, Goods.Count("select TeamNum1 from HLShop_TeamRecords where ProductID=@p", ("p", id)));
+    }
+
+    [Fact]
+    public async Task SeckillAndPointsGoodsCutTheStockAndArePaidInPointsOnce()
+    {
+        var seller = Goods.Seller();
+        int kill = Goods.Product(seller, Goods.Unique("秒"), 9, 4);
+        var (site, uid, name) = SignedIn.Member();
+        Assert.Equal("下单成功！请尽快付款。", Goods.Message(await site.PostBackAsync((await OpenBuyPage(site, kill, 1)).Html, NewAddress(), "ImageButton1")));
+        Assert.Equal(9, Goods.Count("select Stocks from HLShop_Product where ProductID=@p", ("p", kill)));
+        Assert.Equal("秒杀商品不能重复购买！", Goods.Message(await site.PostBackAsync((await OpenBuyPage(site, kill, 1)).Html, NewAddress(), "ImageButton1")));
+
+        int points = Goods.Product(seller, Goods.Unique("换"), 5, 5, "NeedPresentExp=40");
+        await site.GetAsync("/ShowProduct.aspx?productid=" + points);
+        var poor = await site.GetAsync($"/Buy.aspx?ProductID={points}&count=1");
+        Assert.Equal("您的积分不足!您当前的积分为0，所需积分是40，还差40积分!", Goods.Message(poor));
+        Db.Execute("update HL_User set UserEP=100 where UserID=@u", ("u", uid));
+        var page = await site.PostBackAsync((await site.GetAsync($"/Buy.aspx?ProductID={points}&count=2")).Html, Goods.Fields(("ddlProvince", "江苏省")), "ddlProvince", "");
+        Assert.Equal("下单成功！请尽快付款。", Goods.Message(await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1")));
+        Assert.Equal(20, Goods.Count("select UserEP from HL_User where UserID=@u", ("u", uid)));
+        Assert.Equal(80, Goods.Count("select UserEP from HL_User where UserID=@u", ("u", seller.userId)));
+        Assert.Equal(8, Goods.Count("select Stocks from HLShop_Product where ProductID=@p", ("p", points)));
+    }
+
+    [Fact]
+    public async Task AGroupBuyDepositIsFrozenFromTheBalanceAndNeedsEnough()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("定"), 100, 3, "TeamNum=1,TeamName='一团',TeamNumber1=2,TeamPrice1=90,TempSubScriptionRate=10");
+        var (site, uid, _) = SignedIn.Member();
+        var page = await OpenBuyPage(site, id, 2);
+        Assert.Equal("您的帐户余额不足，请先充值！", Goods.Message(await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1")));
+        Db.Execute("update HL_User set Balance=50 where UserID=@u", ("u", uid));
+        page = await OpenBuyPage(site, id, 2);
+        Assert.Equal("参团成功！", Goods.Message(await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1")));
+        // 10% of 2 x 90 leaves the balance and is frozen
+        Assert.Equal(1, Goods.Count("select count(*) from HL_User where UserID=@u and Balance=32 and FreezeMoney=18", ("u", uid)));
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_Order where UserID=@u and MoneyReceipt=18 and PayStatus=2", ("u", uid)));
+    }
+
+    [Fact]
+    public async Task ACouponLowersTheOrderAndTheBuyerIsToldBySiteMessageMailAndText()
+    {
+        var seller = Goods.Seller();
+        Db.Execute("update HL_User set GroupID=2 where UserID=@u", ("u", seller.userId));
+        int id = Goods.Product(seller, Goods.Unique("券"), 30);
+        var (site, uid, name) = SignedIn.Member();
+        string mobile = "139" + Goods.Unique("")[^8..];
+        Db.Execute("insert into HL_UserInfo(UserID,MobilePhone) values(@u,@m)", ("u", uid), ("m", mobile));
+        int coupon = Convert.ToInt32(Db.Scalar("insert into HLShop_Coupon(CouponName,CouponParvalue,NeedsMoney,SalerID,EndDate) values('满减',5,20,@s,getdate()+interval '1 day') returning CouponID", ("s", seller.userId)));
+        string couponNum = Goods.Unique("Q");
+        int item = Convert.ToInt32(Db.Scalar("insert into HLShop_CouponItem(CouponID,CouponNum,UserName) values(@c,@n,@u) returning CouponItemID", ("c", coupon), ("n", couponNum), ("u", name)));
+        var page = await OpenBuyPage(site, id, 1);
+        Assert.Contains(couponNum + " -- 5.00", page.Html);
+
+        var done = await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["ddlCoupon"] = item.ToString() }, "ImageButton1");
+
+        Assert.Equal("下单成功！请尽快付款。", Goods.Message(done));
+        int order = Goods.Count("select OrderFormID from HLShop_Order where UserID=@u and MoneyGoods=30 and MoneyTotal=25 and CouponItemID=@i", ("u", uid), ("i", item));
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_CouponItem where CouponItemID=@i and UseOrderID=@o and MessageStatus=1 and EmailStatus=1 and MobileStatus=1", ("i", item), ("o", order)));
+        Assert.Equal(1, Goods.Count("select count(*) from HL_Message where Receiver=@b and Sender=@s and Title='使用优惠券通知' and Content like '%'||@n||'%'", ("b", name), ("s", seller.name), ("n", couponNum)));
+        Assert.Contains(Directory.GetFiles(Environment.GetEnvironmentVariable("MAIL_DIR") + "/new"), f => File.ReadAllText(f).Contains(name + "@localhost"));
+        Assert.Contains(File.ReadAllLines(Environment.GetEnvironmentVariable("SMS_LOG")), l => l.Contains(mobile));
+    }
+}

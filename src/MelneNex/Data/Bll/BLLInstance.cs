@@ -4,6 +4,7 @@ namespace MelneNex.Data.Bll
     public static class BLLInstance
     {
         private static readonly ShoppingCartsBll shoppingCarts = new ShoppingCartsBll();
+        private static readonly CouponItem couponItem = new CouponItem();
         private static readonly ClientAnnal clientAnnal = new ClientAnnal();
         private static readonly ClientRemindItem clientRemindItem = new ClientRemindItem();
         private static readonly ClientServiceItemBll clientServiceItem = new ClientServiceItemBll();
@@ -12,6 +13,11 @@ namespace MelneNex.Data.Bll
         public static ShoppingCartsBll BllShoppingCarts
         {
             get { return shoppingCarts; }
+        }
+
+        public static CouponItem BllCouponItem
+        {
+            get { return couponItem; }
         }
 
         public static ClientAnnal BllClientAnnal

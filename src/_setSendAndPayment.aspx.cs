@@ -148,7 +148,7 @@ public partial class _setSendAndPayment : MelneNex.Web.Shop.Shop
         string cartIDs = GetSafeIDList(shopcartID);
         if (!string.IsNullOrEmpty(cartIDs))
         {
-            DataTable dt = MelneNex.Data.Bll.BLLInstance.BllShoppingCarts.GetList(" CartID in (" + cartIDs + ")").Tables[0];
+            DataTable dt = MelneNex.Data.Bll.BLLInstance.BllShoppingCarts.GetList(" CartID in (" + cartIDs + ") and userID=" + user.UserID).Tables[0];
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 DataRow dr = dt.Rows[i];

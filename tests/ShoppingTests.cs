@@ -458,3 +458,78 @@ public class BuyTests
         Assert.Contains(File.ReadAllLines(Environment.GetEnvironmentVariable("SMS_LOG")), l => l.Contains(mobile));
     }
 }
+
+/// <summary>Choosing, per shop, how the cart's goods are sent and paid (/setSendAndPayment.aspx with its PayMent and productGV controls).</summary>
+public class DeliveryChoiceTests
+{
+    const string Araa = "<root><project><deliver name=\"平邮\" default=\"10\" defIncrement=\"5\"><item><area>北京市,天津市</area><price>20</price><increment>8</increment></item></deliver></project></root>";
+
+    /// <summary>A seller whose product is sent at the buyer's cost by a freight template, in the member's cart (2 of them at 15).</summary>
+    static (int cart, int product, int shop, int template) CartOfFreightGoods(int uid)
+    {
+        var seller = Goods.Seller();
+        int template = Convert.ToInt32(Db.Scalar("insert into HLShop_DeliverType(UserID,TypeName,DeliverAraa) values(@u,'运费模板',@a) returning TypeID", ("u", seller.userId), ("a", Araa)));
+        int product = Goods.Product(seller, Goods.Unique("运"), 15, set: $"DeliverPayType='1',DeliverType='{template}'");
+        Db.Execute("insert into HLShop_PayType(UserID,TypeName,PayType) values(@u,'银行汇款',2)", ("u", seller.userId));
+        int cart = Convert.ToInt32(Db.Scalar("insert into HLShop_ShoppingCarts(userID,productID,productPrice,buyproductNum,productMoney) values(@u,@p,15,2,30) returning CartID",
+            ("u", uid), ("p", product)));
+        return (cart, product, seller.shopId, template);
+    }
+
+    static int SavedAddress(int uid, string province) => Convert.ToInt32(Db.Scalar(
+        "insert into HLShop_Address(UserID,UserName,Province,City,Address,MobilePhone) values(@u,'赵六',@p,@p,'长安街1号','13600001111') returning AddressID", ("u", uid), ("p", province)));
+
+    [Fact]
+    public async Task MemberChoosesTheFreightForHisAddressAndGoesOnToSubmitTheOrder()
+    {
+        var (site, uid, _) = SignedIn.Member();
+        var c = CartOfFreightGoods(uid);
+        int address = SavedAddress(uid, "北京市");
+
+        var page = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart);
+        Assert.Contains(">15.00</td><td>2</td><td>30.00</td>", page.Html);
+        Assert.Contains("银行汇款", page.Html);
+        // the freight for the address's province is chosen
+        Assert.Matches("checked=\"checked\" /><label[^>]*>平邮（北京市,天津市）：20元，每多一件加8元", page.Html);
+
+        var next = await site.PostBackAsync(page.Html, null, "btn_next");
+        Assert.EndsWith($"/ShopCartOrderSumbit.aspx?shopID={c.shop}&&deliverType={c.template}&&address={address}&&productID={c.product}|&&productNum=2|&&productPrice=15.00|&&shopcartID={c.cart}",
+            Uri.UnescapeDataString(next.Url.ToString()));
+    }
+
+    [Fact]
+    public async Task ThePageNeedsASignedInMemberHisOwnCartRowsAndAnAddress()
+    {
+        Assert.Equal("请先登录！", Goods.Message(await new Site().GetAsync("/setSendAndPayment.aspx?shopcartID=1")));
+        var (site, uid, _) = SignedIn.Member();
+        var empty = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=x");
+        Assert.Contains("alert('请检查购物车中有无商品！');window.location.href='ShoppingCart.aspx';", empty.Html);
+        var (other, otherId, _) = SignedIn.Member();
+        var c = CartOfFreightGoods(otherId);
+        Assert.Contains("id=\"Label2\">0<", (await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart)).Html);
+
+        var own = CartOfFreightGoods(uid);
+        var page = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + own.cart);
+        Assert.Equal("请认真填写各项信息", Goods.Message(await site.PostBackAsync(page.Html, null, "btn_next")));
+    }
+
+    [Fact]
+    public async Task AnAddressAddedOnThePageIsSavedUpToTen()
+    {
+        var (site, uid, _) = SignedIn.Member();
+        var c = CartOfFreightGoods(uid);
+        var page = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart);
+        page = await site.PostBackAsync(page.Html, Goods.Fields(("Province", "浙江省")), "Province", "");
+        var added = await site.PostBackAsync(page.Html, Goods.Fields(("ContacterName", "钱七"), ("City", "杭州市"), ("Address", "西湖路2号"), ("TelBox", "13500001111")), "CmdNewAddress");
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_Address where UserID=@u and UserName='钱七' and Province='浙江省' and City='杭州市' and MobilePhone='13500001111'", ("u", uid)));
+        Assert.Matches("钱七 浙江省杭州市\\w*西湖路2号</label>", added.Html);
+
+        for (int i = 0; i < 9; i++) SavedAddress(uid, "北京市");
+        page = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart);
+        page = await site.PostBackAsync(page.Html, null, "LinkAddress", "");   // hides the selected address's form
+        page = await site.PostBackAsync(page.Html, null, "LinkAddress", "");   // shows it empty, to add
+        var full = await site.PostBackAsync(page.Html, Goods.Fields(("ContacterName", "孙八"), ("Address", "某路")), "CmdNewAddress");
+        Assert.Contains("最多只能添加10条记录!", full.Html);
+        Assert.Equal(10, Goods.Count("select count(*) from HLShop_Address where UserID=@u", ("u", uid)));
+    }
+}

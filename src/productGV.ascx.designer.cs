@@ -1,0 +1,10 @@
+public partial class UserControls_productGV
+{
+    protected global::System.Web.UI.WebControls.GridView GridView1;
+
+    protected global::System.Web.UI.WebControls.HiddenField hd_productIDS;
+
+    protected global::System.Web.UI.WebControls.HiddenField hd_productNum;
+
+    protected global::System.Web.UI.WebControls.HiddenField hd_productPrice;
+}

@@ -65,7 +65,7 @@ public partial class Web_ProductCompare :MelneNex.Web.Shop.Shop
             }
             // Every appended id is followed by a comma, so the last character is dropped to give a
             // plain list: favourites 7 and 9 give "7,9," and then "7,9".
-            string Ss = P_ID.Substring(P_ID.Length - 1);
+            string Ss = P_ID.Substring(Math.Max(0, P_ID.Length - 1));
             if (Ss == ",")
             {
                 P_ID = P_ID.Substring(0, P_ID.Length - 1);

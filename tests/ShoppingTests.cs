@@ -533,3 +533,38 @@ public class DeliveryChoiceTests
         Assert.Equal(10, Goods.Count("select count(*) from HLShop_Address where UserID=@u", ("u", uid)));
     }
 }
+
+/// <summary>Comparing favourite products (/ProductCompare.aspx).</summary>
+public class CompareTests
+{
+    [Fact]
+    public async Task FavouritesAreComparedSideBySideWithTheSellersPayTypes()
+    {
+        var seller = Goods.Seller();
+        int bank = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,Intro) values(@u,'银行汇款',2,'工行') returning TypeID", ("u", seller.userId)));
+        int off = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,IsDisabled) values(@u,'停用方式',2,1) returning TypeID", ("u", seller.userId)));
+        string a = Goods.Unique("比甲"), b = Goods.Unique("比乙");
+        int pa = Goods.Product(seller, a, 10, set: $"PayType='{bank}|{off}',ProductPlace='南京'"), pb = Goods.Product(seller, b, 20, 3, "ProductStandard='1'");
+        var (_, uid, _) = SignedIn.Member();
+        int fa = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pa)));
+        int fb = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pb)));
+
+        var page = await new Site().GetAsync($"/ProductCompare.aspx?cb_id={fa},{fb}");
+
+        Assert.Contains($">{a}</a></td><td class=\"picName\"><a href=\"ShowProduct.aspx?ProductID={pb}\" target=\"_blank\">{b}</a>", page.Html);
+        Assert.Contains("<td >一口价：<span>10.00</span>元</td><td >团购：<span>20.00</span>元</td>", page.Html);
+        Assert.Contains("<td >南京</td>", page.Html);
+        Assert.Contains("<td >全新</td><td >二手</td>", page.Html);
+        Assert.Contains("<a href=\"#\" title=\"工行\">银行汇款</a>", page.Html);
+        Assert.DoesNotContain("停用方式", page.Html);
+    }
+
+    [Fact]
+    public async Task WithoutFavouritesThereIsNothingToCompare()
+    {
+        var site = new Site();
+        Assert.Equal("请先选择比较的商品！", (await site.GetAsync("/ProductCompare.aspx")).Html);
+        Assert.Contains("无比较商品", (await site.GetAsync("/ProductCompare.aspx?cb_id=1;drop")).Html);
+        Assert.Contains("无比较商品", (await site.GetAsync("/ProductCompare.aspx?cb_id=999999")).Html);
+    }
+}

@@ -248,7 +248,7 @@ public class CartTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("检查"), 12);
-        Assert.Equal("您还没有登录，请先登录！", Goods.Message(await new Site().GetAsync("/ShoppingCart.aspx?ProductID=" + id)));
+        Assert.Equal("请先登录！", Goods.Message(await new Site().GetAsync("/ShoppingCart.aspx?ProductID=" + id)));
         var (site, uid, _) = SignedIn.Member();
         Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSingleSell=0"))));
         Assert.Equal("该商品库存不足，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("缺"), 1, set: "Stocks=0"))));

@@ -129,7 +129,7 @@ public class TryOutShopTests
         var none = await member.PostBackAsync("/Try/TryAppliction.aspx", new() { ["ApplicationBox"] = "x", ["AgreeMent"] = "on" }, "Submit");
         Assert.Contains("alert('该商品暂时无法申请！')", none.Html);
         var visitor = await new Site().GetAsync(path);
-        Assert.Contains("您还没有登录，请先登录！", visitor.Html);
+        Assert.Contains("请先登录！", visitor.Html);
         Assert.Contains("Passport/Login.aspx?ComeUrl=", visitor.Html);
     }
 

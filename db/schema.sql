@@ -565,7 +565,7 @@ CREATE TABLE HLShop_Order (
     Deliver_TotalPrice numeric(18,2) not null default 0,
     Invoice_TotalPrice numeric(18,2) not null default 0,
     PresentExpTotal int not null default 0,
-    SelectedPayType varchar(50) default '',
+    SelectedPayType varchar(50) default '0',
     PayAccount varchar(100) default '',
     DeliverTypeName varchar(100) default '',
     NeedInvoice smallint not null default 0,
@@ -603,7 +603,11 @@ CREATE TABLE HLShop_OrderItem (
     Color varchar(100) default '',
     Size varchar(100) default '',
     Remark varchar(500) default '',
-    InputTime timestamp not null default getdate()
+    NeedInvoice smallint not null default 0,
+    InputTime timestamp not null default getdate(),
+    -- the names the order pages read the item's ID and money by
+    ItemID int GENERATED ALWAYS AS (ID) STORED,
+    TotalPrice numeric(18,2) GENERATED ALWAYS AS (SubTotal) STORED
 );
 CREATE INDEX IX_HLShop_OrderItem_Order ON HLShop_OrderItem (OrderFormID);
 CREATE INDEX IX_HLShop_OrderItem_Num ON HLShop_OrderItem (OrderFormNum);
@@ -647,7 +651,8 @@ CREATE TABLE HLShop_Shop (
     SecUrl varchar(100) default '',
     Province varchar(50) default '',
     City varchar(50) default '',
-    ShopAddress varchar(255) default ''
+    ShopAddress varchar(255) default '',
+    Area varchar(50) default ''
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
 
@@ -1628,6 +1633,25 @@ CREATE TABLE HLShop_PayInfo (
     PayTime timestamp not null default getdate()
 );
 CREATE INDEX IX_HLShop_PayInfo_Num ON HLShop_PayInfo (OrderFormNum);
+
+-- A shop's money records (Shop_BankrollItem): refunds of an order (MoneyType 3 to the member's
+-- balance, 4 otherwise) and cash given to a customer (OrderFormID -1); Status 1 done.
+CREATE TABLE HLShop_BankrollItem (
+    ItemID serial primary key,
+    UserID int not null default 0,
+    SalerID int not null default 0,
+    Money numeric(18,2) not null default 0,
+    MoneyType int not null default 0,
+    CurrencyType int not null default 0,
+    eBankID int not null default 0,
+    PaymentID int not null default 0,
+    Status int not null default 0,
+    OrderFormID int not null default 0,
+    AdminID int not null default 0,
+    Remark varchar(500) default '',
+    Memo varchar(200) default '',
+    DateAndTime timestamp not null default getdate()
+);
 
 -- Coupons: a kind (worth CouponParvalue off an order of at least NeedsMoney, of one seller or,
 -- SalerID 0, of any; GroupIDs "" or the member groups that may use it) and the ones members hold.

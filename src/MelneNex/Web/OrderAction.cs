@@ -107,7 +107,7 @@ namespace MelneNex.Web
             return Execute("update HLShop_Order set Status=2,DeliverStatus=3,UpdateTime=getdate() where OrderFormID=@p0", OrderFormID) > 0;
         }
 
-        /// <summary>Gives the buyer back what the order received into his balance; the order is refunded and cancelled.</summary>
+        /// <summary>Gives the buyer back what the order received into his balance; the order is refunded, cancelled and its goods returned (DeliverStatus -2).</summary>
         public bool ShopBankReturnOrder(int OrderFormID)
         {
             DataRow order = Order("OrderFormID", OrderFormID);
@@ -120,7 +120,7 @@ namespace MelneNex.Web
                     + "values(@p0,@p1,@p2,@p3,@p4,'ShopBank',@p5,@p5,'return','退款')", StaticFun.IsNull(order["OrderFormNum"]), OrderFormID,
                     StaticFun.ToInt32(order["UserID"]), StaticFun.IsNull(order["BuyerName"]), StaticFun.ToInt32(order["SalerID"]), -received);
             }
-            return Execute("update HLShop_Order set MoneyReceipt=0,PayStatus=3,Status=-1,UpdateTime=getdate() where OrderFormID=@p0", OrderFormID) > 0;
+            return Execute("update HLShop_Order set MoneyReceipt=0,PayStatus=3,Status=-1,DeliverStatus=-2,UpdateTime=getdate() where OrderFormID=@p0", OrderFormID) > 0;
         }
 
         #region 团购定金

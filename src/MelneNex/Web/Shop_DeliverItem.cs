@@ -28,11 +28,15 @@ namespace MelneNex.Web
                 ExpressNumber ?? "", ExpressCompany ?? "", HandlerName ?? "", Remark ?? "") > 0;
         }
 
-        /// <summary>Records a sending with the address it goes to (a buyer sending goods back to the seller).</summary>
+        /// <summary>
+        /// Records a sending with the address it goes to: a buyer sending goods back to the seller,
+        /// whose order is then being returned (DeliverStatus -1).
+        /// </summary>
         public bool AddDeliverItemTransaction(int UserID, int DeliverUserID, int OrderID, int DeliverType, string DeliverTypeName, DateTime DeliverDate,
             string ExpressNumber, string ExpressCompany, string HandlerName, string Remark, string Receiver, string Province, string City, string Area,
             string Address, string ZipCode, string Mobile, string Tel, string Email, string UserFieldName)
         {
+            Execute("update HLShop_Order set DeliverStatus=-1,UpdateTime=getdate() where OrderFormID=@p0", OrderID);
             return Execute("insert into HLShop_DeliverItem(UserID,DeliverUserID,OrderID,DeliverType,DeliverTypeName,DeliverDate,ExpressNumber,ExpressCompany,HandlerName,Remark,"
                 + "Receiver,Province,City,Area,Address,ZipCode,Mobile,Tel,Email,UserFieldName) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16,@p17,@p18,@p19)",
                 UserID, DeliverUserID, OrderID, DeliverType, DeliverTypeName ?? "", DeliverDate, ExpressNumber ?? "", ExpressCompany ?? "", HandlerName ?? "", Remark ?? "",

@@ -61,8 +61,11 @@ namespace MelneNex.Web
                 + " where o.OrderFormNum=@p0", OrderFormNum ?? "");
         }
 
-        /// <summary>Sets the order's Status, DeliverStatus and PayStatus; "" leaves one as it is.</summary>
-        public bool updateStatus(string OrderFormNum, string Status, string DeliverStatus, string PayStatus)
+        /// <summary>
+        /// Sets the order's PayStatus (-1: the seller refunded it), DeliverStatus (1 sent) and Status
+        /// (1 confirmed); "" leaves one as it is.
+        /// </summary>
+        public bool updateStatus(string OrderFormNum, string PayStatus, string DeliverStatus, string Status)
         {
             string set = "UpdateTime=getdate()";
             if (Status != "") set += ",Status=" + StaticFun.ToInt32(Status);
@@ -79,7 +82,7 @@ namespace MelneNex.Web
             return Execute("delete from HLShop_Order where OrderFormID=@p0", id) > 0;
         }
 
-        /// <summary>A page of the buyer's orders: where is "" or conditions starting with "and" on HLShop_Order; TelPhone, when given, a part of the order's phone or mobile.</summary>
+        /// <summary>The buyer's orders (HLShop_Order as a): where is "" or conditions on them; TelPhone, when given, a part of the order's phone or mobile.</summary>
         public DataTable GetBuyOrder(string TelPhone, string where, int UserID, params IDbDataParameter[] ps)
         {
             return Use(c =>
@@ -88,9 +91,9 @@ namespace MelneNex.Web
                 all[0] = c.CreateParameter("@BuyerID", DbType.Int32, UserID);
                 all[1] = c.CreateParameter("@TelPhone", DbType.String, TelPhone ?? "");
                 if (ps != null) ps.CopyTo(all, 2);
-                return c.GetDataTable("select * from HLShop_Order where UserID=@BuyerID"
-                    + (string.IsNullOrEmpty(TelPhone) ? "" : " and (Phone like '%'+@TelPhone+'%' or Mobile like '%'+@TelPhone+'%')")
-                    + " " + where + " order by OrderFormID desc", all);
+                return c.GetDataTable("select a.* from HLShop_Order a where a.UserID=@BuyerID"
+                    + (string.IsNullOrEmpty(TelPhone) ? "" : " and (a.Phone like '%'+@TelPhone+'%' or a.Mobile like '%'+@TelPhone+'%')")
+                    + (string.IsNullOrEmpty(where) || where.Trim() == "" ? "" : " and (" + where + ")") + " order by a.OrderFormID desc", all);
             });
         }
 

@@ -292,5 +292,39 @@ namespace MelneNex.Web
         }
 
         #endregion
+
+        /// <summary>Opens the URL in a window of that target (with the window.open features) from the page's answer.</summary>
+        public void Redirect(string url, string target, string features)
+        {
+            System.Web.HttpContext.Current.Response.Write("<script type=\"text/javascript\">window.open('" + (url ?? "").Replace("'", "\\'") + "','"
+                + target + "','" + features + "');</script>");
+        }
+
+        // The group-buy orders (TradeType 3) a member joined, with the item's product and money.
+        private const string TeamOrders = "select o.*,i.ProductName,i.Quantity,i.TruePrice from HLShop_Order o join HLShop_OrderItem i on i.OrderFormID=o.OrderFormID"
+            + " where o.TradeType=3 and o.UserID=@BuyerID";
+
+        /// <summary>The group buys the member joined (his group-buy orders), newest first.</summary>
+        public DataTable GetPrepaidOrder(int UserID)
+        {
+            return Table(TeamOrders.Replace("@BuyerID", "@p0") + " order by o.OrderFormID desc", UserID);
+        }
+
+        /// <summary>
+        /// The member's group-buy orders as GetPrepaidOrder, type 1 those still open (Teameffect 0),
+        /// 2 those formed (1), else all; where is "" or "Where ..." on their columns (SalerID,
+        /// ProductName, ...) with the parameters ps.
+        /// </summary>
+        public DataTable GetBuyerTeamBuyProduct(int UserID, int type, string where, params IDbDataParameter[] ps)
+        {
+            return Use(c =>
+            {
+                IDbDataParameter[] all = new IDbDataParameter[(ps == null ? 0 : ps.Length) + 1];
+                all[0] = c.CreateParameter("@BuyerID", DbType.Int32, UserID);
+                if (ps != null) ps.CopyTo(all, 1);
+                return c.GetDataTable("select * from (" + TeamOrders + (type == 1 ? " and o.Teameffect<>1" : type == 2 ? " and o.Teameffect=1" : "")
+                    + ") t " + where + " order by OrderFormID desc", all);
+            });
+        }
     }
 }

@@ -116,5 +116,38 @@ namespace MelneNex.Web.Shop
                 + " and (c.GroupIDs='' or charindex(','+@GroupID+',', ','+c.GroupIDs+',')>0) order by c.CouponParvalue desc",
                 conn.CreateParameter("@UserName", DbType.String, userName), conn.CreateParameter("@GroupID", DbType.String, groupID ?? ""));
         }
+
+        /// <summary>
+        /// The coupon kinds (HLShop_Coupon) a buyer of the product gets ("get") from its seller:
+        /// the seller's kinds in their time, for the member's group or any group, as "ID,ID" ("" none).
+        /// </summary>
+        public string UserGetCouponInfoIDStr(int productID, string kind, string groupID)
+        {
+            if (kind != "get") return "";
+            string ids = "";
+            foreach (DataRow row in conn.GetDataTable("select CouponID from HLShop_Coupon where SalerID=(select SalerID from HLShop_Product where ProductID="
+                + productID + ") and BeginDate<=getdate() and EndDate>getdate() and (GroupIDs='' or charindex(','+@GroupID+',', ','+GroupIDs+',')>0) order by CouponID",
+                conn.CreateParameter("@GroupID", DbType.String, groupID ?? "")).Rows)
+                ids += (ids == "" ? "" : ",") + StaticFun.IsNull(row["CouponID"]);
+            return ids;
+        }
+
+        /// <summary>
+        /// Gives the buyer of the order ("get") the worthiest of the coupon kinds "ID,ID" whose least
+        /// order total the order reaches: a new HLShop_CouponItem; its CouponItemID (0 when none).
+        /// </summary>
+        public int UserGetCouponMethod(int orderFormID, string userName, string kind, decimal totalMoney, string couponIDs)
+        {
+            string ids = "";
+            foreach (string id in (couponIDs ?? "").Split(','))
+                if (StaticFun.ToInt32(id) > 0) ids += (ids == "" ? "" : ",") + StaticFun.ToInt32(id);
+            if (kind != "get" || ids == "") return 0;
+            int couponID = conn.ExecuteCount("select top 1 CouponID from HLShop_Coupon where CouponID in (" + ids + ") and NeedsMoney<=@Total order by CouponParvalue desc",
+                conn.CreateParameter("@Total", DbType.Decimal, totalMoney));
+            if (couponID <= 0) return 0;
+            return StaticFun.ToInt32(conn.GetScalar("insert into HLShop_CouponItem(CouponID,CouponNum,UserName,GetOrderID) values(" + couponID + ",@Num,@UserName,"
+                + orderFormID + "); select @@IDENTITY", conn.CreateParameter("@Num", DbType.String, "YH" + StaticFun.TimeString(DateTime.Now)),
+                conn.CreateParameter("@UserName", DbType.String, userName ?? "")));
+        }
     }
 }

@@ -46,7 +46,7 @@ namespace MelneNex.Web.Shop
                 return conn.ExecuteCount("select count(*) from HLShop_DeliverItem where OrderID=" + StaticFun.ToInt32(OrderFormID) + " and Received=1") > 0;
         }
 
-        /// <summary>PayStatus 0 未付款, 1 已付款, 2 已付定金, 3 已退款.</summary>
+        /// <summary>PayStatus 0 未付款, 1 已付款, 2 已付定金, 3 (or -1, the seller's refund) 已退款.</summary>
         public static string GetPayStatus(string status)
         {
             switch ((status ?? "").Trim())
@@ -54,7 +54,8 @@ namespace MelneNex.Web.Shop
                 case "0": return "未付款";
                 case "1": return "已付款";
                 case "2": return "已付定金";
-                case "3": return "已退款";
+                case "3":
+                case "-1": return "已退款";
                 default: return status;
             }
         }

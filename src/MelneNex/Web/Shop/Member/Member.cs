@@ -1,5 +1,8 @@
 using System;
+using System.Data;
 using MelneNex.Common;
+using MelneNex.Data.Bll;
+using MelneNex.Data.Model;
 
 namespace MelneNex.Web.Shop.Member
 {
@@ -29,6 +32,51 @@ namespace MelneNex.Web.Shop.Member
         public bool OwnerStockPower(int userID)
         {
             return OwnerPower(userID, "stockmanage");
+        }
+
+        /// <summary>The kind of goods an order list shows (query "showProType"; "5" points goods), "" for all.</summary>
+        public string ShowProType
+        {
+            get { return Fetch.Get("showProType"); }
+        }
+
+        /// <summary>
+        /// Books a confirmed order in the seller's stock (JXC): a sales stock-out document ("outSell")
+        /// with one line a product, what the buyer owes and has paid; with goods sent (deliverStatus
+        /// "1" or "2") the document is out of stock (3), otherwise being handled (2).
+        /// </summary>
+        public void AddInfoItem(int OrderFormID, string deliverStatus, int UserID)
+        {
+            DataTable order = conn.GetDataTable("select * from HLShop_Order where OrderFormID=" + OrderFormID);
+            if (order.Rows.Count == 0) return;
+            DataRow row = order.Rows[0];
+            bool sent = deliverStatus == "1" || deliverStatus == "2";
+            StockInfoOrder info = new StockInfoOrder();
+            info.InfoNumber = "CK" + StaticFun.TimeString(DateTime.Now);
+            info.OrderID = OrderFormID;
+            info.StockOrderType = "outSell";
+            info.StockStatus = sent ? 3 : 2;
+            if (sent) info.StockDate = DateTime.Now;
+            info.CreateDate = DateTime.Now;
+            info.ReceiptEndDate = DateTime.Now;
+            info.ReceiptMoney = StaticFun.ToDecimal2(row["MoneyTotal"]);
+            info.AlreadyReceiptMoney = StaticFun.ToDecimal2(row["MoneyReceipt"]);
+            info.TotalMoney = info.ReceiptMoney;
+            info.Inputer = user.UserName;
+            info.Remark = "订单" + StaticFun.IsNull(row["OrderFormNum"]);
+            info.OwnerID = UserID;
+            int infoID = BLLInstance.BllStockInfoOrder.Add(info);
+            if (infoID <= 0) return;
+            foreach (DataRow item in conn.GetDataTable("select ProductID,Quantity,TruePrice from HLShop_OrderItem where OrderFormID=" + OrderFormID).Rows)
+            {
+                StockItemOrder line = new StockItemOrder();
+                line.InfoOrderID = infoID;
+                line.InfoNumber = info.InfoNumber;
+                line.ProductID = StaticFun.ToInt32(item["ProductID"]);
+                line.StockCount = StaticFun.ToInt32(item["Quantity"]);
+                line.Price = StaticFun.ToDecimal2(item["TruePrice"]);
+                BLLInstance.BllStockItemOrder.Add(line);
+            }
         }
     }
 }

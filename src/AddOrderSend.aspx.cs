@@ -514,7 +514,7 @@ public partial class Member_Shop_AddOrderSend : MelneNex.Web.Shop.Member.Member,
     {
          if (!string.IsNullOrEmpty(HFCouponitemID.Value))
          {
-                CouponItem couponitem = BLLInstance.BllCouponItem.GetModel(getCouponItemID);
+                MelneNex.Data.Model.CouponItem couponitem = BLLInstance.BllCouponItem.GetModel(getCouponItemID);
                 if (couponitem != null)
                 {
                     //往优惠内部短信(通知买家优惠券信息)

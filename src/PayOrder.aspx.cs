@@ -563,7 +563,7 @@ public partial class Member_Shop_PayOrder : MelneNex.Web.Shop.Member.Member
                 accdeta.UpdataTeamRemembereffectOrder(ProductID, Cycle);//查看有没有择日登记
                 if (accdeta.JustPaysMoneyAndquantity(ProductID, Cycle, SubScriptionRate))//如果是第一个缴纳诚意金的，团就成立了
                 {
-                    conn.Execute("Update HLShop_Order set Cycle=" + Cycle + "+1 where Cycle=" + Cycle + " and MoneyReceipt<=0");//回填周期数
+                    conn.Execute("Update HLShop_Order set Cycle=" + Cycle + "+1 where Cycle=" + Cycle + " and MoneyReceipt<=0 and OrderFormID in (select OrderFormID from HLShop_OrderItem where ProductID=" + ProductID + ")");//回填周期数
                     conn.Execute("Update HLShop_Order set Teameffect=1,Remembereffect=0 where MoneyReceipt>0 and Cycle=" + Cycle + " and OrderFormID in (select OrderFormID from HLShop_OrderItem where ProductID=" + ProductID + ")");//团购成立了 置为有效
                     accdeta.ClearRecord(ProductID, Cycle);//清除择日缓冲区
                 }

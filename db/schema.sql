@@ -604,8 +604,7 @@ CREATE TABLE HLShop_OrderItem (
     Size varchar(100) default '',
     Remark varchar(500) default '',
     NeedInvoice smallint not null default 0,
-    InputTime timestamp not null default getdate(),
-    -- the names the order pages read the item's ID and money by
+    -- the names the order pages read the item's ID and money by (no InputTime: the pages read the order's unqualified)
     ItemID int GENERATED ALWAYS AS (ID) STORED,
     TotalPrice numeric(18,2) GENERATED ALWAYS AS (SubTotal) STORED
 );

@@ -124,9 +124,9 @@ public partial class Shop_Manage_Shop_MyVIPUser : MelneNex.Web.Shop.Member.Membe
                     conn.BeginTransaction();
                     try
                     {
-                        conn.ExecuteTransaction("Update [HL_User] Set Balance=Balance+" + decimal.Parse(TxtMoney.Text) + " Where ID=" + userid);
+                        conn.ExecuteTransaction("Update [HL_User] Set Balance=Balance+" + decimal.Parse(TxtMoney.Text) + " Where UserID=" + userid);
 
-                        conn.ExecuteTransaction("Update [HL_User] Set Balance=Balance-" + decimal.Parse(TxtMoney.Text) + " Where ID=" + zjuserid);
+                        conn.ExecuteTransaction("Update [HL_User] Set Balance=Balance-" + decimal.Parse(TxtMoney.Text) + " Where UserID=" + zjuserid);
                     }
                     catch
                     {

@@ -143,7 +143,7 @@ public partial class Member_JXC_StockOrderSaleSelect : Member
         //创建辅助变量
         int Least = (pageindex - 1) * pagesize + 1;
         int Most = pageindex * pagesize;
-        string Fields = "ROW_NUMBER() OVER (" + sqlOrder + ") as row,O.OrderFormID,o.OrderFormNum,InputTime,O.BuyerName,O.TradeType,MoneyTotal,MoneyReceipt,ProductID,ProductName ";
+        string Fields = "ROW_NUMBER() OVER (" + sqlOrder + ") as row,O.OrderFormID,o.OrderFormNum,InputTime,O.BuyerName,O.TradeType,MoneyTotal,MoneyReceipt,I.ProductID,ProductName ";
         string strWhere = "select " + Fields + strWhereTab;
         DataTable MyDt = bllClientByPage.GetListPage(strWhere, "row", Least, Most);
 

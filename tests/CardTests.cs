@@ -408,3 +408,55 @@ public class CardTests
         Assert.Contains($"<td>{kept}</td><td>{holderName}</td>", page.Html);
     }
 }
+
+/// <summary>A shop owner's VIP customers (/Shop/Manage/Shop_MyVIPUser.aspx).</summary>
+public class VipCustomerTests
+{
+    static string Box(string html, int card) => Regex.Match(html, $@"name=""([^""]+\$CheckBox1)"" />\s*</td><td>{card}</td>").Groups[1].Value;
+
+    [Fact]
+    public async Task OwnerSetsTheLevelOfTickedCustomersAndDeletesOthers()
+    {
+        var seller = OrderDesk.Seller();
+        var (_, holder, holderName) = SignedIn.Member();
+        int first = Convert.ToInt32(Db.Scalar("insert into HLShop_VIPCard(ShopID,UserID,Level) values(@s,@u,1) returning id", ("s", seller.shopId), ("u", holder)));
+        int second = Convert.ToInt32(Db.Scalar("insert into HLShop_VIPCard(ShopID,UserID,Level) values(@s,@u,1) returning id", ("s", seller.shopId), ("u", holder)));
+        int elsewhere = Convert.ToInt32(Db.Scalar("insert into HLShop_VIPCard(ShopID,UserID,Level) values(@s,@u,1) returning id", ("s", seller.shopId + 100000), ("u", holder)));
+
+        var page = await seller.site.GetAsync("/Shop/Manage/Shop_MyVIPUser.aspx");
+        Assert.Contains($"<td>{first}</td><td>{holderName}</td>", page.Html);
+        Assert.DoesNotContain($"<td>{elsewhere}</td>", page.Html);
+
+        page = await seller.site.PostBackAsync(page.Html, new() { [Box(page.Html, first)] = "on", ["DropDownList1"] = "3" }, "Button4");
+        Assert.Equal(3L, Convert.ToInt64(Db.Scalar("select Level from HLShop_VIPCard where id=" + first)));
+        Assert.Equal(1L, Convert.ToInt64(Db.Scalar("select Level from HLShop_VIPCard where id=" + second)));
+        Assert.Contains($"<td>{first}</td><td>{holderName}</td><td>3</td>", page.Html);
+
+        page = await seller.site.PostBackAsync(page.Html, new() { [Box(page.Html, second)] = "on" }, "Button2");
+        Assert.Equal(0L, Db.Scalar("select count(*) from HLShop_VIPCard where id=" + second));
+        Assert.DoesNotContain($"<td>{second}</td>", page.Html);
+        Assert.Equal("您还没有开店！", Goods.Message(await SignedIn.Member().site.GetAsync("/Shop/Manage/Shop_MyVIPUser.aspx")));
+    }
+
+    [Fact]
+    public async Task OwnerGivesTickedCustomersCashFromHisBalanceWhenItIsEnough()
+    {
+        var seller = OrderDesk.Seller();
+        Db.Execute("update HL_User set Balance=30 where UserID=@u", ("u", seller.userId));
+        var (_, a, _) = SignedIn.Member();
+        var (_, b, _) = SignedIn.Member();
+        int cardA = Convert.ToInt32(Db.Scalar("insert into HLShop_VIPCard(ShopID,UserID) values(@s,@u) returning id", ("s", seller.shopId), ("u", a)));
+        int cardB = Convert.ToInt32(Db.Scalar("insert into HLShop_VIPCard(ShopID,UserID) values(@s,@u) returning id", ("s", seller.shopId), ("u", b)));
+        var page = await seller.site.GetAsync("/Shop/Manage/Shop_MyVIPUser.aspx");
+        var ticked = new Dictionary<string, string> { [Box(page.Html, cardA)] = "on", [Box(page.Html, cardB)] = "on" };
+
+        var refused = await seller.site.PostBackAsync(page.Html, new(ticked) { ["TxtMoney"] = "20" }, "Button5");
+        Assert.Contains("value=\"你的余额不足，请及时冲值\"", refused.Html);
+        var done = await seller.site.PostBackAsync(page.Html, new(ticked) { ["TxtMoney"] = "10" }, "Button5");
+
+        Assert.Contains("value=\"恭喜你，操作完成\"", done.Html);
+        Assert.Equal(10m, Convert.ToDecimal(Db.Scalar("select Balance from HL_User where UserID=@u", ("u", seller.userId))));
+        Assert.Equal(20m, Convert.ToDecimal(Db.Scalar("select sum(Balance) from HL_User where UserID in (@a,@b)", ("a", a), ("b", b))));
+        Assert.Equal(2L, Db.Scalar("select count(*) from HLShop_BankrollItem where SalerID=@s and Money=10 and MoneyType=3 and OrderFormID=-1", ("s", seller.userId)));
+    }
+}

@@ -397,3 +397,139 @@ public class JxcTests
         Assert.Equal(0L, Db.Scalar("select count(*) from HL_OutStockLog where UserID=" + me));
     }
 }
+
+/// <summary>The JXC pages that stand on the orders (issue 7): a sale recorded by hand, the order and document pickers,
+/// sales stock-out documents and vouchers.</summary>
+public class JxcOrderTests
+{
+    static string Name(string head) => Jxc.Name(head);
+
+    static int Count(string sql, params (string, object)[] ps) => Convert.ToInt32(Db.Scalar(sql, ps));
+
+    [Fact]
+    public async Task SellerRecordsAPaidAndSentSaleByHand()
+    {
+        var (site, me, _) = SignedIn.Member(2);
+        int product = Jxc.Product(me, Name("茶"), 20, 10, "ProductType=1");
+        string buyer = Name("客户");
+        var form = new Dictionary<string, string> { ["txtBuyer"] = buyer, ["Contacter_Name"] = "赵六", ["MelneNexProvinceCity1$Province"] = "江苏省",
+            ["Contacter_Address"] = "中山路9号", ["Contacter_Mobile"] = "13600003333", ["hfProductStr"] = product + ",2,15", ["hfDeliverCharge"] = "5",
+            ["DroOrderStatic"] = "1", ["DroPayStatic"] = "1", ["DropDeliverStatus"] = "1" };
+        var page = await site.PostBackAsync("/Member/JXC/OrderSale.aspx?Action=addinfo", form, "btnSave");
+        Assert.Equal(0, Count("select count(*) from HLShop_Order where BuyerName=@b", ("b", buyer)));
+        Assert.Contains("录入销售订单", page.Html);
+
+        int payType = Count("insert into HLShop_PayType(UserID,TypeName,PayType,OutlinePay) values(@s,'现金',2,'现金') returning TypeID", ("s", me));
+        var done = await site.PostBackAsync("/Member/JXC/OrderSale.aspx?Action=addinfo", form, "btnSave");
+
+        Assert.Equal("添加成功！", Jxc.Message(done));
+        int order = Count("select OrderFormID from HLShop_Order where BuyerName=@b and SalerID=@s and MoneyGoods=30 and Deliver_TotalPrice=5 and MoneyTotal=35 " +
+            "and Status=1 and DeliverStatus=1 and PayStatus=1 and MoneyReceipt=35 and ContacterName='赵六' and Province='江苏省'", ("b", buyer), ("s", me));
+        Assert.Contains("../Shop_BuyOrder.aspx?OrderFormNum=" + Db.Scalar("select OrderFormNum from HLShop_Order where OrderFormID=@o", ("o", order)), done.Html);
+        Assert.Equal(payType, Count("select cast(SelectedPayType as int) from HLShop_Order where OrderFormID=@o", ("o", order)));
+        Assert.Equal(1, Count("select count(*) from HLShop_OrderItem where OrderFormID=@o and ProductID=@p and Quantity=2 and TruePrice=15", ("o", order), ("p", product)));
+        Assert.Equal(8, Count("select Stocks from HLShop_Product where ProductID=@p", ("p", product)));
+        Assert.Equal(1, Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and eBankID='OffLine' and MoneyTrue=35", ("o", order)));
+        Assert.Equal(1, Count("select count(*) from HLShop_DeliverItem where OrderID=@o", ("o", order)));
+        Assert.Equal(1, Count("select count(*) from HLJXC_StockInfoOrder s join HLJXC_StockItemOrder i on i.InfoOrderID=s.InfoOrderID " +
+            "where s.OrderID=@o and s.StockOrderType='outSell' and s.StockStatus=3 and s.ReceiptMoney=35 and i.ProductID=@p and i.StockCount=2", ("o", order), ("p", product)));
+        int client = Count("select ClientID from HL_Client where Owner=@s and ClientName=@b and SourceType='outlinebuy' and ShortedForm='赵六'", ("s", me), ("b", buyer));
+        Assert.Equal(1, Count("select count(*) from HL_ClientContacter where ClientID=@c and TrueName='赵六' and Mobile='13600003333' and Province='江苏省'", ("c", client)));
+    }
+
+    [Fact]
+    public async Task TheOrderPickerListsConfirmedOrdersWithoutADocumentAndTheChosenOnes()
+    {
+        var (site, me, _) = SignedIn.Member(Jxc.Keeper);
+        var seller = (me, 0, "卖家");
+        int product = Jxc.Product(me, Name("灯"), 30, 10);
+        string open = Goods.Order(0, "买家甲", seller, product, 1), booked = Goods.Order(0, "买家乙", seller, product, 1), waiting = Goods.Order(0, "买家丙", seller, product, 0);
+        string points = Goods.Order(0, "买家丁", seller, product, 1, "TradeType=5");
+        Jxc.Doc(me, Count("select OrderFormID from HLShop_Order where OrderFormNum=@n", ("n", booked)), "outSell", Name("XSCKD"));
+        int openID = Count("select OrderFormID from HLShop_Order where OrderFormNum=@n", ("n", open));
+
+        var page = await site.GetAsync("/Member/JXC/StockOrderSaleSelect.aspx?DefaultValue=" + openID + ",x");
+
+        Assert.Contains("<span id=\"ProductList\">" + open + "</span>", page.Html);
+        Assert.Contains($"choose({openID}, '{open}', '10.00', '0.00', {product})", page.Html);
+        Assert.DoesNotContain(booked, page.Html);
+        Assert.DoesNotContain(waiting, page.Html);
+        Assert.DoesNotContain(points, page.Html);
+        var pointsPage = await site.GetAsync("/Member/JXC/StockOrderSaleSelect.aspx?showProType=5");
+        Assert.Contains(points, pointsPage.Html);
+        Assert.DoesNotContain("'" + open + "'", pointsPage.Html);
+    }
+
+    [Fact]
+    public async Task SellerMakesASalesStockOutDocumentForAPickedOrderAndChangesIt()
+    {
+        var (site, me, _) = SignedIn.Member(Jxc.Keeper);
+        int product = Jxc.Product(me, Name("伞"), 20, 10);
+        int order = Jxc.Order(me, "买家甲", 40, 0, 0);
+        string number = Name("XSCKD");
+        var fields = new Dictionary<string, string> { ["txtStockNumber"] = number, ["hfOrderID"] = order.ToString(), ["hfMoney"] = "40", ["hfFee"] = "2",
+            ["hfAlreadyMoney"] = "10", ["hfDeliverStatus"] = "1", ["hfProductStr"] = product + ",2", ["txtRemarks"] = "月结" };
+        var bad = await site.PostBackAsync("/Member/JXC/StockOrderSale.aspx?action=addinfo", new(fields) { ["txtInputTime"] = "昨天" }, "btnSave");
+        Assert.Equal("记录时间格式错误！", Goods.Alerts(bad));
+
+        Assert.Equal("添加销售出库单信息成功！", Jxc.Message(await site.PostBackAsync("/Member/JXC/StockOrderSale.aspx?action=addinfo", fields, "btnSave")));
+
+        int doc = Count("select InfoOrderID from HLJXC_StockInfoOrder where InfoNumber=@n and OrderID=@o and StockOrderType='outSell' and StockStatus=3 " +
+            "and Fee=2 and ReceiptMoney=42 and AlreadyReceiptMoney=10 and OwnerID=@m and Remark='月结'", ("n", number), ("o", order), ("m", me));
+        Assert.Equal(1, Count("select count(*) from HLJXC_StockItemOrder where InfoOrderID=@d and ProductID=@p and StockCount=2 and Price=20", ("d", doc), ("p", product)));
+        var edit = await site.GetAsync($"/Member/JXC/StockOrderSale.aspx?action=editinfo&infoOrderID={doc}");
+        Assert.Contains("value=\"" + number + "\"", edit.Html);
+        Assert.Equal("修改销售出库单信息成功！", Jxc.Message(await site.PostBackAsync(edit.Html, new(fields) { ["txtRemarks"] = "现结" }, "btnSave")));
+        Assert.Equal(1, Count("select count(*) from HLJXC_StockInfoOrder where InfoOrderID=@d and Remark='现结' and UpdateDate is not null", ("d", doc)));
+    }
+
+    [Fact]
+    public async Task TheDocumentPickerListsOwnDocumentsWithoutAVoucherForTheFinancePower()
+    {
+        var (site, me, _) = SignedIn.Member(Jxc.Keeper);
+        string free = Name("XSCKD"), vouched = Name("XSCKD");
+        Jxc.Doc(me, Jxc.Order(me, "买家甲", 40, 5, 0), "outSell", free, 45);
+        Jxc.Voucher(me, Name("JZPZ"), stockOrder: Jxc.Doc(me, Jxc.Order(me, "买家乙", 50, 0, 0), "outSell", vouched, 50));
+
+        var page = await site.GetAsync("/Member/JXC/StockInfoOrderSelect.aspx");
+
+        Assert.Matches($"<td>{free}</td><td>[^<]*</td><td>40.00</td><td>5.00</td>", page.Html);
+        Assert.DoesNotContain(vouched, page.Html);
+        var (plain, _, _) = SignedIn.Member(1);
+        Assert.Contains("alert('对不起，您没有执行此操作的权限！');window.close();", (await plain.GetAsync("/Member/JXC/StockInfoOrderSelect.aspx")).Html);
+    }
+
+    [Fact]
+    public async Task AVoucherIsMadeForAPickedDocumentThenApprovedAndDeleted()
+    {
+        var (site, me, _) = SignedIn.Member(Jxc.Keeper);
+        int doc = Jxc.Doc(me, Jxc.Order(me, "买家甲", 200, 10, 5), "outSell", Name("XSCKD"), 218, 0, 3);
+        var page = await site.GetAsync("/Member/JXC/AccountAoucherInfo.aspx?Action=addinfo");
+        await site.PostBackAsync(page.Html, new() { ["txtAccountACountAdd"] = "2" }, "btnSave");
+        Assert.Equal(0, Count("select count(*) from HLJXC_AccountAoucher where OwnerID=@m", ("m", me)));
+
+        var done = await site.PostBackAsync(page.Html, new() { ["hfStockOrderID"] = doc.ToString(), ["txtAccountACountAdd"] = "2", ["txtAccountAExplainAdd"] = "销售" }, "btnSave");
+
+        Assert.Equal("添加凭证信息成功！", Jxc.Message(done));
+        int voucher = Count("select AccountAoucherID from HLJXC_AccountAoucher where OwnerID=@m and StockOrderID=@d and AccountACount=2 and AccountAExplain='销售'", ("m", me), ("d", doc));
+        Assert.Equal(218, Count("select sum(BorrowPrice) from HLJXC_AccountAoucherItem where AccountAoucherID=@v", ("v", voucher)));
+        Assert.Equal(218, Count("select sum(LoanPrice) from HLJXC_AccountAoucherItem where AccountAoucherID=@v", ("v", voucher)));
+
+        string url = "/Member/JXC/AccountAoucherInfo.aspx?Action=editinfo&InfoID=" + voucher;
+        Assert.Equal("审核凭证信息成功！", Jxc.Message(await site.PostBackAsync(url, null, "btnCashierOK")));
+        Assert.Equal(1, Count("select IsCaudit from HLJXC_AccountAoucher where AccountAoucherID=@v", ("v", voucher)));
+        Assert.Contains("id=\"tr_IsCaudit\"", (await site.GetAsync(url)).Html);
+        Assert.Equal("取消审核凭证信息成功！", Jxc.Message(await site.PostBackAsync(url, null, "btnCashierCancle")));
+        Assert.Equal("修改凭证信息成功！", Jxc.Message(await site.PostBackAsync(url, new() { ["txtAccountAExplainAdd"] = "改过" }, "btnSave")));
+        Assert.Equal(1, Count("select count(*) from HLJXC_AccountAoucher where AccountAoucherID=@v and AccountAExplain='改过' and IsCaudit=0", ("v", voucher)));
+        var (other, _, _) = SignedIn.Member(Jxc.Keeper);
+        await other.PostBackAsync(url, null, "btnDelInfo");
+        Assert.Equal(1, Count("select count(*) from HLJXC_AccountAoucher where AccountAoucherID=@v", ("v", voucher)));
+        Assert.Equal("删除凭证信息成功！", Jxc.Message(await site.PostBackAsync(url, null, "btnDelInfo")));
+        Assert.Equal(0, Count("select count(*) from HLJXC_AccountAoucherItem where AccountAoucherID=@v", ("v", voucher)));
+        Assert.Equal(0, Count("select count(*) from HLJXC_AccountAoucher where AccountAoucherID=@v", ("v", voucher)));
+
+        Assert.Equal("没有凭证信息！", Jxc.Message(await site.GetAsync("/Member/JXC/AccountAoucherInfo.aspx?Action=editinfo")));
+        Assert.Contains(Jxc.NoRight, Jxc.Message(await SignedIn.Member(1).site.GetAsync("/Member/JXC/AccountAoucherInfo.aspx?Action=addinfo")));
+    }
+}

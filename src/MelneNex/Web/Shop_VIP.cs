@@ -26,5 +26,12 @@ namespace MelneNex.Web
         {
             return Conn.Query("select * from HLShop_VIPCard where id=" + id).Tables[0];
         }
+
+        /// <summary>The cards of the shop the member owns (HLShop_Shop.ShopOwnerID), with the holders' user names, oldest first.</summary>
+        public DataTable GetVIPCardsByOwner(int UserID)
+        {
+            return Conn.Query("select v.id, v.ShopID, v.UserID, u.UserName, v.Level, v.AddTime from HLShop_VIPCard v left join HL_User u on u.UserID=v.UserID"
+                + " where v.ShopID in (select ShopID from HLShop_Shop where ShopOwnerID=" + UserID + ") order by v.id").Tables[0];
+        }
     }
 }

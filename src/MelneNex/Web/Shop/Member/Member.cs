@@ -78,5 +78,32 @@ namespace MelneNex.Web.Shop.Member
                 BLLInstance.BllStockItemOrder.Add(line);
             }
         }
+
+        /// <summary>A new person customer (ClientType 101) of the owner: the member's name, his true name as the short form, where he came from.</summary>
+        public MelneNex.Data.Model.Client GetClientInfoModel(string userName, string trueName, int owner, string sourceType)
+        {
+            MelneNex.Data.Model.Client client = new MelneNex.Data.Model.Client();
+            client.ClientNum = StaticFun.TimeString(DateTime.Now);
+            client.ClientType = "101";
+            client.ClientName = userName;
+            client.ShortedForm = trueName;
+            client.SourceType = sourceType;
+            client.IsBusiness = "IsBusiness_0";
+            client.LastRelationTime = DateTime.Now;
+            client.CreateTime = DateTime.Now;
+            client.UpdateTime = DateTime.Now;
+            client.Owner = owner;
+            return client;
+        }
+
+        /// <summary>The customer traded again: his true name, where he came from and when; true when saved.</summary>
+        public bool UpdateClientInfoModel(MelneNex.Data.Model.Client client, string trueName, string sourceType)
+        {
+            if (!string.IsNullOrEmpty(trueName)) client.ShortedForm = trueName;
+            client.SourceType = sourceType;
+            client.LastRelationTime = DateTime.Now;
+            client.UpdateTime = DateTime.Now;
+            return MelneNex.Data.Bll.Client.instance.Update(client);
+        }
     }
 }

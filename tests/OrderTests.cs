@@ -319,7 +319,7 @@ public class OrderPaymentTests
         Assert.Equal("日期格式不正确！", Goods.Message(await seller.site.PostBackAsync(page.Html, Goods.Fields(("Money", "40"), ("ReceiptDate", "不是日期")), "butSubmit")));
         var done = await seller.site.PostBackAsync(page.Html, Goods.Fields(("Money", "40"), ("CheckSendMesMesToCus", "on")), "butSubmit");
 
-        Assert.Equal("<br/>已发送站内短信。操作成功！", Goods.Message(done));
+        Assert.Equal("操作成功！<br/>已发送站内短信。", Goods.Message(done));
         Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and Status='pay'", ("o", order.id)));
         Assert.Equal(1, OrderDesk.Messages(buyer.name, "支付提醒"));
     }

@@ -593,7 +593,6 @@ CREATE TABLE HLShop_OrderItem (
     ProductID int not null default 0,
     ProductName varchar(200) default '',
     SalerID int not null default 0,
-    UserID int not null default 0,
     Quantity int not null default 0,
     PUnit varchar(20) default '',
     StandPrice numeric(18,2) not null default 0,
@@ -603,8 +602,7 @@ CREATE TABLE HLShop_OrderItem (
     Size varchar(100) default '',
     Remark varchar(500) default '',
     Remembereffect int not null default 0,
-    Teameffect int not null default 0,
-    InputTime timestamp not null default getdate()
+    Teameffect int not null default 0
 );
 CREATE INDEX IX_HLShop_OrderItem_Order ON HLShop_OrderItem (OrderFormID);
 CREATE INDEX IX_HLShop_OrderItem_Num ON HLShop_OrderItem (OrderFormNum);
@@ -648,9 +646,46 @@ CREATE TABLE HLShop_Shop (
     SecUrl varchar(100) default '',
     Province varchar(50) default '',
     City varchar(50) default '',
-    ShopAddress varchar(255) default ''
+    ShopAddress varchar(255) default '',
+    Area varchar(100) default '',
+    ShopCategoryID int not null default 0,
+    ShopOperatorItem varchar(500) default '',
+    ShopIntro text default '',
+    ShopAnnouncement text default '',
+    ShopAdUrl varchar(500) default '',
+    AdsPhoto varchar(500) default '',
+    ShopMQ varchar(100) default '',
+    ShopStyle varchar(100) default '',
+    ShopTemplate varchar(200) default '',
+    ShopIdentify int not null default 0,
+    ShopCloseDate timestamp not null default (getdate() + interval '10 year'),
+    LastTimeLogin timestamp not null default getdate(),
+    ShopCredit int not null default 0,
+    ShopClick int not null default 0,
+    ShopHelp text default '',
+    ShopURL varchar(200) default '',
+    RecommendShop smallint not null default 0,
+    IsTax smallint not null default 0,
+    Tax numeric(18,2) not null default 0
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
+
+-- A shop's links to friends' shops (ByShopID the friend's shop, FriendUserId its owner).
+CREATE TABLE HLShop_FriendLink (
+    ID serial primary key,
+    ShopID int not null default 0,
+    ByShopID int not null default 0,
+    FriendUserId int not null default 0,
+    AddTime timestamp not null default getdate()
+);
+
+-- Withdrawals asked for by sellers (Status 1 done).
+CREATE TABLE HLShop_BankrollItem (
+    BankrollItemID serial primary key,
+    SalerID int not null default 0,
+    DateAndTime timestamp not null default getdate(),
+    Status int not null default 0
+);
 
 -- Shop groups (HLShop_Shop.ShopGroupID): Power is the comma list of the powers the shop pages
 -- check; a group's closing date is kept in App_Data/CloseDate.xml (node s<ID>).
@@ -1467,15 +1502,62 @@ CREATE TABLE HLShop_Message (
     M_UserType varchar(20) default ''
 );
 
--- A member's favourites: F_Type 0 a product, 1 a shop.
+-- A member's favourites: F_Type 0 a product, 1 a shop; F_ClassID the member's class for it
+-- (HLShop_FProductClass / HLShop_FShopClass), -1 none.
 CREATE TABLE HLShop_MyFavourite (
     F_ID serial primary key,
     F_UserID int not null default 0,
     F_Type int not null default 0,
     F_ProductID int not null default 0,
     F_ShopID int not null default 0,
+    F_ClassID int not null default -1,
     F_AddTime timestamp not null default getdate()
 );
+
+CREATE TABLE HLShop_FShopClass (
+    F_ShopClassID serial primary key,
+    F_UserID int not null default 0,
+    F_ShopClassName varchar(50) not null default '',
+    F_ShopClassRemark varchar(200) default ''
+);
+
+CREATE TABLE HLShop_FProductClass (
+    F_ProductClassID serial primary key,
+    F_UserID int not null default 0,
+    F_ProductClassName varchar(50) not null default '',
+    F_ProductClassRemark varchar(200) default ''
+);
+
+-- Online payment gateways (UserID 0 the mall's own, else a seller's account) and the members'
+-- payments through them (PayStatus 0 waiting, 1 paid; OrderFormID 0 a top-up).
+CREATE TABLE HL_OnlinePaySeting (
+    ID serial primary key,
+    PayTitle varchar(100) not null default '',
+    SysStr varchar(50) not null default '',
+    PartnerID varchar(100) default '',
+    PayKey varchar(100) default '',
+    SellerEmail varchar(200) default '',
+    IsActive smallint not null default 1,
+    UserID int not null default 0,
+    OrderID int not null default 0
+);
+
+CREATE TABLE HL_PayOnline (
+    OnlinePayID serial primary key,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    OrderFormID int not null default 0,
+    PayNum varchar(50) not null default '',
+    eBankID int not null default 0,
+    PayMoney numeric(18,2) not null default 0,
+    MoneyTrue numeric(18,2) not null default 0,
+    Remark varchar(500) default '',
+    BankTradeNo varchar(100) default '',
+    PayStatus int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    PayTime timestamp
+);
+CREATE INDEX IX_HL_PayOnline_PayNum ON HL_PayOnline (PayNum);
 
 -- Ratings after an order: the buyer rates the seller (JustSBCredit 0, JustValuerCredit 1) or the
 -- seller the buyer (1, 0); CreditScore 1 good, 0 middle, -1 bad; ByValuerID is the one rated.

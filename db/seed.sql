@@ -179,7 +179,8 @@ INSERT INTO HL_TemplateProject (TemplateProjectName, Intro, Content, SkinDir, Is
     'Default', 1);
 INSERT INTO HL_Skin (SkinName, SkinType, ProjectName, SkinPath, IsDefault) VALUES
 ('专题默认风格', 'Special', 'Default', '/Special/default.css', 1),
-('店铺默认风格', 'Shop', 'Default', '/Shop/default.css', 1);
+('店铺默认风格', 'Shop', 'Default', '/Shop/default.css', 1),
+('会员中心默认风格', 'Member', 'Default', '/Member/default.css', 1);
 UPDATE HL_Config SET WebMaster='站长', WebMasterEmail='webmaster@localhost',
     CopyRight='版权所有 &copy; 美乐商城';
 
@@ -257,3 +258,8 @@ INSERT INTO HL_ShopGroup (GroupName, GroupIntro, Power, IsUseSecUrl) VALUES
 INSERT INTO HLShop_HotKey (KeyName, hits, search_url) VALUES
 ('手机', 120, '/Shop/Search/Search_Product.aspx?title=%e6%89%8b%e6%9c%ba'),
 ('连衣裙', 80, '/Shop/Search/Search_Product.aspx?title=%e8%bf%9e%e8%a1%a3%e8%a3%99');
+
+-- The mall's online payment gateway (the member's top-up, AddAccount.aspx, pays through ID 1).
+INSERT INTO HL_OnlinePaySeting (ID, PayTitle, SysStr, PartnerID, PayKey, SellerEmail, IsActive, UserID, OrderID) VALUES
+(1, '支付宝', 'alipay', '2088000000000000', 'melnenexalipaykey000000000000000', 'pay@localhost', 1, 0, 1);
+SELECT setval(pg_get_serial_sequence('hl_onlinepayseting', 'id'), (SELECT max(ID) FROM HL_OnlinePaySeting));

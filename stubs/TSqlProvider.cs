@@ -337,6 +337,8 @@ namespace TSqlStandIn
             s = Regex.Replace(s, @"\b(datediff|dateadd|datepart)(\s*\(\s*)(\w+)(?=\s*,)",
                 m => Units.ContainsKey(m.Groups[3].Value) ? m.Groups[1].Value + m.Groups[2].Value + "'" + Units[m.Groups[3].Value] + "'" : m.Value, I);
             s = Regex.Replace(s, @"(?<!\bon\s+)\bdelete\s+(?!from\b)(?=[\w""])", "delete from ", I);
+            // SQL Server's count(*) is an int (the code casts it with (int)); PostgreSQL's a bigint.
+            s = Regex.Replace(s, @"\bcount\s*\(\s*\*\s*\)(?!\s*over\b)", "count(*)::int", I);
             s = Regex.Replace(s, @"(?<![\w.@$\x01])(\d+(?:\.\d+)?)(?=(?:and|or|order|group|union|desc|asc|then|else|end|where|from|having|when|is|not|in|like|between|inner|left|right|join|on|select)\b)", "$1 ", I);
             s = Top(s);
             s = Casts(s);

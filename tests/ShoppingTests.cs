@@ -40,9 +40,9 @@ public static class Goods
         int order = Convert.ToInt32(Db.Scalar("insert into HLShop_Order(OrderFormNum,UserID,BuyerName,SalerID,SalerName,ShopID,Status,PayStatus,MoneyGoods,MoneyTotal) " +
             "values(@n,@b,@bn,@s,@sn,@shop,@st,1,10,10) returning OrderFormID",
             ("n", num), ("b", buyer), ("bn", buyerName), ("s", seller.userId), ("sn", seller.name), ("shop", seller.shopId), ("st", status)));
-        Db.Execute("insert into HLShop_OrderItem(OrderFormID,OrderFormNum,ProductID,ProductName,SalerID,UserID,Quantity,StandPrice,TruePrice,SubTotal) " +
-            "select @o,@n,ProductID,ProductName,SalerID,@b,2,StandPrice,StandPrice,StandPrice*2 from HLShop_Product where ProductID=@p",
-            ("o", order), ("n", num), ("b", buyer), ("p", productId));
+        Db.Execute("insert into HLShop_OrderItem(OrderFormID,OrderFormNum,ProductID,ProductName,SalerID,Quantity,StandPrice,TruePrice,SubTotal) " +
+            "select @o,@n,ProductID,ProductName,SalerID,2,StandPrice,StandPrice,StandPrice*2 from HLShop_Product where ProductID=@p",
+            ("o", order), ("n", num), ("p", productId));
         if (set != "") Db.Execute($"update HLShop_Order set {set} where OrderFormID={order}");
         return num;
     }

@@ -34,8 +34,9 @@ namespace MelneNex.Web
         public int IdVerifiy;
         public int CompanyVerifiy;
         public int BandShopVerifiy;
-        public int SaleCrediet;
-        public int BuyCrediet;
+        /// <summary>The seller's and the buyer's credit (HL_User), as text.</summary>
+        public string SaleCrediet = "0";
+        public string BuyCrediet = "0";
         public string LastLoginIP = "";
         public DateTime LastLoginTime;
         public string ErrMsg = "";
@@ -80,8 +81,8 @@ namespace MelneNex.Web
             IdVerifiy = StaticFun.ToInt32(row["IdVerifiy"]);
             CompanyVerifiy = StaticFun.ToInt32(row["CompanyVerifiy"]);
             BandShopVerifiy = StaticFun.ToInt32(row["BandShopVerifiy"]);
-            SaleCrediet = StaticFun.ToInt32(row["SaleCrediet"]);
-            BuyCrediet = StaticFun.ToInt32(row["BuyCrediet"]);
+            SaleCrediet = StaticFun.ToInt32(row["SaleCrediet"]).ToString();
+            BuyCrediet = StaticFun.ToInt32(row["BuyCrediet"]).ToString();
             LastLoginIP = StaticFun.IsNull(row["LastLoginIP"]);
             LastLoginTime = row["LastLoginTime"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(row["LastLoginTime"]);
         }

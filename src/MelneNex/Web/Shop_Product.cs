@@ -292,5 +292,15 @@ namespace MelneNex.Web
         }
 
         #endregion
+
+        /// <summary>
+        /// The shop's products in its own category (HLShop_Product.ShopProductClassID, 0: none) whose
+        /// name holds ProductName ("": any), newest first.
+        /// </summary>
+        public DataTable GetProductByShopProductClassID(int ShopID, int ShopProductClassID, string ProductName)
+        {
+            return Rows(Table("select * from HLShop_Product where ShopID=@p0 and ShopProductClassID=@p1 and ProductName like '%'+@p2+'%' order by ProductID desc",
+                ShopID, ShopProductClassID, ProductName ?? ""));
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.IO;
+using System.Xml;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using MelneNex.Common;
@@ -9,7 +11,8 @@ namespace MelneNex.Web
     /// <summary>
     /// The members' shops (HLShop_Shop): ShopOwnerID is the member, ShopStatus 1 open, 0 shut by
     /// the owner, -1 closed by the mall; ShopGroupID the shop's group (HL_ShopGroup, whose Power
-    /// lists what its shops may do, e.g. "secondurl").
+    /// lists what its shops may do, e.g. "changeskin"); ShopIdentify 1 the shop waits for the
+    /// mall's check; ShopStyle its skin; ShopCategoryID its root class (HLShop_Class).
     /// </summary>
     public class Shop_Shop : BllBase
     {
@@ -39,17 +42,16 @@ namespace MelneNex.Web
             return Count("select count(*) from HLShop_Product where ShopID=@p0 and EnableSale=1 and IsApprove=1 and EndDate>getdate()", ShopID);
         }
 
-        /// <summary>The shop's group lets it have a second-level domain (power "secondurl").</summary>
+        /// <summary>The shop's group lets it have a second-level address (HL_ShopGroup.IsUseSecUrl 1, "使用二级域名").</summary>
         public bool IsSecUrl(int ShopID)
         {
-            DataTable dt = Table("select g.Power from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0", ShopID);
-            return dt.Rows.Count > 0 && Array.IndexOf(StaticFun.IsNull(dt.Rows[0]["Power"]).Split(','), "secondurl") >= 0;
+            return Count("select g.IsUseSecUrl from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0", ShopID) == 1;
         }
 
-        /// <summary>Sets the shop's skin (CSSID).</summary>
-        public bool UpdateShopTem(string CSSID, int ShopID)
+        /// <summary>Sets the shop's skin: ShopStyle, the name of a "Shop" skin's style sheet (HL_Skin.SkinPath without folder and extension).</summary>
+        public bool UpdateShopTem(string ShopStyle, int ShopID)
         {
-            return Execute("update HLShop_Shop set CSSID=@p0 where ShopID=@p1", StaticFun.ToInt32(CSSID), ShopID) > 0;
+            return Execute("update HLShop_Shop set ShopStyle=@p0 where ShopID=@p1", ShopStyle ?? "", ShopID) > 0;
         }
 
         /// <summary>A link to the style sheet at that path, for the page's head.</summary>
@@ -60,6 +62,65 @@ namespace MelneNex.Web
             link.Attributes["rel"] = "stylesheet";
             link.Attributes["type"] = "text/css";
             return link;
+        }
+
+        /// <summary>
+        /// Opens the member's shop in the shop group ShopGroupID, closing on the group's date in the
+        /// file closeDateFile (App_Data/CloseDate.xml, node s&lt;group&gt;; ten years on when it has
+        /// none); NeedCheck 1 leaves it waiting for the mall's check (ShopIdentify 1). The member's
+        /// ShopID becomes the new shop's. Returns the new shop's row.
+        /// </summary>
+        public DataTable AddNewShop(int UserID, string ShopName, string ShopImageUrl, string ShopIntro, string ShopAdUrl, int ShopCategoryID, string ShopMQ,
+            int NeedCheck, string ShopOperatorItem, string ShopOwnerName, string ShopAddress, int ShopGroupID, string closeDateFile,
+            string Province, string City, string Area)
+        {
+            DateTime close = DateTime.Now.AddYears(10);
+            if (File.Exists(closeDateFile))
+            {
+                XmlDocument xml = new XmlDocument();
+                xml.XmlResolver = null;
+                xml.Load(closeDateFile);
+                XmlNode node = xml.SelectSingleNode("/Items/s" + ShopGroupID);
+                DateTime date;
+                if (node != null && DateTime.TryParse(node.InnerText, out date)) close = date;
+            }
+            int shopID = Count("insert into HLShop_Shop(ShopOwnerID,ShopName,ShopImageUrl,ShopIntro,ShopAdUrl,ShopCategoryID,ShopMQ,ShopIdentify,ShopOperatorItem,"
+                + "ShopOwnerName,ShopAddress,ShopGroupID,ShopCloseDate,Province,City,Area,ShopStatus,ShopRegDate,LastTimeLogin)"
+                + " values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,1,getdate(),getdate()); select @@IDENTITY",
+                UserID, ShopName ?? "", ShopImageUrl ?? "", ShopIntro ?? "", ShopAdUrl ?? "", ShopCategoryID, ShopMQ ?? "", NeedCheck, ShopOperatorItem ?? "",
+                ShopOwnerName ?? "", ShopAddress ?? "", ShopGroupID, close, Province ?? "", City ?? "", Area ?? "");
+            Execute("update HL_User set ShopID=@p0 where UserID=@p1", shopID, UserID);
+            Execute("update HL_UserInfo set ShopID=@p0 where UserID=@p1", shopID, UserID);
+            return GetShopByShopID(shopID);
+        }
+
+        /// <summary>
+        /// The owner's edit of his shop: a logo, banner or advertising picture given as "" keeps the
+        /// old one; ShopIdentify 1 leaves the shop waiting for the mall's check.
+        /// </summary>
+        public bool UpdateBaseShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopAdUrl,
+            string ShopOperatorItem, int ShopID, string AdsPhoto, int ShopStatus, int ShopIdentify, string SecUrl)
+        {
+            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,"
+                + "ShopImageUrl=case when @p4='' then ShopImageUrl else @p4 end,ShopAdUrl=case when @p5='' then ShopAdUrl else @p5 end,"
+                + "ShopOperatorItem=@p6,AdsPhoto=case when @p8='' then AdsPhoto else @p8 end,ShopStatus=@p9,ShopIdentify=@p10,SecUrl=@p11 where ShopID=@p7",
+                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopAdUrl ?? "", ShopOperatorItem ?? "",
+                ShopID, AdsPhoto ?? "", ShopStatus, ShopIdentify, SecUrl ?? "") > 0;
+        }
+
+        /// <summary>The back office's edit of a shop: every column the shop editor shows.</summary>
+        public bool UpdateShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopOperatorItem,
+            int ShopID, string ShopAddress, int ShopStatus, bool RecommendShop, DateTime LastTimeLogin, string ShopAdUrl, string ShopOwnerName,
+            int ShopClick, DateTime ShopCloseDate, string ShopHelp, int ShopIdentify, DateTime ShopRegDate, string ShopStyle, string ShopTemplate,
+            string ShopURL, bool IsTax, double Tax, int ShopGroupID, int ShopCredit, string Province, string City, string Area)
+        {
+            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,ShopImageUrl=@p4,ShopOperatorItem=@p5,"
+                + "ShopAddress=@p7,ShopStatus=@p8,RecommendShop=@p9,LastTimeLogin=@p10,ShopAdUrl=@p11,ShopOwnerName=@p12,ShopClick=@p13,ShopCloseDate=@p14,"
+                + "ShopHelp=@p15,ShopIdentify=@p16,ShopRegDate=@p17,ShopStyle=@p18,ShopTemplate=@p19,ShopURL=@p20,IsTax=@p21,Tax=@p22,ShopGroupID=@p23,"
+                + "ShopCredit=@p24,Province=@p25,City=@p26,Area=@p27 where ShopID=@p6",
+                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopOperatorItem ?? "", ShopID, ShopAddress ?? "",
+                ShopStatus, RecommendShop, LastTimeLogin, ShopAdUrl ?? "", ShopOwnerName ?? "", ShopClick, ShopCloseDate, ShopHelp ?? "", ShopIdentify,
+                ShopRegDate, ShopStyle ?? "", ShopTemplate ?? "", ShopURL ?? "", IsTax, (decimal)Tax, ShopGroupID, ShopCredit, Province ?? "", City ?? "", Area ?? "") > 0;
         }
     }
 }

@@ -1,0 +1,10 @@
+public partial class Shop_Manage_shop_friend_link
+{
+    protected global::System.Web.UI.WebControls.TextBox TxtU_NickName;
+
+    protected global::System.Web.UI.WebControls.Label LabFriendLinkCount;
+
+    protected global::System.Web.UI.WebControls.CheckBox CheckAllFriendLink;
+
+    protected global::System.Web.UI.WebControls.GridView GVFriendnLink;
+}

@@ -1,0 +1,28 @@
+// Stands in for Alipay's payment gateway (the address in web.config's appSetting AlipayGateway,
+// /AlipayGateway.ashx on this site), to which the site's payment forms send the visitor's browser
+// (MelneNex.Alipay.Service). It takes no money and calls nobody back: it shows the trade it was
+// sent (service, out_trade_no, subject, total_fee, seller_email) as not paid.
+using System.Web;
+
+namespace PaymentStandIn
+{
+    public class AlipayGateway : IHttpHandler
+    {
+        public bool IsReusable { get { return true; } }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            HttpRequest req = context.Request;
+            context.Response.ContentType = "text/html";
+            context.Response.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\" /><title>支付宝（替身）</title></head><body>"
+                + "<h3>支付宝网关（替身）</h3><p id=\"trade\">" + Field(req, "service") + " 交易号 " + Field(req, "out_trade_no")
+                + "：" + Field(req, "subject") + " " + Field(req, "total_fee") + " 元，收款方 " + Field(req, "seller_email")
+                + "</p><p id=\"status\">WAIT_BUYER_PAY 未付款</p></body></html>");
+        }
+
+        static string Field(HttpRequest req, string name)
+        {
+            return HttpUtility.HtmlEncode(req.Params[name] ?? "");
+        }
+    }
+}

@@ -111,7 +111,7 @@ public partial class Member_AddAccount : MelneNex.Web.Shop.Member.Member
         }
 
         TimeNow = System.DateTime.Now;
-        string out_trade_no = TimeNow.ToString("yyyyMMddhhmmss") + MelneNex.Common.Text.MakePassword(2);//商户订单号,不能重复
+        string out_trade_no = OutTradeNo;//商户订单号,不能重复 (the number the HL_PayOnline row keeps)
         string subject = "在线充值";//订单名称
         string body = "在线充值";
         string total_fee = TxtMoney.Text.Trim();//付款金额       

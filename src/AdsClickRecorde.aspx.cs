@@ -44,7 +44,7 @@ public partial class Member_Shop_AdsClickRecorde : Member
        int i = Fetch.GetID("page");
        if (i == 0) { i = 1; }
        int pagesize = GridView1.PageSize;
-       GridView1.DataSource = m_pagehander.GetDataTable("HL_AdsClickRecorde", 1, pagesize, "ID", "Where UserID=" + base.user.UserID, "",conn, null);
+       GridView1.DataSource = m_pagehander.GetDataTable("HL_AdsClickRecorde", i, pagesize, "ID", "Where UserID=" + base.user.UserID, "",conn, null);
        this.AllRecorde.Text = m_pagehander.P_allNum.ToString();
        GridView1.DataBind();
        this.allAdsEP.Text = base.user.UserRes["AdsEP"].ToString();
@@ -75,7 +75,7 @@ public partial class Member_Shop_AdsClickRecorde : Member
                 this.WriteSuccessMsg("系统提示！", "没有要结算的数据。", "");
             }
         }
-        catch (Exception ex)
+        catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException)) // the messages end the request by aborting it
         {
             conn.Rollback();
             WriteErrMsg("", Language.Get("Common/Fail",ex.Message.ToString()), "");

@@ -212,8 +212,8 @@ public partial class Credit_Identify_company : MelneNex.Web.Shop.Member.Member
         string Path = "\\UploadFile\\CompanyLience\\";
         UpLoadFile upfunc = new UpLoadFile();
         // This second list of suffixes is applied by UpLoadFile, on top of the extension check
-        // above.
-        upfunc.Suffix = "gif|jpg|jpeg|bmp";
+        // above (it takes the PNG that check allows).
+        upfunc.Suffix = "gif|jpg|jpeg|bmp|png";
         upfunc.myfile = FileUpload1;
         bool result = upfunc.UpLoad(Path + upFileName);
         if (result)

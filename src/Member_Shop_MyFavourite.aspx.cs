@@ -48,11 +48,11 @@ public partial class Member_Shop_MyFavourite : MelneNex.Web.Shop.Member.Member
                     this.PlaceHolder3.Visible = false;
                     MelneNex.Web.Shop_MyFavourite myfavourite = new MelneNex.Web.Shop_MyFavourite(conn);
                     LabShopCount.Text = myfavourite.GetAllShopCount(UserID).ToString();
-                    LabSCShopCount.Text = myfavourite.GetShopCountByClassID(UserID, int.Parse(DropF_ShopClassID.SelectedValue)).ToString();
                     if (Request["SValue"] != null && Request["SValue"].ToString() != "")
                     {
                         DropF_ShopClassID.SelectedValue = Request["SValue"].ToString();
                     }
+                    LabSCShopCount.Text = myfavourite.GetShopCountByClassID(UserID, int.Parse(DropF_ShopClassID.SelectedValue)).ToString();
                 }
             }
             else
@@ -231,10 +231,11 @@ public partial class Member_Shop_MyFavourite : MelneNex.Web.Shop.Member.Member
             switch (e.CommandName)
             {
                 case "del_product":
+                    // cb_id holds the favourites' F_IDs: their products lose one favourite each
+                    conn.Execute("Update HLShop_Product set FavouriteNum=FavouriteNum-1 where ProductID in(select F_ProductID from HLShop_MyFavourite where F_ID in(" + RecordList + "))");
                     if (myfavourite.DeleteMyFavourite(RecordList))
                     {
                         GridViewProduct.DataBind();
-                        conn.Execute("Update HLShop_Product set FavouriteNum=FavouriteNum-1 where ProductID in(" + RecordList + ")");
                     }
                     break;
                 case "del_shop":

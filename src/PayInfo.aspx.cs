@@ -71,10 +71,10 @@ public partial class Member_Shop__PayInfo : Member
 
             DataRow dr = t.Rows[0];
 
-            pay_name.Value = dr["TypeName"].ToString();
+            pay_name.Value = dr["BussinessCount"].ToString(); // saved from pay_name
             pay_desc.Text = dr["Intro"].ToString();
             alipay_account.Value = dr["PayAccount"].ToString();
-            sh_account.Value = dr["BussinessCount"].ToString();
+            sh_account.Value = dr["YunYingShangID"].ToString(); // saved from sh_account
             pay_fee.Value = dr["Discount"].ToString();
             ChDisable.Checked=Convert.ToBoolean(dr["IsDisabled"]);
 
@@ -97,7 +97,7 @@ public partial class Member_Shop__PayInfo : Member
         string Intro = "";//支付介绍
         int OnlinePay = 0;//是否在线支付 
         TypeName = Request.QueryString["doPost"].ToString();
-        Discount = int.Parse(pay_fee.Value);
+        Discount = decimal.Parse(pay_fee.Value);
         YunYingShangID = sh_account.Value;
         MemberID =base.user.UserID;
         PayAccount = alipay_account.Value;

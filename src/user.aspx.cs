@@ -304,7 +304,7 @@ public partial class Credit_Identify_user : MelneNex.Web.Shop.Member.Member
 
         MelneNex.Web.UpLoadFile MyUpfile = new MelneNex.Web.UpLoadFile();
 
-        MyUpfile.Suffix = "gif|jpg|jpeg|bmp";
+        MyUpfile.Suffix = "gif|jpg|jpeg|bmp|png";
         MyUpfile.myfile = fuIDCardImgBack;
         bool isOk = MyUpfile.UpLoad(UploadDir + FileName);
         if (isOk)
@@ -347,7 +347,7 @@ public partial class Credit_Identify_user : MelneNex.Web.Shop.Member.Member
 
         MelneNex.Web.UpLoadFile MyUpfile = new MelneNex.Web.UpLoadFile();
 
-        MyUpfile.Suffix = "gif|jpg|jpeg|bmp";
+        MyUpfile.Suffix = "gif|jpg|jpeg|bmp|png";
         MyUpfile.myfile = fuIDCardImg;
         bool isOk = MyUpfile.UpLoad(UploadDir + FileName);
         if (isOk)

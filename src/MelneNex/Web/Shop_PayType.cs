@@ -70,10 +70,10 @@ namespace MelneNex.Web
             return Select("TypeID=@p0", TypeID);
         }
 
-        /// <summary>The mall's own way of payment through that gateway (OnlinePay, e.g. "Alipay").</summary>
+        /// <summary>The ways of payment through that gateway (OnlinePay, e.g. "Alipay"), as the payment-method page finds them.</summary>
         public DataTable GetPayTypeByOnlinePay(string OnlinePay)
         {
-            return Select("UserID=0 and OnlinePay=@p0", OnlinePay ?? "");
+            return Select("OnlinePay=@p0", OnlinePay ?? "");
         }
 
         /// <summary>The member's payment fee (paytip, in percent): the mall's PayFee setting.</summary>
@@ -102,12 +102,12 @@ namespace MelneNex.Web
                 MailNotify, IsDisabled, Intro ?? "", PayType, OutlinePay ?? "") > 0;
         }
 
-        /// <summary>Adds the mall's own way of payment through a gateway (TypeName is the gateway, kept as OnlinePay too).</summary>
+        /// <summary>Adds a member's way of payment through a gateway (TypeName is the gateway, kept as OnlinePay too; the member is MemberID and UserID).</summary>
         public bool AddPayType(string TypeName, decimal Discount, string BussinessCount, int MemberID, string PayAccount, string BussinesMD5Key,
             string YunYingShangID, string CompanyName, bool IsDefault, bool IsDisabled, string Intro, int OnlinePay)
         {
             return Execute("insert into HLShop_PayType(TypeName,OnlinePay,Discount,BussinessCount,MemberID,PayAccount,BussinesMD5Key,YunYingShangID,CompanyName,"
-                + "IsDefault,IsDisabled,Intro,PayType,UserID) values(@p0,@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,0)",
+                + "IsDefault,IsDisabled,Intro,PayType,UserID) values(@p0,@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p3)",
                 TypeName ?? "", Discount, BussinessCount ?? "", MemberID, PayAccount ?? "", BussinesMD5Key ?? "", YunYingShangID ?? "", CompanyName ?? "",
                 IsDefault, IsDisabled, Intro ?? "", OnlinePay) > 0;
         }
@@ -122,7 +122,7 @@ namespace MelneNex.Web
                 IsDisabled, Intro ?? "", PayType, TypeID, OutlinePay ?? "") > 0;
         }
 
-        /// <summary>Saves the mall's own way of payment through a gateway.</summary>
+        /// <summary>Saves a way of payment through a gateway (by TypeID).</summary>
         public bool UpdatePayType(string TypeName, decimal Discount, string BussinessCount, int MemberID, string PayAccount, string BussinesMD5Key,
             string YunYingShangID, string CompanyName, bool IsDisabled, string Intro, int OnlinePay, int TypeID)
         {

@@ -90,6 +90,7 @@ public partial class Member_Shop_ReceiveAddress : MelneNex.Web.Shop.Member.Membe
 
                 ButAddress.Visible = false;
                 ButModify.Visible = true;
+                editAddressID.Value = Fetch.GetID("aid").ToString(); // the address the save updates
             }
             else
             {

@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using MelneNex.Web;
 using MelneNex.Web.Admin;
+using MelneNex.Common;
 
 public partial class SeltaRa_Admin_UpdateShop : MelneNex.Web.Admin.Admin
 {

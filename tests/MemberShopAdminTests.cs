@@ -725,6 +725,7 @@ public class BackOfficeRightsTests
     [InlineData("/SeltaRa/Admin_AddPassport.aspx?Action=Add", 6)]
     [InlineData("/SeltaRa/Admin_Group.aspx", 28)]
     [InlineData("/SeltaRa/Admin_ShopGroup.aspx", 17)]
+    [InlineData("/SeltaRa/Admin_UpdateShop.aspx?ShopID=1", 17)]
     [InlineData("/SeltaRa/Admin_ShopUserCheck.aspx", 5)]
     [InlineData("/SeltaRa/Admin_ShopIdentifyUser.aspx?userid=1&type=1", 5)]
     [InlineData("/SeltaRa/Admin_Application.aspx?userid=1&type=2", 5)]
@@ -751,5 +752,45 @@ public class BackOfficeRightsTests
         Assert.DoesNotContain("btnDelete", list.Html);
         Assert.Matches("disabled=\"disabled\"[^>]*id=\"ButDel\"|id=\"ButDel\"[^>]*disabled", list.Html);
         Assert.Contains("没有此操作的权限", M.Message(await admin.PostBackAsync("/SeltaRa/Admin_Card.aspx", new() { ["chk_select"] = "1" }, "ButSell")));
+    }
+}
+
+/// <summary>The back office's shop editor (/SeltaRa/Admin_UpdateShop.aspx).</summary>
+public class ShopEditAdminTests
+{
+    static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACwAAAAAAQABAAACAkQBADs=");
+
+    [Fact]
+    public async Task AdministratorEditsAShop()
+    {
+        var (owner, ownerName) = M.Member();
+        int shop = M.Int("insert into HLShop_Shop(ShopName,ShopOwnerID,ShopOwnerName,Province,City,Area,ShopCloseDate,ShopGroupID) " +
+            "values(@n,@u,@o,'北京市','北京市','东城区','2030-06-30',1) returning ShopID", ("n", M.Name("店")), ("u", owner), ("o", ownerName));
+        Db.Execute("insert into HLShop_Product(ProductName,ShopID) values('甲',@s),('乙',@s)", ("s", shop));
+        var admin = SignedIn.Admin();
+
+        var page = await admin.GetAsync($"/SeltaRa/Admin_UpdateShop.aspx?ShopID={shop}");
+        Assert.Contains("value=\"2030-6-30\"", page.Html);
+        Assert.Contains($"<span id=\"LabUserID\">{owner}</span>", page.Html);
+        Assert.Matches("value=\"2\"[^>]*id=\"TxtShopProductNums\"", page.Html);
+        Assert.Contains("<option selected=\"selected\" value=\"东城区\">", page.Html);
+
+        page = await admin.PostMultipartAsync(page.Html, new()
+        {
+            ["LabShopName"] = "改过的店", ["DropShopStatus"] = "-1", ["DropIdentity"] = "1", ["DrpShopLevel"] = "2", ["CheckRecommendShop"] = "on",
+            ["DrpIsTax"] = "on", ["TxtTax"] = "0.5", ["LabCloseDate"] = "2031-01-01", ["LabShopHelp"] = "帮助",
+        }, "UpdateButton", new() { ["FileUpload1"] = ("logo.gif", Gif) });
+        Assert.Equal("修改成功！", M.Message(page));
+        Assert.Equal("改过的店 -1 1 2 1 1 0.50 2031-01-01 帮助 北京市 东城区", M.Str("select ShopName||' '||ShopStatus||' '||ShopIdentify||' '||ShopGroupID||' '||RecommendShop||' '||IsTax||' '||Tax||' '||" +
+            "to_char(ShopCloseDate,'YYYY-MM-DD')||' '||ShopHelp||' '||Province||' '||Area from HLShop_Shop where ShopID=@s", ("s", shop)));
+        Assert.Matches("^/UpLoadFile/UserShop/.+\\.gif$", M.Str("select ShopImageUrl from HLShop_Shop where ShopID=@s", ("s", shop)));
+        Assert.Equal(1, M.Int("select count(*) from HL_Log where Action='Modify' and Module='Shop' and Content=@c", ("c", $"对象ID：{shop}")));
+    }
+
+    [Fact]
+    public async Task WithoutAShopTheEditorCannotSave()
+    {
+        var page = await SignedIn.Admin().GetAsync("/SeltaRa/Admin_UpdateShop.aspx");
+        Assert.Matches("name=\"UpdateButton\"[^>]*disabled=\"disabled\"", page.Html);
     }
 }

@@ -494,7 +494,7 @@ public class TemplateProjectTests
             Assert.StartsWith("PK", download.Html);
             Assert.DoesNotContain("<html", download.Html);
             using var zip = ZipFile.OpenRead(archive);
-            Assert.Equal(new[] { "Skin/Default/Shop/default.css", "Skin/Default/Special/default.css", "Template/Default/Default.config" },
+            Assert.Equal(new[] { "Skin/Default/Member/default.css", "Skin/Default/Shop/default.css", "Skin/Default/Special/default.css", "Template/Default/Default.config" },
                 zip.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal));
             using var config = new StreamReader(zip.GetEntry("Template/Default/Default.config").Open());
             string text = config.ReadToEnd();

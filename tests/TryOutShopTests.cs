@@ -4,11 +4,9 @@ using Xunit;
 
 /// <summary>Try-outs on the public site: the trial list (/Try/MytestList.aspx), a trial product
 /// (/Try/ShowMytestProduct.aspx), applying (/Try/TryAppliction.aspx); and the seller's edit page
-/// (/Member/Shop_TryProductEdit.aspx). The trial product's page waits on another issue's class (see README).</summary>
+/// (/Member/Shop_TryProductEdit.aspx).</summary>
 public class TryOutShopTests
 {
-    const string WaitsOnShopProduct = "the page waits on the products issue's Shop_Product class (issue 6)";
-
     static readonly string Stamp = TryOutTests.Stamp;
     static int AddTry(int saler, string name, string set = "") => TryOutTests.AddTry(saler, name, set);
     static int Int(string sql) => Convert.ToInt32(Db.Scalar(sql));
@@ -164,7 +162,7 @@ public class TryOutShopTests
         Assert.Equal(500, (await site.GetAsync("/Try/MytestList.aspx?ClassID=abc")).Status);
     }
 
-    [Fact(Skip = WaitsOnShopProduct)]
+    [Fact]
     public async Task VisitorViewsATrialProductWithItsApplicationsAndTheSellersOtherTrials()
     {
         var (_, sellerId, sellerName) = SignedIn.Member();

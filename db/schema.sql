@@ -370,11 +370,15 @@ CREATE TABLE HLShop_Application (
 );
 CREATE INDEX IX_HLShop_Application_UserID ON HLShop_Application (UserID, IdentifyType);
 
+-- Administrator groups. AdminPower (as HL_Admin.Power) is the '|'-separated flags of the back office's
+-- numbered rights, "1|0|1|...": right n is flag n (from 0); Access=1 holds every right. Group 1 is the
+-- sub-site administrators' group (分站管理员), set only through the city-area box.
 CREATE TABLE HL_AdminGroup (
     GroupID serial primary key,
     GroupName varchar(100) not null default '',
     Description varchar(500) default '',
-    AdminPower text not null default ''
+    AdminPower text not null default '',
+    Access smallint not null default 0
 );
 
 CREATE TABLE HL_Admin (
@@ -394,7 +398,10 @@ CREATE TABLE HL_Admin (
     CreateTime timestamp not null default getdate(),
     LastLoginIP varchar(50) default '',
     LastLoginTime timestamp,
-    LoginTimes int not null default 0
+    LoginTimes int not null default 0,
+    Power text not null default '',
+    LoginDate timestamp,
+    LoginIP varchar(50) default ''
 );
 CREATE UNIQUE INDEX IX_HL_Admin_AdminName ON HL_Admin (AdminName);
 
@@ -407,8 +414,22 @@ CREATE TABLE HL_Log (
     Content text,
     Module varchar(100) default '',
     IP varchar(50) default '',
-    CreateTime timestamp not null default getdate()
+    CreateTime timestamp not null default getdate(),
+    Url varchar(500) default '',
+    Domain varchar(200) default '',
+    LogType int not null default 0
 );
+
+-- Fees charged to members; the back office's fee list (Admin_FeeCount) reads them with the member's name.
+CREATE TABLE HLShop_Records (
+    ID serial primary key,
+    UserID int not null default 0,
+    Monery numeric(18,2) not null default 0,
+    Content varchar(500) default '',
+    AddTime timestamp not null default getdate()
+);
+CREATE VIEW HLView_Records AS
+SELECT r.ID, r.UserID, u.UserName, r.Monery, r.Content, r.AddTime FROM HLShop_Records r LEFT JOIN HL_User u ON u.UserID = r.UserID;
 
 -- ---------------------------------------------------------------------------------------------
 -- Products, orders and product specifications

@@ -85,3 +85,13 @@ BEGIN
     CREATE OPERATOR public.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = public.tsql_concat);
   END IF;
 END $$;
+
+-- SQL Server's catalog views sys.tables and sys.columns (object_id, name), over the tables of the dbo
+-- schema; names read as PostgreSQL keeps them (lower case), columns in their order.
+CREATE SCHEMA IF NOT EXISTS sys;
+CREATE OR REPLACE VIEW sys.tables AS
+  SELECT c.oid::int AS object_id, c.relname::varchar AS name FROM pg_class c
+  JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = 'dbo' AND c.relkind = 'r';
+CREATE OR REPLACE VIEW sys.columns AS
+  SELECT a.attrelid::int AS object_id, a.attname::varchar AS name, a.attnum::int AS column_id FROM pg_attribute a
+  WHERE a.attnum > 0 AND NOT a.attisdropped ORDER BY a.attrelid, a.attnum;

@@ -63,7 +63,7 @@ public class AdminSignInTests
     [Fact]
     public async Task AnOrdinaryAdministratorSeesTheRightsOfTheGroups()
     {
-        int group = Convert.ToInt32(Db.Scalar("insert into HL_AdminGroup(GroupName,AdminPower) values(@g,'1,2') returning GroupID", ("g", "组" + Stamp)));
+        int group = Convert.ToInt32(Db.Scalar("insert into HL_AdminGroup(GroupName,AdminPower) values(@g,'0|1|1') returning GroupID", ("g", "组" + Stamp)));
         Db.Execute("insert into HL_Admin(AdminName,Password,GroupIDs) values(@n,@p,@g)",
             ("n", "na" + Stamp), ("p", SignedIn.Md5("pass1234")), ("g", group.ToString()));
 

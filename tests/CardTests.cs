@@ -32,7 +32,7 @@ public class CardTests
     /// <summary>An administrator whose group has the rights 0-200 except those given.</summary>
     internal static Site AdminWithout(params int[] rights)
     {
-        string powers = string.Join(",", Enumerable.Range(0, 201).Except(rights));
+        string powers = SignedIn.Powers(Enumerable.Range(0, 201).Except(rights));
         int group = Convert.ToInt32(Db.Scalar("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", Name("组")), ("p", powers)));
         string name = Name("adm"), pass = SignedIn.Md5("x");
         int id = Convert.ToInt32(Db.Scalar("insert into HL_Admin(AdminName,Password,GroupIDs) values(@n,@p,@g) returning AdminID", ("n", name), ("p", pass), ("g", group.ToString())));

@@ -36,7 +36,7 @@ public static class M
     /// <summary>An administrator whose group has the rights 0-200 except those given.</summary>
     public static Site AdminWithout(params int[] rights)
     {
-        string powers = string.Join(",", Enumerable.Range(0, 201).Except(rights));
+        string powers = SignedIn.Powers(Enumerable.Range(0, 201).Except(rights));
         int group = Int("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", Name("组")), ("p", powers));
         string pass = SignedIn.Md5("x");
         int id = Int("insert into HL_Admin(AdminName,Password,GroupIDs) values(@n,@p,@g) returning AdminID", ("n", Name("adm")), ("p", pass), ("g", group.ToString()));

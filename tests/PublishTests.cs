@@ -557,7 +557,7 @@ public class PublishingRightsTests
     static Site Admin(string powers)
     {
         string name = "a" + Publish.Stamp(), pass = SignedIn.Md5("pass1234");
-        int group = Publish.Int("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", name), ("p", powers));
+        int group = Publish.Int("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", name), ("p", SignedIn.Powers(powers)));
         int id = Publish.Int("insert into HL_Admin(AdminName,Password,GroupIDs,IsSuperAdmin,IsLocked) values(@n,@p,@g,0,0) returning AdminID", ("n", name), ("p", pass), ("g", group.ToString()));
         var site = new Site();
         site.Cookies.Add(new Uri(Site.Url), new Cookie("Melnenex_AdminID", id.ToString(), "/"));

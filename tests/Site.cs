@@ -148,6 +148,16 @@ public static class SignedIn
 {
     public static string Md5(string s) => Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
 
+    /// <summary>Back-office rights as HL_AdminGroup.AdminPower keeps them: '|'-separated flags of rights 0-200, right n being flag n.</summary>
+    public static string Powers(IEnumerable<int> rights)
+    {
+        var set = rights.ToHashSet();
+        return string.Join("|", Enumerable.Range(0, 201).Select(n => set.Contains(n) ? "1" : "0"));
+    }
+
+    /// <summary>The flags of the rights in a comma list ("12,14").</summary>
+    public static string Powers(string rights) => Powers(rights.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse));
+
     /// <summary>A new member (HL_User row, group 1 unless given) signed in on a new Site; its UserID comes back too.</summary>
     public static (Site site, int userId, string name) Member(int groupId = 1)
     {

@@ -632,7 +632,7 @@ public class SiteShapeRightsTests
     static Site AdminWith(string powers)
     {
         string name = "a" + Publish.Stamp(), pass = SignedIn.Md5("pass1234");
-        int group = Publish.Int("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", "组" + name), ("p", powers));
+        int group = Publish.Int("insert into HL_AdminGroup(GroupName,AdminPower) values(@n,@p) returning GroupID", ("n", "组" + name), ("p", SignedIn.Powers(powers)));
         int id = Publish.Int("insert into HL_Admin(AdminName,Password,GroupIDs) values(@n,@p,@g) returning AdminID", ("n", name), ("p", pass), ("g", group.ToString()));
         var site = new Site();
         site.Cookies.Add(new Uri(Site.Url), new Cookie("Melnenex_AdminID", id.ToString(), "/"));

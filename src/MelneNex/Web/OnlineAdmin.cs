@@ -7,8 +7,10 @@ namespace MelneNex.Web
 {
     /// <summary>
     /// The administrator behind the request (HL_Admin), signed in through the cookies
-    /// Melnenex_AdminID and Melnenex_AdminPassword (the password's MD5). The rights are the numbers
-    /// in the comma-separated AdminPower of the administrator's groups (HL_AdminGroup).
+    /// Melnenex_AdminID and Melnenex_AdminPassword (the password as stored: AdminBll.CreatePassWord of
+    /// the password and the account's RandCode). The rights are those of the account's own Power and
+    /// Access and those of its groups (HL_AdminGroup.AdminPower and Access), kept as AddAdmin.aspx.cs
+    /// saves them: '|'-separated flags "1|0|1...", right n being flag n (from 0); Access 1 holds them all.
     /// </summary>
     public class OnlineAdmin
     {
@@ -52,7 +54,7 @@ namespace MelneNex.Web
             Conn conn = new Conn();
             DataTable dt = conn.GetDataTable("select * from HL_Admin where AdminName=@AdminName",
                 conn.CreateParameter("@AdminName", DbType.String, name));
-            string md5 = Text.Md5(password);
+            string md5 = dt.Rows.Count == 0 ? "" : new AdminBll(conn).CreatePassWord(password, StaticFun.IsNull(dt.Rows[0]["RandCode"]));
             if (dt.Rows.Count == 0 || StaticFun.IsNull(dt.Rows[0]["Password"]) != md5 || StaticFun.IsNull(dt.Rows[0]["IsLocked"]) == "1")
             {
                 ErrMsg = Language.Get("PassPort/LoginErr");
@@ -94,15 +96,20 @@ namespace MelneNex.Web
                 new Conn().CreateParameter("@GroupIDs", DbType.String, StaticFun.IsNull(row["GroupIDs"])));
         }
 
-        /// <summary>A super administrator has every right; others the rights of their groups.</summary>
+        /// <summary>A super administrator has every right; others their own and those of their groups.</summary>
         public bool CheckAdminPower(int power)
         {
             if (!CheckAdminLogin()) return false;
-            if (CheckSuperAdmin()) return true;
+            if (CheckSuperAdmin() || HasPower(row["Power"], row["Access"], power)) return true;
             foreach (DataRow g in Groups().Rows)
-                foreach (string p in StaticFun.IsNull(g["AdminPower"]).Split(','))
-                    if (p.Trim() == power.ToString()) return true;
+                if (HasPower(g["AdminPower"], g["Access"], power)) return true;
             return false;
+        }
+
+        private static bool HasPower(object flags, object access, int power)
+        {
+            string[] p = StaticFun.IsNull(flags).Split('|');
+            return StaticFun.IsNull(access) == "1" || (power >= 0 && power < p.Length && p[power].Trim() == "1");
         }
 
         public string GetAdminGroupName()

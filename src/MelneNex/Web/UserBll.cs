@@ -230,5 +230,12 @@ namespace MelneNex.Web
                         head += "&" + HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(ctx.Request.QueryString[key]);
             return paging.Links(head, "会员", "位", summary);
         }
+
+        /// <summary>The members of the groups of the comma list of GroupIDs (none when it holds no number).</summary>
+        public DataTable GetUserByGroupID(string groupIDs)
+        {
+            string ids = Text.CheckNumList(groupIDs);
+            return Use(c => c.GetDataTable("select * from HL_User where GroupID in (" + (ids == "" ? "0" : ids) + ") order by UserID"));
+        }
     }
 }

@@ -26,13 +26,14 @@ namespace MelneNex.Data.Bll
         private const string Columns = "FieldID,TableName,FieldName,Title,FieldText,FieldValue";
 
         /// <summary>
-        /// The entries of that table's column, in the order they were made; Tables[0] has the
+        /// The entries of that table's column (names in any case, as SQL Server compares them), in the
+        /// order they were made; Tables[0] has the
         /// columns FieldID, TableName, FieldName, Title, FieldText, FieldValue.
         /// </summary>
         public DataSet GetDataByTable_Field(string tableName, string fieldName)
         {
             using (Conn conn = new Conn())
-                return conn.GetDataSet("select " + Columns + " from HL_Dictionary where TableName=@TableName and FieldName=@FieldName order by FieldID asc",
+                return conn.GetDataSet("select " + Columns + " from HL_Dictionary where lower(TableName)=lower(@TableName) and lower(FieldName)=lower(@FieldName) order by FieldID asc",
                     conn.CreateParameter("@TableName", DbType.String, tableName ?? ""),
                     conn.CreateParameter("@FieldName", DbType.String, fieldName ?? ""));
         }

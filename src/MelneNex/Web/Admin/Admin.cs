@@ -40,5 +40,10 @@ namespace MelneNex.Web.Admin
             text = System.Web.HttpUtility.HtmlDecode(text.Replace("&nbsp;", " "));
             return System.Text.RegularExpressions.Regex.Replace(text, @"\s+", " ").Trim();
         }
+
+        public string HTMLEncode(string text)
+        {
+            return System.Web.HttpUtility.HtmlEncode(text ?? "");
+        }
     }
 }

@@ -241,7 +241,6 @@ public partial class SeltaRa_Admin_CheckFile : MelneNex.Web.Admin.Admin
         if (!fi.Exists) {
             WriteErrMsg("", "校验原文件不存在或已经被删除!", "");
         }
-        FileStream fs = new FileStream(sExtension, FileMode.Open, FileAccess.Read, FileShare.Read);
         using (StreamReader sr = new StreamReader(sExtension, Encoding.UTF8))
         {
             string line = "";

@@ -76,11 +76,13 @@ public partial class Admin_Admin_Dictionary : Admin
                 pnlManage.Visible = false;
                 pnlAddOrEditInfo.Visible = true;
                 lblAddOrEditTitle.Text = "添加字典表信息";
+                BindTableName();
                 break;
             case "editinfo":
                 pnlManage.Visible = false;
                 pnlAddOrEditInfo.Visible = true;
                 lblAddOrEditTitle.Text = "修改字典表信息";
+                BindTableName();
                 InitPage();
                 break;
             default:

@@ -61,9 +61,10 @@ public partial class SeltaRa_Admin_InterfaceManage : MelneNex.Web.Admin.Admin
             e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=c;");
         }
 
-        if (e.Row.RowType != DataControlRowType.Header && e.Row.RowType != DataControlRowType.Pager)
+        // Each data row as it is bound (Mono's GridView fills GridView1.Rows only after binding).
+        if (e.Row.RowType == DataControlRowType.DataRow)
         {
-            foreach (GridViewRow row in GridView1.Rows)
+            GridViewRow row = e.Row;
             {
                 Panel p = (Panel)row.FindControl("SetupSpan");
                 LinkButton LKCancel = (LinkButton)row.FindControl("btnDelete");

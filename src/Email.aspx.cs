@@ -142,7 +142,7 @@ public partial class SeltaRa_Admin_Email : Admin
         {
              WriteErrMsg("",Language.GetAdminMsg("SendEmail/SendNameTypeErr"),"");
         }
-        if (SendNameType == "email" && mailfromaddress == "")
+        if (SendNameType == "email" && SendEmail == "")
         {
              WriteErrMsg("",Language.GetAdminMsg("SendEmail/SendNameTypeErr"),"");
         }

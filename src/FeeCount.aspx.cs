@@ -27,9 +27,8 @@ public partial class SeltaRa_Admin_FeeCount : Admin
 		this.gvView.DataSource=ppg.GetDataTable("HLView_Records",page,12,"Id"," WHERE UserName LIKE'%"+userName+"%'","",this.conn);
 		this.gvView.DataBind();
 		
-		// With no matching rows SUM returns NULL, so the result depends on what GetScalar returns
-		// for it.
-		this.lbCount.Text = this.conn.GetScalar("SELECT sum(Monery) FROM HLView_Records WHERE UserName LIKE'%"+userName+"%'").ToString();
+		// With no matching rows SUM returns NULL, which GetScalar gives as null: the total is then empty.
+		this.lbCount.Text = Convert.ToString(this.conn.GetScalar("SELECT sum(Monery) FROM HLView_Records WHERE UserName LIKE'%"+userName+"%'"));
 		this.PagePanel.Text = ppg.ShowPagePanel();
     }
 

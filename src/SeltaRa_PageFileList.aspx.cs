@@ -27,8 +27,8 @@ public partial class SeltaRa_Admin_PageFileList : MelneNex.Web.Admin.Admin
             }
 
         bojText = Request["obj"];
-        BingFile(Request["path"]);
         style = Request["style"];
+        BingFile(Request["path"]);
         FileList.Attributes.Add("onchange", "infiler(this.value)");
 
 
@@ -53,7 +53,7 @@ public partial class SeltaRa_Admin_PageFileList : MelneNex.Web.Admin.Admin
             WriteErrMsg("", Language.GetAdminMsg("Template/ProjPathErr"), "");
         }
         string rootpath = Fetch.GetTruePath(TemplateDir);
-        string pagepath = rootpath + path;
+        string pagepath = rootpath + (path ?? "").Replace('\\', '/');
         DirectoryInfo dire;
         bool inRoot = false;
 

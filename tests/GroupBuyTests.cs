@@ -4,7 +4,6 @@ using Xunit;
 
 /// <summary>Group buys: today's group buy (/Tuan/Index.aspx), the running and past lists (/Tuan/Tuanlist.aspx)
 /// and the fixed-price, seckill and group-buy goods (/Tuan/Default.aspx).</summary>
-[Collection("SiteCityArea")]   // the lists count the whole site's group buys: no other test adds some meanwhile
 public class GroupBuyTests
 {
     internal static readonly string Stamp = DateTime.Now.Ticks.ToString()[^8..];

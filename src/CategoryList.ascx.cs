@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Data;
+using MelneNex.Web;
 /// <summary>
 ///类别清单
 /// </summary>

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using MelneNex.Common;
 using MelneNex.Web.Shop;
-using MelneNex.Web.Shop_Member;
 
 public partial class UserControls_ClassList : System.Web.UI.UserControl
 {

@@ -47,6 +47,6 @@ public partial class Shop_UserControls_ClassMapPath : System.Web.UI.UserControl
     }
     public string myReplace(string classid, string tag)
     {
-        return _Href;
+        return (_Href ?? "").Replace(tag, classid);
     }
 }

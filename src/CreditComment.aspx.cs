@@ -346,7 +346,7 @@ public partial class Member_Credit : MelneNex.Web.Shop.Shop
         int status = 0;//判断是否已评价
          
         string rblCmtType = StaticFun.GetRBLValue(RBLCommentType);
-        if ((rblCmtType == "txt" || rblCmtType == "picture") && txtCommentBox.Text.Length > 250)
+        if ((rblCmtType == "txt" ? txtCommentBox.Text : rblCmtType == "picture" ? txtCommentPicture.Text : "").Length > 250)
         {
             ClientScript.RegisterClientScriptBlock(typeof(System.Web.UI.Page), "", "<script>alert('评价内容已超过250字！')</script>");
             return;

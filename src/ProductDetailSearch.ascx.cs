@@ -98,6 +98,6 @@ public partial class Shop_UserControls_ProductDetailSearch : System.Web.UI.UserC
         string tmpstr=this.Page.Request.Url.ToString().ToLower();
         Response.Redirect("ProductList.aspx?stanprice=" + cstandprice + "&auction=" + cauction + "&teambuy=" + cteambuy + "&isnew=" + cnew  + "&secondhand=" + csecondhand
 
-        + "&startprice=" + cstartprice + "&endprice=" + cendprice + "&title=" + ckeyword + "&place=" + caddress + "&parentid=" + ClassID);
+        + "&startprice=" + cstartprice + "&endprice=" + cendprice + "&title=" + ckeyword + "&place=" + caddress + "&parentid=" + ClassID + "&productname=" + ckeyword + "&sellprice=" + cstartprice + "|" + cendprice + "&city=" + caddress + "&classid=" + ClassID);
     }
 }

@@ -65,7 +65,7 @@ public partial class AjaxPage_Reviews : System.Web.UI.Page
         if (method == null || method.Length < 1) return;
 
         //读取评论文件
-        string filePath = Server.MapPath("../..") + "/App_Data/ReviewForVedio.xml";
+        string filePath = Server.MapPath("~") + "/App_Data/ReviewForVedio.xml";
 
         if (!System.IO.File.Exists(filePath))
         {
@@ -135,7 +135,7 @@ public partial class AjaxPage_Reviews : System.Web.UI.Page
                 item.Attributes.Append(attr);
 
                 attr = document.CreateAttribute("date");
-                attr.Value = DateTime.Now.ToString("yyyy/M/dd hh:mm:ss");
+                attr.Value = DateTime.Now.ToString("yyyy/M/dd HH:mm:ss");
                 item.Attributes.Append(attr);
 
                 attr = document.CreateAttribute("content");

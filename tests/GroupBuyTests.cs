@@ -4,6 +4,7 @@ using Xunit;
 
 /// <summary>Group buys: today's group buy (/Tuan/Index.aspx), the running and past lists (/Tuan/Tuanlist.aspx)
 /// and the fixed-price, seckill and group-buy goods (/Tuan/Default.aspx).</summary>
+[Collection("GroupBuys")]   // the buying tests add running group buys too; the lists here count them
 public class GroupBuyTests
 {
     internal static readonly string Stamp = DateTime.Now.Ticks.ToString()[^8..];

@@ -57,6 +57,7 @@ public static class Goods
 }
 
 /// <summary>The product page (/ShowProduct.aspx) and the product list (/ProductList.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class ProductPageTests
 {
     [Fact]
@@ -280,6 +281,7 @@ public class CartTests
 }
 
 /// <summary>Buying one product (/Buy.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class BuyTests
 {
     /// <summary>The buy page for the product as the member reaches it from the product page, with the province chosen (its cities then load).</summary>
@@ -535,6 +537,7 @@ public class DeliveryChoiceTests
 }
 
 /// <summary>Comparing favourite products (/ProductCompare.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class CompareTests
 {
     [Fact]
@@ -566,5 +569,167 @@ public class CompareTests
         Assert.Equal("请先选择比较的商品！", (await site.GetAsync("/ProductCompare.aspx")).Html);
         Assert.Contains("无比较商品", (await site.GetAsync("/ProductCompare.aspx?cb_id=1;drop")).Html);
         Assert.Contains("无比较商品", (await site.GetAsync("/ProductCompare.aspx?cb_id=999999")).Html);
+    }
+}
+
+/// <summary>The category pages (/Categorylist.aspx, /ShopClass.aspx) and the product boxes and controls they and the product pages show.</summary>
+public class CategoryAndControlTests
+{
+    [Fact]
+    public async Task AllClassesPageShowsTheClassMenusAndTheProductBoxes()
+    {
+        var seller = Goods.Seller();
+        string hot = Goods.Unique("热门"), fresh = Goods.Unique("新品"), sold = Goods.Unique("热卖");
+        int hotId = Goods.Product(seller, hot, 66, set: "IsHot=1,Hits=999999");
+        Goods.Product(seller, fresh, 12, set: "Sel=1,Audited=1,ModTime=getdate()");
+        Goods.Product(seller, sold, 8, set: "HotShow=1,Audited=1,BuyTimes=999999,ProductSmallImageUrl=''");
+
+        var page = await new Site().GetAsync("/CategoryList.aspx");   // the code's spelling reaches /Categorylist.aspx
+
+        Assert.Contains("<div class='CategoryListTitle'><a href='/ProductList.aspx?ClassID=1'>服装服饰</a></div>", page.Html);
+        Assert.Contains("<li><a href='/ProductList.aspx?ClassID=2'>女装</a></li>", page.Html);
+        Assert.Contains("<a href=\"/ProductList.aspx?classid=1\">服装服饰</a>", page.Html);   // the class map and the class list
+        Assert.Contains($"ShowProduct.aspx?ProductID={hotId}\" target=\"_self\"  title=\"{hot}\"><img src=\"/Images/nopicture.gif\" /></a></b><p><span class=\"span_title\">", page.Html);
+        Assert.Contains("<span class=\"span_ProductPrice\">￥66.00元</span>", page.Html);
+        Assert.Contains(fresh + "</a> ￥12.00", page.Html);
+        Assert.Matches("src=\"UploadFile/nopic.jpg\"[^>]*alt=\"暂无图片\"[^>]*/></a>\\s*<a href=\"/ShowProduct.aspx\\?ProductID=\\d+\">" + sold, page.Html);
+    }
+
+    [Fact]
+    public async Task ShopClassPageListsTheRootClassesWithTheirShopLinks()
+    {
+        var page = await new Site().GetAsync("/ShopClass.aspx");
+        Assert.Contains("<li><a href='Search_Shop.aspx?classID=1' target='_blank'>服装服饰/</a></li>", page.Html);
+        Assert.Contains("<a href=\"/Categorylist.aspx\">所有分类</a>", page.Html);   // the ShopIndex template
+        Assert.Contains("<div class='CategoryListTitle'><a href='/ProductList.aspx?ClassID=", page.Html);   // the top-menu classes
+    }
+
+    [Fact]
+    public async Task ProductPageShowsTheReviewsAndTheSellersEliteGoods()
+    {
+        var seller = Goods.Seller();
+        string elite = Goods.Unique("推荐");
+        int id = Goods.Product(seller, Goods.Unique("评"), 10);
+        int eliteId = Goods.Product(seller, elite, 20, set: "IsElite=1");
+        Db.Execute("insert into HLShop_Comment(UserName,ProductID,ShopID,Level,Content) values('评论人',@p,@s,4,'包装很好')", ("p", id), ("s", seller.shopId));
+
+        var page = await new Site().GetAsync("/ShowProduct.aspx?productid=" + id);
+
+        Assert.Contains("<span class=\"who\">评论人</span> <span class=\"level\">等级4</span>", page.Html);
+        Assert.Contains("包装很好", page.Html);
+        Assert.Contains($"<em>20.00</em><a href='Auction.aspx?ProductID={eliteId}' title='{elite}'>{elite}</a>", page.Html);
+    }
+
+    [Fact]
+    public async Task HeaderAndDetailSearchesGoToTheProductList()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("搜"), 10);
+        var site = new Site();
+        var byName = await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, Goods.Fields(("txtProductName1", "鞋")), "btnSearchService");
+        Assert.Equal("/ProductList.aspx?productname=鞋", Uri.UnescapeDataString(byName.Url.PathAndQuery));
+        var shops = await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, null, "btnSearchShop");   // the placeholder text counts as empty
+        Assert.Equal("/Search_Shop.aspx?ShopName=", Uri.UnescapeDataString(shops.Url.PathAndQuery));
+
+        var search = await site.PostBackAsync("/ProductList.aspx", Goods.Fields(("KeyWord", "帽"), ("startprice", "5"), ("endprice", "50"), ("s_auction", "on")), "Button1");
+        string query = Uri.UnescapeDataString(search.Url.Query);
+        Assert.Contains("productname=帽&sellprice=5|50", query);
+        Assert.Contains("auction=1", query);
+        var bad = await site.PostBackAsync("/ProductList.aspx", Goods.Fields(("startprice", "abc")), "Button1");
+        Assert.EndsWith("/ProductList.aspx", bad.Url.ToString());   // a price that is no number is logged and nothing happens
+    }
+
+    [Fact]
+    public async Task VideoReviewsAreAddedFirstAndListedTenAPage()
+    {
+        var site = new Site();
+        string video = Goods.Unique("v");
+        async Task<string> Post(params (string, string)[] form) =>
+            await (await site.Http.PostAsync("AjaxPage/Reviews.aspx", new FormUrlEncodedContent(form.Select(f => new KeyValuePair<string, string>(f.Item1, f.Item2))))).Content.ReadAsStringAsync();
+
+        Assert.Equal("success", (await Post(("Method", "add"), ("Id", video), ("Content", "第一条"))).Trim());
+        for (int i = 2; i <= 11; i++) await Post(("Method", "add"), ("Id", video), ("Content", "第" + i + "条"));
+        Assert.Equal("不存在此视频", (await Post(("Method", "add"), ("Id", ""), ("Content", "x"))).Trim());
+        Assert.Equal("", (await Post(("Id", video))).Trim());
+
+        string first = await Post(("Method", "list"), ("Id", video), ("PageIndex", "0"));
+        Assert.Contains("<reviews count=\"11\" filter=\"2\" page=\"0\">", first);
+        Assert.Matches("^<reviews[^>]*><review ip=\"[^\"]+\" date=\"[^\"]+\">第11条</review>", first.Trim());
+        Assert.Equal(10, Regex.Matches(first, "<review ").Count);
+        Assert.Contains(">第一条</review>", await Post(("Method", "list"), ("Id", video), ("PageIndex", "1")));
+    }
+}
+
+/// <summary>Rating after a finished order (/Member/CreditComment.aspx).</summary>
+public class CreditCommentTests
+{
+    static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
+
+    [Fact]
+    public async Task BuyerRatesTheSellerOnceAfterAFinishedOrder()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("评价货"), 10);
+        var (site, uid, name) = SignedIn.Member();
+        string num = Goods.Order(uid, name, seller, id);
+        string path = $"/Member/CreditComment.aspx?OrderFormNum={num}&IsBuySaler=0";
+
+        var page = await site.GetAsync(path);
+        Assert.Contains("被评价的卖家:<span id=\"lbWho\">" + seller.name + "</span>", page.Html);
+        var done = await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk"), ("txtCommentBox", "发货快")), "butOK");
+
+        Assert.Equal("评价成功！", Goods.Message(done));
+        Assert.Contains("href=\"Shop_myRate.aspx\"", done.Html);
+        Assert.Equal(1, Goods.Count("select count(*) from HLMall_Credit where OrderFormNum=@n and ValuerID=@u and ValuerName=@v and ByValuerID=@s and JustSBCredit=0 " +
+            "and JustValuerCredit=1 and CreditScore=1 and Comment='发货快' and commentType='txt'", ("n", num), ("u", uid), ("v", name), ("s", seller.userId)));
+        var again = await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk")), "butOK");
+        Assert.Contains("你已评价，不需再评价！", Goods.Alerts(again));
+        Assert.Equal(1, Goods.Count("select count(*) from HLMall_Credit where OrderFormNum=@n", ("n", num)));
+    }
+
+    [Fact]
+    public async Task ARatingNeedsAFinishedOrderALevelAndAReasonForLessThanGood()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("评"), 10);
+        var (site, uid, name) = SignedIn.Member();
+        Assert.Equal("你没有权限进去评价！", Goods.Message(await site.GetAsync("/Member/CreditComment.aspx?OrderFormNum=" + Goods.Order(uid, name, seller, id))));
+        Assert.Equal("该订单未完成,还不能评价！", Goods.Message(await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={Goods.Order(uid, name, seller, id, 1)}&IsBuySaler=0")));
+
+        var page = await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={Goods.Order(uid, name, seller, id)}&IsBuySaler=0");
+        Assert.Contains("请选择评价等级！", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("txtCommentBox", "")), "butOK")));
+        Assert.Contains("你给对方中评，需要说明理由！", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("score", "Radionormal"), ("txtCommentBox", "")), "butOK")));
+        Assert.Contains("评价内容已超过250字！", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("score", "Radiobad"), ("txtCommentBox", new string('差', 251))), "butOK")));
+        var noPicture = await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk"), ("RBLCommentType", "picture"), ("txtCommentPicture", new string('图', 251))), "butOK");
+        Assert.Contains("评价内容已超过250字！", Goods.Alerts(noPicture));
+        Assert.Contains("请选择一张图片上传。", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk"), ("RBLCommentType", "picture")), "butOK")));
+        Assert.Equal(0, Goods.Count("select count(*) from HLMall_Credit where ValuerID=@u", ("u", uid)));
+    }
+
+    [Fact]
+    public async Task SellerRatesTheBuyerWithAPictureAndEditsItAfterwards()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("图评"), 10);
+        var (buyerSite, buyer, buyerName) = SignedIn.Member();
+        string num = Goods.Order(buyer, buyerName, seller, id);
+        var site = new Site();
+        site.Cookies.Add(new Uri(Site.Url), new System.Net.Cookie("Melnenex_UserID", seller.userId.ToString(), "/"));
+        site.Cookies.Add(new Uri(Site.Url), new System.Net.Cookie("Melnenex_Password", "x", "/"));
+        var page = await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={num}&IsBuySaler=1");
+        Assert.Contains("被评价的买家:<span id=\"lbWho\">" + buyerName + "</span>", page.Html);
+
+        var done = await site.PostMultipartAsync(page.Html, Goods.Fields(("score", "Radionormal"), ("RBLCommentType", "picture"), ("txtCommentPicture", "包装破了"), ("CheckNotName", "on")),
+            "butOK", new() { ["FileUpload1"] = ("box.gif", Gif) });
+        Assert.Equal("评价成功！", Goods.Message(done));
+        var row = Db.Scalar("select CreditID||'|'||commentTypeURL from HLMall_Credit where OrderFormNum=@n and ValuerID=@s and ByValuerID=@b and JustSBCredit=1 and CreditScore=0 and ValuerName=''",
+            ("n", num), ("s", seller.userId), ("b", buyer)).ToString().Split('|', 2);
+        Assert.Matches("^picture#\\d+\\.gif\\$pictureText#包装破了$", row[1]);
+
+        var edit = await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={num}&IsBuySaler=1&Action=editinfo&CreditInfoID={row[0]}");
+        Assert.Contains("id=\"Radionormal\" type=\"radio\" name=\"score\" disabled=\"disabled\" value=\"Radionormal\"", edit.Html);
+        var saved = await site.PostBackAsync(edit.Html, Goods.Fields(("RBLCommentType", "txt"), ("txtCommentBox", "其实还好")), "butOK");
+        Assert.Equal("评价信息修改成功！", Goods.Message(saved));
+        Assert.Equal(1, Goods.Count("select count(*) from HLMall_Credit where CreditID=@c and CreditScore=1 and Comment='其实还好' and commentType='txt'", ("c", int.Parse(row[0]))));
     }
 }

@@ -1,6 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="ProductList" %>
 <%@ Register TagPrefix="uc" TagName="head" Src="~/UserControls/head.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Foot" Src="~/UserControls/CMYP_Foot.ascx" %>
+<%@ Register TagPrefix="uc" TagName="DetailSearch" Src="~/Shop/UserControls/ProductDetailSearch.ascx" %>
+<%@ Register TagPrefix="uc" TagName="TextFormat" Src="~/UserControls/ProductTextFormat.ascx" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">
@@ -14,6 +16,7 @@
         <asp:Repeater ID="ClassMapPath" runat="server"><ItemTemplate> &gt; <a href="ProductList.aspx?classid=<%# Eval("ClassID") %>"><%# Server.HtmlEncode(Eval("ClassName").ToString()) %></a></ItemTemplate></asp:Repeater>
         <b class="current"><asp:Literal ID="Literal1" runat="server" /></b> <asp:Literal ID="ltrCity" runat="server" /></div>
     <ul class="child-class"><asp:Repeater ID="rpChildCategory" runat="server"><ItemTemplate><li><a href="ProductList.aspx?classid=<%# Eval("ClassID") %>"><%# Server.HtmlEncode(Eval("ClassName").ToString()) %></a></li></ItemTemplate></asp:Repeater></ul>
+    <uc:DetailSearch ID="DetailSearch1" runat="server" />
     <div class="labels"><asp:Literal ID="ltrLables" runat="server" /></div>
     <div class="filter">
         <asp:LinkButton ID="MostPrice" runat="server" Text="0-8元" OnClick="MostPrice_Click" />
@@ -43,7 +46,7 @@
         <asp:DataList ID="DataList1" runat="server" RepeatColumns="4" RepeatDirection="Horizontal">
             <ItemTemplate><div class="item"><a href="ShowProduct.aspx?ProductID=<%# Eval("ProductID") %>"><img src="<%# Eval("ImgPath1") %>" alt="" /></a>
                 <p><a href="ShowProduct.aspx?ProductID=<%# Eval("ProductID") %>"><%# Server.HtmlEncode(Eval("ProductName").ToString()) %></a></p>
-                <p class="price">￥<%# Eval("StandPrice") %></p><p>销量<%# Eval("SaleCount") %> 评价<%# Eval("AllCommentCount") %></p>
+                <p class="price">￥<%# Eval("StandPrice") %></p><uc:TextFormat ID="QQ" runat="server" Text="OICQ" Value='<%# Eval("OICQ") %>' /><uc:TextFormat ID="WW" runat="server" Text="Taobaowangwang" Value='<%# Eval("Taobaowangwang") %>' /><p>销量<%# Eval("SaleCount") %> 评价<%# Eval("AllCommentCount") %></p>
                 <asp:HiddenField ID="hfNeedPresentExp" runat="server" Value='<%# Eval("NeedPresentExp") %>' /><asp:Literal ID="ltrNeedPresentExp" runat="server" /></div></ItemTemplate>
         </asp:DataList>
     </div>

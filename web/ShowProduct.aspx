@@ -1,5 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="ShowProduct" %>
-<%@ Register TagPrefix="uc" TagName="head" Src="~/UserControls/head.ascx" %>
+<%@ Register TagPrefix="uc" TagName="DetailTop" Src="~/UserControls/2012/ProductDetailTopUC.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ShowEvaluation" Src="~/UserControls/ShowEvaluation.ascx" %>
+<%@ Register TagPrefix="uc" TagName="SalerRecommend" Src="~/Shop/UserControls/SalerRecommendProduct.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Foot" Src="~/UserControls/CMYP_Foot.ascx" %>
 <!DOCTYPE html>
 <html>
@@ -10,7 +12,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-    <uc:head ID="head1" runat="server" />
+    <uc:DetailTop ID="DetailTop1" runat="server" />
     <asp:Panel ID="pnlTopOld" runat="server" CssClass="shop-top"><%= HttpUtility.HtmlEncode(ShopName) %></asp:Panel>
     <asp:Panel ID="pnlTopNew" runat="server" CssClass="shop-top" Visible="false">
         <img src="<%= GetShopImg(ShopImageUrl) %>" alt="" /> <%= HttpUtility.HtmlEncode(ShopName) %> <%= ProvinceAndCity %>
@@ -58,6 +60,8 @@
         <ul class="shop-class"><asp:Repeater ID="DataClassList" runat="server"><ItemTemplate><li><%# Server.HtmlEncode(Eval("ShopProductClassName").ToString()) %></li></ItemTemplate></asp:Repeater></ul>
         <h3>销售排行</h3>
         <ul class="top-sale"><asp:Repeater ID="Repeater1" runat="server"><ItemTemplate><li><a href="ShowProduct.aspx?ProductID=<%# Eval("ProductID") %>"><%# Server.HtmlEncode(Eval("ProductName").ToString()) %></a> 售出<%# Eval("BuyTimes") %></li></ItemTemplate></asp:Repeater></ul>
+        <h3>店长推荐</h3>
+        <% SalerRecommend1.SalerID = SalerID; %><uc:SalerRecommend ID="SalerRecommend1" runat="server" />
         <h3>卖家推荐</h3>
         <ul class="recommend"><asp:Repeater ID="Repeater2" runat="server"><ItemTemplate><li><a href="ShowProduct.aspx?ProductID=<%# Eval("ProductID") %>"><%# Server.HtmlEncode(Eval("ProductName").ToString()) %></a> ￥<%# Eval("StandPrice") %></li></ItemTemplate></asp:Repeater></ul>
     </div>
@@ -80,6 +84,8 @@
         </asp:Repeater>
         <p class="pages"><a id="FirstLink" runat="server">首页</a> <a id="LastLink" runat="server">上一页</a>
             <span id="currentPage" runat="server">1</span> <a id="NextLink" runat="server">下一页</a> <a id="EndLink" runat="server">尾页</a></p>
+        <h3>商品点评</h3>
+        <uc:ShowEvaluation ID="ShowEvaluation1" runat="server" />
         <h3>成交记录</h3>
         <asp:Repeater ID="rptBuyRecord" runat="server">
             <ItemTemplate><div class="buyrecord"><%# Server.HtmlEncode(Eval("BuyerName").ToString()) %> <%# Eval("Quantity") %> <%# Eval("InputTime") %></div></ItemTemplate>

@@ -45,6 +45,12 @@ namespace MelneNex.Web
         private DataRow group;
         private bool checkedLogin, loggedIn;
 
+        /// <summary>Reads the member named by the request's sign-in cookies, so that all his fields are there from the start.</summary>
+        public OnlineUser()
+        {
+            if (HttpContext.Current != null) CheckUserLogin();
+        }
+
         private static HttpCookieCollection RequestCookies
         {
             get { return HttpContext.Current.Request.Cookies; }

@@ -1,0 +1,4 @@
+public partial class controls_shop_ShopHot
+{
+    protected global::System.Web.UI.WebControls.Repeater RepeaterHotPic;
+}

@@ -547,7 +547,7 @@ public class CompareTests
         int bank = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,Intro) values(@u,'银行汇款',2,'工行') returning TypeID", ("u", seller.userId)));
         int off = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,IsDisabled) values(@u,'停用方式',2,1) returning TypeID", ("u", seller.userId)));
         string a = Goods.Unique("比甲"), b = Goods.Unique("比乙");
-        int pa = Goods.Product(seller, a, 10, set: $"PayType='{bank}|{off}',ProductPlace='南京'"), pb = Goods.Product(seller, b, 20, 3, "ProductStandard='1'");
+        int pa = Goods.Product(seller, a, 10, set: $"PayType='{bank}|{off}',ProductPlace='南京'"), pb = Goods.Product(seller, b, 20, 2, "ProductStandard='1'");
         var (_, uid, _) = SignedIn.Member();
         int fa = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pa)));
         int fb = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pb)));
@@ -555,7 +555,7 @@ public class CompareTests
         var page = await new Site().GetAsync($"/ProductCompare.aspx?cb_id={fa},{fb}");
 
         Assert.Contains($">{a}</a></td><td class=\"picName\"><a href=\"ShowProduct.aspx?ProductID={pb}\" target=\"_blank\">{b}</a>", page.Html);
-        Assert.Contains("<td >一口价：<span>10.00</span>元</td><td >团购：<span>20.00</span>元</td>", page.Html);
+        Assert.Contains("<td >一口价：<span>10.00</span>元</td><td >拍卖：<span>20.00</span>元</td>", page.Html);
         Assert.Contains("<td >南京</td>", page.Html);
         Assert.Contains("<td >全新</td><td >二手</td>", page.Html);
         Assert.Contains("<a href=\"#\" title=\"工行\">银行汇款</a>", page.Html);

@@ -296,10 +296,12 @@ CREATE TABLE HL_User (
 );
 CREATE UNIQUE INDEX IX_HL_User_UserName ON HL_User (UserName);
 -- Registration gives a new member the UserID max(UserID)+1 itself (or UCenter's uid): the serial
--- then moves on past the largest UserID, so that rows added without a UserID don't collide.
+-- then moves on past the largest UserID, so that rows added without a UserID don't collide. It never
+-- moves back: a UserID it handed to a row not yet committed is not in max(UserID).
 CREATE FUNCTION hl_user_serial() RETURNS trigger LANGUAGE plpgsql AS $$
 BEGIN
-  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'), (SELECT max(UserID) FROM dbo.HL_User));
+  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'),
+    greatest((SELECT max(UserID) FROM dbo.HL_User), (SELECT last_value FROM dbo.hl_user_userid_seq)));
   RETURN NULL;
 END $$;
 CREATE TRIGGER HL_User_Serial AFTER INSERT ON HL_User FOR EACH STATEMENT EXECUTE FUNCTION hl_user_serial();

@@ -10,11 +10,27 @@ public static class Goods
 
     public static int Count(string sql, params (string, object)[] ps) => Convert.ToInt32(Db.Scalar(sql, ps));
 
+    /// <summary>
+    /// Runs the insert again when its new UserID was just taken: registration (PassportTests, run
+    /// alongside) gives its member max(UserID)+1 itself, which the serial may hand out as well.
+    /// </summary>
+    static T NewUser<T>(Func<T> insert)
+    {
+        for (int i = 0; ; i++)
+        {
+            try { return insert(); }
+            catch (Npgsql.PostgresException ex) when (ex.SqlState == "23505" && i < 5) { }
+        }
+    }
+
+    /// <summary>A new member signed in on a new Site (SignedIn.Member, again if its UserID was taken).</summary>
+    public static (Site site, int userId, string name) Member(int groupId = 1) => NewUser(() => SignedIn.Member(groupId));
+
     /// <summary>A member with his details (HL_UserInfo) and an open shop.</summary>
     public static (int userId, int shopId, string name) Seller(string set = "")
     {
         string name = Unique("卖家");
-        int id = Convert.ToInt32(Db.Scalar("insert into HL_User(UserName,Password) values(@n,'x') returning UserID", ("n", name)));
+        int id = NewUser(() => Convert.ToInt32(Db.Scalar("insert into HL_User(UserName,Password) values(@n,'x') returning UserID", ("n", name))));
         Db.Execute("insert into HL_UserInfo(UserID,MobilePhone,OICQ) values(@u,'13900001111','10001')", ("u", id));
         int shop = Convert.ToInt32(Db.Scalar("insert into HLShop_Shop(ShopName,ShopOwnerID,ShopOwnerName,Province,City) values(@n,@u,@o,'江苏','南京') returning ShopID",
             ("n", name + "的店"), ("u", id), ("o", name)));
@@ -65,7 +81,7 @@ public class ProductPageTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("好物"), 99, set: "Attributes='颜色:红|尺码:L',Hits=4");
-        var (site, buyer, buyerName) = SignedIn.Member();
+        var (site, buyer, buyerName) = Goods.Member();
         string num = Goods.Order(buyer, buyerName, seller, id);
         Db.Execute("insert into HL_UserInfo(UserID) values(@u)", ("u", buyer));
         Db.Execute("insert into HLMall_Credit(OrderFormNum,ValuerName,ValuerID,ByValuerID,JustSBCredit,JustValuerCredit,CreditScore,Comment) values(@n,@b,@u,@s,0,1,1,'很好的东西')",
@@ -138,7 +154,7 @@ public class ProductPageTests
         string path = "/ShowProduct.aspx?productid=" + id;
 
         Assert.Contains("请先<a href=\"Passport/Login.aspx\">登录</a>再留言", (await new Site().GetAsync(path)).Html);
-        var (site, _, _) = SignedIn.Member();
+        var (site, _, _) = Goods.Member();
         var wrong = await site.PostBackAsync(path, Goods.Fields(("Message_Content", "有货吗？"), ("CheckCode", "0000")), "btnSubmitMsg");
         Assert.Contains("<span id=\"err_tips\" class=\"err\">验证码错误！</span>", wrong.Html);
         var tooLong = await site.PostBackAsync(path, Goods.Fields(("Message_Content", new string('问', 401)), ("CheckCode", "0000")), "btnSubmitMsg");
@@ -219,7 +235,7 @@ public class CartTests
         var seller = Goods.Seller();
         string name = Goods.Unique("购物车货");
         int id = Goods.Product(seller, name, 12.5m);
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
 
         var cart = await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, Goods.Fields(("quantity", "2")), "ShoppingCartImage");
         Assert.Contains(name, cart.Html);
@@ -232,7 +248,7 @@ public class CartTests
     public async Task CartDropsGoodsNoLongerOnSaleAndRowsOlderThanTenDays()
     {
         var seller = Goods.Seller();
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         int good = CartRow(uid, Goods.Product(seller, Goods.Unique("在售"), 12));
         CartRow(uid, Goods.Product(seller, Goods.Unique("下架"), 12, set: "EnableSale=0"));
         CartRow(uid, Goods.Product(seller, Goods.Unique("无货"), 12, set: "Stocks=0"));
@@ -250,7 +266,7 @@ public class CartTests
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("检查"), 12);
         Assert.Equal("请先登录！", Goods.Message(await new Site().GetAsync("/ShoppingCart.aspx?ProductID=" + id)));
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSingleSell=0"))));
         Assert.Equal("该商品库存不足，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("缺"), 1, set: "Stocks=0"))));
         Assert.Equal("该商品还没有开始销售！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("未"), 1, set: "BeginDate=getdate()+interval '1 day'"))));
@@ -263,7 +279,7 @@ public class CartTests
     public async Task CartButtonsChangeQuantitiesDeleteTickedRowsAndGoOnToDelivery()
     {
         var seller = Goods.Seller();
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         int keep = CartRow(uid, Goods.Product(seller, Goods.Unique("留"), 12)), drop = CartRow(uid, Goods.Product(seller, Goods.Unique("删"), 12));
         var page = await site.GetAsync("/ShoppingCart.aspx");
 
@@ -300,7 +316,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("买"), 30);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         var page = await OpenBuyPage(site, id, 2);
 
         var done = await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1");
@@ -324,7 +340,7 @@ public class BuyTests
         var guest = await new Site().GetAsync($"/Buy.aspx?ProductID={id}&count=1");
         Assert.Equal("请先登录！", Goods.Message(guest));
         Assert.Contains("Passport/Login.aspx?ComeUrl=", guest.Html);
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSale=0"))));
         Assert.Equal("该商品不在销售时间内！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("未"), 1, set: "BeginDate=getdate()+interval '1 day'"))));
         Assert.Equal("不能购买自己的商品！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product((uid, 0, ""), Goods.Unique("自"), 1))));
@@ -341,7 +357,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("址"), 30);
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 1);
 
         var noPhone = await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["mobilePhone"] = "" }, "CmdNewAddress");
@@ -365,7 +381,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("拍"), 50, 2, "AuctionStartPrice=50,ImcrementPrice=5,CurrentPrice=50");
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 1);
         Assert.Contains("id=\"AuctionCurrentPrice\">55", page.Html);
 
@@ -384,7 +400,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("团"), 100, 3, "TeamNum=2,TeamName='小团,大团',TeamNumber1=2,TeamPrice1=90,TeamNumber2=5,TeamPrice2=80");
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 1);
         Assert.Contains("name=\"TeamBuyLeavel\" value=\"2\"", page.Html);
 
@@ -402,7 +418,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int kill = Goods.Product(seller, Goods.Unique("秒"), 9, 4);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         Assert.Equal("下单成功！请尽快付款。", Goods.Message(await site.PostBackAsync((await OpenBuyPage(site, kill, 1)).Html, NewAddress(), "ImageButton1")));
         Assert.Equal(9, Goods.Count("select Stocks from HLShop_Product where ProductID=@p", ("p", kill)));
         Assert.Equal("秒杀商品不能重复购买！", Goods.Message(await site.PostBackAsync((await OpenBuyPage(site, kill, 1)).Html, NewAddress(), "ImageButton1")));
@@ -424,7 +440,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("定"), 100, 3, "TeamNum=1,TeamName='一团',TeamNumber1=2,TeamPrice1=90,TempSubScriptionRate=10");
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 2);
         Assert.Equal("您的帐户余额不足，请先充值！", Goods.Message(await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1")));
         Db.Execute("update HL_User set Balance=50 where UserID=@u", ("u", uid));
@@ -441,7 +457,7 @@ public class BuyTests
         var seller = Goods.Seller();
         Db.Execute("update HL_User set GroupID=2 where UserID=@u", ("u", seller.userId));
         int id = Goods.Product(seller, Goods.Unique("券"), 30);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         string mobile = "139" + Goods.Unique("")[^8..];
         Db.Execute("insert into HL_UserInfo(UserID,MobilePhone) values(@u,@m)", ("u", uid), ("m", mobile));
         int coupon = Convert.ToInt32(Db.Scalar("insert into HLShop_Coupon(CouponName,CouponParvalue,NeedsMoney,SalerID,EndDate) values('满减',5,20,@s,getdate()+interval '1 day') returning CouponID", ("s", seller.userId)));
@@ -484,7 +500,7 @@ public class DeliveryChoiceTests
     [Fact]
     public async Task MemberChoosesTheFreightForHisAddressAndGoesOnToSubmitTheOrder()
     {
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var c = CartOfFreightGoods(uid);
         int address = SavedAddress(uid, "北京市");
 
@@ -503,10 +519,10 @@ public class DeliveryChoiceTests
     public async Task ThePageNeedsASignedInMemberHisOwnCartRowsAndAnAddress()
     {
         Assert.Equal("请先登录！", Goods.Message(await new Site().GetAsync("/setSendAndPayment.aspx?shopcartID=1")));
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var empty = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=x");
         Assert.Contains("alert('请检查购物车中有无商品！');window.location.href='ShoppingCart.aspx';", empty.Html);
-        var (other, otherId, _) = SignedIn.Member();
+        var (other, otherId, _) = Goods.Member();
         var c = CartOfFreightGoods(otherId);
         Assert.Contains("id=\"Label2\">0<", (await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart)).Html);
 
@@ -518,7 +534,7 @@ public class DeliveryChoiceTests
     [Fact]
     public async Task AnAddressAddedOnThePageIsSavedUpToTen()
     {
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var c = CartOfFreightGoods(uid);
         var page = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart);
         page = await site.PostBackAsync(page.Html, Goods.Fields(("Province", "浙江省")), "Province", "");
@@ -548,7 +564,7 @@ public class CompareTests
         int off = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,IsDisabled) values(@u,'停用方式',2,1) returning TypeID", ("u", seller.userId)));
         string a = Goods.Unique("比甲"), b = Goods.Unique("比乙");
         int pa = Goods.Product(seller, a, 10, set: $"PayType='{bank}|{off}',ProductPlace='南京'"), pb = Goods.Product(seller, b, 20, 2, "ProductStandard='1'");
-        var (_, uid, _) = SignedIn.Member();
+        var (_, uid, _) = Goods.Member();
         int fa = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pa)));
         int fb = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pb)));
 
@@ -670,7 +686,7 @@ public class CreditCommentTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("评价货"), 10);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         string num = Goods.Order(uid, name, seller, id);
         string path = $"/Member/CreditComment.aspx?OrderFormNum={num}&IsBuySaler=0";
 
@@ -692,7 +708,7 @@ public class CreditCommentTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("评"), 10);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         Assert.Equal("你没有权限进去评价！", Goods.Message(await site.GetAsync("/Member/CreditComment.aspx?OrderFormNum=" + Goods.Order(uid, name, seller, id))));
         Assert.Equal("该订单未完成,还不能评价！", Goods.Message(await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={Goods.Order(uid, name, seller, id, 1)}&IsBuySaler=0")));
 
@@ -711,7 +727,7 @@ public class CreditCommentTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("图评"), 10);
-        var (buyerSite, buyer, buyerName) = SignedIn.Member();
+        var (buyerSite, buyer, buyerName) = Goods.Member();
         string num = Goods.Order(buyer, buyerName, seller, id);
         var site = new Site();
         site.Cookies.Add(new Uri(Site.Url), new System.Net.Cookie("Melnenex_UserID", seller.userId.ToString(), "/"));

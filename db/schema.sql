@@ -102,7 +102,13 @@ CREATE TABLE HL_Config (
     -- pictures
     SamllPic_DefaultWidth varchar(10) not null default '220',
     SamllPic_DefaultHieght varchar(10) not null default '220',
-    WatermarkText varchar(200) not null default ''
+    WatermarkText varchar(200) not null default '',
+    -- shown by the templates' {HL.Config.X} tags (SysLabel)
+    Logo varchar(200) not null default '',
+    Banner varchar(200) not null default '',
+    WebMaster varchar(100) not null default '',
+    WebMasterEmail varchar(200) not null default '',
+    CopyRight text not null default ''
 );
 
 CREATE TABLE HLShop_Config (
@@ -335,6 +341,11 @@ CREATE TABLE HL_UserInfo (
     AuthenticationType int not null default 0,
     CompanyIdentify int not null default 0,
     BandShopIdentify int not null default 0,
+    MobileIdentify int not null default 0,
+    OtherIdentify1 int not null default 0,
+    OtherIdentify2 int not null default 0,
+    OtherIdentify3 int not null default 0,
+    OtherIdentify4 int not null default 0,
     CM_UsedClassID varchar(500) default '',
     ShopSkype varchar(100) default '',
     ShopMsn varchar(100) default '',
@@ -343,6 +354,23 @@ CREATE TABLE HL_UserInfo (
     CM_MyHead varchar(500) default ''
 );
 CREATE INDEX IX_HL_UserInfo_UserID ON HL_UserInfo (UserID);
+
+-- Members' verification requests: IdentifyType 1 identity, 2 company, 3 brand shop; IdentifyDetail
+-- the fields as "Name#value" items joined by '$'; Status 9 waiting, 1 passed, 0 cancelled, -1 refused.
+CREATE TABLE HLShop_Application (
+    IdentifyID serial primary key,
+    UserID int not null,
+    UserName varchar(50) not null default '',
+    IdentifyType int not null default 1,
+    IdentifyDetail text not null default '',
+    UploadUrl varchar(500) default '',
+    Remark varchar(500) default '',
+    Status int not null default 9,
+    Editor varchar(50) default '',
+    CreateTime timestamp not null default getdate(),
+    UpdateTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_Application_UserID ON HLShop_Application (UserID, IdentifyType);
 
 CREATE TABLE HL_AdminGroup (
     GroupID serial primary key,
@@ -562,7 +590,7 @@ CREATE INDEX IX_HLShop_Order_Num ON HLShop_Order (OrderFormNum);
 CREATE INDEX IX_HLShop_Order_User ON HLShop_Order (UserID);
 
 CREATE TABLE HLShop_OrderItem (
-    ItemID serial primary key,
+    ID serial primary key,
     OrderFormID int not null default 0,
     OrderFormNum varchar(50) not null default '',
     ProductID int not null default 0,
@@ -624,6 +652,16 @@ CREATE TABLE HLShop_Shop (
     ShopAddress varchar(255) default ''
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
+
+-- Shop groups (HLShop_Shop.ShopGroupID): Power is the comma list of the powers the shop pages
+-- check; a group's closing date is kept in App_Data/CloseDate.xml (node s<ID>).
+CREATE TABLE HL_ShopGroup (
+    ID serial primary key,
+    GroupName varchar(100) not null default '',
+    GroupIntro varchar(500) default '',
+    Power text not null default '',
+    IsUseSecUrl smallint not null default 0
+);
 
 -- A shop's home-page modules, one row per shop and ModuleID: 1 product ranking, 3 keywords,
 -- 4 picture slider, 5 elite products, 6 forum posts, 7 product list, 8/9/10 custom HTML at the
@@ -873,6 +911,15 @@ CREATE TABLE HL_Label (
     UpdateTime timestamp not null default getdate()
 );
 
+-- Page labels: reusable pieces of template ({HL.PageLabel ID="Name" }), Template their text.
+CREATE TABLE HL_PageLabel (
+    ID serial primary key,
+    Name varchar(100) not null default '',
+    Type varchar(100) not null default '',
+    Template text not null default '',
+    CreateTime timestamp not null default getdate()
+);
+
 -- ---------------------------------------------------------------------------------------------
 -- Ads: zones and their ads (scripts under ~/AD/), regional ads, promotion clicks
 -- ---------------------------------------------------------------------------------------------
@@ -972,9 +1019,13 @@ CREATE TABLE HL_Special (
     CreateTime timestamp not null default getdate()
 );
 
+-- Template projects: Content is the project's settings as XML (TemplateDir, Intro, SkinDir,
+-- TemplateSetList: the template file of each page), as in the project's .config file.
 CREATE TABLE HL_TemplateProject (
     TemplateProjectID serial primary key,
     TemplateProjectName varchar(100) not null default '',
+    Intro varchar(500) not null default '',
+    Content text not null default '',
     SkinDir varchar(100) not null default '',
     IsDefault smallint not null default 0
 );
@@ -1142,24 +1193,6 @@ CREATE TABLE HL_ClientServiceItem (
 );
 
 -- ---------------------------------------------------------------------------------------------
--- Members' identity applications (Shop_Application): IdentifyType 1 person, 2 company;
--- IdentifyDetail "Name#value" items joined by '$'; Status 9 waiting, 1 passed, -1 refused.
--- ---------------------------------------------------------------------------------------------
-CREATE TABLE HLShop_Application (
-    IdentifyID serial primary key,
-    UserID int not null default 0,
-    UserName varchar(50) default '',
-    IdentifyType int not null default 0,
-    IdentifyDetail text default '',
-    IdentifyImg varchar(500) default '',
-    Remark varchar(500) default '',
-    Status int not null default 0,
-    Checker varchar(50) default '',
-    Editor varchar(50) default '',
-    AddTime timestamp default getdate(),
-    UpdateTime timestamp default getdate()
-);
--- ---------------------------------------------------------------------------------------------
 -- Try-outs: products a seller offers for free trial (IsElite 1 = recommended on the seller's
 -- other trials, 0 = listed on /Try/MytestList.aspx), members' applications (Through 0 waiting,
 -- 1 approved, -1 refused; DeliverStatus 0 not sent, 1 sent, 2 received), their comments (audit
@@ -1269,6 +1302,129 @@ CREATE TABLE HLShop_WitkeyType (
     TypeFId int not null default 0,
     OrderID int not null default 0
 );
+-- ---------------------------------------------------------------------------------------------
+-- Stock and accounts (JXC): stock documents and their product lines, the chart of accounts,
+-- vouchers and their lines, arrival-notice bookings
+-- ---------------------------------------------------------------------------------------------
+-- The kinds of stock movement a loss ('out') or overflow ('in') document names.
+CREATE TABLE HLJXC_StockType (
+    StockTypeID serial primary key,
+    StockTypeName varchar(50) not null default '',
+    StockTypeStatue varchar(10) not null default ''
+);
+
+-- A stock document: StockOrderType 'outSell' (a sale's stock-out, OrderID = HLShop_Order.OrderFormID),
+-- 'bad' (loss), 'baoyi' (overflow), ...; StockStatus 0 waiting to go in, 1 in, 2 being handled, 3 out.
+CREATE TABLE HLJXC_StockInfoOrder (
+    InfoOrderID serial primary key,
+    InfoNumber varchar(50) not null default '',
+    OrderID int not null default 0,
+    StockOrderType varchar(20) not null default '',
+    StocktTypeID int not null default 0,
+    StockStatus int not null default 0,
+    StockDate timestamp,
+    CreateDate timestamp not null default getdate(),
+    UpdateDate timestamp,
+    ReceiptDate timestamp,
+    ReceiptEndDate timestamp,
+    Fee numeric(18,2) not null default 0,
+    ReceiptMoney numeric(18,2) not null default 0,
+    AlreadyReceiptMoney numeric(18,2) not null default 0,
+    TotalMoney numeric(18,2) not null default 0,
+    Inputer varchar(50) default '',
+    Remark text,
+    OwnerID int not null default 0
+);
+CREATE INDEX IX_HLJXC_StockInfoOrder_Order ON HLJXC_StockInfoOrder (OrderID);
+
+CREATE TABLE HLJXC_StockItemOrder (
+    ItemOrderID serial primary key,
+    InfoOrderID int not null default 0,
+    InfoNumber varchar(50) default '',
+    ProductID int not null default 0,
+    StockCount int not null default 0,
+    Price numeric(18,2) not null default 0
+);
+CREATE INDEX IX_HLJXC_StockItemOrder_Info ON HLJXC_StockItemOrder (InfoOrderID);
+
+-- The documents' product lines with their document and product; Goods_serial is the product's number.
+CREATE VIEW View_JXC_StockOrderInfoItemProduct AS
+SELECT i.ItemOrderID, i.InfoOrderID, i.ProductID, i.StockCount, i.Price,
+    s.InfoNumber, s.OrderID, s.StockOrderType, s.StocktTypeID, s.StockStatus, s.StockDate, s.CreateDate, s.OwnerID,
+    p.ProductName, p.ProductType, p.ProductNum AS Goods_serial, p.ProductSmallImageUrl, p.PUnit AS Unit, p.StandPrice
+FROM HLJXC_StockItemOrder i
+JOIN HLJXC_StockInfoOrder s ON s.InfoOrderID = i.InfoOrderID
+LEFT JOIN HLShop_Product p ON p.ProductID = i.ProductID;
+
+-- The chart of accounts: top subjects have AccountSParentID 0; AccountSLend is 借 or 贷.
+CREATE TABLE HLJXC_AccountSubject (
+    AccountSubjectID serial primary key,
+    AccountSParentID int not null default 0,
+    AccountSRootID int not null default 0,
+    AccountSDepth int not null default 0,
+    AccountSNumber varchar(50) not null default '',
+    AccountSName varchar(100) not null default '',
+    AccountSSpell varchar(100) default '',
+    AccountSLend varchar(10) default '',
+    AccountSAuxiliaryCheck varchar(50) default '',
+    Remark varchar(500) default ''
+);
+
+-- A member's voucher for a stock document (StockOrderID), and its lines (debit BorrowPrice, credit LoanPrice).
+CREATE TABLE HLJXC_AccountAoucher (
+    AccountAoucherID serial primary key,
+    StockOrderID int not null default 0,
+    AccountANumber varchar(50) not null default '',
+    AccountACount int not null default 0,
+    AccountAExplain varchar(500) default '',
+    Inputer varchar(50) default '',
+    IsCaudit smallint not null default 0,
+    CauditName varchar(50) default '',
+    CauditDate timestamp,
+    IsAccount smallint not null default 0,
+    AccountName varchar(50) default '',
+    AccountDate timestamp,
+    InputDate timestamp not null default getdate(),
+    UpdateDate timestamp,
+    OwnerID int not null default 0
+);
+
+CREATE TABLE HLJXC_AccountAoucherItem (
+    AccountAItemID serial primary key,
+    AccountAoucherID int not null default 0,
+    AAItemAccountSID int not null default 0,
+    AAItemExplain varchar(500) default '',
+    BorrowPrice numeric(18,2) not null default 0,
+    LoanPrice numeric(18,2) not null default 0
+);
+CREATE INDEX IX_HLJXC_AccountAoucherItem_Aoucher ON HLJXC_AccountAoucherItem (AccountAoucherID);
+
+-- The voucher lines with their voucher and subject (the ledgers read this).
+CREATE VIEW HLJXC_View_AccountAoucherItemSubjcet AS
+SELECT a.AccountAoucherID, a.StockOrderID, a.AccountANumber, a.AccountACount, a.AccountAExplain, a.Inputer,
+    a.IsCaudit, a.IsAccount, a.InputDate, a.OwnerID,
+    i.AccountAItemID, i.AAItemAccountSID, i.AAItemExplain, i.BorrowPrice, i.LoanPrice,
+    s.AccountSNumber, s.AccountSName, s.AccountSLend
+FROM HLJXC_AccountAoucherItem i
+JOIN HLJXC_AccountAoucher a ON a.AccountAoucherID = i.AccountAoucherID
+LEFT JOIN HLJXC_AccountSubject s ON s.AccountSubjectID = i.AAItemAccountSID;
+
+-- Arrival-notice bookings for products out of stock; NoticeStatue 0 = not yet answered.
+CREATE TABLE HL_OutStockLog (
+    OutStockLogID serial primary key,
+    UserID int not null default 0,
+    Email varchar(200) default '',
+    MobilePhone varchar(50) default '',
+    ProductID int not null default 0,
+    BookCount int not null default 0,
+    InputDate timestamp not null default getdate(),
+    EmailStatus smallint not null default 0,
+    MobileStatus smallint not null default 0,
+    MessageStatus smallint not null default 0,
+    NoticeStatue int not null default 0,
+    NoticeDate timestamp
+);
+CREATE INDEX IX_HL_OutStockLog_Product ON HL_OutStockLog (ProductID, NoticeStatue);
 
 -- ---------------------------------------------------------------------------------------------
 -- Buying: product pictures, questions, favourites, ratings, carts' bundles, freight and payment
@@ -1352,13 +1508,6 @@ CREATE TABLE HLShop_Comment (
     Level int not null default 0,
     State int not null default 1,
     Content text
-);
-
--- A shop group: Power lists what its shops may do (e.g. showShopInfo, secondurl, changeskin).
-CREATE TABLE HL_ShopGroup (
-    ID serial primary key,
-    ShopGroupName varchar(100) not null default '',
-    Power text default ''
 );
 
 -- The parts sold with a main product as a bundle ("拼单"): yikouPrice is the bundle price of one
@@ -1506,4 +1655,30 @@ CREATE TABLE HLShop_CouponItem (
     MessageStatus smallint not null default 0,
     EmailStatus smallint not null default 0,
     MobileStatus smallint not null default 0
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Prepaid point cards (CardState 0 unsold, 1 sold, 2 used, 3 expired) and hot search keywords
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HL_Card (
+    CardID serial primary key,
+    CardNum varchar(50) not null,
+    CardPassword varchar(50) not null default '',
+    CardType int not null default 1,
+    CardAgentName varchar(100) default '',
+    CardValidNum int not null default 0,
+    CardMoney numeric(18,2) not null default 0,
+    CardValidUnit varchar(20) default '',
+    CardEndDate timestamp,
+    CardState int not null default 0,
+    CreateTime timestamp not null default getdate(),
+    SellTime timestamp
+);
+CREATE UNIQUE INDEX IX_HL_Card_CardNum ON HL_Card (CardNum);
+
+CREATE TABLE HLShop_HotKey (
+    ID serial primary key,
+    KeyName varchar(100) not null default '',
+    hits int not null default 0,
+    search_url varchar(500) not null default ''
 );

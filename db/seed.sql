@@ -16,7 +16,7 @@ INSERT INTO HL_Config (SiteName, SiteUrl, ShopRootUrl, InstallDir, SiteSpecialDi
     SaleDay, ShowAction, ShowPromote, ShowQQ, ShowScore, ShowTeam, ShowWW, Showstandprice,
     TeamSet, Team1Name, Team2Name, Team3Name, Team4Name, Team5Name,
     SamllPic_DefaultWidth, SamllPic_DefaultHieght, WatermarkText)
-VALUES ('美乐商城', 'http://127.0.0.1:8080/', 'localhost', '/', 'Special/', '/Template/Default', 'Index.html', '网上商城',
+VALUES ('美乐商城', 'http://127.0.0.1:8080/', 'localhost', '/', 'Special/', '/Template/Default/', 'Index.html', '网上商城',
     '美乐商城,网上购物,开店,团购,拍卖', '美乐商城：在线购物、开店、团购、拍卖与会员服务的网上商城。',
     '网站正在维护，请稍后再来。', '0', '0', '10', 'melnenex-site-key', 'melnenex-admin-key',
     '0', '0', '5', '10', '', '', '0',
@@ -49,7 +49,7 @@ VALUES ('admin', '7fef6171469e80d32c0559f88b377245', '1', 1, 0, '超级管理员
 -- Member groups; GroupPower is the comma list of power names the pages check.
 INSERT INTO HL_Group (GroupID, GroupName, GroupIntro, GroupType, GroupPower, AllowUploadSize, maxpaytype, maxproduct, Locked, IsShow, OrderID) VALUES
 (1, '普通会员', '注册后的默认会员组，可以购物和开店', 0, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,showgiftcard,showvipcard', 1024, 5, 100, 0, 1, 1),
-(2, '商家会员', '商家会员，可以使用客户关系、库存和促销管理', 1, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,useclientrelation,stockmanage,promotionmanage,showgiftcard,showvipcard', 4096, 10, 1000, 0, 1, 2);
+(2, '商家会员', '商家会员，可以使用客户关系、库存、财务和促销管理', 1, 'showbuy,showsaler,allowopenshop,allowsaleproduct,allowpublishmarketprice,allowIntegral,allowmedia,useclientrelation,stockmanage,financemanage,promotionmanage,showgiftcard,showvipcard', 4096, 10, 1000, 0, 1, 2);
 
 -- Announcements
 INSERT INTO HL_Announce (AnnounceTitle, AnnounceContent, AnnounceOwner, AnnounceType, AnnounceImportant, AnnounceBegin, AnnounceEnd, AddTime) VALUES
@@ -173,10 +173,15 @@ INSERT INTO HLShop_CityArea (Province, City, Area, Flag) VALUES
 ('北京市', '北京市', '海淀区', 1), ('江苏省', '南京市', '', 1), ('江苏省', '南京市', '玄武区', 1), ('江苏省', '苏州市', '', 0);
 
 -- The template project in use and its special skin
-INSERT INTO HL_TemplateProject (TemplateProjectName, SkinDir, IsDefault) VALUES ('默认方案', 'Default', 1);
+-- (a project's name is also its template folder: Template/<name>/<name>.config holds its settings)
+INSERT INTO HL_TemplateProject (TemplateProjectName, Intro, Content, SkinDir, IsDefault) VALUES ('Default', '默认方案',
+    '<TemplateDir>/Template/Default/</TemplateDir><Intro>默认方案</Intro><SkinDir>Default</SkinDir><TemplateSetList><UserReg>UserReg.html</UserReg><Login>Login.html</Login><Password>Password.html</Password><Passport>Passport.html</Passport><ShowProduct>ShowProduct.html</ShowProduct><Sell>Sell.html</Sell><ProductCompare>ProductCompare.html</ProductCompare><Browseoffer>Browseoffer.html</Browseoffer><PublishPreview>PublishPreview.html</PublishPreview><EditProduct>EditProduct.html</EditProduct><SaleProduct>SaleProduct.html</SaleProduct><ClassChoose>ClassChoose.html</ClassChoose><RequestProduct>RequestProduct.html</RequestProduct><CategoryList>CategoryList.html</CategoryList><ProductList>ProductList.html</ProductList><ShopList>ShopList.html</ShopList><ShopIndex>ShopIndex.html</ShopIndex><ShopBuy>ShopBuy.html</ShopBuy><Index>Index.html</Index><SpecialDefault>SpecialDefault.html</SpecialDefault><SearchProduct>SearchProduct.html</SearchProduct><SearchShop>SearchShop.html</SearchShop><Article>Article.html</Article><ArticleList>ArticleList.html</ArticleList><Announce>Announce.html</Announce><ShopReview>ShopReview.html</ShopReview><ShopIntro>ShopIntro.html</ShopIntro><SeniorShopIndex>SeniorShopIndex.html</SeniorShopIndex><CommonShopIndex>CommonShopIndex.html</CommonShopIndex><ShopAllMessage>ShopAllMessage.html</ShopAllMessage><MemberIndex>MemberIndex.html</MemberIndex><IdentifySuccess>IdentifySuccess.html</IdentifySuccess><IdentifyCompany>IdentifyCompany.html</IdentifyCompany><IdentifyUser>IdentifyUser.html</IdentifyUser><IdentifyAgree>IdentifyAgree.html</IdentifyAgree><IdentifyChoose>IdentifyChoose.html</IdentifyChoose><IdentifyAlert>IdentifyAlert.html</IdentifyAlert><ShopingCar>ShopingCar.html</ShopingCar><AdminError>AdminError.html</AdminError><AdminSuccess>AdminSuccess.html</AdminSuccess><ShopError>ShopError.html</ShopError><ShopSuccess>ShopSuccess.html</ShopSuccess><MemberError>MemberError.html</MemberError><MemberSuccess>MemberSuccess.html</MemberSuccess></TemplateSetList>',
+    'Default', 1);
 INSERT INTO HL_Skin (SkinName, SkinType, ProjectName, SkinPath, IsDefault) VALUES
-('专题默认风格', 'Special', '默认方案', '/Special/default.css', 1),
-('店铺默认风格', 'Shop', '默认方案', '/Shop/default.css', 1);
+('专题默认风格', 'Special', 'Default', '/Special/default.css', 1),
+('店铺默认风格', 'Shop', 'Default', '/Shop/default.css', 1);
+UPDATE HL_Config SET WebMaster='站长', WebMasterEmail='webmaster@localhost',
+    CopyRight='版权所有 &copy; 美乐商城';
 
 -- Specials
 INSERT INTO HL_Special (SpecialName, SpecialDir, Readme, Tips, SkinID, OpenType, MaxPerPage, IsElite, IsVisible) VALUES
@@ -197,6 +202,24 @@ INSERT INTO TORTAZO_UserCardCategory (CardCategory, CardCategoryName) VALUES
 ('silver', '银卡'), ('gold', '金卡');
 INSERT INTO TORTAZO_UserCardStore (CardCategory, FaceValue, DiscountRate) VALUES
 ('silver', 100, 5), ('gold', 500, 10);
+
+-- Stock and accounts (JXC): the kinds of loss and overflow, and the chart of accounts. A top subject's
+-- number is its root id, its depth and "01"; a child's is its parent's and a two-digit suffix from 10 on.
+-- The sales vouchers book on 应收账款, 商品销售收入, 运输费, 发票费 and 手续费 by name.
+INSERT INTO HLJXC_StockType (StockTypeName, StockTypeStatue) VALUES
+('报损出库', 'out'), ('盘亏出库', 'out'), ('报溢入库', 'in'), ('盘盈入库', 'in');
+INSERT INTO HLJXC_AccountSubject (AccountSParentID, AccountSRootID, AccountSDepth, AccountSNumber, AccountSName, AccountSSpell, AccountSLend, AccountSAuxiliaryCheck) VALUES
+(0, 1, 0, '1001', '资产', 'zc', '借', '无'),
+(0, 2, 0, '2001', '负债', 'fz', '贷', '无'),
+(0, 3, 0, '3001', '损益', 'sy', '贷', '无');
+INSERT INTO HLJXC_AccountSubject (AccountSParentID, AccountSRootID, AccountSDepth, AccountSNumber, AccountSName, AccountSSpell, AccountSLend, AccountSAuxiliaryCheck)
+SELECT p.AccountSubjectID, p.AccountSRootID, 1, p.AccountSNumber || c.suffix, c.name, c.spell, c.lend, c.aux
+FROM (VALUES ('1001', '10', '应收账款', 'yszk', '借', '客户'), ('1001', '11', '库存商品', 'kcsp', '借', '无'),
+             ('2001', '10', '应付账款', 'yfzk', '贷', '供应商'),
+             ('3001', '10', '商品销售收入', 'spxssr', '贷', '无'), ('3001', '11', '运输费', 'ysf', '贷', '无'),
+             ('3001', '12', '发票费', 'fpf', '贷', '无'), ('3001', '13', '手续费', 'sxf', '贷', '无')) AS c(parent, suffix, name, spell, lend, aux)
+JOIN HLJXC_AccountSubject p ON p.AccountSNumber = c.parent
+ORDER BY c.parent, c.suffix;
 
 -- The serials continue after the ids given above.
 DO $$
@@ -227,3 +250,10 @@ INSERT INTO HLShop_WitkeyType (TypeID, TypeName, TypeFId, OrderID) VALUES
 (6, '起名', 2, 1), (7, '广告语', 2, 2),
 (8, '网站开发', 3, 1), (9, '软件开发', 3, 2);
 SELECT setval(pg_get_serial_sequence('hlshop_witkeytype', 'typeid'), (SELECT max(TypeID) FROM HLShop_WitkeyType));
+-- Shop groups (their closing dates are in web/App_Data/CloseDate.xml) and hot search keywords.
+INSERT INTO HL_ShopGroup (GroupName, GroupIntro, Power, IsUseSecUrl) VALUES
+('普通店铺', '新开店铺的默认分组', 'changeskin,showShopInfo', 0),
+('认证店铺', '修改资料需重新审核', 'needcheck,changeskin,showShopInfo', 1);
+INSERT INTO HLShop_HotKey (KeyName, hits, search_url) VALUES
+('手机', 120, '/Shop/Search/Search_Product.aspx?title=%e6%89%8b%e6%9c%ba'),
+('连衣裙', 80, '/Shop/Search/Search_Product.aspx?title=%e8%bf%9e%e8%a1%a3%e8%a3%99');

@@ -36,6 +36,11 @@ static class Mailbox
 }
 
 /// <summary>Members register, sign in and out, activate, change their e-mail and password and recover it (issue 3, member part).</summary>
+/// <summary>Registration takes max(UserID)+1 for the new member, so it must not run beside tests that add members.</summary>
+[CollectionDefinition("Registration", DisableParallelization = true)]
+public class RegistrationCollection { }
+
+[Collection("Registration")]
 public class PassportTests
 {
     static string NewName() => "u" + Guid.NewGuid().ToString("N")[..10];
@@ -99,7 +104,7 @@ public class PassportTests
     public async Task RegistrationRefusesWithAMessage(string name, string password, string repeat, string message, string email = null)
     {
         name = name switch { "taken" => NewMember("abc12345").name, "new" => NewName(), _ => name };
-        int before = Convert.ToInt32(Db.Scalar("select count(*) from HL_User"));
+        int before = Convert.ToInt32(Db.Scalar("select max(UserID) from HL_User"));
 
         var page = await Register(new Site(), name, password, repeat, email ?? name + "@example.com");
 
@@ -367,7 +372,7 @@ public class PassportTests
 
         Assert.Contains("会员中心：" + name, page.Html);
         Assert.Equal(new[] { "Lbuyer", "Lsaler", "Lmanageshop", "OpenShop", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(page));
-        Assert.Equal(new[] { "Lbuyer", "LClientRelation", "Lsaler", "Lmanageshop", "OpenShop", "LStock", "LPromotion_ProductScore", "LPromotion_ProductPromotion",
+        Assert.Equal(new[] { "Lbuyer", "LClientRelation", "Lsaler", "Lmanageshop", "OpenShop", "LStock", "LFinance", "LPromotion_ProductScore", "LPromotion_ProductPromotion",
             "LPromotion_ManageOrder", "LPromotion_SaleView", "LPromotion_SaleOrderView", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(traderPage));
         Assert.Contains("href=\"/Passport/PasswordManager.aspx\"", page.Html);
     }

@@ -14,7 +14,7 @@ namespace MelneNex.Common
         public const int ShopIndexArticle = 11;
         /// <summary>Specials.</summary>
         public const int Special = 19;
-        /// <summary>Account subjects: estimated expenses.</summary>
-        public const int EstimateExpense = 47;
+        /// <summary>The chart of accounts (cb_jxcmanage, the right its parent picker checks).</summary>
+        public const int EstimateExpense = 46;
     }
 }

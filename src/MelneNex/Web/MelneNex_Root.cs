@@ -34,6 +34,12 @@ namespace MelneNex.Web
             }
         }
 
+        /// <summary>Which view of a page is asked for: the query's "action" (checkinfo, editinfo, ...), "" when none.</summary>
+        public string ActionTabInfo
+        {
+            get { return Fetch.Get("action"); }
+        }
+
         public void WriteErrMsg(string title, string msg)
         {
             WriteErrMsg(title, msg, "");
@@ -116,6 +122,18 @@ namespace MelneNex.Web
         public string MakePassword()
         {
             return Text.MakePassword();
+        }
+
+        /// <summary>A random code of that many letters and digits.</summary>
+        public string MakePassword(int length)
+        {
+            return Text.MakePassword(length);
+        }
+
+        /// <summary>A trade number of digits only: the time of day (HHmmss) and four random digits.</summary>
+        public string MakeOutTradeNo()
+        {
+            return DateTime.Now.ToString("HHmmss") + Text.Random(4, 0);
         }
 
         /// <summary>Closes the page's connection before the page stops early.</summary>

@@ -9,7 +9,7 @@ namespace MelneNex.Web
     /// <summary>
     /// The members' shops (HLShop_Shop): ShopOwnerID is the member, ShopStatus 1 open, 0 shut by
     /// the owner, -1 closed by the mall; ShopGroupID the shop's group (HL_ShopGroup, whose Power
-    /// lists what its shops may do, e.g. "secondurl").
+    /// lists what its shops may do).
     /// </summary>
     public class Shop_Shop : BllBase
     {
@@ -39,11 +39,10 @@ namespace MelneNex.Web
             return Count("select count(*) from HLShop_Product where ShopID=@p0 and EnableSale=1 and IsApprove=1 and EndDate>getdate()", ShopID);
         }
 
-        /// <summary>The shop's group lets it have a second-level domain (power "secondurl").</summary>
+        /// <summary>The shop's group lets it have a second-level domain (HL_ShopGroup.IsUseSecUrl).</summary>
         public bool IsSecUrl(int ShopID)
         {
-            DataTable dt = Table("select g.Power from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0", ShopID);
-            return dt.Rows.Count > 0 && Array.IndexOf(StaticFun.IsNull(dt.Rows[0]["Power"]).Split(','), "secondurl") >= 0;
+            return Count("select count(*) from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0 and g.IsUseSecUrl=1", ShopID) > 0;
         }
 
         /// <summary>Sets the shop's skin (CSSID).</summary>

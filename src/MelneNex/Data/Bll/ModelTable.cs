@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using MelneNex.Common;
 
 namespace MelneNex.Data.Bll
@@ -30,6 +31,14 @@ namespace MelneNex.Data.Bll
         {
             using (Conn conn = new Conn())
                 return Read(conn.GetDataTable("select * from " + table + " where " + key + "=@ID", conn.CreateParameter("@ID", DbType.Int32, id)));
+        }
+
+        /// <summary>The rows matching the pages' own condition (blank: all), which may end with its own "order by" (else by key).</summary>
+        public DataSet GetList(string strWhere)
+        {
+            string where = string.IsNullOrWhiteSpace(strWhere) ? "1=1" : strWhere;
+            if (!Regex.IsMatch(where, @"\border\s+by\b", RegexOptions.IgnoreCase)) where += " order by " + key;
+            return Conn.Query("select * from " + table + " where " + where);
         }
 
         /// <summary>The first row (by key) matching the where clause, null when there is none.</summary>

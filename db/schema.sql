@@ -649,7 +649,27 @@ CREATE TABLE HLShop_Shop (
     SecUrl varchar(100) default '',
     Province varchar(50) default '',
     City varchar(50) default '',
-    ShopAddress varchar(255) default ''
+    ShopAddress varchar(255) default '',
+    Area varchar(50) default '',
+    ShopCategoryID int not null default 0,
+    ShopOperatorItem varchar(500) default '',
+    ShopIntro text default '',
+    ShopAnnouncement text default '',
+    ShopAdUrl varchar(500) default '',
+    ShopSmallImageUrl varchar(500) default '',
+    ShopMQ varchar(100) default '',
+    ShopHelp text default '',
+    ShopURL varchar(200) default '',
+    ShopStyle varchar(200) default '',
+    ShopTemplate varchar(200) default '',
+    ShopIdentify int not null default 0,
+    RecommendShop smallint not null default 0,
+    IsTax smallint not null default 0,
+    Tax numeric(18,2) not null default 0,
+    ShopClick int not null default 0,
+    ShopCredit int not null default 0,
+    ShopCloseDate timestamp,
+    LastTimeLogin timestamp
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
 

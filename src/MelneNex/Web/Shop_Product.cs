@@ -292,5 +292,228 @@ namespace MelneNex.Web
         }
 
         #endregion
+
+        #region 发布和修改商品
+
+        /// <summary>The member has an open shop.</summary>
+        public bool JustOpenShop(int UserID)
+        {
+            return Count("select count(*) from HLShop_Shop where ShopOwnerID=@p0 and ShopStatus=1", UserID) > 0;
+        }
+
+        /// <summary>How many products the seller has (not deleted).</summary>
+        public int CountUserProductNum(int UserID)
+        {
+            return Count("select count(*) from HLShop_Product where SalerID=@p0 and IsDeleted=0", UserID);
+        }
+
+        /// <summary>
+        /// Publishes a product; its new row (ProductID) comes back. The prices: CustomPrice goes to
+        /// CurrentPrice, StandPrice is the price sold at, MarketPrice the market price
+        /// (MemberPrice). The shop's discount and present settings (Discount.. PresentMoney3), the
+        /// manufacturer, brand, weight and the other values the page sends as zero or "" are not kept.
+        /// </summary>
+        public DataTable AddProduct(int ShopID, int SalerID, int SpecialID, string ProductPlace, string ProductNum, int ClassID, string ProductName,
+            string Description, string ProductStandard, string Manufacturer, string Brand, string ProductIntro, string ProductImageUrl, string ProductType,
+            decimal CustomPrice, decimal AuctionStartPrice, decimal ImcrementPrice, decimal MarketPrice, decimal StandPrice, string TeamName, int TeamNum,
+            decimal TeamPrice1, decimal TempSubScriptionRate, int TeamNumber1, decimal TeamPrice2, int TeamNumber2, decimal TeamPrice3, int TeamNumber3,
+            decimal TeamPrice4, int TeamNumber4, decimal TeamPrice5, int TeamNumber5, bool IsElite, int Stocks, bool EnableSingleSell, string Keyword,
+            string SalerName, int Unused1, int Unused2, string Unused3, string DeliverType, string DeliverCharge, bool NeedInvoice, bool Guarantee,
+            int ValidDay, bool AutoPostBack, string Remark, int DeliverPayType, string PayType, string OnlinePayType, int Unused4, int Unused5,
+            bool Unused6, bool Unused7, int Unused8, DateTime BeginDate, DateTime EndDate, int Unused9, bool EnableSale, int TemplateID, int SkinID,
+            int Discount, int PresentExp, int PresentPoint, decimal PresentMoney, int Discount1, int PresentExp1, int PresentPoint1, decimal PresentMoney1,
+            int Discount2, int PresentExp2, int PresentPoint2, decimal PresentMoney2, int Discount3, int PresentExp3, int PresentPoint3, decimal PresentMoney3,
+            string PUnit, string PublishTime, string ProductSmallImageUrl, decimal TaxRate, string UploadFiles, string Province, string City,
+            string Color, string Size, string Attributes, decimal Weight, string ColorAttribute, string SizeAttribute, string CustomPriceText, bool IntegraUse)
+        {
+            int id = StaticFun.ToInt32(Scalar("insert into HLShop_Product(ShopID,SalerID,ProductPlace,ProductNum,ClassID,ProductName,Description,ProductStandard,"
+                + "ProductIntro,ProductImageUrl,ProductType,CurrentPrice,AuctionStartPrice,ImcrementPrice,MemberPrice,StandPrice,TeamName,TeamNum,TeamPrice1,"
+                + "TempSubScriptionRate,TeamNumber1,TeamPrice2,TeamNumber2,TeamPrice3,TeamNumber3,TeamPrice4,TeamNumber4,TeamPrice5,TeamNumber5,IsElite,Stocks,"
+                + "EnableSingleSell,Keyword,DeliverType,DeliverCharge,NeedInvoice,Guarantee,ValidDay,AutoPostBack,Remark,DeliverPayType,PayType,BeginDate,EndDate,"
+                + "EnableSale,PUnit,ProductSmallImageUrl,TaxRate,UploadFiles,Province,City,Color,Size,Attributes,ColorAttribute,SizeAttribute,CustomPrice,IntegraUse) "
+                + "values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16,@p17,@p18,@p19,@p20,@p21,@p22,@p23,@p24,@p25,@p26,@p27,"
+                + "@p28,@p29,@p30,@p31,@p32,@p33,@p34,@p35,@p36,@p37,@p38,@p39,@p40,@p41,@p42,@p43,@p44,@p45,@p46,@p47,@p48,@p49,@p50,@p51,@p52,@p53,@p54,@p55,"
+                + "@p56,@p57);select @@IDENTITY",
+                ShopID, SalerID, ProductPlace ?? "", ProductNum ?? "", ClassID, ProductName ?? "", Description ?? "", ProductStandard ?? "", ProductIntro ?? "",
+                ProductImageUrl ?? "", StaticFun.ToInt32(ProductType, 1), CustomPrice, AuctionStartPrice, ImcrementPrice, MarketPrice, StandPrice, TeamName ?? "",
+                TeamNum, TeamPrice1, TempSubScriptionRate, TeamNumber1, TeamPrice2, TeamNumber2, TeamPrice3, TeamNumber3, TeamPrice4, TeamNumber4, TeamPrice5,
+                TeamNumber5, IsElite, Stocks, EnableSingleSell, Keyword ?? "", DeliverType ?? "", DeliverCharge ?? "", NeedInvoice, Guarantee.ToString(), ValidDay,
+                AutoPostBack, Remark ?? "", DeliverPayType.ToString(), PayType ?? "", BeginDate, EndDate, EnableSale, PUnit ?? "", ProductSmallImageUrl ?? "",
+                TaxRate, UploadFiles ?? "", Province ?? "", City ?? "", Color ?? "", Size ?? "", Attributes ?? "", ColorAttribute ?? "", SizeAttribute ?? "",
+                CustomPriceText ?? "", IntegraUse));
+            return GetProductByProductID(id);
+        }
+
+        /// <summary>
+        /// Saves an edited product (the values not kept are those AddProduct does not keep
+        /// either); IsSold puts it on sale or takes it off.
+        /// </summary>
+        public bool UpdateProduct(int ProductID, string ProductPlace, int ClassID, string ProductName, string ProductStandard, string ProductIntro,
+            string ProductImageUrl, string ProductType, decimal StandPrice, decimal AuctionStartPrice, decimal ImcrementPrice, decimal MarketPrice,
+            string TeamName, int TeamNum, decimal TeamPrice1, decimal TempSubScriptionRate, int TeamNumber1, decimal TeamPrice2, int TeamNumber2,
+            decimal TeamPrice3, int TeamNumber3, decimal TeamPrice4, int TeamNumber4, decimal TeamPrice5, int TeamNumber5, bool IsElite, int Stocks,
+            bool EnableSale, string DeliverType, string ExpressType, bool NeedInvoice, bool Guarantee, int ValidDay, bool AutoPostBack, string Remark,
+            int DeliverPayType, string LogisticsType, string PayType, int TemplateID, int SkinID, int Discount, int PresentExp, int PresentPoint,
+            decimal PresentMoney, int Discount1, int PresentExp1, int PresentPoint1, decimal PresentMoney1, int Discount2, int PresentExp2, int PresentPoint2,
+            decimal PresentMoney2, int Discount3, int PresentExp3, int PresentPoint3, decimal PresentMoney3, string PUnit, string PublishTime,
+            string ProductSmallImageUrl, decimal TaxRate, bool IsSold, string UploadFiles, string VideoName, string Keyword, DateTime BeginDate,
+            DateTime EndDate, string Province, string City, string Special, string Unused1, string Unused2, string Unused3, string Unused4,
+            string Unused5, string Unused6, string Unused7, string Unused8, string Color, string Size, string Attributes, string CustomPrice, bool IntegraUse)
+        {
+            return Execute("update HLShop_Product set ProductPlace=@p1,ClassID=@p2,ProductName=@p3,ProductStandard=@p4,ProductIntro=@p5,ProductImageUrl=@p6,"
+                + "ProductType=@p7,StandPrice=@p8,AuctionStartPrice=@p9,ImcrementPrice=@p10,MemberPrice=@p11,TeamName=@p12,TeamNum=@p13,TeamPrice1=@p14,"
+                + "TempSubScriptionRate=@p15,TeamNumber1=@p16,TeamPrice2=@p17,TeamNumber2=@p18,TeamPrice3=@p19,TeamNumber3=@p20,TeamPrice4=@p21,TeamNumber4=@p22,"
+                + "TeamPrice5=@p23,TeamNumber5=@p24,IsElite=@p25,Stocks=@p26,EnableSale=@p27,DeliverType=@p28,NeedInvoice=@p29,Guarantee=@p30,ValidDay=@p31,"
+                + "AutoPostBack=@p32,Remark=@p33,DeliverPayType=@p34,PayType=@p35,PUnit=@p36,ProductSmallImageUrl=@p37,TaxRate=@p38,UploadFiles=@p39,"
+                + "Keyword=@p40,BeginDate=@p41,EndDate=@p42,Province=@p43,City=@p44,Color=@p45,Size=@p46,Attributes=@p47,CustomPrice=@p48,IntegraUse=@p49,"
+                + "UpdateTime=getdate() where ProductID=@p0",
+                ProductID, ProductPlace ?? "", ClassID, ProductName ?? "", ProductStandard ?? "", ProductIntro ?? "", ProductImageUrl ?? "",
+                StaticFun.ToInt32(ProductType, 1), StandPrice, AuctionStartPrice, ImcrementPrice, MarketPrice, TeamName ?? "", TeamNum, TeamPrice1,
+                TempSubScriptionRate, TeamNumber1, TeamPrice2, TeamNumber2, TeamPrice3, TeamNumber3, TeamPrice4, TeamNumber4, TeamPrice5, TeamNumber5,
+                IsElite, Stocks, IsSold, DeliverType ?? "", NeedInvoice, Guarantee.ToString(), ValidDay, AutoPostBack, Remark ?? "", DeliverPayType.ToString(),
+                PayType ?? "", PUnit ?? "", ProductSmallImageUrl ?? "", TaxRate, UploadFiles ?? "", Keyword ?? "", BeginDate, EndDate, Province ?? "",
+                City ?? "", Color ?? "", Size ?? "", Attributes ?? "", CustomPrice ?? "", IntegraUse) > 0;
+        }
+
+        /// <summary>Marks the product elite or not.</summary>
+        public bool SetProductElite(bool IsElite, int ProductID)
+        {
+            return Execute("update HLShop_Product set IsElite=@p0 where ProductID=@p1", IsElite, ProductID) > 0;
+        }
+
+        /// <summary>The product has its picture row (HLShop_ProductImg).</summary>
+        public bool ExistProductImg(int ProductID)
+        {
+            return Count("select count(*) from HLShop_ProductImg where ProductID=@p0", ProductID) > 0;
+        }
+
+        #endregion
+
+        #region 组合商品（主商品与配件）
+
+        // A product in a part list: its value "ProductID,StandPrice,PartPrice,PUnit,Stocks", its text "name￥price".
+        private const string PartColumns = "cast(ProductID as varchar)+','+cast(StandPrice as varchar)+','+cast(PartPrice as varchar)+','+PUnit+','+cast(Stocks as varchar) as GetStrchar,"
+            + "ProductName+'￥'+cast(StandPrice as varchar) as ProductPrice";
+
+        /// <summary>The seller's products on sale that are in no bundle yet, as a list to pick parts from (GetStrchar, ProductPrice).</summary>
+        public DataTable GetListSalerProduct(int SalerID)
+        {
+            return Table("select ProductID," + PartColumns + " from HLShop_Product where SalerID=@p0 and IsDeleted=0 and EnableSale=1 and Stocks>0"
+                + " and ProductID not in (select SecondaryProductID from HLShop_PartProduct) order by ProductID desc", SalerID);
+        }
+
+        /// <summary>The same list for the edit page.</summary>
+        public DataTable GetEditSalerProduct(int SalerID)
+        {
+            return GetListSalerProduct(SalerID);
+        }
+
+        /// <summary>The parts of the main product (SecondaryProName, PartKeys: "ProductID,StandPrice,PartPrice,PUnit,Stocks,bundle price,count").</summary>
+        public DataTable GetEditPartProduct(int ProductID)
+        {
+            return Table("select * from HLShop_PartProduct where MainProductID=@p0 order by PartID", ProductID);
+        }
+
+        /// <summary>Adds a part to the main product's bundle at the bundle price (yikouPrice) and count.</summary>
+        public bool AddGroupProduct(int UserID, int MainProductID, int SecondaryProductID, string MainProName, string SecondaryProName, decimal yikouPrice,
+            decimal PartPrice, string PUnit, int SecondaryCount)
+        {
+            DataTable part = GetProductByProductID(SecondaryProductID);
+            if (part.Rows.Count == 0) return false;
+            string keys = SecondaryProductID + "," + StaticFun.ToDecimal2(part.Rows[0]["StandPrice"]) + "," + PartPrice + "," + PUnit + ","
+                + StaticFun.ToInt32(part.Rows[0]["Stocks"]) + "," + yikouPrice + "," + SecondaryCount;
+            return Execute("insert into HLShop_PartProduct(UserID,MainProductID,SecondaryProductID,MainProName,SecondaryProName,yikouPrice,SecondaryPrice,PartKeys,SecondaryCount) "
+                + "values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8)", UserID, MainProductID, SecondaryProductID, MainProName ?? "", SecondaryProName ?? "", yikouPrice,
+                PartPrice, keys, SecondaryCount) > 0;
+        }
+
+        /// <summary>The product is already a part of a bundle.</summary>
+        public bool ExistPart(int SecondaryProductID)
+        {
+            return IfJustPart(SecondaryProductID);
+        }
+
+        /// <summary>The main product has parts.</summary>
+        public bool ExistProduct(int MainProductID)
+        {
+            return Count("select count(*) from HLShop_PartProduct where MainProductID=@p0", MainProductID) > 0;
+        }
+
+        /// <summary>What the main product's parts cost in the bundle: one row, Money.</summary>
+        public DataSet GetPartMoney(int MainProductID)
+        {
+            return Use(c => c.GetDataSet("select isnull(sum(yikouPrice*SecondaryCount),0) as Money from HLShop_PartProduct where MainProductID=@p0",
+                Parameters(c, new object[] { MainProductID })));
+        }
+
+        /// <summary>Takes the part out of the main product's bundle; the rows removed.</summary>
+        public int DeletePartProduct(int SecondaryProductID, int MainProductID)
+        {
+            return Execute("delete from HLShop_PartProduct where SecondaryProductID=@p0 and MainProductID=@p1", SecondaryProductID, MainProductID);
+        }
+
+        /// <summary>Sets the part's price in bundles (PartPrice; 0: in none); the rows changed.</summary>
+        public int EditMainPartProduct(int ProductID, decimal PartPrice)
+        {
+            return Execute("update HLShop_Product set PartPrice=@p1 where ProductID=@p0", ProductID, PartPrice);
+        }
+
+        #endregion
+
+        #region 会员中心的商品列表
+
+        /// <summary>The shop's products in one of its own classes (0: all), whose name holds the text.</summary>
+        public DataTable GetProductByShopProductClassID(int ShopID, int ShopProductClassID, string ProductName)
+        {
+            return Table("select * from HLShop_Product where ShopID=@p0 and IsDeleted=0" + (ShopProductClassID > 0 ? " and ShopProductClassID=@p1" : "")
+                + " and ProductName like '%'+@p2+'%' order by ProductID desc", ShopID, ShopProductClassID, ProductName ?? "");
+        }
+
+        /// <summary>
+        /// The auctions the member bid on (type 0 running, 1 ended), with his highest price
+        /// (MyPrice) and whether he leads (Status); where is "" or "Where ..." on those columns.
+        /// </summary>
+        public DataTable GetAuctionProduct(int UserID, int type, string where, params IDbDataParameter[] ps)
+        {
+            return Use(c =>
+            {
+                IDbDataParameter[] all = new IDbDataParameter[(ps == null ? 0 : ps.Length) + 1];
+                all[0] = c.CreateParameter("@BidderID", DbType.Int32, UserID);
+                if (ps != null) ps.CopyTo(all, 1);
+                return c.GetDataTable("select * from (select p.ProductID,p.ProductName,p.SalerID,p.CurrentPrice,p.StandPrice,p.EndDate,p.ProductSmallImageUrl,"
+                    + "max(o.AuctionEndPrice) as MyPrice,max(o.Status) as Status,max(o.MoneyReceipt) as MoneyReceipt from HLShop_Product p"
+                    + " join HLShop_OrderItem i on i.ProductID=p.ProductID join HLShop_Order o on o.OrderFormID=i.OrderFormID"
+                    + " where o.UserID=@BidderID and o.TradeType=2 and p.EndDate" + (type == 1 ? "<=" : ">") + "getdate()"
+                    + " group by p.ProductID,p.ProductName,p.SalerID,p.CurrentPrice,p.StandPrice,p.EndDate,p.ProductSmallImageUrl) as t " + (where ?? "")
+                    + " order by ProductID desc", all);
+            });
+        }
+
+        /// <summary>
+        /// The group buys the member ordered (type 0 running, 1 ended) with his quantity and what
+        /// he paid; where is "" or "Where ..." on those columns.
+        /// </summary>
+        public DataTable GetBuyerTeamBuyProduct(int UserID, int type, string where, params IDbDataParameter[] ps)
+        {
+            return Use(c =>
+            {
+                IDbDataParameter[] all = new IDbDataParameter[(ps == null ? 0 : ps.Length) + 1];
+                all[0] = c.CreateParameter("@BuyerID", DbType.Int32, UserID);
+                if (ps != null) ps.CopyTo(all, 1);
+                return c.GetDataTable("select * from (select p.ProductID,p.ProductName,p.SalerID,p.StandPrice,p.EndDate,o.OrderFormID,o.OrderFormNum,o.MoneyTotal,"
+                    + "o.MoneyReceipt,o.Teameffect,o.TeamBuyLeavel,i.Quantity from HLShop_Order o join HLShop_OrderItem i on i.OrderFormID=o.OrderFormID"
+                    + " join HLShop_Product p on p.ProductID=i.ProductID where o.UserID=@BuyerID and o.TradeType=3 and p.EndDate" + (type == 1 ? "<=" : ">")
+                    + "getdate()) as t " + (where ?? "") + " order by OrderFormID desc", all);
+            });
+        }
+
+        /// <summary>The member's group-buy orders that have a deposit paid, newest first.</summary>
+        public DataTable GetPrepaidOrder(int UserID)
+        {
+            return Table("select o.*,i.ProductID,i.ProductName,i.Quantity from HLShop_Order o join HLShop_OrderItem i on i.OrderFormID=o.OrderFormID"
+                + " where o.UserID=@p0 and o.TradeType=3 and o.MoneyReceipt>0 order by o.OrderFormID desc", UserID);
+        }
+
+        #endregion
     }
 }

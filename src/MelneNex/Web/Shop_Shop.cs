@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Web.UI;
+using System.Xml;
 using System.Web.UI.HtmlControls;
 using MelneNex.Common;
 
@@ -59,6 +61,118 @@ namespace MelneNex.Web
             link.Attributes["rel"] = "stylesheet";
             link.Attributes["type"] = "text/css";
             return link;
+        }
+        /// <summary>
+        /// Opens the member's shop (waiting, ShopStatus 0, when it needs checking; its group's
+        /// closing date, the days in CloseDate.xml's node s&lt;group&gt;, when there is one) and
+        /// files it as his shop; the new shop's row comes back.
+        /// </summary>
+        public DataTable AddNewShop(int UserID, string ShopName, string ShopImageUrl, string ShopIntro, string ShopAdUrl, int ShopCategoryID, string ShopMQ,
+            int NeedCheck, string ShopOperatorItem, string UserName, string ShopAddress, int ShopGroupID, string closeDateFile, string Province, string City,
+            string Area)
+        {
+            int days = 0;
+            if (File.Exists(closeDateFile))
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.Load(closeDateFile);
+                XmlNode node = doc.DocumentElement.SelectSingleNode("s" + ShopGroupID);
+                if (node != null) days = StaticFun.ToInt32(node.InnerText);
+            }
+            int id = StaticFun.ToInt32(Scalar("insert into HLShop_Shop(ShopOwnerID,ShopName,ShopImageUrl,ShopIntro,ShopAdUrl,ShopCategoryID,ShopMQ,ShopStatus,"
+                + "ShopOperatorItem,ShopOwnerName,ShopAddress,ShopGroupID,ShopCloseDate,Province,City,Area) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,"
+                + "@p11," + (days > 0 ? "dateadd(day," + days + ",getdate())" : "null") + ",@p12,@p13,@p14);select @@IDENTITY",
+                UserID, ShopName ?? "", ShopImageUrl ?? "", ShopIntro ?? "", ShopAdUrl ?? "", ShopCategoryID, ShopMQ ?? "", NeedCheck == 1 ? 0 : 1,
+                ShopOperatorItem ?? "", UserName ?? "", ShopAddress ?? "", ShopGroupID, Province ?? "", City ?? "", Area ?? ""));
+            Execute("update HL_User set ShopID=@p0 where UserID=@p1", id, UserID);
+            return GetShopByShopID(id);
+        }
+
+        /// <summary>The owner saves his shop's settings (ShopStatus 1 open, 0 shut; ShopIdentify kept as given); true when saved.</summary>
+        public bool UpdateBaseShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopSmallImageUrl,
+            string ShopOperatorItem, int ShopID, string ShopAdUrl, int ShopStatus, int ShopIdentify, string SecUrl)
+        {
+            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,ShopImageUrl=@p4,ShopSmallImageUrl=@p5,"
+                + "ShopOperatorItem=@p6,ShopAdUrl=case when @p8='' then ShopAdUrl else @p8 end,ShopStatus=@p9,ShopIdentify=@p10,SecUrl=@p11 where ShopID=@p7",
+                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopSmallImageUrl ?? "", ShopOperatorItem ?? "",
+                ShopID, ShopAdUrl ?? "", ShopStatus, ShopIdentify, SecUrl ?? "") > 0;
+        }
+
+        /// <summary>An administrator saves everything about the shop; true when saved.</summary>
+        public bool UpdateShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopOperatorItem,
+            int ShopID, string ShopAddress, int ShopStatus, bool RecommendShop, DateTime LastTimeLogin, string ShopAdUrl, string ShopOwnerName, int ShopClick,
+            DateTime ShopCloseDate, string ShopHelp, int ShopIdentify, DateTime ShopRegDate, string ShopStyle, string ShopTemplate, string ShopURL, bool IsTax,
+            double Tax, int ShopGroupID, int ShopCredit, string Province, string City, string Area)
+        {
+            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,ShopImageUrl=@p4,ShopOperatorItem=@p5,"
+                + "ShopAddress=@p7,ShopStatus=@p8,RecommendShop=@p9,LastTimeLogin=@p10,ShopAdUrl=@p11,ShopOwnerName=@p12,ShopClick=@p13,ShopCloseDate=@p14,"
+                + "ShopHelp=@p15,ShopIdentify=@p16,ShopRegDate=@p17,ShopStyle=@p18,ShopTemplate=@p19,ShopURL=@p20,IsTax=@p21,Tax=@p22,ShopGroupID=@p23,"
+                + "ShopCredit=@p24,Province=@p25,City=@p26,Area=@p27 where ShopID=@p6",
+                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopOperatorItem ?? "", ShopID, ShopAddress ?? "",
+                ShopStatus, RecommendShop, LastTimeLogin, ShopAdUrl ?? "", ShopOwnerName ?? "", ShopClick, ShopCloseDate, ShopHelp ?? "", ShopIdentify,
+                ShopRegDate, ShopStyle ?? "", ShopTemplate ?? "", ShopURL ?? "", IsTax, (decimal)Tax, ShopGroupID, ShopCredit, Province ?? "", City ?? "",
+                Area ?? "") > 0;
+        }
+
+        // The open shops matching the search, with the owner's IM names (OICQ, Taobaowangwang).
+        private string Search(string ShopName, string SalerName, string Place, string ClassID, out object[] values)
+        {
+            values = new object[] { ShopName ?? "", SalerName ?? "", Place == "请选择" ? "" : Place ?? "", StaticFun.ToInt32(ClassID) };
+            return " from HLShop_Shop s left join HL_UserInfo i on i.UserID=s.ShopOwnerID where s.ShopStatus=1"
+                + (string.IsNullOrEmpty(ShopName) ? "" : " and s.ShopName like '%'+@p0+'%'")
+                + (string.IsNullOrEmpty(SalerName) ? "" : " and s.ShopOwnerName like '%'+@p1+'%'")
+                + ((string)values[2] == "" ? "" : " and (s.Province+s.City+s.Area like '%'+@p2+'%')")
+                + ((int)values[3] > 0 ? " and s.ShopCategoryID=@p3" : "");
+        }
+
+        /// <summary>A page (from 1) of the open shops by name, owner, place ("请选择": any) and class ("": any), newest first.</summary>
+        public DataTable GetHLShopBySearch(int PageIndex, int PageSize, string ShopName, string SalerName, string Place, string ClassID)
+        {
+            object[] values;
+            string from = Search(ShopName, SalerName, Place, ClassID, out values);
+            int size = Math.Max(1, PageSize), page = Math.Max(1, PageIndex);
+            return Table("select * from (select ROW_NUMBER() OVER (order by s.ShopID desc) as row,s.*,i.OICQ,i.Taobaowangwang" + from + ") as t where row between "
+                + ((page - 1) * size + 1) + " and " + (page * size) + " order by row", values);
+        }
+
+        /// <summary>Every shop the same search finds (the pager counts the rows).</summary>
+        public DataTable GetHLShopCount(string ShopName, string SalerName, string Place, string ClassID)
+        {
+            object[] values;
+            return Table("select s.ShopID" + Search(ShopName, SalerName, Place, ClassID, out values), values);
+        }
+
+        /// <summary>
+        /// A page (from 1) of the open shops for the shop lists: ClassID 0 any class; Place a part
+        /// of the province, city or address; Product a product name the shop sells; CommonShop,
+        /// SeniorShop, BandShop "1" take the shops of group 1, of a higher group, of an owner
+        /// verified as a brand (none ticked: all); OtherType "recommend" the recommended shops.
+        /// SortType 1 newest, 2 most visited, 3 best credit, else by ShopID. The other values
+        /// (shop, owner, names, keyword) narrow by name when given.
+        /// </summary>
+        public DataTable SearchShopPerPage(int PageSize, int PageIndex, int ShopID, string ShopName, string OwnerName, int ClassID, string Keyword,
+            string Product, string Place, string Unused, int SortType, string CommonShop, string SeniorShop, string BandShop, string OtherType)
+        {
+            string where = " where s.ShopStatus=1";
+            if (ShopID > 0) where += " and s.ShopID=@p0";
+            if (!string.IsNullOrEmpty(ShopName)) where += " and s.ShopName like '%'+@p1+'%'";
+            if (!string.IsNullOrEmpty(OwnerName)) where += " and s.ShopOwnerName like '%'+@p2+'%'";
+            if (ClassID > 0) where += " and s.ShopCategoryID=@p3";
+            if (!string.IsNullOrEmpty(Keyword)) where += " and (s.ShopName like '%'+@p4+'%' or s.ShopOperatorItem like '%'+@p4+'%')";
+            if (!string.IsNullOrEmpty(Product)) where += " and s.ShopID in (select ShopID from HLShop_Product where ProductName like '%'+@p5+'%')";
+            if (!string.IsNullOrEmpty(Place)) where += " and (s.Province+s.City+s.ShopAddress like '%'+@p6+'%')";
+            string kinds = "";
+            if (CommonShop == "1") kinds += " or s.ShopGroupID<=1";
+            if (SeniorShop == "1") kinds += " or s.ShopGroupID>1";
+            if (BandShop == "1") kinds += " or u.BandShopVerifiy=1";
+            if (kinds != "") where += " and (" + kinds.Substring(4) + ")";
+            if (OtherType == "recommend") where += " and s.RecommendShop=1";
+            string order = SortType == 1 ? "s.ShopRegDate desc" : SortType == 2 ? "s.ShopClick desc" : SortType == 3 ? "s.ShopCredit desc" : "s.ShopID desc";
+            int size = Math.Max(1, PageSize), page = Math.Max(1, PageIndex);
+            return Table("select * from (select ROW_NUMBER() OVER (order by " + order + ",s.ShopID desc) as row,s.*,u.SaleCrediet,u.BandShopVerifiy,i.OICQ,i.Taobaowangwang"
+                + " from HLShop_Shop s left join HL_User u on u.UserID=s.ShopOwnerID left join HL_UserInfo i on i.UserID=s.ShopOwnerID" + where
+                + ") as t where row between " + ((page - 1) * size + 1) + " and " + (page * size) + " order by row",
+                ShopID, ShopName ?? "", OwnerName ?? "", ClassID, Keyword ?? "", Product ?? "", Place ?? "");
         }
     }
 }

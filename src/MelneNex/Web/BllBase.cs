@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using MelneNex.Common;
 
@@ -44,6 +45,17 @@ namespace MelneNex.Web
         protected DataTable Table(string sql, params object[] values)
         {
             return Use(c => c.GetDataTable(sql, Parameters(c, values)));
+        }
+
+        /// <summary>The rows, the values as @p0, @p1, ... and the caller's own parameters (named otherwise) too.</summary>
+        protected DataTable TableWith(string sql, IDbDataParameter[] ps, params object[] values)
+        {
+            return Use(c =>
+            {
+                List<IDbDataParameter> all = new List<IDbDataParameter>(Parameters(c, values));
+                if (ps != null) all.AddRange(ps);
+                return c.GetDataTable(sql, all.ToArray());
+            });
         }
 
         /// <summary>The rows changed.</summary>

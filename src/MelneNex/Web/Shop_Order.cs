@@ -82,16 +82,9 @@ namespace MelneNex.Web
         /// <summary>A page of the buyer's orders: where is "" or conditions starting with "and" on HLShop_Order; TelPhone, when given, a part of the order's phone or mobile.</summary>
         public DataTable GetBuyOrder(string TelPhone, string where, int UserID, params IDbDataParameter[] ps)
         {
-            return Use(c =>
-            {
-                IDbDataParameter[] all = new IDbDataParameter[(ps == null ? 0 : ps.Length) + 2];
-                all[0] = c.CreateParameter("@BuyerID", DbType.Int32, UserID);
-                all[1] = c.CreateParameter("@TelPhone", DbType.String, TelPhone ?? "");
-                if (ps != null) ps.CopyTo(all, 2);
-                return c.GetDataTable("select * from HLShop_Order where UserID=@BuyerID"
-                    + (string.IsNullOrEmpty(TelPhone) ? "" : " and (Phone like '%'+@TelPhone+'%' or Mobile like '%'+@TelPhone+'%')")
-                    + " " + where + " order by OrderFormID desc", all);
-            });
+            return TableWith("select * from HLShop_Order where UserID=@p0"
+                + (string.IsNullOrEmpty(TelPhone) ? "" : " and (Phone like '%'+@p1+'%' or Mobile like '%'+@p1+'%')")
+                + " " + where + " order by OrderFormID desc", ps, UserID, TelPhone ?? "");
         }
 
         #region 拍卖

@@ -475,18 +475,12 @@ namespace MelneNex.Web
         /// </summary>
         public DataTable GetAuctionProduct(int UserID, int type, string where, params IDbDataParameter[] ps)
         {
-            return Use(c =>
-            {
-                IDbDataParameter[] all = new IDbDataParameter[(ps == null ? 0 : ps.Length) + 1];
-                all[0] = c.CreateParameter("@BidderID", DbType.Int32, UserID);
-                if (ps != null) ps.CopyTo(all, 1);
-                return c.GetDataTable("select * from (select p.ProductID,p.ProductName,p.SalerID,p.CurrentPrice,p.StandPrice,p.EndDate,p.ProductSmallImageUrl,"
-                    + "max(o.AuctionEndPrice) as MyPrice,max(o.Status) as Status,max(o.MoneyReceipt) as MoneyReceipt from HLShop_Product p"
-                    + " join HLShop_OrderItem i on i.ProductID=p.ProductID join HLShop_Order o on o.OrderFormID=i.OrderFormID"
-                    + " where o.UserID=@BidderID and o.TradeType=2 and p.EndDate" + (type == 1 ? "<=" : ">") + "getdate()"
-                    + " group by p.ProductID,p.ProductName,p.SalerID,p.CurrentPrice,p.StandPrice,p.EndDate,p.ProductSmallImageUrl) as t " + (where ?? "")
-                    + " order by ProductID desc", all);
-            });
+            return TableWith("select * from (select p.ProductID,p.ProductName,p.SalerID,p.CurrentPrice,p.StandPrice,p.EndDate,p.ProductSmallImageUrl,"
+                + "max(o.AuctionEndPrice) as MyPrice,max(o.Status) as Status,max(o.MoneyReceipt) as MoneyReceipt from HLShop_Product p"
+                + " join HLShop_OrderItem i on i.ProductID=p.ProductID join HLShop_Order o on o.OrderFormID=i.OrderFormID"
+                + " where o.UserID=@p0 and o.TradeType=2 and p.EndDate" + (type == 1 ? "<=" : ">") + "getdate()"
+                + " group by p.ProductID,p.ProductName,p.SalerID,p.CurrentPrice,p.StandPrice,p.EndDate,p.ProductSmallImageUrl) as t " + (where ?? "")
+                + " order by ProductID desc", ps, UserID);
         }
 
         /// <summary>
@@ -495,16 +489,10 @@ namespace MelneNex.Web
         /// </summary>
         public DataTable GetBuyerTeamBuyProduct(int UserID, int type, string where, params IDbDataParameter[] ps)
         {
-            return Use(c =>
-            {
-                IDbDataParameter[] all = new IDbDataParameter[(ps == null ? 0 : ps.Length) + 1];
-                all[0] = c.CreateParameter("@BuyerID", DbType.Int32, UserID);
-                if (ps != null) ps.CopyTo(all, 1);
-                return c.GetDataTable("select * from (select p.ProductID,p.ProductName,p.SalerID,p.StandPrice,p.EndDate,o.OrderFormID,o.OrderFormNum,o.MoneyTotal,"
-                    + "o.MoneyReceipt,o.Teameffect,o.TeamBuyLeavel,i.Quantity from HLShop_Order o join HLShop_OrderItem i on i.OrderFormID=o.OrderFormID"
-                    + " join HLShop_Product p on p.ProductID=i.ProductID where o.UserID=@BuyerID and o.TradeType=3 and p.EndDate" + (type == 1 ? "<=" : ">")
-                    + "getdate()) as t " + (where ?? "") + " order by OrderFormID desc", all);
-            });
+            return TableWith("select * from (select p.ProductID,p.ProductName,p.SalerID,p.StandPrice,p.EndDate,o.OrderFormID,o.OrderFormNum,o.MoneyTotal,"
+                + "o.MoneyReceipt,o.Teameffect,o.TeamBuyLeavel,i.Quantity from HLShop_Order o join HLShop_OrderItem i on i.OrderFormID=o.OrderFormID"
+                + " join HLShop_Product p on p.ProductID=i.ProductID where o.UserID=@p0 and o.TradeType=3 and p.EndDate" + (type == 1 ? "<=" : ">")
+                + "getdate()) as t " + (where ?? "") + " order by OrderFormID desc", ps, UserID);
         }
 
         /// <summary>The member's group-buy orders that have a deposit paid, newest first.</summary>

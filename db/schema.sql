@@ -302,10 +302,12 @@ CREATE TABLE HL_User (
 );
 CREATE UNIQUE INDEX IX_HL_User_UserName ON HL_User (UserName);
 -- Registration gives a new member the UserID max(UserID)+1 itself (or UCenter's uid): the serial
--- then moves on past the largest UserID, so that rows added without a UserID don't collide.
+-- then moves on past the largest UserID, so that rows added without a UserID don't collide. It never
+-- moves back: a UserID it handed to a row not yet committed is not in max(UserID).
 CREATE FUNCTION hl_user_serial() RETURNS trigger LANGUAGE plpgsql AS $$
 BEGIN
-  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'), (SELECT max(UserID) FROM dbo.HL_User));
+  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'),
+    greatest((SELECT max(UserID) FROM dbo.HL_User), (SELECT last_value FROM dbo.hl_user_userid_seq)));
   RETURN NULL;
 END $$;
 CREATE TRIGGER HL_User_Serial AFTER INSERT ON HL_User FOR EACH STATEMENT EXECUTE FUNCTION hl_user_serial();
@@ -668,7 +670,27 @@ CREATE TABLE HLShop_Shop (
     SecUrl varchar(100) default '',
     Province varchar(50) default '',
     City varchar(50) default '',
-    ShopAddress varchar(255) default ''
+    ShopAddress varchar(255) default '',
+    Area varchar(50) default '',
+    ShopCategoryID int not null default 0,
+    ShopOperatorItem varchar(500) default '',
+    ShopIntro text default '',
+    ShopAnnouncement text default '',
+    ShopAdUrl varchar(500) default '',
+    ShopSmallImageUrl varchar(500) default '',
+    ShopMQ varchar(100) default '',
+    ShopHelp text default '',
+    ShopURL varchar(200) default '',
+    ShopStyle varchar(200) default '',
+    ShopTemplate varchar(200) default '',
+    ShopIdentify int not null default 0,
+    RecommendShop smallint not null default 0,
+    IsTax smallint not null default 0,
+    Tax numeric(18,2) not null default 0,
+    ShopClick int not null default 0,
+    ShopCredit int not null default 0,
+    ShopCloseDate timestamp,
+    LastTimeLogin timestamp
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
 

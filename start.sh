@@ -73,9 +73,9 @@ if ! alive smtp; then
   wait_port "$SMTP_PORT"
 fi
 
-# --- FastCGI (Mono) ---
+# --- FastCGI (Mono); a larger web.config cache than its 100 paths keeps Mono from re-reading the config under load ---
 if ! alive fastcgi; then
-  MELNENEX_DB_PORT=$DB_PORT MELNENEX_SMS_LOG=$RUN_DIR/sms.log setsid env -u MONO_IOMAP fastcgi-mono-server4 /applications=/:"$ROOT/web" \
+  MELNENEX_DB_PORT=$DB_PORT MELNENEX_SMS_LOG=$RUN_DIR/sms.log MONO_ASPNET_WEBCONFIG_CACHESIZE=10000 setsid env -u MONO_IOMAP fastcgi-mono-server4 /applications=/:"$ROOT/web" \
     /socket=tcp:127.0.0.1:"$FCGI_PORT" /logfile="$RUN_DIR/fastcgi-server.log" /loglevels=Standard \
     >"$RUN_DIR/fastcgi.log" 2>&1 </dev/null & echo $! >"$RUN_DIR/fastcgi.pid"
   wait_port "$FCGI_PORT"

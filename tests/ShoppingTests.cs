@@ -10,11 +10,27 @@ public static class Goods
 
     public static int Count(string sql, params (string, object)[] ps) => Convert.ToInt32(Db.Scalar(sql, ps));
 
+    /// <summary>
+    /// Runs the insert again when its new UserID was just taken: registration (PassportTests, run
+    /// alongside) gives its member max(UserID)+1 itself, which the serial may hand out as well.
+    /// </summary>
+    static T NewUser<T>(Func<T> insert)
+    {
+        for (int i = 0; ; i++)
+        {
+            try { return insert(); }
+            catch (Npgsql.PostgresException ex) when (ex.SqlState == "23505" && i < 5) { }
+        }
+    }
+
+    /// <summary>A new member signed in on a new Site (SignedIn.Member, again if its UserID was taken).</summary>
+    public static (Site site, int userId, string name) Member(int groupId = 1) => NewUser(() => SignedIn.Member(groupId));
+
     /// <summary>A member with his details (HL_UserInfo) and an open shop.</summary>
     public static (int userId, int shopId, string name) Seller(string set = "")
     {
         string name = Unique("卖家");
-        int id = Convert.ToInt32(Db.Scalar("insert into HL_User(UserName,Password) values(@n,'x') returning UserID", ("n", name)));
+        int id = NewUser(() => Convert.ToInt32(Db.Scalar("insert into HL_User(UserName,Password) values(@n,'x') returning UserID", ("n", name))));
         Db.Execute("insert into HL_UserInfo(UserID,MobilePhone,OICQ) values(@u,'13900001111','10001')", ("u", id));
         int shop = Convert.ToInt32(Db.Scalar("insert into HLShop_Shop(ShopName,ShopOwnerID,ShopOwnerName,Province,City) values(@n,@u,@o,'江苏','南京') returning ShopID",
             ("n", name + "的店"), ("u", id), ("o", name)));
@@ -57,6 +73,7 @@ public static class Goods
 }
 
 /// <summary>The product page (/ShowProduct.aspx) and the product list (/ProductList.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class ProductPageTests
 {
     [Fact]
@@ -64,7 +81,7 @@ public class ProductPageTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("好物"), 99, set: "Attributes='颜色:红|尺码:L',Hits=4");
-        var (site, buyer, buyerName) = SignedIn.Member();
+        var (site, buyer, buyerName) = Goods.Member();
         string num = Goods.Order(buyer, buyerName, seller, id);
         Db.Execute("insert into HL_UserInfo(UserID) values(@u)", ("u", buyer));
         Db.Execute("insert into HLMall_Credit(OrderFormNum,ValuerName,ValuerID,ByValuerID,JustSBCredit,JustValuerCredit,CreditScore,Comment) values(@n,@b,@u,@s,0,1,1,'很好的东西')",
@@ -137,7 +154,7 @@ public class ProductPageTests
         string path = "/ShowProduct.aspx?productid=" + id;
 
         Assert.Contains("请先<a href=\"Passport/Login.aspx\">登录</a>再留言", (await new Site().GetAsync(path)).Html);
-        var (site, _, _) = SignedIn.Member();
+        var (site, _, _) = Goods.Member();
         var wrong = await site.PostBackAsync(path, Goods.Fields(("Message_Content", "有货吗？"), ("CheckCode", "0000")), "btnSubmitMsg");
         Assert.Contains("<span id=\"err_tips\" class=\"err\">验证码错误！</span>", wrong.Html);
         var tooLong = await site.PostBackAsync(path, Goods.Fields(("Message_Content", new string('问', 401)), ("CheckCode", "0000")), "btnSubmitMsg");
@@ -218,7 +235,7 @@ public class CartTests
         var seller = Goods.Seller();
         string name = Goods.Unique("购物车货");
         int id = Goods.Product(seller, name, 12.5m);
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
 
         var cart = await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, Goods.Fields(("quantity", "2")), "ShoppingCartImage");
         Assert.Contains(name, cart.Html);
@@ -231,7 +248,7 @@ public class CartTests
     public async Task CartDropsGoodsNoLongerOnSaleAndRowsOlderThanTenDays()
     {
         var seller = Goods.Seller();
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         int good = CartRow(uid, Goods.Product(seller, Goods.Unique("在售"), 12));
         CartRow(uid, Goods.Product(seller, Goods.Unique("下架"), 12, set: "EnableSale=0"));
         CartRow(uid, Goods.Product(seller, Goods.Unique("无货"), 12, set: "Stocks=0"));
@@ -249,7 +266,7 @@ public class CartTests
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("检查"), 12);
         Assert.Equal("请先登录！", Goods.Message(await new Site().GetAsync("/ShoppingCart.aspx?ProductID=" + id)));
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSingleSell=0"))));
         Assert.Equal("该商品库存不足，暂不能购买！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("缺"), 1, set: "Stocks=0"))));
         Assert.Equal("该商品还没有开始销售！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("未"), 1, set: "BeginDate=getdate()+interval '1 day'"))));
@@ -262,7 +279,7 @@ public class CartTests
     public async Task CartButtonsChangeQuantitiesDeleteTickedRowsAndGoOnToDelivery()
     {
         var seller = Goods.Seller();
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         int keep = CartRow(uid, Goods.Product(seller, Goods.Unique("留"), 12)), drop = CartRow(uid, Goods.Product(seller, Goods.Unique("删"), 12));
         var page = await site.GetAsync("/ShoppingCart.aspx");
 
@@ -280,6 +297,7 @@ public class CartTests
 }
 
 /// <summary>Buying one product (/Buy.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class BuyTests
 {
     /// <summary>The buy page for the product as the member reaches it from the product page, with the province chosen (its cities then load).</summary>
@@ -298,7 +316,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("买"), 30);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         var page = await OpenBuyPage(site, id, 2);
 
         var done = await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1");
@@ -322,7 +340,7 @@ public class BuyTests
         var guest = await new Site().GetAsync($"/Buy.aspx?ProductID={id}&count=1");
         Assert.Equal("请先登录！", Goods.Message(guest));
         Assert.Contains("Passport/Login.aspx?ComeUrl=", guest.Html);
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSale=0"))));
         Assert.Equal("该商品不在销售时间内！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product(seller, Goods.Unique("未"), 1, set: "BeginDate=getdate()+interval '1 day'"))));
         Assert.Equal("不能购买自己的商品！", Goods.Message(await site.GetAsync("/Buy.aspx?ProductID=" + Goods.Product((uid, 0, ""), Goods.Unique("自"), 1))));
@@ -339,7 +357,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("址"), 30);
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 1);
 
         var noPhone = await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["mobilePhone"] = "" }, "CmdNewAddress");
@@ -363,7 +381,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("拍"), 50, 2, "AuctionStartPrice=50,ImcrementPrice=5,CurrentPrice=50");
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 1);
         Assert.Contains("id=\"AuctionCurrentPrice\">55", page.Html);
 
@@ -382,7 +400,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("团"), 100, 3, "TeamNum=2,TeamName='小团,大团',TeamNumber1=2,TeamPrice1=90,TeamNumber2=5,TeamPrice2=80");
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 1);
         Assert.Contains("name=\"TeamBuyLeavel\" value=\"2\"", page.Html);
 
@@ -400,7 +418,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int kill = Goods.Product(seller, Goods.Unique("秒"), 9, 4);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         Assert.Equal("下单成功！请尽快付款。", Goods.Message(await site.PostBackAsync((await OpenBuyPage(site, kill, 1)).Html, NewAddress(), "ImageButton1")));
         Assert.Equal(9, Goods.Count("select Stocks from HLShop_Product where ProductID=@p", ("p", kill)));
         Assert.Equal("秒杀商品不能重复购买！", Goods.Message(await site.PostBackAsync((await OpenBuyPage(site, kill, 1)).Html, NewAddress(), "ImageButton1")));
@@ -422,7 +440,7 @@ public class BuyTests
     {
         var seller = Goods.Seller();
         int id = Goods.Product(seller, Goods.Unique("定"), 100, 3, "TeamNum=1,TeamName='一团',TeamNumber1=2,TeamPrice1=90,TempSubScriptionRate=10");
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var page = await OpenBuyPage(site, id, 2);
         Assert.Equal("您的帐户余额不足，请先充值！", Goods.Message(await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1")));
         Db.Execute("update HL_User set Balance=50 where UserID=@u", ("u", uid));
@@ -439,7 +457,7 @@ public class BuyTests
         var seller = Goods.Seller();
         Db.Execute("update HL_User set GroupID=2 where UserID=@u", ("u", seller.userId));
         int id = Goods.Product(seller, Goods.Unique("券"), 30);
-        var (site, uid, name) = SignedIn.Member();
+        var (site, uid, name) = Goods.Member();
         string mobile = "139" + Goods.Unique("")[^8..];
         Db.Execute("insert into HL_UserInfo(UserID,MobilePhone) values(@u,@m)", ("u", uid), ("m", mobile));
         int coupon = Convert.ToInt32(Db.Scalar("insert into HLShop_Coupon(CouponName,CouponParvalue,NeedsMoney,SalerID,EndDate) values('满减',5,20,@s,getdate()+interval '1 day') returning CouponID", ("s", seller.userId)));
@@ -482,7 +500,7 @@ public class DeliveryChoiceTests
     [Fact]
     public async Task MemberChoosesTheFreightForHisAddressAndGoesOnToSubmitTheOrder()
     {
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var c = CartOfFreightGoods(uid);
         int address = SavedAddress(uid, "北京市");
 
@@ -501,10 +519,10 @@ public class DeliveryChoiceTests
     public async Task ThePageNeedsASignedInMemberHisOwnCartRowsAndAnAddress()
     {
         Assert.Equal("请先登录！", Goods.Message(await new Site().GetAsync("/setSendAndPayment.aspx?shopcartID=1")));
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var empty = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=x");
         Assert.Contains("alert('请检查购物车中有无商品！');window.location.href='ShoppingCart.aspx';", empty.Html);
-        var (other, otherId, _) = SignedIn.Member();
+        var (other, otherId, _) = Goods.Member();
         var c = CartOfFreightGoods(otherId);
         Assert.Contains("id=\"Label2\">0<", (await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart)).Html);
 
@@ -516,7 +534,7 @@ public class DeliveryChoiceTests
     [Fact]
     public async Task AnAddressAddedOnThePageIsSavedUpToTen()
     {
-        var (site, uid, _) = SignedIn.Member();
+        var (site, uid, _) = Goods.Member();
         var c = CartOfFreightGoods(uid);
         var page = await site.GetAsync("/setSendAndPayment.aspx?shopcartID=" + c.cart);
         page = await site.PostBackAsync(page.Html, Goods.Fields(("Province", "浙江省")), "Province", "");
@@ -535,6 +553,7 @@ public class DeliveryChoiceTests
 }
 
 /// <summary>Comparing favourite products (/ProductCompare.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class CompareTests
 {
     [Fact]
@@ -544,15 +563,15 @@ public class CompareTests
         int bank = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,Intro) values(@u,'银行汇款',2,'工行') returning TypeID", ("u", seller.userId)));
         int off = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,IsDisabled) values(@u,'停用方式',2,1) returning TypeID", ("u", seller.userId)));
         string a = Goods.Unique("比甲"), b = Goods.Unique("比乙");
-        int pa = Goods.Product(seller, a, 10, set: $"PayType='{bank}|{off}',ProductPlace='南京'"), pb = Goods.Product(seller, b, 20, 3, "ProductStandard='1'");
-        var (_, uid, _) = SignedIn.Member();
+        int pa = Goods.Product(seller, a, 10, set: $"PayType='{bank}|{off}',ProductPlace='南京'"), pb = Goods.Product(seller, b, 20, 2, "ProductStandard='1'");
+        var (_, uid, _) = Goods.Member();
         int fa = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pa)));
         int fb = Convert.ToInt32(Db.Scalar("insert into HLShop_MyFavourite(F_UserID,F_ProductID) values(@u,@p) returning F_ID", ("u", uid), ("p", pb)));
 
         var page = await new Site().GetAsync($"/ProductCompare.aspx?cb_id={fa},{fb}");
 
         Assert.Contains($">{a}</a></td><td class=\"picName\"><a href=\"ShowProduct.aspx?ProductID={pb}\" target=\"_blank\">{b}</a>", page.Html);
-        Assert.Contains("<td >一口价：<span>10.00</span>元</td><td >团购：<span>20.00</span>元</td>", page.Html);
+        Assert.Contains("<td >一口价：<span>10.00</span>元</td><td >拍卖：<span>20.00</span>元</td>", page.Html);
         Assert.Contains("<td >南京</td>", page.Html);
         Assert.Contains("<td >全新</td><td >二手</td>", page.Html);
         Assert.Contains("<a href=\"#\" title=\"工行\">银行汇款</a>", page.Html);
@@ -566,5 +585,167 @@ public class CompareTests
         Assert.Equal("请先选择比较的商品！", (await site.GetAsync("/ProductCompare.aspx")).Html);
         Assert.Contains("无比较商品", (await site.GetAsync("/ProductCompare.aspx?cb_id=1;drop")).Html);
         Assert.Contains("无比较商品", (await site.GetAsync("/ProductCompare.aspx?cb_id=999999")).Html);
+    }
+}
+
+/// <summary>The category pages (/Categorylist.aspx, /ShopClass.aspx) and the product boxes and controls they and the product pages show.</summary>
+public class CategoryAndControlTests
+{
+    [Fact]
+    public async Task AllClassesPageShowsTheClassMenusAndTheProductBoxes()
+    {
+        var seller = Goods.Seller();
+        string hot = Goods.Unique("热门"), fresh = Goods.Unique("新品"), sold = Goods.Unique("热卖");
+        int hotId = Goods.Product(seller, hot, 66, set: "IsHot=1,Hits=999999");
+        Goods.Product(seller, fresh, 12, set: "Sel=1,Audited=1,ModTime=getdate()");
+        Goods.Product(seller, sold, 8, set: "HotShow=1,Audited=1,BuyTimes=999999,ProductSmallImageUrl=''");
+
+        var page = await new Site().GetAsync("/CategoryList.aspx");   // the code's spelling reaches /Categorylist.aspx
+
+        Assert.Contains("<div class='CategoryListTitle'><a href='/ProductList.aspx?ClassID=1'>服装服饰</a></div>", page.Html);
+        Assert.Contains("<li><a href='/ProductList.aspx?ClassID=2'>女装</a></li>", page.Html);
+        Assert.Contains("<a href=\"/ProductList.aspx?classid=1\">服装服饰</a>", page.Html);   // the class map and the class list
+        Assert.Contains($"ShowProduct.aspx?ProductID={hotId}\" target=\"_self\"  title=\"{hot}\"><img src=\"/Images/nopicture.gif\" /></a></b><p><span class=\"span_title\">", page.Html);
+        Assert.Contains("<span class=\"span_ProductPrice\">￥66.00元</span>", page.Html);
+        Assert.Contains(fresh + "</a> ￥12.00", page.Html);
+        Assert.Matches("src=\"UploadFile/nopic.jpg\"[^>]*alt=\"暂无图片\"[^>]*/></a>\\s*<a href=\"/ShowProduct.aspx\\?ProductID=\\d+\">" + sold, page.Html);
+    }
+
+    [Fact]
+    public async Task ShopClassPageListsTheRootClassesWithTheirShopLinks()
+    {
+        var page = await new Site().GetAsync("/ShopClass.aspx");
+        Assert.Contains("<li><a href='Search_Shop.aspx?classID=1' target='_blank'>服装服饰/</a></li>", page.Html);
+        Assert.Contains("<a href=\"/Categorylist.aspx\">所有分类</a>", page.Html);   // the ShopIndex template
+        Assert.Contains("<div class='CategoryListTitle'><a href='/ProductList.aspx?ClassID=", page.Html);   // the top-menu classes
+    }
+
+    [Fact]
+    public async Task ProductPageShowsTheReviewsAndTheSellersEliteGoods()
+    {
+        var seller = Goods.Seller();
+        string elite = Goods.Unique("推荐");
+        int id = Goods.Product(seller, Goods.Unique("评"), 10);
+        int eliteId = Goods.Product(seller, elite, 20, set: "IsElite=1");
+        Db.Execute("insert into HLShop_Comment(UserName,ProductID,ShopID,Level,Content) values('评论人',@p,@s,4,'包装很好')", ("p", id), ("s", seller.shopId));
+
+        var page = await new Site().GetAsync("/ShowProduct.aspx?productid=" + id);
+
+        Assert.Contains("<span class=\"who\">评论人</span> <span class=\"level\">等级4</span>", page.Html);
+        Assert.Contains("包装很好", page.Html);
+        Assert.Contains($"<em>20.00</em><a href='Auction.aspx?ProductID={eliteId}' title='{elite}'>{elite}</a>", page.Html);
+    }
+
+    [Fact]
+    public async Task HeaderAndDetailSearchesGoToTheProductList()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("搜"), 10);
+        var site = new Site();
+        var byName = await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, Goods.Fields(("txtProductName1", "鞋")), "btnSearchService");
+        Assert.Equal("/ProductList.aspx?productname=鞋", Uri.UnescapeDataString(byName.Url.PathAndQuery));
+        var shops = await site.PostBackAsync("/ShowProduct.aspx?productid=" + id, null, "btnSearchShop");   // the placeholder text counts as empty
+        Assert.Equal("/Search_Shop.aspx?ShopName=", Uri.UnescapeDataString(shops.Url.PathAndQuery));
+
+        var search = await site.PostBackAsync("/ProductList.aspx", Goods.Fields(("KeyWord", "帽"), ("startprice", "5"), ("endprice", "50"), ("s_auction", "on")), "Button1");
+        string query = Uri.UnescapeDataString(search.Url.Query);
+        Assert.Contains("productname=帽&sellprice=5|50", query);
+        Assert.Contains("auction=1", query);
+        var bad = await site.PostBackAsync("/ProductList.aspx", Goods.Fields(("startprice", "abc")), "Button1");
+        Assert.EndsWith("/ProductList.aspx", bad.Url.ToString());   // a price that is no number is logged and nothing happens
+    }
+
+    [Fact]
+    public async Task VideoReviewsAreAddedFirstAndListedTenAPage()
+    {
+        var site = new Site();
+        string video = Goods.Unique("v");
+        async Task<string> Post(params (string, string)[] form) =>
+            await (await site.Http.PostAsync("AjaxPage/Reviews.aspx", new FormUrlEncodedContent(form.Select(f => new KeyValuePair<string, string>(f.Item1, f.Item2))))).Content.ReadAsStringAsync();
+
+        Assert.Equal("success", (await Post(("Method", "add"), ("Id", video), ("Content", "第一条"))).Trim());
+        for (int i = 2; i <= 11; i++) await Post(("Method", "add"), ("Id", video), ("Content", "第" + i + "条"));
+        Assert.Equal("不存在此视频", (await Post(("Method", "add"), ("Id", ""), ("Content", "x"))).Trim());
+        Assert.Equal("", (await Post(("Id", video))).Trim());
+
+        string first = await Post(("Method", "list"), ("Id", video), ("PageIndex", "0"));
+        Assert.Contains("<reviews count=\"11\" filter=\"2\" page=\"0\">", first);
+        Assert.Matches("^<reviews[^>]*><review ip=\"[^\"]+\" date=\"[^\"]+\">第11条</review>", first.Trim());
+        Assert.Equal(10, Regex.Matches(first, "<review ").Count);
+        Assert.Contains(">第一条</review>", await Post(("Method", "list"), ("Id", video), ("PageIndex", "1")));
+    }
+}
+
+/// <summary>Rating after a finished order (/Member/CreditComment.aspx).</summary>
+public class CreditCommentTests
+{
+    static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
+
+    [Fact]
+    public async Task BuyerRatesTheSellerOnceAfterAFinishedOrder()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("评价货"), 10);
+        var (site, uid, name) = Goods.Member();
+        string num = Goods.Order(uid, name, seller, id);
+        string path = $"/Member/CreditComment.aspx?OrderFormNum={num}&IsBuySaler=0";
+
+        var page = await site.GetAsync(path);
+        Assert.Contains("被评价的卖家:<span id=\"lbWho\">" + seller.name + "</span>", page.Html);
+        var done = await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk"), ("txtCommentBox", "发货快")), "butOK");
+
+        Assert.Equal("评价成功！", Goods.Message(done));
+        Assert.Contains("href=\"Shop_myRate.aspx\"", done.Html);
+        Assert.Equal(1, Goods.Count("select count(*) from HLMall_Credit where OrderFormNum=@n and ValuerID=@u and ValuerName=@v and ByValuerID=@s and JustSBCredit=0 " +
+            "and JustValuerCredit=1 and CreditScore=1 and Comment='发货快' and commentType='txt'", ("n", num), ("u", uid), ("v", name), ("s", seller.userId)));
+        var again = await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk")), "butOK");
+        Assert.Contains("你已评价，不需再评价！", Goods.Alerts(again));
+        Assert.Equal(1, Goods.Count("select count(*) from HLMall_Credit where OrderFormNum=@n", ("n", num)));
+    }
+
+    [Fact]
+    public async Task ARatingNeedsAFinishedOrderALevelAndAReasonForLessThanGood()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("评"), 10);
+        var (site, uid, name) = Goods.Member();
+        Assert.Equal("你没有权限进去评价！", Goods.Message(await site.GetAsync("/Member/CreditComment.aspx?OrderFormNum=" + Goods.Order(uid, name, seller, id))));
+        Assert.Equal("该订单未完成,还不能评价！", Goods.Message(await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={Goods.Order(uid, name, seller, id, 1)}&IsBuySaler=0")));
+
+        var page = await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={Goods.Order(uid, name, seller, id)}&IsBuySaler=0");
+        Assert.Contains("请选择评价等级！", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("txtCommentBox", "")), "butOK")));
+        Assert.Contains("你给对方中评，需要说明理由！", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("score", "Radionormal"), ("txtCommentBox", "")), "butOK")));
+        Assert.Contains("评价内容已超过250字！", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("score", "Radiobad"), ("txtCommentBox", new string('差', 251))), "butOK")));
+        var noPicture = await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk"), ("RBLCommentType", "picture"), ("txtCommentPicture", new string('图', 251))), "butOK");
+        Assert.Contains("评价内容已超过250字！", Goods.Alerts(noPicture));
+        Assert.Contains("请选择一张图片上传。", Goods.Alerts(await site.PostBackAsync(page.Html, Goods.Fields(("score", "RadioOk"), ("RBLCommentType", "picture")), "butOK")));
+        Assert.Equal(0, Goods.Count("select count(*) from HLMall_Credit where ValuerID=@u", ("u", uid)));
+    }
+
+    [Fact]
+    public async Task SellerRatesTheBuyerWithAPictureAndEditsItAfterwards()
+    {
+        var seller = Goods.Seller();
+        int id = Goods.Product(seller, Goods.Unique("图评"), 10);
+        var (buyerSite, buyer, buyerName) = Goods.Member();
+        string num = Goods.Order(buyer, buyerName, seller, id);
+        var site = new Site();
+        site.Cookies.Add(new Uri(Site.Url), new System.Net.Cookie("Melnenex_UserID", seller.userId.ToString(), "/"));
+        site.Cookies.Add(new Uri(Site.Url), new System.Net.Cookie("Melnenex_Password", "x", "/"));
+        var page = await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={num}&IsBuySaler=1");
+        Assert.Contains("被评价的买家:<span id=\"lbWho\">" + buyerName + "</span>", page.Html);
+
+        var done = await site.PostMultipartAsync(page.Html, Goods.Fields(("score", "Radionormal"), ("RBLCommentType", "picture"), ("txtCommentPicture", "包装破了"), ("CheckNotName", "on")),
+            "butOK", new() { ["FileUpload1"] = ("box.gif", Gif) });
+        Assert.Equal("评价成功！", Goods.Message(done));
+        var row = Db.Scalar("select CreditID||'|'||commentTypeURL from HLMall_Credit where OrderFormNum=@n and ValuerID=@s and ByValuerID=@b and JustSBCredit=1 and CreditScore=0 and ValuerName=''",
+            ("n", num), ("s", seller.userId), ("b", buyer)).ToString().Split('|', 2);
+        Assert.Matches("^picture#\\d+\\.gif\\$pictureText#包装破了$", row[1]);
+
+        var edit = await site.GetAsync($"/Member/CreditComment.aspx?OrderFormNum={num}&IsBuySaler=1&Action=editinfo&CreditInfoID={row[0]}");
+        Assert.Contains("id=\"Radionormal\" type=\"radio\" name=\"score\" disabled=\"disabled\" value=\"Radionormal\"", edit.Html);
+        var saved = await site.PostBackAsync(edit.Html, Goods.Fields(("RBLCommentType", "txt"), ("txtCommentBox", "其实还好")), "butOK");
+        Assert.Equal("评价信息修改成功！", Goods.Message(saved));
+        Assert.Equal(1, Goods.Count("select count(*) from HLMall_Credit where CreditID=@c and CreditScore=1 and Comment='其实还好' and commentType='txt'", ("c", int.Parse(row[0]))));
     }
 }

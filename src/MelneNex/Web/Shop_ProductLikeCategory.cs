@@ -25,15 +25,15 @@ namespace MelneNex.Web
         }
 
         /// <summary>
-        /// Moves the products of the comma list checkedIDs from the category oldClassID to newClassID
-        /// (0: none); the products of uncheckedIDs stay where they are.
+        /// Moves the products of the comma list checkedIDs, listed under the category shownClassID
+        /// (0: all), to newClassID (0: none); the products of uncheckedIDs stay where they are.
         /// </summary>
-        public bool UpdateShopCategory(int oldClassID, int newClassID, string uncheckedIDs, string checkedIDs)
+        public bool UpdateShopCategory(int shownClassID, int newClassID, string uncheckedIDs, string checkedIDs)
         {
             string ids = Text.CheckNumList(checkedIDs);
             if (ids == "") return false;
-            return Execute("update HLShop_Product set ShopProductClassID=@p1 where ShopProductClassID=@p0 and ProductID in (" + ids + ")",
-                oldClassID, newClassID) > 0;
+            return Execute("update HLShop_Product set ShopProductClassID=@p1 where (@p0=0 or ShopProductClassID=@p0) and ProductID in (" + ids + ")",
+                shownClassID, newClassID) > 0;
         }
     }
 }

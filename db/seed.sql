@@ -39,12 +39,15 @@ VALUES ('1', '0', '1', '1', '1', '7|15|30|60', '1', '1', '1',
     '1', '1', '1', '1', '1', '5', '两人团', '五人团', '十人团', '二十人团',
     '五十人团', '7');
 
--- Administrators: one group holding every numbered power, and the super administrator.
-INSERT INTO HL_AdminGroup (GroupName, Description, AdminPower)
-SELECT '系统管理员', '拥有全部后台权限', string_agg(n::text, ',' ORDER BY n) FROM generate_series(0, 200) AS n;
+-- Administrators: group 1 the sub-site administrators (分站管理员, set by the city-area box), group 2
+-- holding every right (Access 1), and the super administrator.
+INSERT INTO HL_AdminGroup (GroupID, GroupName, Description, AdminPower, Access) VALUES
+(1, '分站管理员', '城市分站的管理员', '', 0),
+(2, '系统管理员', '拥有全部后台权限', '', 1);
+SELECT setval(pg_get_serial_sequence('hl_admingroup', 'groupid'), 2);
 
 INSERT INTO HL_Admin (AdminName, Password, GroupIDs, IsSuperAdmin, IsLocked, Remark)
-VALUES ('admin', '7fef6171469e80d32c0559f88b377245', '1', 1, 0, '超级管理员');
+VALUES ('admin', '7fef6171469e80d32c0559f88b377245', '2', 1, 0, '超级管理员');
 
 -- Member groups; GroupPower is the comma list of power names the pages check.
 INSERT INTO HL_Group (GroupID, GroupName, GroupIntro, GroupType, GroupPower, AllowUploadSize, maxpaytype, maxproduct, Locked, IsShow, OrderID) VALUES
@@ -87,72 +90,73 @@ INSERT INTO HLShop_Type_Spec (Attributes_Type, sp_id) VALUES ('服装', 1), ('�
 
 -- The data dictionary: the choices of the CRM pages' lists. FieldValue is unique over the
 -- whole dictionary, so each list has its own range of numbers; IsBusiness and the unsolved
--- Result keep the values the CRM pages write themselves (IsBusiness_0/1, Result_no).
+-- Result keep the values the CRM pages write themselves (IsBusiness_0/1, Result_no). Table and column
+-- names are in lower case, as the dictionary page lists them (PostgreSQL's names); the pages look them up in any case.
 INSERT INTO HL_Dictionary (TableName, FieldName, Title, FieldText, FieldValue) VALUES
-('HL_Client', 'ClientType', '客户类别', '个人客户', '101'),
-('HL_Client', 'ClientType', '客户类别', '企业客户', '102'),
-('HL_Client', 'Area', '区域', '华东', '111'),
-('HL_Client', 'Area', '区域', '华南', '112'),
-('HL_Client', 'Area', '区域', '华北', '113'),
-('HL_Client', 'Area', '区域', '西部', '114'),
-('HL_Client', 'ClientField', '行业', '零售', '121'),
-('HL_Client', 'ClientField', '行业', '批发', '122'),
-('HL_Client', 'ClientField', '行业', '制造', '123'),
-('HL_Client', 'ValueLevel', '价值评估', '高', '131'),
-('HL_Client', 'ValueLevel', '价值评估', '中', '132'),
-('HL_Client', 'ValueLevel', '价值评估', '低', '133'),
-('HL_Client', 'CreditLevel', '信用等级', '良好', '141'),
-('HL_Client', 'CreditLevel', '信用等级', '一般', '142'),
-('HL_Client', 'CreditLevel', '信用等级', '较差', '143'),
-('HL_Client', 'Importance', '重要程度', '重要', '151'),
-('HL_Client', 'Importance', '重要程度', '普通', '152'),
-('HL_Client', 'ConnectionLevel', '关系等级', '密切', '161'),
-('HL_Client', 'ConnectionLevel', '关系等级', '一般关系', '162'),
-('HL_Client', 'ConnectionLevel', '关系等级', '较少联系', '163'),
-('HL_Client', 'GroupID', '客户组', 'VIP客户', '171'),
-('HL_Client', 'GroupID', '客户组', '普通客户', '172'),
-('HL_Client', 'SourceType', '客户来源', '电话来访', '181'),
-('HL_Client', 'SourceType', '客户来源', '网络', '182'),
-('HL_Client', 'SourceType', '客户来源', '朋友介绍', '183'),
-('HL_Client', 'PeriodType', '阶段', '潜在客户', '191'),
-('HL_Client', 'PeriodType', '阶段', '意向客户', '192'),
-('HL_Client', 'PeriodType', '阶段', '成交客户', '193'),
-('HL_Client', 'IsBusiness', '是否成交', '已成交', 'IsBusiness_1'),
-('HL_Client', 'IsBusiness', '是否成交', '未成交', 'IsBusiness_0'),
-('HL_ClientContacter', 'Sex', '性别', '男', '211'),
-('HL_ClientContacter', 'Sex', '性别', '女', '212'),
-('HL_ClientContacter', 'Marriage', '婚姻状况', '未婚', '221'),
-('HL_ClientContacter', 'Marriage', '婚姻状况', '已婚', '222'),
-('HL_ClientContacter', 'UserType', '联系人类型', '决策人', '231'),
-('HL_ClientContacter', 'UserType', '联系人类型', '联系人', '232'),
-('HL_ClientContacter', 'Income', '收入', '3000元以下', '241'),
-('HL_ClientContacter', 'Income', '收入', '3000-8000元', '242'),
-('HL_ClientContacter', 'Income', '收入', '8000元以上', '243'),
-('HL_ClientContacter', 'Education', '学历', '高中', '251'),
-('HL_ClientContacter', 'Education', '学历', '本科', '252'),
-('HL_ClientContacter', 'Education', '学历', '研究生', '253'),
-('HL_ClientCompany', 'StatusInField', '行业地位', '领先', '261'),
-('HL_ClientCompany', 'StatusInField', '行业地位', '中等', '262'),
-('HL_ClientCompany', 'CompanySize', '公司规模', '50人以下', '271'),
-('HL_ClientCompany', 'CompanySize', '公司规模', '50-500人', '272'),
-('HL_ClientCompany', 'CompanySize', '公司规模', '500人以上', '273'),
-('HL_ClientCompany', 'ManagementForms', '经营形式', '国有', '281'),
-('HL_ClientCompany', 'ManagementForms', '经营形式', '民营', '282'),
-('HL_ClientCompany', 'ManagementForms', '经营形式', '外资', '283'),
-('HL_ClientServiceItem', 'ServiceType', '服务类型', '咨询', '291'),
-('HL_ClientServiceItem', 'ServiceType', '服务类型', '投诉', '292'),
-('HL_ClientServiceItem', 'ServiceType', '服务类型', '售后', '293'),
-('HL_ClientServiceItem', 'ServiceMode', '服务方式', '电话服务', '301'),
-('HL_ClientServiceItem', 'ServiceMode', '服务方式', '上门服务', '302'),
-('HL_ClientServiceItem', 'ServiceMode', '服务方式', '在线服务', '303'),
-('HL_ClientServiceItem', 'TakeTime', '花费时间', '半小时以内', '311'),
-('HL_ClientServiceItem', 'TakeTime', '花费时间', '一小时', '312'),
-('HL_ClientServiceItem', 'TakeTime', '花费时间', '半天', '313'),
-('HL_ClientServiceItem', 'Result', '服务结果', '已解决', '321'),
-('HL_ClientServiceItem', 'Result', '服务结果', '未解决', 'Result_no'),
-('HL_ClientAnnal', 'RelationType', '联系方式', '电话联系', '331'),
-('HL_ClientAnnal', 'RelationType', '联系方式', '上门拜访', '332'),
-('HL_ClientAnnal', 'RelationType', '联系方式', '邮件联系', '333');
+('hl_client', 'clienttype', '客户类别', '个人客户', '101'),
+('hl_client', 'clienttype', '客户类别', '企业客户', '102'),
+('hl_client', 'area', '区域', '华东', '111'),
+('hl_client', 'area', '区域', '华南', '112'),
+('hl_client', 'area', '区域', '华北', '113'),
+('hl_client', 'area', '区域', '西部', '114'),
+('hl_client', 'clientfield', '行业', '零售', '121'),
+('hl_client', 'clientfield', '行业', '批发', '122'),
+('hl_client', 'clientfield', '行业', '制造', '123'),
+('hl_client', 'valuelevel', '价值评估', '高', '131'),
+('hl_client', 'valuelevel', '价值评估', '中', '132'),
+('hl_client', 'valuelevel', '价值评估', '低', '133'),
+('hl_client', 'creditlevel', '信用等级', '良好', '141'),
+('hl_client', 'creditlevel', '信用等级', '一般', '142'),
+('hl_client', 'creditlevel', '信用等级', '较差', '143'),
+('hl_client', 'importance', '重要程度', '重要', '151'),
+('hl_client', 'importance', '重要程度', '普通', '152'),
+('hl_client', 'connectionlevel', '关系等级', '密切', '161'),
+('hl_client', 'connectionlevel', '关系等级', '一般关系', '162'),
+('hl_client', 'connectionlevel', '关系等级', '较少联系', '163'),
+('hl_client', 'groupid', '客户组', 'VIP客户', '171'),
+('hl_client', 'groupid', '客户组', '普通客户', '172'),
+('hl_client', 'sourcetype', '客户来源', '电话来访', '181'),
+('hl_client', 'sourcetype', '客户来源', '网络', '182'),
+('hl_client', 'sourcetype', '客户来源', '朋友介绍', '183'),
+('hl_client', 'periodtype', '阶段', '潜在客户', '191'),
+('hl_client', 'periodtype', '阶段', '意向客户', '192'),
+('hl_client', 'periodtype', '阶段', '成交客户', '193'),
+('hl_client', 'isbusiness', '是否成交', '已成交', 'IsBusiness_1'),
+('hl_client', 'isbusiness', '是否成交', '未成交', 'IsBusiness_0'),
+('hl_clientcontacter', 'sex', '性别', '男', '211'),
+('hl_clientcontacter', 'sex', '性别', '女', '212'),
+('hl_clientcontacter', 'marriage', '婚姻状况', '未婚', '221'),
+('hl_clientcontacter', 'marriage', '婚姻状况', '已婚', '222'),
+('hl_clientcontacter', 'usertype', '联系人类型', '决策人', '231'),
+('hl_clientcontacter', 'usertype', '联系人类型', '联系人', '232'),
+('hl_clientcontacter', 'income', '收入', '3000元以下', '241'),
+('hl_clientcontacter', 'income', '收入', '3000-8000元', '242'),
+('hl_clientcontacter', 'income', '收入', '8000元以上', '243'),
+('hl_clientcontacter', 'education', '学历', '高中', '251'),
+('hl_clientcontacter', 'education', '学历', '本科', '252'),
+('hl_clientcontacter', 'education', '学历', '研究生', '253'),
+('hl_clientcompany', 'statusinfield', '行业地位', '领先', '261'),
+('hl_clientcompany', 'statusinfield', '行业地位', '中等', '262'),
+('hl_clientcompany', 'companysize', '公司规模', '50人以下', '271'),
+('hl_clientcompany', 'companysize', '公司规模', '50-500人', '272'),
+('hl_clientcompany', 'companysize', '公司规模', '500人以上', '273'),
+('hl_clientcompany', 'managementforms', '经营形式', '国有', '281'),
+('hl_clientcompany', 'managementforms', '经营形式', '民营', '282'),
+('hl_clientcompany', 'managementforms', '经营形式', '外资', '283'),
+('hl_clientserviceitem', 'servicetype', '服务类型', '咨询', '291'),
+('hl_clientserviceitem', 'servicetype', '服务类型', '投诉', '292'),
+('hl_clientserviceitem', 'servicetype', '服务类型', '售后', '293'),
+('hl_clientserviceitem', 'servicemode', '服务方式', '电话服务', '301'),
+('hl_clientserviceitem', 'servicemode', '服务方式', '上门服务', '302'),
+('hl_clientserviceitem', 'servicemode', '服务方式', '在线服务', '303'),
+('hl_clientserviceitem', 'taketime', '花费时间', '半小时以内', '311'),
+('hl_clientserviceitem', 'taketime', '花费时间', '一小时', '312'),
+('hl_clientserviceitem', 'taketime', '花费时间', '半天', '313'),
+('hl_clientserviceitem', 'result', '服务结果', '已解决', '321'),
+('hl_clientserviceitem', 'result', '服务结果', '未解决', 'Result_no'),
+('hl_clientannal', 'relationtype', '联系方式', '电话联系', '331'),
+('hl_clientannal', 'relationtype', '联系方式', '上门拜访', '332'),
+('hl_clientannal', 'relationtype', '联系方式', '邮件联系', '333');
 -- Ads: one banner zone (script AD/Zone_Banner.js) with an approved picture ad
 INSERT INTO HL_ADZone (ZoneID, ZoneName, ZoneJsName, ZoneType, ZoneWidth, ZoneHeight, ZoneIntro, Active) VALUES
 (1, '首页横幅', 'Zone_Banner.js', 1, 760, 90, '首页顶部的横幅广告', 1);
@@ -179,7 +183,8 @@ INSERT INTO HL_TemplateProject (TemplateProjectName, Intro, Content, SkinDir, Is
     'Default', 1);
 INSERT INTO HL_Skin (SkinName, SkinType, ProjectName, SkinPath, IsDefault) VALUES
 ('专题默认风格', 'Special', 'Default', '/Special/default.css', 1),
-('店铺默认风格', 'Shop', 'Default', '/Shop/default.css', 1);
+('店铺默认风格', 'Shop', 'Default', '/Shop/default.css', 1),
+('会员中心默认风格', 'Member', 'Default', '/Member/default.css', 1);
 UPDATE HL_Config SET WebMaster='站长', WebMasterEmail='webmaster@localhost',
     CopyRight='版权所有 &copy; 美乐商城';
 
@@ -257,3 +262,8 @@ INSERT INTO HL_ShopGroup (GroupName, GroupIntro, Power, IsUseSecUrl) VALUES
 INSERT INTO HLShop_HotKey (KeyName, hits, search_url) VALUES
 ('手机', 120, '/Shop/Search/Search_Product.aspx?title=%e6%89%8b%e6%9c%ba'),
 ('连衣裙', 80, '/Shop/Search/Search_Product.aspx?title=%e8%bf%9e%e8%a1%a3%e8%a3%99');
+
+-- The mall's online payment gateway (the member's top-up, AddAccount.aspx, pays through ID 1).
+INSERT INTO HL_OnlinePaySeting (ID, PayTitle, SysStr, PartnerID, PayKey, SellerEmail, IsActive, UserID, OrderID) VALUES
+(1, '支付宝', 'alipay', '2088000000000000', 'melnenexalipaykey000000000000000', 'pay@localhost', 1, 0, 1);
+SELECT setval(pg_get_serial_sequence('hl_onlinepayseting', 'id'), (SELECT max(ID) FROM HL_OnlinePaySeting));

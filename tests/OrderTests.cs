@@ -425,30 +425,32 @@ public class GroupBuyOrderTests
     }
 
     [Fact]
-    public async Task MemberListsHisGroupBuysFindsOneAndSeesAllOrdersOfOne()
+    public async Task MemberListsTheGroupBuysHePaidADepositForFindsOneAndSeesAllOrdersOfOne()
     {
         var seller = OrderDesk.Seller();
         var buyer = OrderDesk.Buyer();
-        var first = OrderDesk.Order(seller, buyer, "", 3);
-        var second = OrderDesk.Order(seller, buyer, "Teameffect=1", 3);
-        string othersOrder = Goods.Order(OrderDesk.Buyer().userId, "别人", (seller.userId, seller.shopId, seller.name), first.product, 0, "TradeType=3");
+        var running = OrderDesk.Order(seller, buyer, "MoneyReceipt=4", 3);
+        var ended = OrderDesk.Order(seller, buyer, "MoneyReceipt=4", 3, "EndDate=getdate()-interval '1 day'");
+        var unpaid = OrderDesk.Order(seller, buyer, "", 3);
+        string othersOrder = Goods.Order(OrderDesk.Buyer().userId, "别人", (seller.userId, seller.shopId, seller.name), running.product, 0, "TradeType=3");
 
         var page = await buyer.site.GetAsync("/Member/Shop_buyTeam.aspx");
         Assert.Contains("我在团购", page.Html);
-        Assert.Contains(first.num, page.Html);
-        Assert.Contains(second.num, page.Html);
+        Assert.Contains(running.num, page.Html);
+        Assert.Contains(ended.num, page.Html);
+        Assert.DoesNotContain(unpaid.num, page.Html);
         Assert.DoesNotContain(othersOrder, page.Html);
 
-        string name = Db.Scalar("select ProductName from HLShop_Product where ProductID=@p", ("p", first.product)).ToString();
+        string name = Db.Scalar("select ProductName from HLShop_Product where ProductID=@p", ("p", unpaid.product)).ToString();
         var found = await buyer.site.PostBackAsync(page.Html, Goods.Fields(("TxtProductName", name)), "QuickSearch");
-        Assert.Contains(first.num, found.Html);
-        Assert.DoesNotContain(second.num, found.Html);
-        var history = await buyer.site.PostBackAsync(page.Html, Goods.Fields(("DropDownList1", "2")), "DropDownList1", "");
-        Assert.Contains(second.num, history.Html);
-        Assert.DoesNotContain(first.num, history.Html);
+        Assert.Contains(unpaid.num, found.Html);
+        Assert.DoesNotContain(running.num, found.Html);
+        var over = await buyer.site.PostBackAsync(page.Html, Goods.Fields(("DropDownList1", "1")), "DropDownList1", "");
+        Assert.Contains(ended.num, over.Html);
+        Assert.DoesNotContain(running.num, over.Html);
 
-        var record = await buyer.site.GetAsync("/Member/Shop_buyTeam.aspx?action=record&productid=" + first.product);
-        Assert.Contains(name + "——>团购记录", record.Html);
+        var record = await buyer.site.GetAsync("/Member/Shop_buyTeam.aspx?action=record&productid=" + running.product);
+        Assert.Contains(Db.Scalar("select ProductName from HLShop_Product where ProductID=@p", ("p", running.product)) + "——>团购记录", record.Html);
         Assert.Contains(othersOrder, record.Html);
         Assert.Equal("缺少参数：productid", Goods.Message(await buyer.site.GetAsync("/Member/Shop_buyTeam.aspx?action=record")));
     }

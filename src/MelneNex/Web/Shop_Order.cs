@@ -85,16 +85,9 @@ namespace MelneNex.Web
         /// <summary>The buyer's orders (HLShop_Order as a): where is "" or conditions on them; TelPhone, when given, a part of the order's phone or mobile.</summary>
         public DataTable GetBuyOrder(string TelPhone, string where, int UserID, params IDbDataParameter[] ps)
         {
-            return Use(c =>
-            {
-                IDbDataParameter[] all = new IDbDataParameter[(ps == null ? 0 : ps.Length) + 2];
-                all[0] = c.CreateParameter("@BuyerID", DbType.Int32, UserID);
-                all[1] = c.CreateParameter("@TelPhone", DbType.String, TelPhone ?? "");
-                if (ps != null) ps.CopyTo(all, 2);
-                return c.GetDataTable("select a.* from HLShop_Order a where a.UserID=@BuyerID"
-                    + (string.IsNullOrEmpty(TelPhone) ? "" : " and (a.Phone like '%'+@TelPhone+'%' or a.Mobile like '%'+@TelPhone+'%')")
-                    + (string.IsNullOrEmpty(where) || where.Trim() == "" ? "" : " and (" + where + ")") + " order by a.OrderFormID desc", all);
-            });
+            return TableWith("select a.* from HLShop_Order a where a.UserID=@p0"
+                + (string.IsNullOrEmpty(TelPhone) ? "" : " and (a.Phone like '%'+@p1+'%' or a.Mobile like '%'+@p1+'%')")
+                + (string.IsNullOrEmpty(where) || where.Trim() == "" ? "" : " and (" + where + ")") + " order by a.OrderFormID desc", ps, UserID, TelPhone ?? "");
         }
 
         #region 拍卖

@@ -707,12 +707,24 @@ CREATE TABLE HLShop_FriendLink (
     AddTime timestamp not null default getdate()
 );
 
--- Withdrawals asked for by sellers (Status 1 done).
+-- A shop's money records (Shop_BankrollItem; Status 1 done): withdrawals asked for by sellers,
+-- refunds of an order (MoneyType 3 to the member's balance, 4 otherwise) and cash given to a
+-- customer (OrderFormID -1).
 CREATE TABLE HLShop_BankrollItem (
     BankrollItemID serial primary key,
+    UserID int not null default 0,
     SalerID int not null default 0,
-    DateAndTime timestamp not null default getdate(),
-    Status int not null default 0
+    Money numeric(18,2) not null default 0,
+    MoneyType int not null default 0,
+    CurrencyType int not null default 0,
+    eBankID int not null default 0,
+    PaymentID int not null default 0,
+    Status int not null default 0,
+    OrderFormID int not null default 0,
+    AdminID int not null default 0,
+    Remark varchar(500) default '',
+    Memo varchar(200) default '',
+    DateAndTime timestamp not null default getdate()
 );
 
 -- Shop groups (HLShop_Shop.ShopGroupID): Power is the comma list of the powers the shop pages
@@ -1739,25 +1751,6 @@ CREATE TABLE HLShop_PayInfo (
     PayTime timestamp not null default getdate()
 );
 CREATE INDEX IX_HLShop_PayInfo_Num ON HLShop_PayInfo (OrderFormNum);
-
--- A shop's money records (Shop_BankrollItem): refunds of an order (MoneyType 3 to the member's
--- balance, 4 otherwise) and cash given to a customer (OrderFormID -1); Status 1 done.
-CREATE TABLE HLShop_BankrollItem (
-    ItemID serial primary key,
-    UserID int not null default 0,
-    SalerID int not null default 0,
-    Money numeric(18,2) not null default 0,
-    MoneyType int not null default 0,
-    CurrencyType int not null default 0,
-    eBankID int not null default 0,
-    PaymentID int not null default 0,
-    Status int not null default 0,
-    OrderFormID int not null default 0,
-    AdminID int not null default 0,
-    Remark varchar(500) default '',
-    Memo varchar(200) default '',
-    DateAndTime timestamp not null default getdate()
-);
 
 -- Coupons: a kind (worth CouponParvalue off an order of at least NeedsMoney, of one seller or,
 -- SalerID 0, of any; GroupIDs "" or the member groups that may use it) and the ones members hold.

@@ -293,7 +293,7 @@ public partial class Shop_Member_Shop_PaymentType : MelneNex.Web.Shop.Member.Mem
             outLinePayType = this.outLinePayType.SelectedValue;
         }
 
-        discount = int.Parse(TxtDisCount.Text);
+        discount = decimal.Parse(TxtDisCount.Text);
         userid = user.UserID;
         isdisable = ChDisable.Checked;
         intro = TxtIntro.Text;
@@ -405,7 +405,7 @@ public partial class Shop_Member_Shop_PaymentType : MelneNex.Web.Shop.Member.Mem
         userid = user.UserID;
         
        
-        discount = int.Parse(TxtDisCount.Text);
+        discount = decimal.Parse(TxtDisCount.Text);
         
         isdisable = ChDisable.Checked;
         intro = TxtIntro.Text;

@@ -500,3 +500,64 @@ public class FreightTemplateTests
         Assert.Contains("<span id=\"PrintContenLab\"><b>订单 D1</b></span>", page.Html);
     }
 }
+
+/// <summary>A seller's ways of payment (/Member/Shop_PaymentType.aspx).</summary>
+public class PaymentTypeTests
+{
+    static Dictionary<string, string> Alipay(string name, string password = "pass1234") => Goods.Fields(("DropPayAttribute", "0"), ("ShopOnlinePaytype", "Alipay"),
+        ("OnlinePayEmail", "shop@localhost"), ("Account", "2088001"), ("Md5Code", "k1"), ("TxtPayName", name), ("TxtDisCount", "0"), ("UserSavePass", password));
+
+    [Fact]
+    public async Task SellerAddsAnOnlineWayOfPaymentWithHisPasswordAndItsGatewayAccount()
+    {
+        var seller = OrderDesk.Seller();
+        string url = "/Member/Shop_PaymentType.aspx";
+        Assert.Equal("帐户密码不正确！", Goods.Message(await seller.site.PostBackAsync(url, Alipay("支付宝", "wrong"), "OnLinePaySubmit")));
+        Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_PayType where UserID=@u", ("u", seller.userId)));
+
+        Assert.Equal("添加成功！", Goods.Message(await seller.site.PostBackAsync(url, Alipay("支付宝"), "OnLinePaySubmit")));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_PayType where UserID=@u and TypeName='支付宝' and PayType=0 and OnlinePay='Alipay' " +
+            "and PayAccount='shop@localhost' and BussinessCount='2088001' and BussinesMD5Key='k1'", ("u", seller.userId)));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HL_OnlinePaySeting where UserID=@u and PartnerID='2088001' and PayKey='k1' and SysStr='alipay'", ("u", seller.userId)));
+
+        var second = new Dictionary<string, string>(Alipay("支付宝二")) { ["Account"] = "2088002" };
+        Assert.Equal("添加成功！", Goods.Message(await seller.site.PostBackAsync(url, second, "OnLinePaySubmit")));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HL_OnlinePaySeting where UserID=@u and PartnerID='2088002'", ("u", seller.userId)));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HL_OnlinePaySeting where UserID=@u", ("u", seller.userId)));
+    }
+
+    [Fact]
+    public async Task TheSellersGroupLimitsHowManyWaysOfPaymentHeHas()
+    {
+        var seller = OrderDesk.Seller();
+        for (int i = 0; i < 5; i++) Db.Execute("insert into HLShop_PayType(UserID,TypeName,PayType) values(@u,'t',2)", ("u", seller.userId));
+        Assert.Equal("您最多只能添加5种支付方式！", Goods.Message(await seller.site.PostBackAsync("/Member/Shop_PaymentType.aspx", Alipay("第六"), "OnLinePaySubmit")));
+        Assert.Equal(5, OrderDesk.Count("select count(*) from HLShop_PayType where UserID=@u", ("u", seller.userId)));
+    }
+
+    [Fact]
+    public async Task SellerEditsMakesDefaultAndDeletesHisWaysOfPayment()
+    {
+        var seller = OrderDesk.Seller();
+        int first = OrderDesk.Count("insert into HLShop_PayType(UserID,TypeName,PayType,OutlinePay) values(@u,'汇款',2,'银行汇款') returning TypeID", ("u", seller.userId));
+        int second = OrderDesk.Count("insert into HLShop_PayType(UserID,TypeName,PayType,OnlinePay,BussinesMD5Key) values(@u,'在线',0,'Alipay','old') returning TypeID", ("u", seller.userId));
+        var list = await seller.site.GetAsync("/Member/Shop_PaymentType.aspx");
+        Assert.Contains("<td>" + first + "</td><td>汇款</td>", list.Html);
+
+        var edit = await seller.site.GetAsync($"/Member/Shop_PaymentType.aspx?action=edit&Typeid={second}&gourl=Shop_BuyManageOrder.aspx");
+        Assert.Contains("value=\"在线\"", edit.Html);
+        var done = await seller.site.PostBackAsync(edit.Html, Goods.Fields(("TxtPayName", "在线支付"), ("Md5Code", ""), ("UserSavePass", "pass1234")), "btnEdit");
+        Assert.Equal("修改成功！", Goods.Message(done));
+        Assert.Contains("href=\"Shop_BuyManageOrder.aspx\"", done.Html);
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_PayType where TypeID=@t and TypeName='在线支付' and BussinesMD5Key='old'", ("t", second)));
+
+        string button = System.Text.RegularExpressions.Regex.Match(list.Html, $@"href=""javascript:__doPostBack\(&#39;([^&]+lbtDefault)&#39;[^>]*>设为默认</a>\s*<a href=""Shop_PaymentType.aspx\?action=edit&amp;Typeid={second}""").Groups[1].Value;
+        await seller.site.PostBackAsync(list.Html, null, button, "");
+        Assert.Equal(second, OrderDesk.Count("select TypeID from HLShop_PayType where UserID=@u and IsDefault=1", ("u", seller.userId)));
+
+        var other = OrderDesk.Seller();
+        Assert.Equal("操作失败！", Goods.Message(await other.site.GetAsync("/Member/Shop_PaymentType.aspx?Action=delete&pid=" + first)));
+        Assert.Equal("删除成功！", Goods.Message(await seller.site.GetAsync("/Member/Shop_PaymentType.aspx?Action=delete&pid=" + first)));
+        Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_PayType where TypeID=@t", ("t", first)));
+    }
+}

@@ -116,8 +116,6 @@ namespace MelneNex.Web
                 conn.CreateParameter("@Password", DbType.String, password));
             if (dt.Rows.Count == 0) return false;
             Load(dt.Rows[0]);
-            // the pages that read the member from the session (Session["Melnenex_UserID"]) find him there
-            if (HttpContext.Current.Session != null) HttpContext.Current.Session["Melnenex_UserID"] = userID;
             return loggedIn = true;
         }
 

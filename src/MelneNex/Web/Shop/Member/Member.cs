@@ -16,6 +16,8 @@ namespace MelneNex.Web.Shop.Member
         {
             if (!user.CheckUserLogin())
                 Response.Redirect(InstallDir + "Passport/Login.aspx?ComeUrl=" + Server.UrlEncode(Request.RawUrl), true);
+            // the pages that read the member from the session (Session["Melnenex_UserID"]) find him there
+            if (Context.Session != null) Session["Melnenex_UserID"] = user.UserID;
             base.OnPreInit(e);
         }
 

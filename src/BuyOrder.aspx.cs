@@ -214,7 +214,7 @@ public partial class Member_Shop_BuyOrder : Member, System.Web.SessionState.IReq
             if (ds.Tables[0].Rows.Count > 0 && ds != null)
             {
                 //发货和收货过程状态更新
-                if (int.Parse(this.m_DeliverStatus) == 2 && bool.Parse(ds.Tables[0].Rows[0]["Received"].ToString()))
+                if (int.Parse(this.m_DeliverStatus) == 2 && Convert.ToBoolean(ds.Tables[0].Rows[0]["Received"]))
                 {
                     this.ButCusReceive.Visible = false;
                 }
@@ -631,7 +631,7 @@ public partial class Member_Shop_BuyOrder : Member, System.Web.SessionState.IReq
         this.Pd_ReceiveMoney.Text = MoneyReceipt.ToString();
 
         //自动确认收货时间设置
-        if (this.DeliverStatus.Text == "1")
+        if (this.m_DeliverStatus == "1")
         {
             Shop_DeliverItem objDeliverItem = new Shop_DeliverItem(conn);
             if (objDeliverItem.UpdateReceivedStatusAfterDays(OrderFormID,15))
@@ -803,8 +803,6 @@ public partial class Member_Shop_BuyOrder : Member, System.Web.SessionState.IReq
             this.ButReturn.Visible = false;
             this.ButCusReceive.Visible = false;
         }
-        
-        ButOpenInvoice.Visible = true;
     }
 
     /// <summary>

@@ -561,3 +561,265 @@ public class PaymentTypeTests
         Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_PayType where TypeID=@t", ("t", first)));
     }
 }
+
+/// <summary>An order's page for its buyer and seller (/Member/Shop_BuyOrder.aspx).</summary>
+public class OrderPageTests
+{
+    static string Url(string num) => "/Member/Shop_BuyOrder.aspx?OrderFormNum=" + num;
+
+    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    public async Task BuyerAndSellerSeeTheOrderWithItsMoneyPaymentsAndSendingsButNobodyElse()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer, "Status=1,PayStatus=1,MoneyReceipt=40,Deliver_TotalPrice=5,MoneyTotal=45,DeliverStatus=1");
+        Db.Execute("insert into HLShop_PayInfo(OrderFormNum,OrderFormID,UserID,SalerID,eBankID,MoneyPay,MoneyTrue,Status) values(@n,@o,@b,@s,'ShopBank',40,40,'NotPaySaler')",
+            ("n", order.num), ("o", order.id), ("b", buyer.userId), ("s", seller.userId));
+        Db.Execute("insert into HLShop_DeliverItem(UserID,DeliverUserID,OrderID,DeliverType,ExpressCompany,ExpressNumber) values(@b,@s,@o,0,'顺丰','SF88')",
+            ("b", buyer.userId), ("s", seller.userId), ("o", order.id));
+
+        var page = await buyer.site.GetAsync(Url(order.num));
+
+        Assert.Contains("<span id=\"LabMoneyTotal\">45.00</span>", page.Html);
+        Assert.Contains("<span id=\"Pd_ReceiveMoney\">40.00</span>", page.Html);
+        Assert.Contains("<span id=\"Pd_OwnMoney\">5.00</span>", page.Html);
+        Assert.Contains("支付到平台", page.Html);
+        Assert.Matches("<td>已发货</td>\\s*<td>顺丰</td><td>SF88</td>", page.Html);
+        Assert.Contains("value=\"确认收货\"", page.Html);
+        Assert.DoesNotContain("value=\"确认订单\"", page.Html);
+        Assert.Contains("<span id=\"lbPayName\">商城帐户支付</span>", (await seller.site.GetAsync(Url(order.num))).Html);
+        Assert.Equal("没有找到相关数据！", Goods.Message(await OrderDesk.Buyer().site.GetAsync(Url(order.num))));
+        Assert.Equal("没有找到相关数据！", Goods.Message(await buyer.site.GetAsync("/Member/Shop_BuyOrder.aspx")));
+    }
+
+    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    public async Task SellerConfirmsTheOrderAndTellsTheBuyerBySiteMessageMailAndText()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        string mobile = "137" + Goods.Unique("")[^8..];
+        var order = OrderDesk.Order(seller, buyer, $"Mobile='{mobile}'");
+        var page = await seller.site.GetAsync(Url(order.num));
+        Assert.Contains("value=\"删除订单\"", page.Html);
+
+        var done = await seller.site.PostBackAsync(page.Html, Goods.Fields(("CheckSendMobileMesToCus", "on"), ("CheckSendMesMesToCus", "on"),
+            ("CheckSendEmailMesToCus", "on")), "ButConfirm");
+
+        Assert.Equal("操作成功！<br/>已发送手机短信。<br/>已发送站内短信。<br/>已发送电子邮件。", Goods.Message(done));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and Status=1 and PayStatus=0", ("o", order.id)));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLJXC_StockInfoOrder s join HLJXC_StockItemOrder i on i.InfoOrderID=s.InfoOrderID " +
+            "where s.OrderID=@o and s.StockOrderType='outSell' and s.StockStatus=2 and s.ReceiptMoney=40 and i.ProductID=@p and i.StockCount=2", ("o", order.id), ("p", order.product)));
+        Assert.Equal(1, OrderDesk.Messages(buyer.name, "订单确认通知"));
+        Assert.Contains(File.ReadAllLines(Environment.GetEnvironmentVariable("SMS_LOG")), l => l.Contains(mobile));
+        Assert.Contains(Directory.GetFiles(Environment.GetEnvironmentVariable("MAIL_DIR") + "/new"), f => File.ReadAllText(f).Contains(buyer.name + "@localhost"));
+        Assert.DoesNotContain("value=\"删除订单\"", (await seller.site.GetAsync(Url(order.num))).Html);
+    }
+
+    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    public async Task SellerDeletesAnUnconfirmedOrderAndChangesAnItemsPriceOfAnother()
+    {
+        var seller = OrderDesk.Seller(2);
+        var buyer = OrderDesk.Buyer();
+        var gone = OrderDesk.Order(seller, buyer);
+        var order = OrderDesk.Order(seller, buyer, "Deliver_TotalPrice=5,MoneyTotal=45");
+        Assert.Equal("删除成功！", Goods.Message(await seller.site.PostBackAsync(Url(gone.num), null, "Butdel")));
+        Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o", ("o", gone.id)));
+
+        int item = OrderDesk.Count("select ID from HLShop_OrderItem where OrderFormID=@o", ("o", order.id));
+        Assert.DoesNotContain("return editPrice(", (await buyer.site.GetAsync(Url(order.num))).Html);
+        var page = await seller.site.GetAsync(Url(order.num));
+        Assert.Contains($"editPrice({item}, '20.00')", page.Html);
+        page = await seller.site.PostBackAsync(page.Html, Goods.Fields(("hfEditItemID", item.ToString()), ("txtEditPrice", "15"), ("txtExplain", "老客户")), "btnEditPrice");
+
+        Assert.Contains("<span id=\"LabMoneyTotal\">35.00</span>", page.Html);
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_OrderItem where ID=@i and TruePrice=15 and SubTotal=30 and Remark='老客户'", ("i", item)));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and MoneyGoods=30 and MoneyTotal=35", ("o", order.id)));
+    }
+
+    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    public async Task SellerAgreesToAReturnAndTheBuyersBalanceGetsThePaymentBack()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer, "Status=1,PayStatus=1,MoneyReceipt=40,DeliverStatus=-1");
+        var page = await seller.site.GetAsync(Url(order.num));
+        Assert.DoesNotContain("value=\"发货\"", page.Html);
+
+        var done = await seller.site.PostBackAsync(page.Html, null, "ButAgreedReturn");
+
+        Assert.Equal("操作成功！<br>已发送站内短信。", Goods.Message(done));
+        Assert.Equal(40, OrderDesk.Count("select Balance from HL_User where UserID=@u", ("u", buyer.userId)));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and PayStatus=3 and DeliverStatus=-2", ("o", order.id)));
+        Assert.DoesNotContain("value=\"同意退货\"", (await seller.site.GetAsync(Url(order.num))).Html);
+    }
+
+    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    public async Task BuyerSignsForTheGoodsAndGoodsSentFifteenDaysAgoCountAsReceived()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer, "Status=1,PayStatus=1,MoneyReceipt=40,DeliverStatus=1");
+        var old = OrderDesk.Order(seller, buyer, "Status=1,PayStatus=1,MoneyReceipt=40,DeliverStatus=1");
+        foreach (int id in new[] { order.id, old.id })
+            Db.Execute("insert into HLShop_DeliverItem(UserID,DeliverUserID,OrderID,DeliverDate) values(@b,@s,@o,getdate()-interval '1 day')", ("b", buyer.userId), ("s", seller.userId), ("o", id));
+        Db.Execute("update HLShop_DeliverItem set DeliverDate=getdate()-interval '20 day' where OrderID=@o", ("o", old.id));
+
+        Assert.Contains("<span id=\"DeliverStatus\">已收货</span>", (await buyer.site.GetAsync(Url(old.num))).Html);
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and Status=2", ("o", old.id)));
+        Assert.Equal("操作成功！", Goods.Message(await buyer.site.PostBackAsync(Url(order.num), null, "ButCusReceive")));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and Status=2", ("o", order.id)));
+    }
+
+    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    public async Task TheButtonsGoOnToSendingAndPayingAndNoSecondInvoiceIsOffered()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer, "Status=1,PayStatus=1,MoneyReceipt=40");
+        var page = await seller.site.GetAsync(Url(order.num));
+        Assert.Contains("value=\"开发票\"", page.Html);
+        Assert.Contains("录 入 发 货 信 息", (await seller.site.PostBackAsync(page.Html, null, "ButSend")).Html);
+        var unpaid = OrderDesk.Order(seller, buyer);
+        Assert.Contains("value=\"40.00\" name=\"Money\"", (await buyer.site.PostBackAsync(Url(unpaid.num), null, "Pay_Money")).Html);
+
+        Db.Execute("update HLShop_Order set Invoiced=1 where OrderFormID=@o", ("o", order.id));
+        Assert.DoesNotContain("value=\"开发票\"", (await seller.site.GetAsync(Url(order.num))).Html);
+    }
+
+    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    public async Task ALockedSellerCannotBeDealtWithAndALockedBuyerIsSentToSignIn()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer);
+        Db.Execute("update HL_User set IsLocked=1 where UserID=@u", ("u", seller.userId));
+        var page = await buyer.site.GetAsync(Url(order.num));
+        Assert.Contains("alert('卖家账号被锁定，必须经过解锁才能正常交易！')", page.Html);
+        Assert.DoesNotContain("value=\"确认收货\"", page.Html);
+
+        Db.Execute("update HL_User set IsLocked=0 where UserID=@u", ("u", seller.userId));
+        Db.Execute("update HL_User set IsLocked=1 where UserID=@u", ("u", buyer.userId));
+        Assert.Equal("/Passport/Login.aspx", (await seller.site.GetNoRedirectAsync(Url(order.num))).Location.OriginalString);
+    }
+}
+
+/// <summary>A seller's invoices (/Member/Shop_InvoiceView.aspx) and rating the other side of a finished order (/Member/Shop_AddReview.aspx).</summary>
+public class InvoiceAndReviewTests
+{
+    [Fact(Skip = "waits on Shop_InvoiceItem and Shop_Review (issue 13)")]
+    public async Task SellerFindsTheInvoicesOfHisOrdersAndDrawsOne()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer);
+        int id = OrderDesk.Count("insert into HLShop_InvoiceItem(OrderFormID,OrderFormNum,UserName,SalerID,InvoiceType,Invoicetitle,InvoiceMoney) " +
+            "values(@o,@n,@b,@s,1,'某公司',40) returning ID", ("o", order.id), ("n", order.num), ("b", buyer.name), ("s", seller.userId));
+        Db.Execute("insert into HLShop_InvoiceItem(OrderFormNum,UserName,SalerID,InvoiceType,Invoicetitle) values('X1','别人',@s,2,'另一家')", ("s", seller.userId));
+        Db.Execute("insert into HLShop_InvoiceItem(OrderFormNum,UserName,SalerID,Invoicetitle) values('X2',@b,@s,'别的卖家')", ("b", buyer.name), ("s", seller.userId + 100000));
+
+        var page = await seller.site.GetAsync("/Member/Shop_InvoiceView.aspx");
+        Assert.Contains("<td>国税普通发票</td><td>" + buyer.name + "</td><td>某公司</td>", page.Html);
+        Assert.Contains("另一家", page.Html);
+        Assert.DoesNotContain("别的卖家", page.Html);
+        var found = await seller.site.PostBackAsync(page.Html, Goods.Fields(("TxtUserName", buyer.name), ("DropInvoiceType", "1")), "btnQuery");
+        Assert.DoesNotContain("另一家", found.Html);
+
+        var drawn = await seller.site.PostBackAsync(page.Html, Goods.Fields(("hfHidenId", id.ToString()), ("txtInputer", "小王"), ("ddlInvoiceType", "2"),
+            ("txtInvoiceNum", "FP001"), ("txtContent", "货款"), ("txtInvoiceDrawer", "王会计")), "btnConfirm");
+
+        Assert.Contains("<td>增值税发票</td><td>" + buyer.name + "</td><td>某公司</td><td>货款</td><td>40.00</td><td>FP001</td><td>王会计</td>", drawn.Html);
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_InvoiceItem where ID=@i and Inputer='小王' and InvoiceType=2 and Invoicetitle='某公司'", ("i", id)));
+    }
+
+    static string ReviewUrl((string num, int id, int product) order, int reviewer, string reviewerName, int side) =>
+        $"/Member/Shop_AddReview.aspx?ItemID={order.id}&ProductID={order.product}&ProductName=%E8%B4%A7&ReviewerID={reviewer}&ReviewerName={reviewerName}&TransSize={side}";
+
+    [Fact(Skip = "waits on Shop_InvoiceItem and Shop_Review (issue 13)")]
+    public async Task BuyerRatesTheSellerOfAFinishedOrderAndChangesItOnce()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer, "Status=2,PayStatus=1");
+        var page = await buyer.site.GetAsync(ReviewUrl(order, seller.userId, seller.name, 0));
+        Assert.Contains("评价须知", page.Html);
+
+        Assert.Equal("评价成功！", Goods.Message(await buyer.site.PostBackAsync(page.Html, Goods.Fields(("RadioStart", "1"), ("TxtTitle", "很好"), ("TxtContent", "发货快")), "ButSave")));
+        int review = OrderDesk.Count("select ReviewsID from HLShop_Review where UserID=@b and ReviewerID=@s and OrderID=@o and ProductID=@p and ShopID=@shop " +
+            "and ReviewStar=1 and ReviewTitle='很好' and ReviewContent='发货快' and TransSize=0 and ReviewerName=@sn",
+            ("b", buyer.userId), ("s", seller.userId), ("o", order.id), ("p", order.product), ("shop", seller.shopId), ("sn", seller.name));
+        Assert.True(review > 0);
+
+        string modify = $"/Member/Shop_AddReview.aspx?Action=modify&ProductID={order.product}&ReviewerID={seller.userId}&itemid={order.id}";
+        var edit = await buyer.site.GetAsync(modify);
+        Assert.Contains("评价只能被修改一次", edit.Html);
+        Assert.Equal("评价已修改！", Goods.Message(await buyer.site.PostBackAsync(edit.Html, Goods.Fields(("RadioStart", "0"), ("TxtTitle", "一般")), "ButSave")));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Review where ReviewsID=@r and ReviewStar=0 and ReviewTitle='一般'", ("r", review)));
+        Assert.DoesNotContain("value=\"修改评价\"", (await buyer.site.GetAsync(modify)).Html);
+    }
+
+    [Fact(Skip = "waits on Shop_InvoiceItem and Shop_Review (issue 13)")]
+    public async Task OnlyAFinishedOrdersOwnSidesRateAndWithAShortTitle()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var open = OrderDesk.Order(seller, buyer, "Status=1");
+        Assert.Contains("对不起，您不能进行评价", (await buyer.site.GetAsync(ReviewUrl(open, seller.userId, seller.name, 0))).Html);
+        var done = OrderDesk.Order(seller, buyer, "Status=2");
+        Assert.DoesNotContain("value=\"提交评价\"", (await OrderDesk.Buyer().site.GetAsync(ReviewUrl(done, seller.userId, seller.name, 0))).Html);
+        var page = await seller.site.GetAsync(ReviewUrl(done, buyer.userId, buyer.name, 1));
+        Assert.Contains("作为买家", page.Html);
+        var tooLong = await seller.site.PostBackAsync(page.Html, Goods.Fields(("TxtTitle", new string('好', 26))), "ButSave");
+        Assert.Equal("标题过长", tooLong.Html);
+        Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_Review where OrderID=@o", ("o", done.id)));
+        Assert.Equal("该订单未完成,还不能评价", Goods.Message(await buyer.site.GetAsync($"/Member/Shop_AddReview.aspx?Action=modify&ProductID={done.product}&ReviewerID={seller.userId}&itemid={done.id}")));
+    }
+}
+
+/// <summary>A seller's messages from buyers (/Member/Shop_Buyer_Message.aspx).</summary>
+public class BuyerMessageTests
+{
+    static int Leave((Site site, int userId, string name) buyer, int seller, string text) => OrderDesk.Count(
+        "insert into HLShop_Message(M_UserID,M_SenderName,M_ReceiverID,M_Content,M_UserType) values(@b,@n,@s,@c,'buyer') returning M_ID",
+        ("b", buyer.userId), ("n", buyer.name), ("s", seller), ("c", text));
+
+    [Fact(Skip = "waits on Shop_Message (issue 5)")]
+    public async Task SellerReadsABuyersMessageAndAnswersIt()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        Db.Execute("update HL_UserInfo set OICQ='10001' where UserID=@u", ("u", buyer.userId));
+        int id = Leave(buyer, seller.userId, "还有货吗？");
+
+        var list = await seller.site.GetAsync("/Member/Shop_Buyer_Message.aspx");
+        Assert.Contains("还有货吗？", list.Html);
+        Assert.Contains("src=\"http://wpa.qq.com/pa?p=1:10001:4\"", list.Html);
+        Assert.Contains("还有货吗？", (await seller.site.GetAsync("/Member/Shop_Buyer_Message.aspx?action=read&MessageID=" + id)).Html);
+        var page = await seller.site.GetAsync("/Member/Shop_Buyer_Message.aspx?action=send&MessageID=" + id);
+        Assert.Contains("在【" + buyer.name + "】留言中提到：", page.Html);
+
+        var done = await seller.site.PostBackAsync(page.Html, Goods.Fields(("txtContent", "有货，欢迎购买")), "ButdSend");
+
+        Assert.Equal("留言发送成功！", Goods.Message(done));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Message where M_ReplayID=@m and M_UserID=@s and M_ReceiverID=@b and M_ReceiverName=@bn " +
+            "and M_UserType='saler' and M_Content='有货，欢迎购买'", ("m", id), ("s", seller.userId), ("b", buyer.userId), ("bn", buyer.name)));
+        Assert.Equal(1, OrderDesk.Count("select M_Status from HLShop_Message where M_ID=@m", ("m", id)));
+        Assert.Equal("没有找到相关数据！", Goods.Message(await seller.site.GetAsync("/Member/Shop_Buyer_Message.aspx?action=send&MessageID=" + (id + 100000))));
+    }
+
+    [Fact(Skip = "waits on Shop_Message (issue 5)")]
+    public async Task SellerDeletesTheTickedMessages()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        int gone = Leave(buyer, seller.userId, "第一条"), kept = Leave(buyer, seller.userId, "第二条");
+        var page = await seller.site.GetAsync("/Member/Shop_Buyer_Message.aspx");
+        string box = Regex.Match(page.Html, $@"name=""([^""]+\$MessageSelect)"" />\s*<input type=""hidden""[^>]*value=""{gone}""").Groups[1].Value;
+
+        page = await seller.site.PostBackAsync(page.Html, new() { [box] = "on" }, "DelMessage");
+
+        Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_Message where M_ID=@m", ("m", gone)));
+        Assert.DoesNotContain("第一条", page.Html);
+        Assert.Contains("第二条", page.Html);
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Message where M_ID=@m", ("m", kept)));
+    }
+}

@@ -267,6 +267,7 @@ public class ShippingTests
 }
 
 /// <summary>Paying an order and the seller's receipt of the money (/Member/Shop_PayOrder.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class OrderPaymentTests
 {
     [Fact]
@@ -402,6 +403,7 @@ public class RefundTests
 }
 
 /// <summary>The group buys a member joined (/Member/Shop_buyTeam.aspx) and a group buy's tally (/Member/Shop_TeamSum.aspx).</summary>
+[Collection("GroupBuys")]   // they add running group buys, which the group-buy lists count
 public class GroupBuyOrderTests
 {
     [Fact]

@@ -1661,3 +1661,74 @@ CREATE TABLE HLShop_HotKey (
     hits int not null default 0,
     search_url varchar(500) not null default ''
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Trade records: members' money movements, orders' payments and invoices, reviews after a trade
+-- ---------------------------------------------------------------------------------------------
+-- A member's money movement: cType 1 money in, 0 money out; uBalance the balance after it.
+CREATE TABLE HL_AccountDetails (
+    ID serial primary key,
+    UserID int not null default 0,
+    cMoney numeric(18,2) not null default 0,
+    cType int not null default 0,
+    uBalance numeric(18,2) not null default 0,
+    CreateTime timestamp not null default getdate(),
+    Remark varchar(500) default ''
+);
+CREATE INDEX IX_HL_AccountDetails_User ON HL_AccountDetails (UserID);
+
+-- A payment of an order by the buyer (UserName) to the seller (SalerID). eBankID: 'ShopBank' the
+-- mall's balance, 'AliPay', or the id of another online bank; Status 'pay' paid, 'NotPaySaler'
+-- paid but not yet passed on to the seller.
+CREATE TABLE HLShop_PayInfo (
+    PaymentID serial primary key,
+    OrderFormNum varchar(50) not null default '',
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    SalerID int not null default 0,
+    eBankID varchar(50) default '',
+    MoneyTrue numeric(18,2) not null default 0,
+    Status varchar(50) default '',
+    PayTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_PayInfo_Num ON HLShop_PayInfo (OrderFormNum);
+
+-- A buyer's (UserName) request for an invoice of an order, drawn by the seller (SalerID).
+-- InvoiceType 0 local tax, 1 state tax, 2 VAT; InputTime asked, InvoiceDate drawn.
+CREATE TABLE HLShop_InvoiceItem (
+    ID serial primary key,
+    OrderFormID int not null default 0,
+    OrderFormNum varchar(50) default '',
+    UserName varchar(50) default '',
+    SalerID int not null default 0,
+    InvoiceType int not null default 0,
+    Invoicetitle varchar(200) default '',
+    InvoiceContent varchar(500) default '',
+    InvoiceMoney numeric(18,2) not null default 0,
+    InvoiceNum varchar(100) default '',
+    Inputer varchar(50) default '',
+    InvoiceDrawer varchar(50) default '',
+    InputTime timestamp not null default getdate(),
+    InvoiceDate timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_InvoiceItem_Order ON HLShop_InvoiceItem (OrderFormID);
+
+-- A review after a trade, written by UserID/UserName of ReviewerID/ReviewerName (the one
+-- reviewed): TransSize 0 the buyer reviews the seller, 1 the seller the buyer. ReviewStar 1 good,
+-- 0 neutral, -1 bad; ReviewStatus 1 legal, 0 illegal.
+CREATE TABLE HLShop_Review (
+    ReviewsID serial primary key,
+    ShopID int not null default 0,
+    ProductID int not null default 0,
+    UserID int not null default 0,
+    OrderID int not null default 0,
+    UserName varchar(50) default '',
+    ReviewTitle varchar(100) default '',
+    ReviewContent text default '',
+    ReviewStar int not null default 0,
+    ReviewDate timestamp not null default getdate(),
+    TransSize int not null default 0,
+    ReviewerID int not null default 0,
+    ReviewerName varchar(50) default '',
+    ReviewStatus int not null default 1
+);

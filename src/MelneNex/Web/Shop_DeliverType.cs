@@ -30,7 +30,7 @@ namespace MelneNex.Web
             new[] { "EMS", "has_ems", "ems_default", "ems_default_increment", "ems" }
         };
 
-        private Paging paging = new Paging();
+        private Pagination paging = new Pagination();
 
         public Shop_DeliverType()
         {
@@ -136,24 +136,21 @@ namespace MelneNex.Web
 
         /// <summary>
         /// A page (1-based) of every seller's templates with the seller's name (UserName), newest
-        /// first; where is "" or conditions starting with "and" on the columns of HLShop_DeliverType
-        /// (alias d) and HL_User (u). GetPagePanel gives its page links.
+        /// first; where is "" or starts with "where", on the columns of HLShop_DeliverType.
+        /// GetPagePanel gives its page links.
         /// </summary>
         public DataTable GetAllDeliverType(int page, int pageSize, string where, string order, params IDbDataParameter[] ps)
         {
-            string from = "HLShop_DeliverType d left join HL_User u on u.UserID=d.UserID where 1=1 " + where;
-            int count = Use(c => c.ExecuteCount("select count(*) from " + from, ps));
-            paging = new Paging { RecordCount = count, PageSize = pageSize > 0 ? pageSize : 15 };
-            paging.PageIndex = Math.Min(Math.Max(1, page), Math.Max(1, (count + paging.PageSize - 1) / paging.PageSize));
-            string by = string.IsNullOrEmpty(order) ? "d.TypeID desc" : order;
-            return StaticFun.BitsAsBool(Use(c => c.GetDataTable("select * from (select ROW_NUMBER() OVER (order by " + by + ") as row,d.*,u.UserName from " + from + ") as t where row between "
-                + ((paging.PageIndex - 1) * paging.PageSize + 1) + " and " + (paging.PageIndex * paging.PageSize) + " order by row", ps)), "IsDisabled");
+            paging = new Pagination { SQL_CloseTablePre = false, P_Object = "个配送方式",
+                SQL_Fields = "*,(select UserName from HL_User where HL_User.UserID=HLShop_DeliverType.UserID) as UserName" };
+            return StaticFun.BitsAsBool(Use(c => paging.GetDataTable("HLShop_DeliverType", page, pageSize, "TypeID", where, order, c, ps)), "IsDisabled");
         }
 
         /// <summary>The page links of the last GetAllDeliverType (linkHead: the filters, each "&amp;Name=value").</summary>
         public string GetPagePanel(string linkHead)
         {
-            return paging.Links(linkHead, "配送方式", "个", true);
+            paging.P_LinkHead = linkHead;
+            return paging.ShowPagePanel();
         }
 
         #endregion

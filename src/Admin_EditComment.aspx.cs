@@ -63,7 +63,7 @@ public class SeltaRa_Admin_EditComment : MelneNex.Web.Admin.Admin
         Shop_Comment sc = new Shop_Comment();
         if (sc.UpdateComment(1, iId))
         {
-            WriteErrMsg("", "设为显示成功！", "Admin_ListComment.aspx");
+            WriteSuccessMsg("", "设为显示成功！", "Admin_ListComment.aspx");
         }
         else
             WriteErrMsg("", "设为显示失败！", "Admin_ListComment.aspx");
@@ -77,7 +77,7 @@ public class SeltaRa_Admin_EditComment : MelneNex.Web.Admin.Admin
         Shop_Comment sc = new Shop_Comment();
         if (sc.UpdateComment(0, iId))
         {
-            WriteErrMsg("", "设为隐藏成功！", "Admin_ListComment.aspx");
+            WriteSuccessMsg("", "设为隐藏成功！", "Admin_ListComment.aspx");
         }
         else
             WriteErrMsg("", "设为隐藏失败！", "Admin_ListComment.aspx");

@@ -78,7 +78,6 @@ public class SeltaRa_Admin_PaymentType : MelneNex.Web.Admin.Admin
         this.OnlinePayFlag.Text = dtType.Rows[0]["OnlinePayFlag"].ToString();
         this.DropPayAttribute.SelectedValue = dtType.Rows[0]["PayAttribute"].ToString();
         this.ShopOnlinePaytype.SelectedValue = dtType.Rows[0]["OnlinePay"].ToString();
-        this.OnlinePayEmail.Text = dtType.Rows[0]["OnlinePayAccount"].ToString();
         this.OnlinePayFlag.Text = dtType.Rows[0]["OnlinePayFlag"].ToString();
         if (bool.Parse(dtType.Rows[0]["IsDisabled"].ToString()))
         {

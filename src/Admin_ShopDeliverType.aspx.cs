@@ -167,11 +167,12 @@ public partial class SeltaRa_Admin_ShopDeliverType : MelneNex.Web.Admin.Admin
             linkhead += "&userName=" + Server.UrlEncode(str);
         }
         //配送方式名称
-        string deliverTypeName = txtDeliverTypeName.Text;
+        string deliverTypeName = Fetch.Get("typeName") != string.Empty && tag ? txtDeliverTypeName.Text = Fetch.Get("typeName") : txtDeliverTypeName.Text;
         if (deliverTypeName != "")
         {
             wherestr += "and TypeName like '%'+@TypeName+'%'";
             al.Add(conn.CreateParameter("@TypeName", System.Data.DbType.String, deliverTypeName));
+            linkhead += "&typeName=" + Server.UrlEncode(deliverTypeName);
         }
         if (wherestr != string.Empty)
         {

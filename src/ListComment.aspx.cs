@@ -88,7 +88,7 @@ public partial class SeltaRa_Admin_ListComment : MelneNex.Web.Admin.Admin
             Shop_Comment comment = new Shop_Comment();
             if (comment.DeleteComment(Convert.ToInt32(e.CommandArgument)))
             {
-                this.WriteErrMsg("", "删除成功！", "Admin_ListComment.aspx");
+                this.WriteSuccessMsg("", "删除成功！", "Admin_ListComment.aspx");
             }
             else
                 this.WriteErrMsg("", "删除失败！", "Admin_ListComment.aspx");
@@ -110,8 +110,7 @@ public partial class SeltaRa_Admin_ListComment : MelneNex.Web.Admin.Admin
 
     protected void AspNetPager1_PageChanged(object sender, EventArgs e)
     {
-        // The text filter is not kept across pages; paging passes an empty content string.
-        CommentBind(ViewState["Level"].ToString(), "", 0, 0, Convert.ToInt32(ViewState["State"]));
+        CommentBind(ViewState["Level"].ToString(), TextBox_Content.Text.Trim(), 0, 0, Convert.ToInt32(ViewState["State"]));
     }
 
     /// <summary>

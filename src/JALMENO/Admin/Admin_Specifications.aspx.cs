@@ -229,9 +229,9 @@ namespace JALMENO.Admin
                 var result = Sepc.GetDeleteSepc(Convert.ToInt32(e.CommandArgument));
                 if (result)
                 {
-                    WriteErrMsg(
+                    WriteSuccessMsg(
                        "",
-                       MelneNex.Common.Language.GetAdminMsg("UserGroup/GrouNumErr"), "Admin_Specifications.aspx");
+                       MelneNex.Common.Language.GetAdminMsg("Common/DeleteSuccess"), "Admin_Specifications.aspx");
                 }
             }
         }
@@ -253,9 +253,9 @@ namespace JALMENO.Admin
             }
             if (key)
             {
-                WriteErrMsg(
+                WriteSuccessMsg(
                    "",
-                   MelneNex.Common.Language.GetAdminMsg("UserGroup/GrouNumErr"), "Admin_Specifications.aspx");
+                   MelneNex.Common.Language.GetAdminMsg("Common/DeleteSuccess"), "Admin_Specifications.aspx");
             }
         }
         #endregion

@@ -167,7 +167,7 @@ namespace MelneNex.Web
             {
                 // Keeps payments on or after the start day, comparing whole days through
                 // DATEDIFF(DD).
-                wherestr = wherestr + " and (DATEDIFF(DD,PayTime,'" + begindate.Replace("'", "''") + "'))<=0";
+                wherestr = wherestr + "and (DATEDIFF(DD,PayTime,'" + begindate.Replace("'", "''") + "'))<=0";
                 linkhead = linkhead + "&begindate=" + begindate;
             }
 

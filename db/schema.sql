@@ -459,7 +459,7 @@ CREATE TABLE HLShop_Product (
     TeamNumber4 int not null default 0, TeamPrice4 numeric(18,2) not null default 0, TeamCurrentNumber4 int not null default 0,
     TeamNumber5 int not null default 0, TeamPrice5 numeric(18,2) not null default 0, TeamCurrentNumber5 int not null default 0,
     PayType varchar(100) default '',
-    DeliverType varchar(100) default '',
+    DeliverType varchar(100) default '0',
     DeliverPayType varchar(50) default '',
     Guarantee varchar(200) default '',
     NeedInvoice smallint not null default 0,
@@ -577,6 +577,7 @@ CREATE TABLE HLShop_Order (
     BuyerReview smallint not null default 0,
     SalerReview smallint not null default 0,
     TeamBuyLeavel int not null default 0,
+    PayTime timestamp,
     DeliverTypeID int not null default 0,
     DeliverCharge varchar(500) default '',
     GuiGe varchar(500) default '',
@@ -602,8 +603,6 @@ CREATE TABLE HLShop_OrderItem (
     Color varchar(100) default '',
     Size varchar(100) default '',
     Remark varchar(500) default '',
-    Remembereffect int not null default 0,
-    Teameffect int not null default 0,
     InputTime timestamp not null default getdate()
 );
 CREATE INDEX IX_HLShop_OrderItem_Order ON HLShop_OrderItem (OrderFormID);
@@ -1610,6 +1609,26 @@ CREATE TABLE HLUser_RecordTeam (
     TeamLeavel int not null default 0
 );
 
+-- The payments of orders (OrderAction): eBankID ShopBank (the member's balance), AliPay, OffLine;
+-- MoneyTrue the money paid (less than 0: given back); Status pay, NotPaySaler (the mall still holds
+-- it for the seller), return.
+CREATE TABLE HLShop_PayInfo (
+    PaymentID serial primary key,
+    OrderFormNum varchar(50) not null default '',
+    OrderFormID int not null default 0,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    SalerID int not null default 0,
+    eBankID varchar(50) default '',
+    MoneyPay numeric(18,2) not null default 0,
+    MoneyTrue numeric(18,2) not null default 0,
+    Fee numeric(18,2) not null default 0,
+    Status varchar(20) default '',
+    Remark varchar(500) default '',
+    PayTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_PayInfo_Num ON HLShop_PayInfo (OrderFormNum);
+
 -- Coupons: a kind (worth CouponParvalue off an order of at least NeedsMoney, of one seller or,
 -- SalerID 0, of any; GroupIDs "" or the member groups that may use it) and the ones members hold.
 CREATE TABLE HLShop_Coupon (
@@ -1663,7 +1682,7 @@ CREATE TABLE HLShop_HotKey (
 );
 
 -- ---------------------------------------------------------------------------------------------
--- Trade records: members' money movements, orders' payments and invoices, reviews after a trade
+-- Trade records: members' money movements, orders' invoices, reviews after a trade
 -- ---------------------------------------------------------------------------------------------
 -- A member's money movement: cType 1 money in, 0 money out; uBalance the balance after it.
 CREATE TABLE HL_AccountDetails (
@@ -1676,22 +1695,6 @@ CREATE TABLE HL_AccountDetails (
     Remark varchar(500) default ''
 );
 CREATE INDEX IX_HL_AccountDetails_User ON HL_AccountDetails (UserID);
-
--- A payment of an order by the buyer (UserName) to the seller (SalerID). eBankID: 'ShopBank' the
--- mall's balance, 'AliPay', or the id of another online bank; Status 'pay' paid, 'NotPaySaler'
--- paid but not yet passed on to the seller.
-CREATE TABLE HLShop_PayInfo (
-    PaymentID serial primary key,
-    OrderFormNum varchar(50) not null default '',
-    UserID int not null default 0,
-    UserName varchar(50) default '',
-    SalerID int not null default 0,
-    eBankID varchar(50) default '',
-    MoneyTrue numeric(18,2) not null default 0,
-    Status varchar(50) default '',
-    PayTime timestamp not null default getdate()
-);
-CREATE INDEX IX_HLShop_PayInfo_Num ON HLShop_PayInfo (OrderFormNum);
 
 -- A buyer's (UserName) request for an invoice of an order, drawn by the seller (SalerID).
 -- InvoiceType 0 local tax, 1 state tax, 2 VAT; InputTime asked, InvoiceDate drawn.

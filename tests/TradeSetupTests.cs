@@ -177,9 +177,9 @@ public class TradeSetupTests
     }
 
     [Fact]
-    public async Task MoneyMovementsNeedRight29AndAnEndNotBeforeTheStart()
+    public async Task MoneyMovementsNeedRight27AndAnEndNotBeforeTheStart()
     {
-        Assert.Equal(NoRight, M.Message(await M.AdminWithout(29).GetAsync("/SeltaRa/Admin_ShopBankrollItemView.aspx")));
+        Assert.Equal(NoRight, M.Message(await M.AdminWithout(27).GetAsync("/SeltaRa/Admin_ShopBankrollItemView.aspx")));
         var page = await SignedIn.Admin().PostBackAsync("/SeltaRa/Admin_ShopBankrollItemView.aspx", new() { ["TxtBeginDate"] = "2024-06-01", ["TxtEndDate"] = "2024-05-01" }, "BtnSearch");
         Assert.Equal(DateErr, M.Message(page));
     }

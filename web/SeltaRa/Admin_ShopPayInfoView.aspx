@@ -15,12 +15,13 @@
             <asp:ListItem Value="">全部</asp:ListItem>
             <asp:ListItem Value="ShopBank">站内余额</asp:ListItem>
             <asp:ListItem Value="AliPay">支付宝</asp:ListItem>
-            <asp:ListItem Value="1">其它网银</asp:ListItem>
+            <asp:ListItem Value="1">其它（线下等）</asp:ListItem>
         </asp:DropDownList>
         状态：<asp:DropDownList ID="DropStatus" runat="server">
             <asp:ListItem Value="">全部</asp:ListItem>
             <asp:ListItem Value="pay">已付款</asp:ListItem>
             <asp:ListItem Value="NotPaySaler">未付给卖家</asp:ListItem>
+            <asp:ListItem Value="return">已退款</asp:ListItem>
         </asp:DropDownList>
         付款日期：<asp:TextBox ID="TxtBeginDate" runat="server" /> 至 <asp:TextBox ID="TxtEndDate" runat="server" />
         <asp:Button ID="Button1" runat="server" Text="查看" OnClick="OnSearch" />

@@ -13,9 +13,13 @@ public class TradeSetupTests
         WebUtility.HtmlDecode(Regex.Match(html, $"<input[^>]*name=\"{Regex.Escape(name)}\"[^>]*>").Value is var tag
             ? Regex.Match(tag, "value=\"([^\"]*)\"").Groups[1].Value : "");
 
-    static int Shop(int owner) => M.Int("insert into HLShop_Shop(ShopName,ShopOwnerID) values(@n,@o) returning ShopID", ("n", M.Name("店")), ("o", owner));
-
-    static int Product(int shop, string name) => M.Int("insert into HLShop_Product(ShopID,ProductName) values(@s,@n) returning ProductID", ("s", shop), ("n", name));
+    /// <summary>A new member's shop with one product: their ids and the product's name.</summary>
+    static (int shop, int product, string name) ShopProduct()
+    {
+        int shop = M.Int("insert into HLShop_Shop(ShopName,ShopOwnerID) values(@n,@o) returning ShopID", ("n", M.Name("店")), ("o", M.Member().id));
+        string name = M.Name("商品");
+        return (shop, M.Int("insert into HLShop_Product(ShopID,ProductName) values(@s,@n) returning ProductID", ("s", shop), ("n", name)), name);
+    }
 
     // ---- payment types ----
 
@@ -287,10 +291,8 @@ public class TradeSetupTests
     [Fact]
     public async Task AdministratorOpensACommentAndHidesIt()
     {
-        var (owner, _) = M.Member();
-        int shop = Shop(owner);
-        string product = M.Name("商品");
-        int id = Comment(shop, Product(shop, product), "很好用");
+        var (shop, productID, product) = ShopProduct();
+        int id = Comment(shop, productID, "很好用");
         var admin = SignedIn.Admin();
         var page = await admin.GetAsync("/SeltaRa/Admin_EditComment.aspx?Id=" + id);
         Assert.Contains($"<span id=\"Label_ProductName\">{product}</span>", page.Html);
@@ -305,8 +307,7 @@ public class TradeSetupTests
     [Fact]
     public async Task AdministratorFindsCommentsByTextApprovesTickedOnesAndDeletesOne()
     {
-        var (owner, _) = M.Member();
-        int shop = Shop(owner), product = Product(shop, M.Name("商品"));
+        var (shop, product, _) = ShopProduct();
         string text = M.Name("评");
         int a = Comment(shop, product, text + "甲", 0), b = Comment(shop, product, text + "乙", 0);
         var admin = SignedIn.Admin();
@@ -314,7 +315,7 @@ public class TradeSetupTests
         Assert.Equal(2, Regex.Matches(list.Html, "<td>" + text).Count);
 
         // nothing ticked does nothing; the ticked ones are approved
-        var same = await admin.PostBackAsync(list.Html, null, "Button_Success");
+        await admin.PostBackAsync(list.Html, null, "Button_Success");
         Assert.Equal(0, M.Int("select max(State) from HLShop_Comment where Id in (@a,@b)", ("a", a), ("b", b)));
         var done = await admin.PostBackAsync(list.Html, new() { ["id"] = a + "," + b }, "Button_Success");
         Assert.Equal("审核成功！", M.Message(done));
@@ -328,8 +329,7 @@ public class TradeSetupTests
     [Fact]
     public async Task CommentPagesKeepTheTextSearched()
     {
-        var (owner, _) = M.Member();
-        int shop = Shop(owner), product = Product(shop, M.Name("商品"));
+        var (shop, product, _) = ShopProduct();
         string text = M.Name("评");
         for (int i = 0; i < 9; i++) Comment(shop, product, text + i);
         var admin = SignedIn.Admin();

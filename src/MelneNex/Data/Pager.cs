@@ -1,44 +1,42 @@
 using System;
 using System.Collections;
-using System.Data;
 using MelneNex.Common;
 
 namespace MelneNex.Data
 {
     /// <summary>
-    /// A page of a query described by a Hashtable: tblName (the FROM list), seleName (the columns),
-    /// fldName (the column to sort by), OrderType (0 ascending, 1 descending), strWhere (the
-    /// conditions without "where", "" for none), PageSize and PageIndex (1-based), and IsCount
-    /// (1: Query gives the count instead of the rows).
+    /// One page of a query given by parts in a Hashtable: tblName (FROM), seleName (the columns),
+    /// strWhere (the condition, "" for all), fldName (the column to sort by), OrderType (1
+    /// descending, 0 ascending), PageSize and PageIndex (from 1).
     /// </summary>
     public class Pager
     {
-        private static string Where(Hashtable ht)
+        private static string Part(Hashtable ht, string key, string fallback)
         {
-            string where = Convert.ToString(ht["strWhere"]);
-            return string.IsNullOrWhiteSpace(where) ? "" : " where " + where;
+            string value = ht[key] == null ? "" : ht[key].ToString().Trim();
+            return value == "" ? fallback : value;
         }
 
-        /// <summary>The rows of the page (or, with IsCount 1, one cell: the count).</summary>
-        public DataTable Query(Hashtable ht)
+        private static string From(Hashtable ht)
         {
+            string where = Part(ht, "strWhere", "");
+            return " from " + Part(ht, "tblName", "") + (where == "" ? "" : " where " + where);
+        }
+
+        /// <summary>The page's rows.</summary>
+        public System.Data.DataTable Query(Hashtable ht)
+        {
+            int size = Math.Max(1, StaticFun.ToInt32(ht["PageSize"], 10)), index = Math.Max(1, StaticFun.ToInt32(ht["PageIndex"], 1));
+            string order = Part(ht, "fldName", "1") + (Part(ht, "OrderType", "1") == "0" ? " asc" : " desc");
             using (Conn conn = new Conn())
-            {
-                if (StaticFun.ToInt32(ht["IsCount"]) == 1)
-                    return conn.GetDataTable("select count(*) as Total from " + ht["tblName"] + Where(ht));
-                int size = Math.Max(1, StaticFun.ToInt32(ht["PageSize"])), index = Math.Max(1, StaticFun.ToInt32(ht["PageIndex"]));
-                string order = ht["fldName"] + (StaticFun.ToInt32(ht["OrderType"]) == 1 ? " desc" : " asc");
-                return conn.GetDataTable("select * from (select ROW_NUMBER() OVER (order by " + order + ") as RowNum, t.* from (select " + ht["seleName"]
-                    + " from " + ht["tblName"] + Where(ht) + ") as t) as p where RowNum between " + ((index - 1) * size + 1) + " and " + (index * size)
-                    + " order by RowNum");
-            }
+                return conn.GetDataTable("select * from (select ROW_NUMBER() OVER (order by " + order + ") as PagerRow," + Part(ht, "seleName", "*") + From(ht)
+                    + ") as t where PagerRow between " + ((index - 1) * size + 1) + " and " + (index * size) + " order by PagerRow");
         }
 
-        /// <summary>How many rows the query has.</summary>
+        /// <summary>How many rows the query has in all.</summary>
         public int QueryRecordCount(Hashtable ht)
         {
-            using (Conn conn = new Conn())
-                return conn.ExecuteCount("select count(*) from " + ht["tblName"] + Where(ht));
+            using (Conn conn = new Conn()) return conn.ExecuteCount("select count(*)" + From(ht));
         }
     }
 }

@@ -77,6 +77,7 @@ public partial class SeltaRa_Admin_PayOnLine : MelneNex.Web.Admin.Admin
 
         GridView1.DataBind();
 
+        pageHand.P_LinkHead = linkhead;
         PagePanel.Text = pageHand.ShowPagePanel();
     }
 

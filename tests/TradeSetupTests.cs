@@ -52,6 +52,77 @@ public class TradeSetupTests
         Assert.Equal(name + " 0.00", M.Str("select TypeName||' '||Discount from HLShop_PayType where TypeID=@i", ("i", id)));
     }
 
+    // ---- online payment gateways and top-ups ----
+
+    [Fact]
+    public async Task AdministratorAddsAGatewayEditsItAndSwitchesIt()
+    {
+        string title = M.Name("网银");
+        var admin = SignedIn.Admin();
+        var page = await admin.PostBackAsync("/SeltaRa/Admin_OnLinePaySeting.aspx?Action=add",
+            new() { ["PayTitle"] = title, ["SysStr"] = "tenpay", ["PartnerID"] = "1200", ["PayKey"] = "k1", ["SellerEmail"] = "t@localhost", ["OrderID"] = "9" }, "BtnInsert");
+        Assert.Equal("修改成功！", M.Message(page));
+        int id = M.Int("select ID from HL_OnlinePaySeting where PayTitle=@t and IsActive=0 and UserID=0 and OrderID=9", ("t", title));
+
+        page = await admin.GetAsync("/SeltaRa/Admin_OnLinePaySeting.aspx?pID=" + id);
+        Assert.Contains("value=\"1200\"", page.Html);
+        page = await admin.PostBackAsync(page.Html, new() { ["PartnerID"] = "1300" }, "BtnUpdate");
+        Assert.Equal("修改成功！", M.Message(page));
+        Assert.Equal("1300 k1", M.Str("select PartnerID||' '||PayKey from HL_OnlinePaySeting where ID=@i", ("i", id)));
+
+        var list = await admin.GetAsync("/SeltaRa/Admin_OnLinePaySeting.aspx");
+        list = await admin.PostBackAsync(list.Html, null, M.Row(list.Html, title, "lbActive"), "");
+        Assert.Equal(1, M.Int("select IsActive from HL_OnlinePaySeting where ID=@i", ("i", id)));
+        await admin.PostBackAsync(list.Html, null, M.Row(list.Html, title, "lbActive"), "");
+        Assert.Equal(0, M.Int("select IsActive from HL_OnlinePaySeting where ID=@i", ("i", id)));
+    }
+
+    [Fact]
+    public async Task AGatewayWithoutANameIsNotSaved()
+    {
+        var page = await SignedIn.Admin().PostBackAsync("/SeltaRa/Admin_OnLinePaySeting.aspx?Action=add", new() { ["PayTitle"] = "", ["PartnerID"] = "无名" }, "BtnInsert");
+        Assert.StartsWith("修改失败！", M.Message(page));
+        Assert.Equal(0, M.Int("select count(*) from HL_OnlinePaySeting where PartnerID='无名'"));
+    }
+
+    static int TopUp(int user, string name, string payNum) => M.Int(
+        "insert into HL_PayOnline(UserID,UserName,PayNum,eBankID,PayMoney,MoneyTrue,PayStatus) values(@u,@n,@p,1,20,20,0) returning OnlinePayID", ("u", user), ("n", name), ("p", payNum));
+
+    [Fact]
+    public async Task AdministratorFindsAnUnfinishedTopUpAndCompletesItByHand()
+    {
+        var (user, name) = M.Member();
+        Db.Execute("update HL_User set Balance=10 where UserID=@u", ("u", user));
+        string payNum = M.Name("T");
+        int id = TopUp(user, name, payNum);
+        var admin = SignedIn.Admin();
+        var list = await admin.GetAsync("/SeltaRa/Admin_PayOnLine.aspx?PayNum=" + payNum);
+        Assert.Contains("共 1 记录", list.Html);
+        Assert.Contains($"<td>{payNum}</td><td>{name}</td><td>支付宝</td>", list.Html);
+
+        var page = await admin.GetAsync("/SeltaRa/Admin_PayOnLine.aspx?action=repair&ID=" + id);
+        Assert.Equal("充值已手动完成，金额已加入会员余额！", M.Message(page));
+        Assert.Equal("1 30.00", M.Str("select (select PayStatus from HL_PayOnline where OnlinePayID=@i)||' '||(select Balance from HL_User where UserID=@u)", ("i", id), ("u", user)));
+        Assert.Equal("20.00 1 30.00 支付宝在线充值(手动修复)", M.Str("select cMoney||' '||cType||' '||uBalance||' '||Remark from HL_AccountDetails where UserID=@u", ("u", user)));
+
+        // a finished one is not completed twice
+        page = await admin.GetAsync("/SeltaRa/Admin_PayOnLine.aspx?action=repair&ID=" + id);
+        Assert.Equal("这笔充值已经完成，无需修复。", M.Message(page));
+        Assert.Equal(30, M.Int("select Balance from HL_User where UserID=@u", ("u", user)));
+    }
+
+    [Fact]
+    public async Task TopUpPagesKeepTheMemberSearched()
+    {
+        var (user, name) = M.Member();
+        for (int i = 0; i < 16; i++) TopUp(user, name, M.Name("T"));
+        var admin = SignedIn.Admin();
+        var list = await admin.PostBackAsync("/SeltaRa/Admin_PayOnLine.aspx", new() { ["TxtUserName"] = name }, "BtnSelect");
+        Assert.Contains("共 16 记录", list.Html);
+        string next = WebUtility.HtmlDecode(Regex.Match(list.Html, "<a href=\"([^\"]*)\">下一页</a>").Groups[1].Value);
+        Assert.Contains("共 16 记录", (await admin.GetAsync("/SeltaRa/Admin_PayOnLine.aspx" + next)).Html);
+    }
+
     // ---- the shops' delivery types ----
 
     static int DeliverType(int user, string name) =>

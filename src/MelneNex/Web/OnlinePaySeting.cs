@@ -65,5 +65,25 @@ namespace MelneNex.Web
             return Execute("update HL_OnlinePaySeting set PayTitle=@p1,PartnerID=@p2,PayKey=@p3,SellerEmail=@p4 where UserID=@p0",
                 UserID, PayTitle ?? "", PartnerID ?? "", PayKey ?? "", SellerEmail ?? "") > 0;
         }
+
+        /// <summary>The mall's own gateways (UserID 0), by OrderID, switched on or not.</summary>
+        public DataTable GetMallPaySetings()
+        {
+            return Table("select * from HL_OnlinePaySeting where UserID=0 order by OrderID,ID");
+        }
+
+        /// <summary>Adds a gateway of the mall, switched off until it is switched on; false without a name.</summary>
+        public bool AddMallPaySeting(string PayTitle, string SysStr, string PartnerID, string PayKey, string SellerEmail, string OrderID)
+        {
+            return !string.IsNullOrWhiteSpace(PayTitle) && Execute("insert into HL_OnlinePaySeting(PayTitle,SysStr,PartnerID,PayKey,SellerEmail,IsActive,UserID,OrderID)"
+                + " values(@p0,@p1,@p2,@p3,@p4,0,0,@p5)", PayTitle.Trim(), SysStr ?? "", PartnerID ?? "", PayKey ?? "", SellerEmail ?? "", StaticFun.ToInt32(OrderID)) > 0;
+        }
+
+        /// <summary>Saves a gateway of the mall; false without a name.</summary>
+        public bool UpdateMallPaySeting(int ID, string PayTitle, string SysStr, string PartnerID, string PayKey, string SellerEmail, string OrderID)
+        {
+            return !string.IsNullOrWhiteSpace(PayTitle) && Execute("update HL_OnlinePaySeting set PayTitle=@p1,SysStr=@p2,PartnerID=@p3,PayKey=@p4,SellerEmail=@p5,OrderID=@p6"
+                + " where ID=@p0 and UserID=0", ID, PayTitle.Trim(), SysStr ?? "", PartnerID ?? "", PayKey ?? "", SellerEmail ?? "", StaticFun.ToInt32(OrderID)) > 0;
+        }
     }
 }

@@ -499,6 +499,16 @@ CREATE TABLE HLShop_Product (
     ProductModel varchar(200) default '',
     DeliverCharge varchar(100) default '',
     JustProductID int not null default 0,
+    -- kept by the publishing pages (SaleProduct, Shop_GetProduct): the special zone, weight, the
+    -- page's template and skin, and the seller's discount and presents for a buyer
+    SpecialID int not null default 0,
+    Weight numeric(18,2) not null default 0,
+    TemplateID int not null default 0,
+    SkinID int not null default 0,
+    Discount int not null default 0,
+    PresentExp int not null default 0,
+    PresentPoint int not null default 0,
+    PresentMoney numeric(18,2) not null default 0,
     -- the names the hot and new goods boxes (NewGoodsList, ShopTop) read the product by
     ProID int GENERATED ALWAYS AS (ProductID) STORED,
     ProName varchar(200) GENERATED ALWAYS AS (ProductName) STORED,
@@ -1453,6 +1463,7 @@ CREATE TABLE HLShop_ProductLikeCategory (
 -- Questions on a product (M_UserType 'buyer') and the seller's answers ('saler', M_ReplayID: the question).
 CREATE TABLE HLShop_Message (
     M_ID serial primary key,
+    M_RequestID int not null default 0,
     M_ReplayID int not null default 0,
     M_Type int not null default 0,
     M_ProductID int not null default 0,
@@ -1510,8 +1521,9 @@ CREATE TABLE HLShop_Comment (
 );
 
 -- The parts sold with a main product as a bundle ("拼单"): yikouPrice is the bundle price of one
--- part, SecondaryCount how many go with the main product.
-CREATE TABLE HLShop_PartProduct (
+-- part, SecondaryCount how many go with the main product; PartKeys is the part as the publishing
+-- pages list it: "ProductID,StandPrice,SecondaryPrice,PUnit,Stocks,yikouPrice,SecondaryCount".
+CREATE TABLE HL_GroupShopProduct (
     PartID serial primary key,
     UserID int not null default 0,
     MainProductID int not null default 0,
@@ -1534,7 +1546,10 @@ CREATE TABLE HLShop_DeliverType (
     DefaultPrice numeric(18,2) not null default 0,
     Increment numeric(18,2) not null default 0,
     IsDisabled smallint not null default 0,
-    InputTime timestamp not null default getdate()
+    InputTime timestamp not null default getdate(),
+    -- the freight and way of charging the product import (Shop_GetProduct) reads
+    Charge numeric(18,2) GENERATED ALWAYS AS (DefaultPrice) STORED,
+    ChargeType int not null default 0
 );
 
 -- A seller's (UserID 0: the mall's) ways of payment: PayType 0 online, 1 balance, 2 offline.
@@ -1660,4 +1675,55 @@ CREATE TABLE HLShop_HotKey (
     KeyName varchar(100) not null default '',
     hits int not null default 0,
     search_url varchar(500) not null default ''
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Selling: product attributes, buy requests and complaints
+-- ---------------------------------------------------------------------------------------------
+-- The attributes of each product type (Attributes_Type; a row with no name just holds the type).
+-- Attributes_Methods 0 typed in, 1 chosen from Attributes_Value (one value a line), 2 several
+-- lines of text; Attributes_Select 0 one value, 1 one of several, 2 several of several.
+CREATE TABLE HLShop_ProductAttributes (
+    Attributes_ID serial primary key,
+    Attributes_Type varchar(100) not null default '',
+    Attributes_Name varchar(100) not null default '',
+    Attributes_Value text not null default '',
+    Attributes_Methods varchar(10) not null default '0',
+    Attributes_Select varchar(10) not null default '0'
+);
+
+-- What members ask to buy (求购): Status 1 waiting for review; valid ValidDate days from CreateDate.
+CREATE TABLE HLShop_Request (
+    RequestID serial primary key,
+    RequesterID int not null default 0,
+    RequestTitle varchar(200) not null default '',
+    RequestCategoryID int not null default 0,
+    Description text,
+    UploadImageUrl varchar(500) default '',
+    RequestPlace varchar(100) default '',
+    Price numeric(18,2) not null default 0,
+    ValidDate int not null default 0,
+    Remark varchar(1000) default '',
+    RequestNumber int not null default 0,
+    Unit varchar(20) default '',
+    Status int not null default 1,
+    IsPick int not null default 0,
+    RequestClick int not null default 0,
+    CreateDate timestamp not null default getdate(),
+    EndDate timestamp
+);
+
+-- Complaints (ComplainType 投诉) and reports (举报) of one member against another; Status 1 answered.
+CREATE TABLE HLShop_Complain (
+    ComplainID serial primary key,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    ComplainType varchar(20) not null default '',
+    ComplainUserID int not null default 0,
+    ComplainUserName varchar(50) default '',
+    Reason text,
+    Status smallint not null default 0,
+    Result text,
+    StartTime timestamp not null default getdate(),
+    ResultTime timestamp
 );

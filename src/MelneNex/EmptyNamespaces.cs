@@ -8,3 +8,25 @@ namespace MelneNex.Web.Components
 namespace MelneNex.Service
 {
 }
+
+// CA.Data.Model, CA.Data.Bll: Auction_shop_request_product.aspx.cs; MelneNex.Data.Access,
+// MelneNex.Data.Product, MelneNex.Common.Content: Web_ClassChoose.aspx.cs.
+namespace CA.Data.Model
+{
+}
+
+namespace CA.Data.Bll
+{
+}
+
+namespace MelneNex.Data.Access
+{
+}
+
+namespace MelneNex.Data.Product
+{
+}
+
+namespace MelneNex.Common.Content
+{
+}

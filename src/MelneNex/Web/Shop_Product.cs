@@ -219,16 +219,16 @@ namespace MelneNex.Web
 
         #region 拼单（组合商品的配件）
 
-        /// <summary>The product is a part of another product's bundle (HLShop_PartProduct).</summary>
+        /// <summary>The product is a part of another product's bundle (HL_GroupShopProduct).</summary>
         public bool IfJustPart(int ProductID)
         {
-            return Count("select count(*) from HLShop_PartProduct where SecondaryProductID=@p0", ProductID) > 0;
+            return Count("select count(*) from HL_GroupShopProduct where SecondaryProductID=@p0", ProductID) > 0;
         }
 
         /// <summary>The product's part rows (yikouPrice: the bundle price of one, SecondaryCount: how many); null when it is none.</summary>
         public DataTable GetPartProduct(int ProductID)
         {
-            DataTable dt = Table("select * from HLShop_PartProduct where SecondaryProductID=@p0 order by PartID", ProductID);
+            DataTable dt = Table("select * from HL_GroupShopProduct where SecondaryProductID=@p0 order by PartID", ProductID);
             return dt.Rows.Count > 0 ? dt : null;
         }
 
@@ -289,6 +289,199 @@ namespace MelneNex.Web
         {
             return Execute("update HLShop_Order set AuctionEndPrice=@p3 where TradeType=3 and Cycle=@p2 and TeamBuyLeavel<=@p0 and OrderFormID in "
                 + "(select OrderFormID from HLShop_OrderItem where ProductID=@p1)", TeamNum, ProductID, Cycle, price);
+        }
+
+        #endregion
+
+        #region 发布与修改商品
+
+        /// <summary>The member has a shop.</summary>
+        public bool JustOpenShop(int UserID)
+        {
+            return Count("select count(*) from HLShop_Shop where ShopOwnerID=@p0", UserID) > 0;
+        }
+
+        /// <summary>The number of the seller's products that are not in the recycle bin.</summary>
+        public int CountUserProductNum(int UserID)
+        {
+            return Count("select count(*) from HLShop_Product where SalerID=@p0 and IsDeleted=0", UserID);
+        }
+
+        // Inserts or updates the product's columns (names with their values) and gives its ProductID (0: no such product).
+        private int Save(int ProductID, string[] columns, params object[] values)
+        {
+            string sql;
+            if (ProductID > 0)
+            {
+                sql = "update HLShop_Product set UpdateTime=getdate()";
+                for (int i = 0; i < columns.Length; i++) sql += "," + columns[i] + "=@p" + i;
+                return Execute(sql + " where ProductID=@p" + columns.Length, new List<object>(values) { ProductID }.ToArray()) > 0 ? ProductID : 0;
+            }
+            sql = "insert into HLShop_Product(" + string.Join(",", columns) + ") values(@p0";
+            for (int i = 1; i < columns.Length; i++) sql += ",@p" + i;
+            return StaticFun.ToInt32(Scalar(sql + "); select @@IDENTITY", values));
+        }
+
+        private static readonly string[] Published = { "ProductPlace", "ClassID", "ProductName", "ProductStandard", "ProductIntro", "ProductImageUrl",
+            "ProductType", "StandPrice", "AuctionStartPrice", "ImcrementPrice", "MemberPrice", "TeamName", "TeamNum", "TeamPrice1", "TempSubScriptionRate",
+            "TeamNumber1", "TeamPrice2", "TeamNumber2", "TeamPrice3", "TeamNumber3", "TeamPrice4", "TeamNumber4", "TeamPrice5", "TeamNumber5",
+            "IsElite", "Stocks", "EnableSale", "DeliverType", "NeedInvoice", "Guarantee", "ValidDay", "AutoPostBack", "Remark", "DeliverPayType", "PayType",
+            "TemplateID", "SkinID", "Discount", "PresentExp", "PresentPoint", "PresentMoney", "PUnit", "ProductSmallImageUrl", "TaxRate", "UploadFiles",
+            "Keyword", "BeginDate", "EndDate", "Province", "City", "Color", "Size", "Attributes", "CustomPrice", "IntegraUse" };
+
+        /// <summary>
+        /// Publishes a product of the seller's shop (SaleProduct, Shop_GetProduct); gives a table with
+        /// its ProductID. ProductType is 1-5 as text; StandPrice is the price shown, CurrentPrice the price
+        /// it starts at; EnableSale false keeps it in the warehouse. Of the four discount-and-presents sets
+        /// the first is kept. Kept nowhere (no column reads them): ProductModel, Producer, Brand,
+        /// SalerName, Available, Weight1, VideoName, OnlinePayType (PayType again), BrandID, IsGroupBuy,
+        /// IsPublish, SpecialState, LimitCount and PublishWay.
+        /// </summary>
+        public DataTable AddProduct(int ShopID, int SalerID, int SpecialID, string ProductPlace, string ProductNum, int ClassID,
+            string ProductName, string ProductModel, string ProductStandard, string Producer, string Brand, string ProductIntro,
+            string ProductImageUrl, string ProductType, decimal StandPrice, decimal AuctionStartPrice, decimal ImcrementPrice,
+            decimal MemberPrice, decimal CurrentPrice, string TeamName, int TeamNum, decimal TeamPrice1, decimal TempSubScriptionRate,
+            int TeamNumber1, decimal TeamPrice2, int TeamNumber2, decimal TeamPrice3, int TeamNumber3, decimal TeamPrice4,
+            int TeamNumber4, decimal TeamPrice5, int TeamNumber5, bool IsElite, int Stocks, bool EnableSingleSell, string Keyword,
+            string SalerName, int Available, int Weight1, string VideoName, string DeliverType, string DeliverCharge,
+            bool NeedInvoice, bool Guarantee, int ValidDay, bool AutoPostBack, string Remark, int DeliverPayType,
+            string PayType, string OnlinePayType, int Hits, int BrandID, bool IsGroupBuy, bool IsPublish, int SpecialState,
+            DateTime BeginDate, DateTime EndDate, int LimitCount, bool EnableSale, int TemplateID, int SkinID,
+            int Discount, int PresentExp, int PresentPoint, decimal PresentMoney, int Discount1, int PresentExp1, int PresentPoint1, decimal PresentMoney1,
+            int Discount2, int PresentExp2, int PresentPoint2, decimal PresentMoney2, int Discount3, int PresentExp3, int PresentPoint3, decimal PresentMoney3,
+            string PUnit, string PublishWay, string ProductSmallImageUrl, decimal TaxRate, string UploadFiles, string Province, string City,
+            string Color, string Size, string Attributes, decimal Weight, string ColorAttribute, string SizeAttribute, string CustomPrice, bool IntegraUse)
+        {
+            List<string> columns = new List<string>(Published);
+            columns.AddRange(new[] { "ShopID", "SalerID", "SpecialID", "ProductNum", "CurrentPrice", "EnableSingleSell", "DeliverCharge", "Hits",
+                "Weight", "ColorAttribute", "SizeAttribute" });
+            int id = Save(0, columns.ToArray(), ProductPlace ?? "", ClassID, ProductName ?? "", ProductStandard ?? "", ProductIntro ?? "", ProductImageUrl ?? "",
+                Text.ToInt32(ProductType), StandPrice, AuctionStartPrice, ImcrementPrice, MemberPrice, TeamName ?? "", TeamNum, TeamPrice1, TempSubScriptionRate,
+                TeamNumber1, TeamPrice2, TeamNumber2, TeamPrice3, TeamNumber3, TeamPrice4, TeamNumber4, TeamPrice5, TeamNumber5,
+                IsElite, Stocks, EnableSale, DeliverType ?? "", NeedInvoice, Guarantee.ToString(), ValidDay, AutoPostBack, Remark ?? "", DeliverPayType.ToString(), PayType ?? "",
+                TemplateID, SkinID, Discount, PresentExp, PresentPoint, PresentMoney, PUnit ?? "", ProductSmallImageUrl ?? "", TaxRate, UploadFiles ?? "",
+                Keyword ?? "", BeginDate, EndDate, Province ?? "", City ?? "", Color ?? "", Size ?? "", Attributes ?? "", CustomPrice ?? "", IntegraUse,
+                ShopID, SalerID, SpecialID, ProductNum ?? "", CurrentPrice, EnableSingleSell, DeliverCharge ?? "", Hits, Weight, ColorAttribute ?? "", SizeAttribute ?? "");
+            return Table("select ProductID from HLShop_Product where ProductID=@p0", id);
+        }
+
+        /// <summary>
+        /// Saves the seller's edit of a product (EditProduct): the same columns as AddProduct, with
+        /// EnableSale taken from IsSold (false: into the warehouse); a fixed-price product's current
+        /// price follows its price. EnableSale (the value before), Express, Logistics, PublishWay,
+        /// VideoName, the special zone's texts and the last three discount sets are kept nowhere.
+        /// </summary>
+        public bool UpdateProduct(int ProductID, string ProductPlace, int ClassID, string ProductName, string ProductStandard, string ProductIntro,
+            string ProductImageUrl, string ProductType, decimal StandPrice, decimal AuctionStartPrice, decimal ImcrementPrice, decimal MemberPrice,
+            string TeamName, int TeamNum, decimal TeamPrice1, decimal TempSubScriptionRate, int TeamNumber1, decimal TeamPrice2, int TeamNumber2,
+            decimal TeamPrice3, int TeamNumber3, decimal TeamPrice4, int TeamNumber4, decimal TeamPrice5, int TeamNumber5, bool IsElite, int Stocks,
+            bool EnableSale, string DeliverType, string Express, bool NeedInvoice, bool Guarantee, int ValidDay, bool AutoPostBack, string Remark,
+            int DeliverPayType, string Logistics, string PayType, int TemplateID, int SkinID,
+            int Discount, int PresentExp, int PresentPoint, decimal PresentMoney, int Discount1, int PresentExp1, int PresentPoint1, decimal PresentMoney1,
+            int Discount2, int PresentExp2, int PresentPoint2, decimal PresentMoney2, int Discount3, int PresentExp3, int PresentPoint3, decimal PresentMoney3,
+            string PUnit, string PublishWay, string ProductSmallImageUrl, decimal TaxRate, bool IsSold, string UploadFiles, string VideoName,
+            string Keyword, DateTime BeginDate, DateTime EndDate, string Province, string City, string SpecialField, string Special1, string Special2,
+            string Special3, string Special4, string Special5, string Special6, string Special7, string Special8,
+            string Color, string Size, string Attributes, string CustomPrice, bool IntegraUse)
+        {
+            bool saved = Save(ProductID, Published, ProductPlace ?? "", ClassID, ProductName ?? "", ProductStandard ?? "", ProductIntro ?? "", ProductImageUrl ?? "",
+                Text.ToInt32(ProductType), StandPrice, AuctionStartPrice, ImcrementPrice, MemberPrice, TeamName ?? "", TeamNum, TeamPrice1, TempSubScriptionRate,
+                TeamNumber1, TeamPrice2, TeamNumber2, TeamPrice3, TeamNumber3, TeamPrice4, TeamNumber4, TeamPrice5, TeamNumber5,
+                IsElite, Stocks, IsSold, DeliverType ?? "", NeedInvoice, Guarantee.ToString(), ValidDay, AutoPostBack, Remark ?? "", DeliverPayType.ToString(), PayType ?? "",
+                TemplateID, SkinID, Discount, PresentExp, PresentPoint, PresentMoney, PUnit ?? "", ProductSmallImageUrl ?? "", TaxRate, UploadFiles ?? "",
+                Keyword ?? "", BeginDate, EndDate, Province ?? "", City ?? "", Color ?? "", Size ?? "", Attributes ?? "", CustomPrice ?? "", IntegraUse) > 0;
+            Execute("update HLShop_Product set CurrentPrice=StandPrice where ProductID=@p0 and ProductType=1", ProductID);
+            return saved;
+        }
+
+        /// <summary>Sets or clears the product's recommendation (IsElite).</summary>
+        public bool SetProductElite(bool IsElite, int ProductID)
+        {
+            return Execute("update HLShop_Product set IsElite=@p0 where ProductID=@p1", IsElite, ProductID) > 0;
+        }
+
+        #endregion
+
+        #region 组合商品（配件）
+
+        /// <summary>
+        /// The seller's products that may become a part of a bundle (not in the recycle bin, not a part
+        /// already): ProductPrice "name￥price" to show, GetStrchar "ProductID,StandPrice,MemberPrice,PUnit,Stocks".
+        /// </summary>
+        public DataTable GetListSalerProduct(int SalerID)
+        {
+            DataTable dt = Table("select ProductID,ProductName,StandPrice,MemberPrice,PUnit,Stocks from HLShop_Product where SalerID=@p0 and IsDeleted=0"
+                + " and ProductID not in (select SecondaryProductID from HL_GroupShopProduct) order by ProductID desc", SalerID);
+            dt.Columns.Add("ProductPrice");
+            dt.Columns.Add("GetStrchar");
+            foreach (DataRow row in dt.Rows)
+            {
+                row["ProductPrice"] = row["ProductName"] + "￥" + row["StandPrice"];
+                row["GetStrchar"] = row["ProductID"] + "," + row["StandPrice"] + "," + row["MemberPrice"] + "," + row["PUnit"] + "," + row["Stocks"];
+            }
+            return dt;
+        }
+
+        /// <summary>The parts the edit page may add to a product: as GetListSalerProduct.</summary>
+        public DataTable GetEditSalerProduct(int SalerID)
+        {
+            return GetListSalerProduct(SalerID);
+        }
+
+        /// <summary>The product's parts: SecondaryProName and PartKeys (see HL_GroupShopProduct).</summary>
+        public DataTable GetEditPartProduct(int ProductID)
+        {
+            return Table("select * from HL_GroupShopProduct where MainProductID=@p0 order by PartID", ProductID);
+        }
+
+        /// <summary>Adds the part to the product's bundle: SecondaryCount of it at yikouPrice each.</summary>
+        public bool AddGroupProduct(int UserID, int MainProductID, int SecondaryProductID, string MainProName, string SecondaryProName,
+            decimal yikouPrice, decimal SecondaryPrice, string PUnit, int SecondaryCount)
+        {
+            DataTable part = Table("select StandPrice,Stocks from HLShop_Product where ProductID=@p0", SecondaryProductID);
+            if (part.Rows.Count == 0) return false;
+            string keys = SecondaryProductID + "," + part.Rows[0]["StandPrice"] + "," + SecondaryPrice + "," + PUnit + "," + part.Rows[0]["Stocks"]
+                + "," + yikouPrice + "," + SecondaryCount;
+            return Execute("insert into HL_GroupShopProduct(UserID,MainProductID,SecondaryProductID,MainProName,SecondaryProName,yikouPrice,SecondaryPrice,"
+                + "PartKeys,SecondaryCount) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8)", UserID, MainProductID, SecondaryProductID, MainProName ?? "",
+                SecondaryProName ?? "", yikouPrice, SecondaryPrice, keys, SecondaryCount) > 0;
+        }
+
+        /// <summary>The product is a part of a bundle already.</summary>
+        public bool ExistPart(int ProductID)
+        {
+            return IfJustPart(ProductID);
+        }
+
+        /// <summary>The product has parts.</summary>
+        public bool ExistProduct(int ProductID)
+        {
+            return Count("select count(*) from HL_GroupShopProduct where MainProductID=@p0", ProductID) > 0;
+        }
+
+        /// <summary>What the product's parts cost in the bundle: one row, column Money.</summary>
+        public DataSet GetPartMoney(int ProductID)
+        {
+            return Use(c => c.GetDataSet("select isnull(sum(yikouPrice*SecondaryCount),0) as Money from HL_GroupShopProduct where MainProductID=@p0",
+                Parameters(c, new object[] { ProductID })));
+        }
+
+        /// <summary>Sets the bundle price of the part (HLShop_Product.PartPrice, 0 when it leaves the bundle).</summary>
+        public int EditMainPartProduct(int ProductID, decimal PartPrice)
+        {
+            return Execute("update HLShop_Product set PartPrice=@p1 where ProductID=@p0", ProductID, PartPrice);
+        }
+
+        /// <summary>Takes the part out of the product's bundle.</summary>
+        public int DeletePartProduct(int SecondaryProductID, int MainProductID)
+        {
+            return Execute("delete from HL_GroupShopProduct where SecondaryProductID=@p0 and MainProductID=@p1", SecondaryProductID, MainProductID);
+        }
+
+        /// <summary>The product has its pictures' row (HLShop_ProductImg).</summary>
+        public bool ExistProductImg(int ProductID)
+        {
+            return Count("select count(*) from HLShop_ProductImg where ProductID=@p0", ProductID) > 0;
         }
 
         #endregion

@@ -116,5 +116,11 @@ namespace MelneNex.Web.Shop
                 + " and (c.GroupIDs='' or charindex(','+@GroupID+',', ','+c.GroupIDs+',')>0) order by c.CouponParvalue desc",
                 conn.CreateParameter("@UserName", DbType.String, userName), conn.CreateParameter("@GroupID", DbType.String, groupID ?? ""));
         }
+
+        /// <summary>The kind of product a page lists or publishes: the query value "showProType" (e.g. "5" points goods).</summary>
+        public string ShowProType
+        {
+            get { return Fetch.Get("showProType"); }
+        }
     }
 }

@@ -11,7 +11,7 @@ using MelneNex.Web;
 
 namespace MelneNex.Web.Shop.Member
 {
-    public partial class Member_PromotionManage_ProductScore : Shop.Member.Member
+    public partial class Member_PromotionManage_ProductScore : Member
     {
         string linkHead = "";
         public string m_flag = "1";

@@ -44,7 +44,7 @@ public partial class Shop_Auction_shop_request_product : MelneNex.Web.Shop.Membe
         Reuqest_Class.Text = Request[param + "h_c_p_className"];
         if (Request["h_c_p_classID"] != null && Request["h_c_p_classID"] != "")
         {
-            H_p_CLASSID.Value = Request["h_c_p_classID"];
+            ClassID.Value = H_p_CLASSID.Value = Request["h_c_p_classID"];
         }
     }
 
@@ -132,7 +132,7 @@ public partial class Shop_Auction_shop_request_product : MelneNex.Web.Shop.Membe
         //图片设置
         DateTime pubTime = DateTime.Now;
         string fileNowDir = pubTime.ToString("yyyyMM");
-        string photo_Flodder = Server.MapPath("UploadFile\\ShopRequest\\" + fileNowDir + "\\");
+        string photo_Flodder = Server.MapPath("~/UploadFile/ShopRequest/" + fileNowDir + "/");
         string photoName = thumnailsModel.UploadPic(FileUpload1.PostedFile, photo_Flodder, "", true, true, 220, 220);
         return ("/UploadFile/ShopRequest/" + fileNowDir + "/" + photoName);
     }

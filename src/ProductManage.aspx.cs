@@ -158,7 +158,7 @@ using MelneNex.Web.Shop.Member;
             string innerproductname = Fetch.Get("ProductName");
             if (!string.IsNullOrEmpty(innerproductname))
             {
-                if (innerproductname != this.txtProductName.Text.Trim())
+                if (IsPostBack && innerproductname != this.txtProductName.Text.Trim())
                 {
                     innerproductname = this.txtProductName.Text.Trim();
                 }

@@ -84,7 +84,7 @@ public partial class Member_ProductRecycleManage : MelneNex.Web.Shop.Member.Memb
         string strKeyWord = Fetch.Get("ProductName");
         if (!string.IsNullOrEmpty(strKeyWord))
         {
-            if (strKeyWord != txtProductName.Text.Trim())
+            if (IsPostBack && strKeyWord != txtProductName.Text.Trim())
             {
                 strKeyWord = txtProductName.Text.Trim();
             }

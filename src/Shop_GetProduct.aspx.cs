@@ -102,10 +102,10 @@ public partial class Member_Shop_GetProduct : MelneNex.Web.Shop.Member.Member
             return;
         }
 
-        string fullpath = Server.MapPath(".").ToLower().Replace("seltara", "") + "\\" + filename;
+        string fullpath = Path.Combine(Server.MapPath("."), filename);
         FileOfExecl.PostedFile.SaveAs(fullpath);
         int startParentPath = fullpath.LastIndexOf("\\");
-        string folderPath = fullpath.Substring(0, fullpath.LastIndexOf("\\"));
+        string folderPath = Path.GetDirectoryName(fullpath);
 
         try
         {

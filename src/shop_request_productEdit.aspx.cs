@@ -9,7 +9,7 @@ using MelneNex.Web;
 
 public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.Shop
 {
-    public static int RequestID = 0;
+    public int RequestID = Fetch.GetID("RequestProductID");
     protected void Page_PreInit(object sender, EventArgs e)
     {
         try
@@ -58,7 +58,7 @@ public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.S
                 p_remark.Text = dt.Rows[0]["Remark"].ToString();
                 P_uint.Text = dt.Rows[0]["Unit"].ToString();
                 p_validay.Text = dt.Rows[0]["ValidDate"].ToString();
-                ProductImg.ImageUrl = "UpLoadFile/ShopRequest/"+Product_Logo;
+                ProductImg.ImageUrl = Product_Logo;
                 //拆分地点
                 string p = "";
                 string c = "";
@@ -169,7 +169,7 @@ public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.S
         //首先进行图片的上传
         UpLoadFile uptofile = new UpLoadFile();
         uptofile.SaveInFoder = "/UploadFile/ShopRequest/";
-        string RecLogopath = "/UpLoadFile/ShopRequest/" + H_ProductImg.Value;
+        string RecLogopath = H_ProductImg.Value;
         if (RecLogopath == "/UpLoadFile/ShopRequest/")
             RecLogopath = "";
         return uptofile.UploadPic(FileUpload1, config, RecLogopath);

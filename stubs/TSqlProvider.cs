@@ -338,6 +338,9 @@ namespace TSqlStandIn
                 m => Units.ContainsKey(m.Groups[3].Value) ? m.Groups[1].Value + m.Groups[2].Value + "'" + Units[m.Groups[3].Value] + "'" : m.Value, I);
             s = Regex.Replace(s, @"(?<!\bon\s+)\bdelete\s+(?!from\b)(?=[\w""])", "delete from ", I);
             s = Regex.Replace(s, @"(?<![\w.@$\x01])(\d+(?:\.\d+)?)(?=(?:and|or|order|group|union|desc|asc|then|else|end|where|from|having|when|is|not|in|like|between|inner|left|right|join|on|select)\b)", "$1 ", I);
+            // bit = 'true' / 'false' (SQL Server converts the text) -> = 1 / = 0
+            s = Regex.Replace(s, @"=\s*\x01(\d+)\x02", m => Regex.IsMatch(literals[int.Parse(m.Groups[1].Value)], "^'(true|false)'$", I)
+                ? (literals[int.Parse(m.Groups[1].Value)].ToLowerInvariant() == "'true'" ? "=1" : "=0") : m.Value);
             s = Top(s);
             s = Casts(s);
             return Regex.Replace(s, @"\x01(\d+)\x02", m => literals[int.Parse(m.Groups[1].Value)]);

@@ -400,6 +400,15 @@ namespace MelneNex.Web
             return Execute("update HLShop_Product set IsElite=@p0 where ProductID=@p1", IsElite, ProductID) > 0;
         }
 
+        /// <summary>
+        /// The seller's recommended products (IsElite=1) not in the recycle bin, newest first;
+        /// proWhere is the page's own " and ..." condition on the product type.
+        /// </summary>
+        public DataTable GetEliteProductBySalerID(int SalerID, string proWhere)
+        {
+            return Table("select * from HLShop_Product where SalerID=@p0 and IsElite=1 and IsDeleted=0 " + proWhere + " order by ProductID desc", SalerID);
+        }
+
         #endregion
 
         #region 组合商品（配件）

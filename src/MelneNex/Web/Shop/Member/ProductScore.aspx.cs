@@ -147,7 +147,7 @@ namespace MelneNex.Web.Shop.Member
 
             if (!string.IsNullOrEmpty(prodName))
             {
-                if (prodName != this.txtProductName.Text.Trim())
+                if (IsPostBack && prodName != this.txtProductName.Text.Trim())
                 {
                     prodName = this.txtProductName.Text.Trim();
                 }

@@ -1,0 +1,32 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Shop_Auction_shop_request_productEdit" %>
+<%@ Register TagPrefix="uc" TagName="ProvinceCity" Src="~/Shop/UserControls/MelnenexProvinceCity.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ClassPicker" Src="~/UserControls/ClassPicker.ascx" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" /><title>修改求购</title></head>
+<body>
+    <form id="form1" runat="server">
+    <asp:PlaceHolder ID="TemplateHolder" runat="server" />
+    <h3>修改求购信息</h3>
+    <table>
+        <tr><td>类目：</td><td><asp:Label ID="ClassName" runat="server" /> <uc:ClassPicker ID="ClassPicker1" runat="server" />
+            <asp:HiddenField ID="ClassID" runat="server" /><asp:Literal ID="setclass" runat="server" /></td></tr>
+        <tr><td>商品名称：</td><td><asp:TextBox ID="p_name" runat="server" /></td></tr>
+        <tr><td>求购数量：</td><td><asp:TextBox ID="p_num" runat="server" /> 单位：<asp:TextBox ID="P_uint" runat="server" /></td></tr>
+        <tr><td>期望价格：</td><td><asp:TextBox ID="p_price" runat="server" /></td></tr>
+        <tr><td>有效天数：</td><td><asp:TextBox ID="p_validay" runat="server" /></td></tr>
+        <tr><td>所在地：</td><td><uc:ProvinceCity ID="MelnenexProvinceCity1" runat="server" /></td></tr>
+        <tr><td>图片：</td><td><asp:Image ID="ProductImg" runat="server" Width="100" /><asp:FileUpload ID="FileUpload1" runat="server" />
+            <asp:HiddenField ID="H_ProductImg" runat="server" /><span id="previewImage"></span></td></tr>
+        <tr><td>描述：</td><td><asp:TextBox ID="ProductDescripe" runat="server" TextMode="MultiLine" /></td></tr>
+        <tr><td>备注：</td><td><asp:TextBox ID="p_remark" runat="server" /></td></tr>
+    </table>
+    <script type="text/javascript">
+        function ClassPicked(id, rootID, name) { document.getElementById('<%= ClassID.ClientID %>').value = id; }
+        function setClassName(id) { }
+        function ResizeImage(img, w, h) { }
+    </script>
+    <p><asp:Label ID="err_tips" runat="server" ForeColor="Red" /> <asp:Button ID="submit_btn" runat="server" Text="保存" OnClick="submit_btn_click" /></p>
+    </form>
+</body>
+</html>

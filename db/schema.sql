@@ -461,7 +461,7 @@ CREATE TABLE HLShop_Product (
     PayType varchar(100) default '',
     DeliverType varchar(100) default '',
     DeliverPayType varchar(50) default '',
-    Guarantee varchar(200) default '',
+    Guarantee varchar(200) default 'False',
     NeedInvoice smallint not null default 0,
     IntegraUse smallint not null default 0,
     UploadFiles varchar(1000) default '',

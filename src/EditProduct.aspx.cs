@@ -776,7 +776,7 @@ public partial class Web_EditProduct : Shop
             if (string.IsNullOrEmpty(videoPath)) videoPath = ProductInfo["UploadFiles"].ToString();
 
             Shop_Product mp = new Shop_Product(conn);
-            DateTime BeginDate = DateTime.Now;
+            DateTime BeginDate = Convert.ToDateTime(ProductInfo["BeginDate"]) <= DateTime.Now && Convert.ToDateTime(ProductInfo["EndDate"]) > DateTime.Now ? Convert.ToDateTime(ProductInfo["BeginDate"]) : DateTime.Now;
             if (ProductPublishTime.SelectedValue == "2")
                 BeginDate = Convert.ToDateTime(this.PublishStartDay.Value + " " + PublishStartHour.SelectedValue + ":" + PublishStartMin.SelectedValue + ":00");
 

@@ -45,7 +45,7 @@
             <asp:RadioButtonList ID="Radio_DeliverPayType" runat="server" RepeatDirection="Horizontal"><asp:ListItem Value="0" Selected="True">卖家承担运费</asp:ListItem><asp:ListItem Value="1">买家承担运费</asp:ListItem><asp:ListItem Value="2">货到付运费</asp:ListItem></asp:RadioButtonList></td></tr>
         <tr><td>付款方式：</td><td><asp:CheckBoxList ID="CheckBoxList_OnlinePayType" runat="server" RepeatDirection="Horizontal" />
             <asp:LinkButton ID="LbtPay" runat="server" Text="设置付款方式" OnClick="LbtPay_Click" /></td></tr>
-        <tr><td>发票：</td><td><asp:RadioButtonList ID="NeedInvoice" runat="server" RepeatDirection="Horizontal" OnSelectedIndexChanged="NeedInvoice_SelectedIndexChanged"><asp:ListItem Value="True">有</asp:ListItem><asp:ListItem Value="False" Selected="True">无</asp:ListItem></asp:RadioButtonList>
+        <tr><td>发票：</td><td><asp:RadioButtonList ID="NeedInvoice" runat="server" RepeatDirection="Horizontal"><asp:ListItem Value="True">有</asp:ListItem><asp:ListItem Value="False" Selected="True">无</asp:ListItem></asp:RadioButtonList>
             税率(%)：<asp:TextBox ID="TxtTaxRate" runat="server" Text="0" /></td></tr>
         <tr><td>保修：</td><td><asp:RadioButtonList ID="Guarantee" runat="server" RepeatDirection="Horizontal"><asp:ListItem Value="True">有</asp:ListItem><asp:ListItem Value="False" Selected="True">无</asp:ListItem></asp:RadioButtonList></td></tr>
         <tr id="trHavaTime" runat="server"><td>有效期：</td><td><asp:DropDownList ID="ValidDay" runat="server" /> 天</td></tr>
@@ -81,8 +81,11 @@
         function SubmitPicFile(id) { document.getElementById(id).click(); }
         function SelectDate(box, format) { }
         function setTeamNum(n) { }
-        // The sizes typed go to the page as "S,M,L," (each followed by a comma).
+        // The sizes typed go to the page as "S,M,L," (each followed by a comma); the first picture
+        // uploaded is the product's picture unless an address is given.
         document.getElementById('form1').addEventListener('submit', function () {
+            var img = document.getElementById('<%= ImgPath.ClientID %>'), first = document.getElementById('<%= Hidden1.ClientID %>');
+            if (!img.value && first.value.indexOf('nopicture') < 0) img.value = first.value;
             var s = document.getElementById('sizes').value.replace(/\s/g, '');
             if (s) document.getElementById('<%= Text_SizeSum.ClientID %>').value = s.replace(/,+$/, '') + ',';
         });

@@ -75,8 +75,11 @@
         function SubmitPicFile(id) { document.getElementById(id).click(); }
         function SelectDate(box, format) { }
         function setTeamNum(n) { }
-        // The sizes typed go to the page as "S,M,L," (each followed by a comma).
+        // The sizes typed go to the page as "S,M,L," (each followed by a comma); the first picture
+        // uploaded is the product's picture unless an address is given.
         document.getElementById('form1').addEventListener('submit', function () {
+            var img = document.getElementById('<%= ImgPath.ClientID %>'), first = document.getElementById('<%= Hidden1.ClientID %>');
+            if (!img.value && first.value.indexOf('nopicture') < 0) img.value = first.value;
             var s = document.getElementById('sizes').value.replace(/\s/g, '');
             if (s) document.getElementById('<%= Text_SizeSum.ClientID %>').value = s.replace(/,+$/, '') + ',';
         });

@@ -63,22 +63,14 @@ public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.S
                 string p = "";
                 string c = "";
                 string n = dt.Rows[0]["RequestPlace"].ToString();
-                int l = n.Length;
-                
-                if ((n.Contains("黑龙江")) || (n.Contains("内蒙古")))
-                {
-                    p = n.Substring(0, 3);
-                    c = n.Substring(3, l - 3);
-                }
-                else
-                {
-                    p = n.Substring(0, 2);
-                    c = n.Substring(2, l - 2);
-                }
+                // the place is the province and the city run together: the longest province it begins with
+                foreach (DataRow province in new Shop_City().GetAllProvince().Rows)
+                    if (n.StartsWith(province["Province"].ToString()) && province["Province"].ToString().Length > p.Length) p = province["Province"].ToString();
+                c = n.Substring(p.Length);
                 System.Web.UI.WebControls.DropDownList D_Province = (System.Web.UI.WebControls.DropDownList)MelnenexProvinceCity1.FindControl("Province");
                 System.Web.UI.WebControls.DropDownList D_City = (System.Web.UI.WebControls.DropDownList)MelnenexProvinceCity1.FindControl("City");
-                D_Province.SelectedValue = p;
-                D_City.SelectedValue = c;
+                MelnenexProvinceCity1.SelectedProvince = p;
+                MelnenexProvinceCity1.SelectedCity = c;
                 //判断是否不是从ShopClassChoose传来
                 if (Request.UrlReferrer == null || !(Request.UrlReferrer.ToString().Contains("ShopClassChoose.aspx")))
                 {

@@ -302,10 +302,12 @@ CREATE TABLE HL_User (
 );
 CREATE UNIQUE INDEX IX_HL_User_UserName ON HL_User (UserName);
 -- Registration gives a new member the UserID max(UserID)+1 itself (or UCenter's uid): the serial
--- then moves on past the largest UserID, so that rows added without a UserID don't collide.
+-- then moves on past the largest UserID, so that rows added without a UserID don't collide. It never
+-- moves back: a UserID it handed to a row not yet committed is not in max(UserID).
 CREATE FUNCTION hl_user_serial() RETURNS trigger LANGUAGE plpgsql AS $$
 BEGIN
-  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'), (SELECT max(UserID) FROM dbo.HL_User));
+  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'),
+    greatest((SELECT max(UserID) FROM dbo.HL_User), (SELECT last_value FROM dbo.hl_user_userid_seq)));
   RETURN NULL;
 END $$;
 CREATE TRIGGER HL_User_Serial AFTER INSERT ON HL_User FOR EACH STATEMENT EXECUTE FUNCTION hl_user_serial();
@@ -370,11 +372,15 @@ CREATE TABLE HLShop_Application (
 );
 CREATE INDEX IX_HLShop_Application_UserID ON HLShop_Application (UserID, IdentifyType);
 
+-- Administrator groups. AdminPower (as HL_Admin.Power) is the '|'-separated flags of the back office's
+-- numbered rights, "1|0|1|...": right n is flag n (from 0); Access=1 holds every right. Group 1 is the
+-- sub-site administrators' group (分站管理员), set only through the city-area box.
 CREATE TABLE HL_AdminGroup (
     GroupID serial primary key,
     GroupName varchar(100) not null default '',
     Description varchar(500) default '',
-    AdminPower text not null default ''
+    AdminPower text not null default '',
+    Access smallint not null default 0
 );
 
 CREATE TABLE HL_Admin (
@@ -394,7 +400,10 @@ CREATE TABLE HL_Admin (
     CreateTime timestamp not null default getdate(),
     LastLoginIP varchar(50) default '',
     LastLoginTime timestamp,
-    LoginTimes int not null default 0
+    LoginTimes int not null default 0,
+    Power text not null default '',
+    LoginDate timestamp,
+    LoginIP varchar(50) default ''
 );
 CREATE UNIQUE INDEX IX_HL_Admin_AdminName ON HL_Admin (AdminName);
 
@@ -407,8 +416,22 @@ CREATE TABLE HL_Log (
     Content text,
     Module varchar(100) default '',
     IP varchar(50) default '',
-    CreateTime timestamp not null default getdate()
+    CreateTime timestamp not null default getdate(),
+    Url varchar(500) default '',
+    Domain varchar(200) default '',
+    LogType int not null default 0
 );
+
+-- Fees charged to members; the back office's fee list (Admin_FeeCount) reads them with the member's name.
+CREATE TABLE HLShop_Records (
+    ID serial primary key,
+    UserID int not null default 0,
+    Monery numeric(18,2) not null default 0,
+    Content varchar(500) default '',
+    AddTime timestamp not null default getdate()
+);
+CREATE VIEW HLView_Records AS
+SELECT r.ID, r.UserID, u.UserName, r.Monery, r.Content, r.AddTime FROM HLShop_Records r LEFT JOIN HL_User u ON u.UserID = r.UserID;
 
 -- ---------------------------------------------------------------------------------------------
 -- Products, orders and product specifications
@@ -459,7 +482,7 @@ CREATE TABLE HLShop_Product (
     TeamNumber4 int not null default 0, TeamPrice4 numeric(18,2) not null default 0, TeamCurrentNumber4 int not null default 0,
     TeamNumber5 int not null default 0, TeamPrice5 numeric(18,2) not null default 0, TeamCurrentNumber5 int not null default 0,
     PayType varchar(100) default '',
-    DeliverType varchar(100) default '',
+    DeliverType varchar(100) default '0',
     DeliverPayType varchar(50) default '',
     Guarantee varchar(200) default 'False',
     NeedInvoice smallint not null default 0,
@@ -499,16 +522,6 @@ CREATE TABLE HLShop_Product (
     ProductModel varchar(200) default '',
     DeliverCharge varchar(100) default '',
     JustProductID int not null default 0,
-    -- kept by the publishing pages (SaleProduct, Shop_GetProduct): the special zone, weight, the
-    -- page's template and skin, and the seller's discount and presents for a buyer
-    SpecialID int not null default 0,
-    Weight numeric(18,2) not null default 0,
-    TemplateID int not null default 0,
-    SkinID int not null default 0,
-    Discount int not null default 0,
-    PresentExp int not null default 0,
-    PresentPoint int not null default 0,
-    PresentMoney numeric(18,2) not null default 0,
     -- the names the hot and new goods boxes (NewGoodsList, ShopTop) read the product by
     ProID int GENERATED ALWAYS AS (ProductID) STORED,
     ProName varchar(200) GENERATED ALWAYS AS (ProductName) STORED,
@@ -587,6 +600,7 @@ CREATE TABLE HLShop_Order (
     BuyerReview smallint not null default 0,
     SalerReview smallint not null default 0,
     TeamBuyLeavel int not null default 0,
+    PayTime timestamp,
     DeliverTypeID int not null default 0,
     DeliverCharge varchar(500) default '',
     GuiGe varchar(500) default '',
@@ -612,8 +626,6 @@ CREATE TABLE HLShop_OrderItem (
     Color varchar(100) default '',
     Size varchar(100) default '',
     Remark varchar(500) default '',
-    Remembereffect int not null default 0,
-    Teameffect int not null default 0,
     InputTime timestamp not null default getdate()
 );
 CREATE INDEX IX_HLShop_OrderItem_Order ON HLShop_OrderItem (OrderFormID);
@@ -658,7 +670,27 @@ CREATE TABLE HLShop_Shop (
     SecUrl varchar(100) default '',
     Province varchar(50) default '',
     City varchar(50) default '',
-    ShopAddress varchar(255) default ''
+    ShopAddress varchar(255) default '',
+    Area varchar(50) default '',
+    ShopCategoryID int not null default 0,
+    ShopOperatorItem varchar(500) default '',
+    ShopIntro text default '',
+    ShopAnnouncement text default '',
+    ShopAdUrl varchar(500) default '',
+    ShopSmallImageUrl varchar(500) default '',
+    ShopMQ varchar(100) default '',
+    ShopHelp text default '',
+    ShopURL varchar(200) default '',
+    ShopStyle varchar(200) default '',
+    ShopTemplate varchar(200) default '',
+    ShopIdentify int not null default 0,
+    RecommendShop smallint not null default 0,
+    IsTax smallint not null default 0,
+    Tax numeric(18,2) not null default 0,
+    ShopClick int not null default 0,
+    ShopCredit int not null default 0,
+    ShopCloseDate timestamp,
+    LastTimeLogin timestamp
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
 
@@ -1522,7 +1554,7 @@ CREATE TABLE HLShop_Comment (
 
 -- The parts sold with a main product as a bundle ("拼单"): yikouPrice is the bundle price of one
 -- part, SecondaryCount how many go with the main product; PartKeys is the part as the publishing
--- pages list it: "ProductID,StandPrice,SecondaryPrice,PUnit,Stocks,yikouPrice,SecondaryCount".
+-- pages list it: "ProductID,StandPrice,PartPrice,PUnit,Stocks,yikouPrice,SecondaryCount".
 CREATE TABLE HL_GroupShopProduct (
     PartID serial primary key,
     UserID int not null default 0,
@@ -1624,6 +1656,26 @@ CREATE TABLE HLUser_RecordTeam (
     TeamUserNum5 int not null default 0,
     TeamLeavel int not null default 0
 );
+
+-- The payments of orders (OrderAction): eBankID ShopBank (the member's balance), AliPay, OffLine;
+-- MoneyTrue the money paid (less than 0: given back); Status pay, NotPaySaler (the mall still holds
+-- it for the seller), return.
+CREATE TABLE HLShop_PayInfo (
+    PaymentID serial primary key,
+    OrderFormNum varchar(50) not null default '',
+    OrderFormID int not null default 0,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    SalerID int not null default 0,
+    eBankID varchar(50) default '',
+    MoneyPay numeric(18,2) not null default 0,
+    MoneyTrue numeric(18,2) not null default 0,
+    Fee numeric(18,2) not null default 0,
+    Status varchar(20) default '',
+    Remark varchar(500) default '',
+    PayTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_PayInfo_Num ON HLShop_PayInfo (OrderFormNum);
 
 -- Coupons: a kind (worth CouponParvalue off an order of at least NeedsMoney, of one seller or,
 -- SalerID 0, of any; GroupIDs "" or the member groups that may use it) and the ones members hold.

@@ -1,6 +1,7 @@
 // Namespaces the first commit's pages import but take no type from; declaring them lets those
 // using directives compile. MelneNex.Web.Components: StockNumberDetail.aspx.cs and
-// Admin_Admin_Application.aspx.cs; MelneNex.Service: ProfitManage.aspx.cs and OverduePayableMoney.aspx.cs.
+// Admin_Admin_Application.aspx.cs; MelneNex.Service: ProfitManage.aspx.cs and OverduePayableMoney.aspx.cs;
+// MelneNex.Enumeration: choose.aspx.cs.
 namespace MelneNex.Web.Components
 {
 }
@@ -28,5 +29,9 @@ namespace MelneNex.Data.Product
 }
 
 namespace MelneNex.Common.Content
+{
+}
+
+namespace MelneNex.Enumeration
 {
 }

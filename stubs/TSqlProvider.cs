@@ -340,6 +340,9 @@ namespace TSqlStandIn
             // SQL Server's count(*) is an int (the code casts it with (int)); PostgreSQL's a bigint.
             s = Regex.Replace(s, @"\bcount\s*\(\s*\*\s*\)(?!\s*over\b)", "count(*)::int", I);
             s = Regex.Replace(s, @"(?<![\w.@$\x01])(\d+(?:\.\d+)?)(?=(?:and|or|order|group|union|desc|asc|then|else|end|where|from|having|when|is|not|in|like|between|inner|left|right|join|on|select)\b)", "$1 ", I);
+            // bit = 'true' / 'false' (SQL Server converts the text) -> = 1 / = 0
+            s = Regex.Replace(s, @"=\s*\x01(\d+)\x02", m => Regex.IsMatch(literals[int.Parse(m.Groups[1].Value)], "^'(true|false)'$", I)
+                ? (literals[int.Parse(m.Groups[1].Value)].ToLowerInvariant() == "'true'" ? "=1" : "=0") : m.Value);
             s = Top(s);
             s = Casts(s);
             return Regex.Replace(s, @"\x01(\d+)\x02", m => literals[int.Parse(m.Groups[1].Value)]);

@@ -149,5 +149,11 @@ namespace MelneNex.Web.Shop
                 + orderFormID + "); select @@IDENTITY", conn.CreateParameter("@Num", DbType.String, "YH" + StaticFun.TimeString(DateTime.Now)),
                 conn.CreateParameter("@UserName", DbType.String, userName ?? "")));
         }
+
+        /// <summary>The kind of product a page lists or publishes: the query value "showProType" (e.g. "5" points goods).</summary>
+        public string ShowProType
+        {
+            get { return Fetch.Get("showProType"); }
+        }
     }
 }

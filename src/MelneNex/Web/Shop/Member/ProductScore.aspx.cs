@@ -11,7 +11,7 @@ using MelneNex.Web;
 
 namespace MelneNex.Web.Shop.Member
 {
-    public partial class Member_PromotionManage_ProductScore : Shop.Member.Member
+    public partial class Member_PromotionManage_ProductScore : Member
     {
         string linkHead = "";
         public string m_flag = "1";
@@ -147,7 +147,7 @@ namespace MelneNex.Web.Shop.Member
 
             if (!string.IsNullOrEmpty(prodName))
             {
-                if (prodName != this.txtProductName.Text.Trim())
+                if (IsPostBack && prodName != this.txtProductName.Text.Trim())
                 {
                     prodName = this.txtProductName.Text.Trim();
                 }

@@ -647,7 +647,13 @@ CREATE TABLE HLShop_Shop (
     SecUrl varchar(100) default '',
     Province varchar(50) default '',
     City varchar(50) default '',
-    ShopAddress varchar(255) default ''
+    ShopAddress varchar(255) default '',
+    -- the shop's root class (HLShop_Class), its kind (0 common, 1 senior, 2 verified brand shop:
+    -- the shop lists' badge and filters), credit and the mall's recommendation
+    ShopCategoryID int not null default 0,
+    ShopIdentify int not null default 0,
+    ShopCredit int not null default 0,
+    RecommendShop smallint not null default 0
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
 
@@ -1680,3 +1686,32 @@ CREATE TABLE HLShop_HotKey (
     hits int not null default 0,
     search_url varchar(500) not null default ''
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Visitors' messages to the mall (/Message.aspx, read on /SeltaRa/Mall_Message.aspx) and the
+-- shops' friend links (a shop links to the shop of member FriendUserId, ByShopID)
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLMall_Message (
+    MessageID serial primary key,
+    Title varchar(50) not null default '',
+    ContactMen varchar(20) not null default '',
+    Sex smallint not null default 0,
+    CompanyName varchar(100) default '',
+    Address varchar(100) default '',
+    TelPhone varchar(50) default '',
+    HomeTel varchar(50) default '',
+    Facsimile varchar(50) default '',
+    Website varchar(100) default '',
+    Email varchar(100) default '',
+    CreateTime timestamp not null default getdate(),
+    Content varchar(500) default ''
+);
+
+CREATE TABLE HLShop_FriendLink (
+    ID serial primary key,
+    ShopID int not null default 0,
+    ByShopID int not null default 0,
+    FriendUserId int not null default 0,
+    CreateTime timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_FriendLink_Shop ON HLShop_FriendLink (ShopID);

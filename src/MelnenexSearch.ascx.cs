@@ -17,7 +17,7 @@ public partial class Shop_UserControls_MelnenexSearch : System.Web.UI.UserContro
         SearchText.Attributes.Add("onblur", "this.className='searchOut'");
         SearchButton.Attributes.Add("onmouseover", "this.className='SearchBtnOver'");
         SearchButton.Attributes.Add("onmouseout", "this.className='SearchBtnOut'");
-        InitSearchBox();
+        if (!IsPostBack) InitSearchBox();
     }
 
     /// <summary>

@@ -50,7 +50,8 @@ public partial class Shop_UserControls_QQTaobaoContactMe : System.Web.UI.UserCon
         // -----------------
         if (UserID > 0 && ( this.QQ == "" && this.Taobao == ""))
         {
-            DataRow user = shop.user.UserInforRes;
+            DataTable info = new UserInfoBll().GetUserInfoByUserID(UserID);
+            DataRow user = info.Rows.Count > 0 ? info.Rows[0] : null;
             if (user != null)
             {
                 m_QQ = user["OICQ"].ToString();

@@ -366,11 +366,11 @@ public partial class Search_Shop : MelneNex.Web.Shop.Shop
             // one, both or neither.
             if (!string.IsNullOrEmpty(dt.Rows[0]["OICQ"].ToString()))
             {
-                linkString += "<a target='_blank' href='http://wpa.qq.com/msgrd?V=1&amp;Uin=123456789&amp;Site=&amp;Menu=yes' class='m_shopname'>\r\n                                                            <img border='0' title='QQ' onerror='this.src='../Images/QQerror.gif' src='http://wpa.qq.com/pa?p=1:123456789:4'>\r\n                                                            </a>";
+                linkString += "<a target='_blank' href='http://wpa.qq.com/msgrd?V=1&amp;Uin=" + HttpUtility.UrlEncode(dt.Rows[0]["OICQ"].ToString()) + "&amp;Site=&amp;Menu=yes' class='m_shopname'>\r\n                                                            <img border='0' title='QQ' onerror='this.src='../Images/QQerror.gif' src='http://wpa.qq.com/pa?p=1:" + HttpUtility.UrlEncode(dt.Rows[0]["OICQ"].ToString()) + ":4'>\r\n                                                            </a>";
             }
             if (!string.IsNullOrEmpty(dt.Rows[0]["Taobaowangwang"].ToString()))
             {
-                linkString += "<a class='m_shopname' target='_blank' href='http://amos.im.alisoft.com/msg.aw?v=2&amp;site=cntaobao&amp;s=1&amp;charset=utf-8&amp;uid=123456789'>\r\n                                                            <img alt='点击这里给我发消息' src='Skin/productlistStyle/images/list_list_22.png'>\r\n                                                            </a>";
+                linkString += "<a class='m_shopname' target='_blank' href='http://amos.im.alisoft.com/msg.aw?v=2&amp;site=cntaobao&amp;s=1&amp;charset=utf-8&amp;uid=" + HttpUtility.UrlEncode(dt.Rows[0]["Taobaowangwang"].ToString()) + "'>\r\n                                                            <img alt='点击这里给我发消息' src='Skin/productlistStyle/images/list_list_22.png'>\r\n                                                            </a>";
             }
         }
         return linkString;

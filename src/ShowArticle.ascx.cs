@@ -349,10 +349,10 @@ public partial class Shop_UserControls_ShowArticle : Melnenex_ControlCache
             switch (m_showFlag)
             {
                 case "hot-icon":
-                    FlagCompo = "<img src=\"" + webodj + "/Images/hot-icon.gif\" border=\"0\"/>";
+                    FlagCompo = "<img src=\"" + webodj + "Images/hot-icon.gif\" border=\"0\"/>";
                     break;
                 case "new-icon":
-                    FlagCompo = FlagCompo = "<img src=\"" + webodj + "/Images/new-icon.gif\" border=\"0\"/>";
+                    FlagCompo = FlagCompo = "<img src=\"" + webodj + "Images/new-icon.gif\" border=\"0\"/>";
                     break;
                 default:
                     break;
@@ -414,7 +414,7 @@ public partial class Shop_UserControls_ShowArticle : Melnenex_ControlCache
                 //高亮
                 if (objTable.Rows[i]["IsHighDisplay"].ToString() == "1")
                 {
-                    articleTitle= "<span color:red>"+ articleTitle+"</span>";
+                    articleTitle= "<span style=\"color:red\">"+ articleTitle+"</span>";
                 }
 
                 //摘要
@@ -443,7 +443,7 @@ public partial class Shop_UserControls_ShowArticle : Melnenex_ControlCache
                     case "text":
                         if (m_fronticon != "" && m_summary && i > sum)
                         {
-                            realStr += "<li><img src=\"" + webodj + "/Images/front_icon/" + m_fronticon + "\" />&nbsp;<span class=\"span_title\">" + fristtag + articleTitle + "</a></span>" + spanstr + FlagCompo + "</li>" + Environment.NewLine;
+                            realStr += "<li><img src=\"" + webodj + "Images/front_icon/" + m_fronticon + "\" />&nbsp;<span class=\"span_title\">" + fristtag + articleTitle + "</a></span>" + spanstr + FlagCompo + "</li>" + Environment.NewLine;
                         }
                         else
                         {
@@ -451,10 +451,10 @@ public partial class Shop_UserControls_ShowArticle : Melnenex_ControlCache
                         }
                         break;
                     case "img":
-                        realStr += "<li>" + fristtag + "<img src=\"" + webodj + articleimg + "\" title=\"" + objTable.Rows[i]["ShortTitle"].ToString() + "\"/></a></li>"+ Environment.NewLine;
+                        realStr += "<li>" + fristtag + "<img src=\"" + articleimg + "\" title=\"" + objTable.Rows[i]["ShortTitle"].ToString() + "\"/></a></li>"+ Environment.NewLine;
                         break;
                     case "imgtext":
-                        realStr += "<li>" + fristtag + "<img src=\"" + webodj + articleimg + "\"title=\"" + objTable.Rows[i]["ShortTitle"].ToString()   + "\"/></a>" 
+                        realStr += "<li>" + fristtag + "<img src=\"" + articleimg + "\"title=\"" + objTable.Rows[i]["ShortTitle"].ToString()   + "\"/></a>" 
                             + "<p><span class=\"span_title\">" + fristtag + articleTitle + "</a></span>" + spanstr + FlagCompo + "</p></li>" + Environment.NewLine;
                         break;
 

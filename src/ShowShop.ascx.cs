@@ -281,7 +281,7 @@ public partial class Shop_UserControls_ShowShop : Melnenex_ControlCache
                     imgUrl = imgUrl.Replace("../","");
                 }
 
-                string strT = "<a href=\"" + base_dir + "Store/ShopID=" + dt.Rows[i]["ShopID"].ToString() + "\" target=\"" + m_openType + "\" title=\"" + dt.Rows[i]["ShopName"].ToString() + "\">";
+                string strT = "<a href=\"" + base_dir + "Store/ShopIndex.aspx?ShopID=" + dt.Rows[i]["ShopID"].ToString() + "\" target=\"" + m_openType + "\" title=\"" + dt.Rows[i]["ShopName"].ToString() + "\">";
                 
                 
                 switch (m_showType)

@@ -67,6 +67,8 @@ public partial class Vertical_Specail : MelneNex.Web.Shop.Shop
                 }
             }
         }
+        if (sdefaultskin != "")
+            Page.Header.Controls.Add(new Shop_Shop().ChangeSkin(new SysLabel(conn).ProjectSkinDir() + sdefaultskin.TrimStart('/')));
         //绑定回主题样式 end
     }
     protected void Page_Load(object sender, EventArgs e)

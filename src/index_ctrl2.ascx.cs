@@ -20,7 +20,7 @@ public partial class UserControls_index_ctrl2 : System.Web.UI.UserControl
         if (!IsPostBack)
         {
             DataTable dts = null;
-            string cachestr = "UserControls_index_ctrl1_dt"+classid;
+            string cachestr = "UserControls_index_ctrl2_dt"+classid;
 
             object dts2 = DataCache.GetCache(cachestr);
             if (dts2 != null)

@@ -1,7 +1,6 @@
 using System;
 using MelneNex.Common;
 using System.Data;
-using AspNetPager;
 using System.Collections.Generic;
 using MelneNex.Web;
 using System.Data.SqlClient;

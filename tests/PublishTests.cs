@@ -284,14 +284,20 @@ public class SpecialTests
     }
 
     [Fact]
-    public async Task StaticPageNeedsAnExistingSpecialAndReportsAPageItCannotFetch()
+    public async Task StaticPageNeedsAnExistingSpecialAndSavesItsPublicPage()
     {
         var admin = SignedIn.Admin();
         Assert.Contains("缺少参数：SpecialID", (await admin.GetAsync("/SeltaRa/Admin_Special.aspx?CreateHtml=1")).Html);
         Assert.Contains("没有找到相关数据", (await admin.GetAsync("/SeltaRa/Admin_Special.aspx?CreateHtml=1&SpecialID=999999")).Html);
-        // the special's public page (Specail.aspx under the SiteSpecialDir setting) is fetched over HTTP; a page that isn't there fails
-        var page = await admin.GetAsync("/SeltaRa/Admin_Special.aspx?CreateHtml=1&SpecialID=" + Publish.Int("select SpecialID from HL_Special where SpecialDir='spring'"));
-        Assert.Contains("生成静态页失败", page.Html);
+        // the special's public page (Specail.aspx under the SiteSpecialDir setting) is fetched over HTTP and saved as <SpecialDir>.html
+        string file = Path.Combine(Publish.WebRoot, "spring.html");
+        try
+        {
+            var page = await admin.GetAsync("/SeltaRa/Admin_Special.aspx?CreateHtml=1&SpecialID=" + Publish.Int("select SpecialID from HL_Special where SpecialDir='spring'"));
+            Assert.Contains("生成静态页成功：spring.html", page.Html);
+            Assert.Contains("class=\"special-head\"", File.ReadAllText(file));
+        }
+        finally { File.Delete(file); }
     }
 }
 

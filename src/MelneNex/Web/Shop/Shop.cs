@@ -17,8 +17,8 @@ namespace MelneNex.Web.Shop
 
         private DataRow _shopconfig;
 
-        /// <summary>The mall's shop settings (the HLShop_Config row).</summary>
-        protected DataRow shopconfig
+        /// <summary>The mall's shop settings (the HLShop_Config row); public: a control reads them through a Shop it makes.</summary>
+        public DataRow shopconfig
         {
             get
             {

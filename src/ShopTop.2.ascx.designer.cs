@@ -1,0 +1,4 @@
+public partial class controls_news_ShopTop
+{
+    protected global::System.Web.UI.WebControls.Repeater RepeaterBestGoods;
+}

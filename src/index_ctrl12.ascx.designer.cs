@@ -1,0 +1,4 @@
+public partial class UserControls_index_ctrl12
+{
+    protected global::System.Web.UI.WebControls.Repeater Repeater_Data;
+}

@@ -1,0 +1,300 @@
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Issue 9: visitors browse shops and the site; the shared controls and the shop master page.</summary>
+public static class Browse
+{
+    public static string Stamp() => Guid.NewGuid().ToString("N")[..8];
+    public static int Int(string sql, params (string, object)[] ps) => Convert.ToInt32(Db.Scalar(sql, ps));
+
+    /// <summary>A root class of its own, after the seeded ones (high RootID).</summary>
+    public static int RootClass(string name) => Int(
+        "insert into HLShop_Class(ClassName,ParentID,RootID,ParentPath) values(@n,0,2000,'0') returning ClassID", ("n", name));
+
+    public static int ChildClass(string name, int parent) => Int(
+        "insert into HLShop_Class(ClassName,ParentID,RootID,ParentPath,Depth) values(@n,@p,2000,'0,'||@p,1) returning ClassID", ("n", name), ("p", parent));
+
+    /// <summary>An open shop of a new member (with QQ and Wangwang when given); its ShopID and the owner's UserID.</summary>
+    public static (int shop, int owner) Shop(string name, int classId = 0, string province = "", int identify = 0,
+        string address = "", string qq = "", string ww = "", int credit = 0, string image = "")
+    {
+        int owner = Int("insert into HL_User(UserName,SaleCrediet) values(@n,@c) returning UserID", ("n", "so" + Stamp()), ("c", credit));
+        Db.Execute("insert into HL_UserInfo(UserID,OICQ,Taobaowangwang) values(@u,@q,@w)", ("u", owner), ("q", qq), ("w", ww));
+        int shop = Int("insert into HLShop_Shop(ShopName,ShopOwnerID,ShopOwnerName,ShopCategoryID,Province,ShopIdentify,ShopAddress,ShopCredit,ShopImageUrl)"
+            + " values(@n,@u,(select UserName from HL_User where UserID=@u),@c,@p,@i,@a,@cr,@img) returning ShopID",
+            ("n", name), ("u", owner), ("c", classId), ("p", province), ("i", identify), ("a", address), ("cr", credit), ("img", image));
+        Db.Execute("update HL_User set ShopID=@s where UserID=@u", ("s", shop), ("u", owner));
+        return (shop, owner);
+    }
+
+    /// <summary>A product on sale in the shop.</summary>
+    public static int Product(int shop, string name, int classId = 0, int elite = 0, string image = "/UpLoadFile/p.jpg") => Int(
+        "insert into HLShop_Product(ShopID,SalerID,ProductName,ClassID,IsElite,Stocks,ProductImageUrl,ProductSmallImageUrl,EndDate,StandPrice,CurrentPrice)"
+        + " values(@s,(select ShopOwnerID from HLShop_Shop where ShopID=@s),@n,@c,@e,10,@i,@i,getdate()+interval '30 day',100,90) returning ProductID",
+        ("s", shop), ("n", name), ("c", classId), ("e", elite), ("i", image));
+
+    /// <summary>
+    /// A page that hosts the given controls, as a page of the site would (registers, markup, its own
+    /// code), written beside the site for the test and removed again when disposed.
+    /// </summary>
+    public sealed class HostPage : IDisposable
+    {
+        readonly string file;
+        public readonly string Path;
+
+        public HostPage(string registers, string body, string script = "")
+        {
+            string name = "host_" + Stamp() + ".aspx";
+            file = System.IO.Path.Combine(Publish.WebRoot, name);
+            Path = "/" + name;
+            File.WriteAllText(file, "<%@ Page Language=\"C#\" %>\n" + registers + "\n<script runat=\"server\">\n" + script
+                + "\n</script>\n<html><body><form id=\"form1\" runat=\"server\">\n" + body + "\n</form></body></html>");
+        }
+
+        public void Dispose() => File.Delete(file);
+    }
+
+    public static string Register(string tag, string src) => $"<%@ Register TagPrefix=\"uc\" TagName=\"{tag}\" Src=\"{src}\" %>";
+}
+
+public class SharedControlTests
+{
+    [Fact]
+    public async Task ListPagerShowsAWindowOfPagesAndReportsTheOneClicked()
+    {
+        using var host = new Browse.HostPage(Browse.Register("ListPager", "~/ListPager.ascx"),
+            "<uc:ListPager ID=\"Pager\" runat=\"server\" OnPagingItemClick=\"Paged\" /><asp:Label ID=\"Msg\" runat=\"server\" />",
+            "protected void Page_Load(object s, EventArgs e) { if (!IsPostBack) Pager.SetData(7, 10, 95); }\n"
+            + "protected void Paged(object s, EventArgs e) { Msg.Text = \"page=\" + Pager.PageIndex; Pager.SetData(Pager.PageIndex, 95); }");
+        var site = new Site();
+        var page = await site.GetAsync(host.Path);
+        // 95 rows of 10 are 10 pages; index 7 lies in the second window of six: pages 7 to 10, the 8th marked
+        Assert.Equal(new[] { "7", "8", "9", "10" }, Regex.Matches(page.Html, @"lbLink_\d+""[^>]*>(\d+)<").Select(m => m.Groups[1].Value));
+        Assert.Matches(@"class=""active""><a [^>]*>8<", page.Html);
+
+        var next = await site.PostBackAsync(page.Html, null, "Pager$lbNext", "");
+        Assert.Contains("page=8", next.Html);
+        var first = await site.PostBackAsync(next.Html, null, "Pager$rpView$ctl00$lbLink", "");
+        Assert.Contains("page=6", first.Html);
+    }
+
+    [Fact]
+    public async Task ListPagerStopsAtTheFirstPage()
+    {
+        using var host = new Browse.HostPage(Browse.Register("ListPager", "~/ListPager.ascx"),
+            "<uc:ListPager ID=\"Pager\" runat=\"server\" OnPagingItemClick=\"Paged\" /><asp:Label ID=\"Msg\" runat=\"server\" />",
+            "protected void Page_Load(object s, EventArgs e) { if (!IsPostBack) Pager.SetData(0, 10, 25); }\n"
+            + "protected void Paged(object s, EventArgs e) { Msg.Text = \"page=\" + Pager.PageIndex; }");
+        var site = new Site();
+        var page = await site.GetAsync(host.Path);
+        Assert.Equal(3, Regex.Matches(page.Html, @"lbLink_\d+""").Count);
+        Assert.Contains("page=0", (await site.PostBackAsync(page.Html, null, "Pager$lbPrev", "")).Html);
+    }
+
+    [Fact]
+    public async Task ContactIconsShowTheSellersQQAndWangwangNotTheVisitors()
+    {
+        string s = Browse.Stamp();
+        var (_, seller) = Browse.Shop("店" + s, qq: "10" + s[..4].Replace('a', '1'), ww: "ww" + s);
+        var (_, quiet) = Browse.Shop("静" + s);
+        string qq = Publish.Str("select OICQ from HL_UserInfo where UserID=@u", ("u", seller));
+        // the visitor is signed in with contacts of his own: the icons stay the seller's
+        var (visitor, me, _) = SignedIn.Member();
+        Db.Execute("insert into HL_UserInfo(UserID,OICQ,Taobaowangwang) values(@u,'999','mine')", ("u", me));
+        string reg = Browse.Register("Contact", "~/Shop/UserControls/QQTaobaoContactMe.ascx");
+        using (var host = new Browse.HostPage(reg, $"<uc:Contact ID=\"Contact\" runat=\"server\" UserID=\"{seller}\" />"))
+        {
+            var page = await visitor.GetAsync(host.Path);
+            Assert.Contains($"http://wpa.qq.com/msgrd?V=1&amp;Uin={qq}&amp;Site=so", page.Html);
+            Assert.Contains($"uid=ww{s}&amp;s=2", page.Html);
+            Assert.DoesNotContain("mine", page.Html);
+            Assert.DoesNotContain("暂无联系方式", page.Html);
+        }
+        using (var host = new Browse.HostPage(reg, $"<uc:Contact ID=\"Contact\" runat=\"server\" UserID=\"{quiet}\" />"))
+        {
+            var page = await new Site().GetAsync(host.Path);
+            Assert.Contains("暂无联系方式", page.Html);
+            Assert.DoesNotContain("wpa.qq.com", page.Html);
+        }
+    }
+
+    [Fact]
+    public async Task ShopLabelListsTheClassesShopsWithWorkingLinks()
+    {
+        string s = Browse.Stamp();
+        int cls = Browse.RootClass("类" + s), empty = Browse.RootClass("空" + s);
+        var plain = Browse.Shop("普通" + s, cls);
+        var brand = Browse.Shop("品牌" + s, cls, identify: 2, image: "/UpLoadFile/shop.gif");
+        string reg = Browse.Register("ShowShop", "~/Shop/UserControls/ShowShop.ascx");
+        using var host = new Browse.HostPage(reg,
+            $"<uc:ShowShop ID=\"All\" runat=\"server\" ClassID=\"{cls}\" ShowNum=\"5\" ShowUIType=\"imgtext\" />"
+            + $"<uc:ShowShop ID=\"Brand\" runat=\"server\" ClassID=\"{cls}\" BandShop=\"1\" ShowUIType=\"text\" />"
+            + $"<uc:ShowShop ID=\"None\" runat=\"server\" ClassID=\"{empty}\" />");
+        var page = await new Site().GetAsync(host.Path);
+        string all = page.Html[..page.Html.IndexOf("</ul>")];
+        Assert.Contains($"href=\"Store/ShopIndex.aspx?ShopID={plain.shop}\"", all);
+        Assert.Contains($"href=\"Store/ShopIndex.aspx?ShopID={brand.shop}\"", all);
+        Assert.Contains("src=\"/Images/nopicture.gif\"", all);
+        Assert.Contains("src=\"/UpLoadFile/shop.gif\"", all);
+        string rest = page.Html[page.Html.IndexOf("</ul>")..];
+        Assert.Contains("品牌" + s, rest);
+        Assert.DoesNotContain("普通" + s, rest);
+        Assert.Contains("暂无店铺", rest);
+    }
+
+    [Fact]
+    public async Task ArticleLabelListsTheChannelsArticlesWithIconsAndSummaries()
+    {
+        string s = Browse.Stamp();
+        int channel = Publish.NewChannel(), empty = Publish.NewChannel();
+        int a = Publish.NewArticle(channel, "甲" + s, content: "<p>第一篇的正文内容</p>");
+        int b = Publish.NewArticle(channel, "乙" + s, linkType: 1, linkUrl: "http://127.0.0.1/outside");
+        Db.Execute("update HLShop_IndexArticle set IsHighDisplay=1 where ArticleID=@a", ("a", a));
+        string reg = Browse.Register("ShowArticle", "~/Shop/UserControls/ShowArticle.ascx");
+        using var host = new Browse.HostPage(reg,
+            $"<uc:ShowArticle ID=\"List\" runat=\"server\" ArticleType=\"{channel}\" ShowFlag=\"new-icon\" Summary=\"2|3\" />|"
+            + $"<uc:ShowArticle ID=\"Bad\" runat=\"server\" ArticleType=\"{channel}\" Summary=\"x|y\" />|"
+            + $"<uc:ShowArticle ID=\"None\" runat=\"server\" ArticleType=\"{empty}\" />");
+        var parts = (await new Site().GetAsync(host.Path)).Html.Split('|');
+        Assert.Contains($"href=\"/ShowArticle.aspx?id={a}\"", parts[0]);
+        Assert.Contains("href=\"http://127.0.0.1/outside\"", parts[0]);
+        Assert.Contains("src=\"/Images/new-icon.gif\"", parts[0]);
+        Assert.Contains($"<span style=\"color:red\">甲{s}</span>", parts[0]);
+        Assert.Contains("&nbsp;&nbsp;第一篇...", parts[0]);
+        Assert.DoesNotContain("summary_content", parts[1]);
+        Assert.Contains("暂无文章", parts[2]);
+    }
+
+    [Fact]
+    public async Task MessageCountShowsTheSignedInMembersMessages()
+    {
+        var (site, _, name) = SignedIn.Member();
+        Db.Execute("insert into HL_Message(Sender,Receiver,Title) values('admin',@r,'一'),('admin',@r,'二')", ("r", name));
+        using var host = new Browse.HostPage(Browse.Register("Info", "~/UserControls/StandInformation.ascx"), "<uc:Info ID=\"Info\" runat=\"server\" />");
+        Assert.Contains("站内短信(<span id=\"Info_InformationCount\">2</span>)", (await site.GetAsync(host.Path)).Html);
+    }
+
+    [Fact]
+    public async Task ProductBlocksShowTheClassesProductsPaddedToTheirCells()
+    {
+        string s = Browse.Stamp();
+        int cls = Browse.RootClass("楼" + s);
+        var (shop, _) = Browse.Shop("楼店" + s);
+        int first = Browse.Product(shop, "一号" + s, cls), second = Browse.Product(shop, "二号" + s, cls);
+        Db.Execute("update HLShop_Product set BuyTimes=5, IsPageElite=1 where ProductID=@p", ("p", second));
+        Db.Execute("update HLShop_Product set HotShow=1, Sel=1, ProductSmallImageUrl='' where ProductID=@p", ("p", first));
+        string regs = Browse.Register("C1", "~/UserControls/index_ctrl1.ascx") + Browse.Register("C12", "~/UserControls/index_ctrl12.ascx")
+            + Browse.Register("C2", "~/UserControls/index_ctrl2.ascx") + Browse.Register("C3", "~/UserControls/index_ctrl3.ascx")
+            + Browse.Register("Best", "~/controls/news/ShopTop.ascx");
+        using var host = new Browse.HostPage(regs,
+            $"<uc:C1 ID=\"C1\" runat=\"server\" classid=\"{cls}\" selectcount=\"1\" datacount=\"3\" />|"
+            + $"<uc:C12 ID=\"C12\" runat=\"server\" classid=\"{cls}\" selectcount=\"1\" selectindex=\"1\" />|"
+            + $"<uc:C2 ID=\"C2\" runat=\"server\" classid=\"{cls}\" />|"
+            + $"<uc:C3 ID=\"C3\" runat=\"server\" classid=\"{cls}\" selectcount=\"2\" datacount=\"3\" isGetB=\"true\" />|"
+            + "<uc:Best ID=\"Best\" runat=\"server\" />");
+        var parts = (await new Site().GetAsync(host.Path)).Html.Split('|');
+        // the elite, most bought product comes first; the block is padded to three cells
+        Assert.Contains("二号" + s, parts[0]);
+        Assert.DoesNotContain("一号" + s, parts[0]);
+        Assert.Equal(3, Regex.Matches(parts[0], "<li>").Count);
+        Assert.Contains("一号" + s, parts[1]);
+        Assert.True(parts[2].IndexOf("二号" + s) < parts[2].IndexOf("一号" + s));
+        Assert.Equal(3, Regex.Matches(parts[3], "class=\"(on )?pointer\"").Count);
+        Assert.Single(Regex.Matches(parts[3], "class=\"on pointer\""));
+        // the hot goods box: a product without a small picture gets the placeholder
+        Assert.Matches("一号" + s, parts[4]);
+        Assert.Matches(@"src=""[./]*UploadFile/nopic.jpg"" alt=""暂无图片""", parts[4]);
+    }
+}
+
+public class ShopSearchTests
+{
+    [Fact]
+    public async Task VisitorSearchesShopsByNameOwnerAndProvince()
+    {
+        string s = Browse.Stamp();
+        var zj = Browse.Shop("浙店" + s, province: "浙江省", address: "杭州", qq: "12345", ww: "旺" + s);
+        var bj = Browse.Shop("京店" + s, province: "北京市");
+        Browse.Product(zj.shop, "商品" + s);
+        var site = new Site();
+        var byName = await site.GetAsync("/Search_Shop.aspx?ShopName=" + s);
+        Assert.Contains("浙店" + s, byName.Html);
+        Assert.Contains("京店" + s, byName.Html);
+        Assert.Contains("<span class=\"count\">1</span>", byName.Html);
+        // the shop's own QQ and Wangwang, not a fixed number
+        Assert.Contains("Uin=12345&amp;", byName.Html);
+        Assert.Contains("uid=" + Uri.EscapeDataString("旺" + s).ToLowerInvariant() + "'", byName.Html.ToLowerInvariant());
+        Assert.DoesNotContain("123456789", byName.Html);
+
+        var inZj = await site.PostBackAsync(byName.Html, new() { ["SearchShopName"] = s, ["ProvinceCity"] = "浙江省" }, "SearchShopButton");
+        Assert.Contains("浙店" + s, inZj.Html);
+        Assert.DoesNotContain("京店" + s, inZj.Html);
+        string owner = Publish.Str("select ShopOwnerName from HLShop_Shop where ShopID=@s", ("s", bj.shop));
+        var byOwner = await site.PostBackAsync(inZj.Html, new() { ["SearchShopName"] = "", ["SearchSalerName"] = owner, ["ProvinceCity"] = "0" }, "SearchShopButton");
+        Assert.Contains("京店" + s, byOwner.Html);
+        Assert.DoesNotContain("浙店" + s, byOwner.Html);
+        Assert.DoesNotContain("没有找到符合条件的店铺", byOwner.Html);
+    }
+
+    [Fact]
+    public async Task ClassListPagesThirteenShopsAtATimeAndAnEmptyClassSaysSo()
+    {
+        string s = Browse.Stamp();
+        int cls = Browse.RootClass("搜类" + s), child = Browse.ChildClass("子类" + s, cls), empty = Browse.RootClass("空类" + s);
+        for (int i = 0; i < 14; i++) Browse.Shop($"类店{s}-{i:00}", cls);
+        var site = new Site();
+        var page = await site.GetAsync("/Search_Shop.aspx?ClassID=" + cls);
+        Assert.Equal(13, Regex.Matches(page.Html, "类店" + s).Count);
+        // the sidebar: the root class lists shops here, its child class lists products
+        Assert.Contains($"<a href='Search_Shop.aspx?ClassID={cls}'>搜类{s}</a>", page.Html);
+        Assert.Contains($"<a href='ProductList.aspx?ClassID={child}'>子类{s}</a>", page.Html);
+        Assert.Contains("<span>&nbsp;</span>搜类" + s, page.Html);
+        // the shop pages of the site: its header and city link come from the master page
+        Assert.Contains("<a href=\"/Shop/browse/index.aspx\">店铺街</a>", page.Html);
+        Assert.Contains("/AllCity.aspx?doGet=", page.Html);
+
+        var second = await site.PostBackAsync(page.Html, null, "AspNetPager1", "2");
+        Assert.Single(Regex.Matches(second.Html, "类店" + s));
+        Assert.Contains($"类店{s}-00", second.Html);
+
+        var none = await site.GetAsync("/Search_Shop.aspx?ClassID=" + empty);
+        Assert.Contains("没有找到符合条件的店铺", none.Html);
+    }
+}
+
+public class SpecialPageTests
+{
+    [Fact]
+    public async Task VisitorOpensASpecialWithItsOwnTemplateAndSkin()
+    {
+        string s = Browse.Stamp(), name = "sp_" + s + ".html";
+        string file = Path.Combine(Publish.WebRoot, "Template", "Default", name);
+        File.WriteAllText(file, "<div class=\"own\">自有模板" + s + " {HL.Config.SiteName}</div>");
+        try
+        {
+            int skin = Browse.Int("insert into HL_Skin(SkinName,SkinType,ProjectName,SkinPath,IsDefault) values('专题'||@s,'Special','Default','/Special/own.css',0) returning SkinID", ("s", s));
+            int id = Browse.Int("insert into HL_Special(SpecialName,SpecialDir,Template,SkinID) values(@n,@d,@t,@k) returning SpecialID",
+                ("n", "专题" + s), ("d", "d" + s), ("t", name), ("k", skin));
+            var page = await new Site().GetAsync("/Special/Specail.aspx?ID=" + id);
+            Assert.Contains("自有模板" + s + " " + Publish.Str("select SiteName from HL_Config"), page.Html);
+            Assert.Contains("href=\"/Skin/Default/Special/own.css\"", page.Html);
+            Assert.Contains("name=\"keywords\" content=\"" + Publish.Str("select MetaKeywords from HL_Config") + "\"", page.Html);
+            Db.Execute("delete from HL_Skin where SkinID=@k", ("k", skin));
+        }
+        finally { File.Delete(file); }
+    }
+
+    [Fact]
+    public async Task SpecialWithoutTemplateShowsTheDefaultPageAndAMissingOneSaysSo()
+    {
+        int id = Browse.Int("select SpecialID from HL_Special where SpecialDir='spring'");
+        var site = new Site();
+        var page = await site.GetAsync("/Special/Specail.aspx?ID=" + id);
+        Assert.Contains("class=\"special-head\"", page.Html);
+        Assert.Contains("href=\"/Skin/Default/Special/default.css\"", page.Html);
+        Assert.Contains("href=\"/ShowArticle.aspx?id=", page.Html);
+        Assert.Contains("缺少参数", (await site.GetAsync("/Special/Specail.aspx")).Html);
+        Assert.Contains("没有找到相关数据", (await site.GetAsync("/Special/Specail.aspx?ID=999999")).Html);
+    }
+}

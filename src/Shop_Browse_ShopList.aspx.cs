@@ -70,8 +70,8 @@ public partial class Shop_Browse_ShopList : MelneNex.Web.Shop.Shop
         GridView1.PageIndex = PageIndex - 1;
         GridView1.DataSource = SoucreDataTable;
         GridView1.DataBind();
-        // Integer division plus one: 40 rows at 20 per page gives 3, and 39 rows gives 2.
-        s_pageCount = SoucreDataTable.Rows.Count / PageSizes + 1;
+        // Rounded up: 40 rows at 20 per page give 2 pages, 41 rows give 3.
+        s_pageCount = (SoucreDataTable.Rows.Count + PageSizes - 1) / PageSizes;
         H_PageCount.Value = s_pageCount.ToString();
     }
 
@@ -129,17 +129,17 @@ public partial class Shop_Browse_ShopList : MelneNex.Web.Shop.Shop
         DataTable mydatatable = GetSortAndPlcaeSelectChanged();
         // The count is recomputed from the table filtered by current sort and place, using the
         // same formula as the binding.
-        s_pageCount = mydatatable.Rows.Count / s_pageSize + 1;
+        s_pageCount = (mydatatable.Rows.Count + s_pageSize - 1) / s_pageSize;
         switch (e.CommandName)
         {
             case "Pre":
-                if (s_pageIndex > 0)
+                if (s_pageIndex > 1)
                 {
                     s_pageIndex -= 1;
                 }
                 break;
             case "Next":
-                if (s_pageIndex < (s_pageCount - 1))
+                if (s_pageIndex < s_pageCount)
                 {
                     s_pageIndex += 1;
                 }
@@ -171,7 +171,7 @@ public partial class Shop_Browse_ShopList : MelneNex.Web.Shop.Shop
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
             Image myImage = (Image)e.Row.FindControl("ShopImage");
-            if (!System.IO.File.Exists(Server.MapPath(myImage.ImageUrl.Replace("/", "\\"))))
+            if (!System.IO.File.Exists(Server.MapPath(myImage.ImageUrl)))
             {
                 myImage.ImageUrl = "/Shop/Images/show_nopic.gif";
                 myImage.Attributes.Add("large_src", myImage.ImageUrl);
@@ -318,10 +318,8 @@ public partial class Shop_Browse_ShopList : MelneNex.Web.Shop.Shop
         H_productPlace.Value = TempPlace;
         H_sortType.Value = Sort_Type.SelectedValue;
         m_place = TempPlace;
-        session_id = Session.SessionID;
-        
-        // This key is only the session ID plus a suffix, which differs from the key built in
-        // Page_Load, so a sort or place change can load a fresh table.
+        // The same key as Page_Load's: this visitor's list of this type and class.
+        session_id = "shop_" + Session.SessionID + m_other + m_classid;
         string TempSessionName = session_id + "CategoryTable";
         DataTable CacheProductTable = GetCacheDataTable(TempSessionName);
 

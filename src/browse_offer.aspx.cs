@@ -138,7 +138,7 @@ public partial class Shop_Browse_browse_offer : MelneNex.Web.Shop.Shop
         foreach (GridViewRow gvr in GridView1.Rows)
         {
             Image Product_Logo = (Image)gvr.FindControl("RequestImg");
-            if (!System.IO.File.Exists(Server.MapPath(Product_Logo.ImageUrl.Replace("/", "\\"))))
+            if (!System.IO.File.Exists(Server.MapPath(Product_Logo.ImageUrl)))
             {
                 Product_Logo.ImageUrl = "Images/show_nopic.gif";
             }

@@ -298,3 +298,97 @@ public class SpecialPageTests
         Assert.Contains("没有找到相关数据", (await site.GetAsync("/Special/Specail.aspx?ID=999999")).Html);
     }
 }
+
+public class ShopListTests
+{
+    static List<string> Names(string html, string s) => Regex.Matches(html, @"class=""shopname""[^>]*>([^<]*" + s + "[^<]*)").Select(m => m.Groups[1].Value).ToList();
+
+    [Fact]
+    public async Task VisitorListsAClassesShopsByKindPlaceAndSort()
+    {
+        string s = Browse.Stamp();
+        int cls = Browse.RootClass("街" + s);
+        Browse.Shop("A" + s, cls, address: "杭州西湖", credit: 5);
+        var b = Browse.Shop("B" + s, cls, identify: 2, address: "北京海淀", credit: 9, qq: "54321");
+        Browse.Shop("C" + s, cls, identify: 1, address: "杭州滨江", credit: 1);
+        var site = new Site();
+        // the shop street's class links lead here (lower-case "browse" beside the street)
+        var street = await site.GetAsync("/Shop/browse/index.aspx");
+        Assert.Contains($"<a href='ShopList.aspx?ParentID={cls}' target='_blank'>街{s}/</a>", street.Html);
+        var all = await site.GetAsync($"/Shop/browse/ShopList.aspx?ParentID={cls}");
+        Assert.Equal(new[] { "B" + s, "A" + s, "C" + s }, Names(all.Html, s));
+        Assert.Single(Regex.Matches(all.Html, "shop_identify.gif"));
+        Assert.Contains("src=\"http://wpa.qq.com/pa?p=1:54321:4\"", all.Html);
+        Assert.Contains("src=\"/Shop/Images/show_nopic.gif\"", all.Html);
+        Assert.Contains($"<a href='ShopList.aspx?ParentID={cls}'>街{s}</a>", all.Html);
+
+        var inHangzhou = await site.PostBackAsync(all.Html, new() { ["F_ProductPlace"] = "杭州" }, "F_ProductPlace", "");
+        Assert.Equal(new[] { "A" + s, "C" + s }, Names(inHangzhou.Html, s));
+        Assert.Equal(new[] { "B" + s }, Names((await site.GetAsync($"/Shop/Browse/ShopList.aspx?othertype=band&ParentID={cls}")).Html, s));
+        Assert.Equal(new[] { "C" + s }, Names((await site.GetAsync($"/Shop/Browse/ShopList.aspx?othertype=high&ParentID={cls}")).Html, s));
+        // a class that is not a number is left out: every open shop's list
+        Assert.Equal(200, (await site.GetAsync("/Shop/Browse/ShopList.aspx?ParentID=abc")).Status);
+    }
+
+    [Fact]
+    public async Task VisitorPagesThroughTheListAndChangesThePageSize()
+    {
+        string s = Browse.Stamp();
+        int cls = Browse.RootClass("页" + s);
+        for (int i = 0; i < 25; i++) Browse.Shop($"页店{s}-{i:00}", cls, credit: i);
+        var site = new Site();
+        var first = await site.GetAsync($"/Shop/Browse/ShopList.aspx?ParentID={cls}");
+        Assert.Equal(20, Names(first.Html, s).Count);
+        Assert.Contains(">1/2</span>", first.Html);
+        var second = await site.PostBackAsync(first.Html, null, "Next_Page", "");
+        Assert.Equal(5, Names(second.Html, s).Count);
+        Assert.Contains(">2/2</span>", second.Html);
+        // sorted by credit, the five lowest come last
+        var bySort = await site.PostBackAsync(second.Html, new() { ["Sort_Type"] = "10" }, "Sort_Type", "");
+        Assert.Equal($"页店{s}-24", Names(bySort.Html, s)[0]);
+        var forty = await site.PostBackAsync(bySort.Html, null, "Page_40");
+        Assert.Equal(25, Names(forty.Html, s).Count);
+    }
+}
+
+public class ShopStreetTests
+{
+    [Fact]
+    public async Task StreetSearchFindsShopsAndCountsTheKeyword()
+    {
+        string s = Browse.Stamp();
+        int cls = Browse.RootClass("搜" + s);
+        Browse.Shop("街店" + s, cls);
+        var site = new Site();
+        var street = await site.GetAsync("/Shop/browse/index.aspx");
+        var found = await site.PostBackAsync(street.Html, new() { ["SearchType"] = "Shop", ["SearchText"] = "街店" + s, ["SearchClass"] = cls.ToString() }, "SearchButton");
+        Assert.Equal("/Shop/Search/Search_Shop.aspx", found.Url.AbsolutePath);
+        Assert.Contains("街店" + s, found.Html);
+        Assert.Equal(1, Browse.Int("select hits from HLShop_HotKey where KeyName=@k", ("k", "街店" + s)));
+        Assert.Contains("shopname=街店" + s, Uri.UnescapeDataString(Publish.Str("select search_url from HLShop_HotKey where KeyName=@k", ("k", "街店" + s))));
+        await site.PostBackAsync("/Shop/browse/index.aspx", new() { ["SearchType"] = "Shop", ["SearchText"] = "街店" + s }, "SearchButton");
+        Assert.Equal(2, Browse.Int("select hits from HLShop_HotKey where KeyName=@k", ("k", "街店" + s)));
+        // an empty search goes on to the list and leaves the keywords alone
+        var none = await site.PostBackAsync("/Shop/browse/index.aspx", new() { ["SearchType"] = "Shop", ["SearchText"] = "" }, "SearchButton");
+        Assert.Equal("/Shop/Search/Search_Shop.aspx", none.Url.AbsolutePath);
+        Assert.Equal(0, Browse.Int("select count(*) from HLShop_HotKey where KeyName=''"));
+    }
+
+    [Fact]
+    public async Task StreetShowsTheRootClassesTheRecommendedShopsAndTheSearchsChoices()
+    {
+        string s = Browse.Stamp();
+        int root = Browse.RootClass("根" + s), child = Browse.ChildClass("枝" + s, root);
+        var (shop, _) = Browse.Shop("荐店" + s);
+        Db.Execute("update HLShop_Shop set RecommendShop=1 where ShopID=@s", ("s", shop));
+        var page = await new Site().GetAsync($"/Shop/browse/index.aspx?type=ShopOwner&title=店主{s}&ParentID={child}");
+        Assert.Contains($"<div class=\"hp\">根{s}</div>", page.Html);
+        string recommended = page.Html[page.Html.IndexOf("推荐店铺")..page.Html.IndexOf("新开店铺")];
+        Assert.Contains("荐店" + s, recommended);
+        Assert.Contains("<option selected=\"selected\" value=\"ShopOwner\">", page.Html);
+        Assert.Contains($"value=\"店主{s}\"", page.Html);
+        // a class below the roots is added to the search's classes with its path, and chosen
+        Assert.Contains($"<option value=\"{root}\">根{s}</option>", page.Html);
+        Assert.Contains($"<option selected=\"selected\" value=\"{child}\">枝{s}</option>", page.Html);
+    }
+}

@@ -124,7 +124,8 @@ public partial class AllCity : MelneNex.Web.Shop.Shop
         }
         string trimmed = url.Trim();
         Uri absolute;
-        if (Uri.TryCreate(trimmed, UriKind.Absolute, out absolute))
+        // Mono reads "/path" as an absolute file URI: a site path is not an address of its own.
+        if (!trimmed.StartsWith("/") && Uri.TryCreate(trimmed, UriKind.Absolute, out absolute))
         {
             bool sameHost = (absolute.Scheme == Uri.UriSchemeHttp || absolute.Scheme == Uri.UriSchemeHttps)
                 && string.Equals(absolute.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase);

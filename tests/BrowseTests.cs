@@ -392,3 +392,55 @@ public class ShopStreetTests
         Assert.Contains($"<option selected=\"selected\" value=\"{child}\">枝{s}</option>", page.Html);
     }
 }
+
+/// <summary>Choosing the visitor's city (the site's CityArea setting is switched on for these tests alone).</summary>
+[Collection("SiteCityArea")]
+public class AllCityTests
+{
+    static async Task InCityArea(string value, Func<Task> test)
+    {
+        Db.Execute("update HL_Config set CityArea=@v", ("v", value));
+        try { await test(); }
+        finally { Db.Execute("update HL_Config set CityArea='0'"); }
+    }
+
+    static string Target(string html, string text) => Regex.Match(html, @"__doPostBack\(&#39;([^&]*)&#39;,&#39;&#39;\)"">" + text + "<").Groups[1].Value;
+
+    [Fact]
+    public Task VisitorPicksACityAndIsSentBackWithIt() => InCityArea("1", async () =>
+    {
+        var site = new Site();
+        var page = await site.GetAsync("/AllCity.aspx?doGet=" + Uri.EscapeDataString("/Shop/browse/index.aspx"));
+        Assert.Contains(">浙江省</a>", page.Html);
+        var back = await site.PostBackAsync(page.Html, null, Target(page.Html, "杭州市"), "");
+        Assert.Equal("/Shop/browse/index.aspx", back.Url.AbsolutePath);
+        Assert.Contains("杭州市 <a href=\"/AllCity.aspx?doGet=", back.Html);
+        Assert.Contains("_Model=City", site.Cookies.GetCookies(new Uri(Site.Url))["Melnenex_City"].Value);
+
+        var province = await site.PostBackAsync("/AllCity.aspx?doGet=/Search_Shop.aspx", null, "Repeater_Province$ctl03$lbProvince", "");
+        Assert.Equal("/Search_Shop.aspx", province.Url.AbsolutePath);
+        Assert.Contains("_Model=Province", site.Cookies.GetCookies(new Uri(Site.Url))["Melnenex_City"].Value);
+    });
+
+    [Fact]
+    public Task AnAddressOffTheSiteLeadsHome() => InCityArea("1", async () =>
+    {
+        foreach (var doGet in new[] { "http://example.com/x", "//example.com/x", "/Search_Shop.aspx%0d%0aX:1" })
+        {
+            var site = new Site();
+            var page = await site.GetAsync("/AllCity.aspx?doGet=" + doGet.Replace("/", "%2f").Replace(":", "%3a"));
+            var to = await site.NoRedirect.SendAsync(new HttpRequestMessage(HttpMethod.Post, "AllCity.aspx?doGet=" + doGet.Replace("/", "%2f").Replace(":", "%3a"))
+            {
+                Content = new FormUrlEncodedContent(Regex.Matches(page.Html, @"<input type=""hidden"" name=""([^""]+)"" id=""[^""]+"" value=""([^""]*)""")
+                    .Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)))
+                    .Where(kv => kv.Key != "__EVENTTARGET").Append(new("__EVENTTARGET", "LinkButton1")))
+            });
+            Assert.Equal(HttpStatusCode.Found, to.StatusCode);
+            Assert.Equal("/", to.Headers.Location.OriginalString);
+        }
+    });
+
+    [Fact]
+    public Task PageIsClosedWhileTheSiteWorksWithoutCities() => InCityArea("0", async () =>
+        Assert.Contains("该网页尚未开启！", (await new Site().GetAsync("/AllCity.aspx")).Html));
+}

@@ -444,3 +444,100 @@ public class AllCityTests
     public Task PageIsClosedWhileTheSiteWorksWithoutCities() => InCityArea("0", async () =>
         Assert.Contains("该网页尚未开启！", (await new Site().GetAsync("/AllCity.aspx")).Html));
 }
+
+public class MallMessageTests
+{
+    static Dictionary<string, string> Form(string title, string contact = "张三", string content = "想了解开店") => new()
+    {
+        ["titleBox"] = title, ["ContactMenBox"] = contact, ["RadioButtonList1"] = "1", ["CompanyNameBox"] = "某公司", ["AddressBox"] = "杭州",
+        ["TelPhoneBox"] = "0571-1234", ["HomeTelBox"] = "", ["FacsimileBox"] = "", ["WebsiteBox"] = "http://127.0.0.1/", ["EmailBox"] = "a@localhost", ["ContentBox"] = content
+    };
+
+    static int Count(string title) => Browse.Int("select count(*) from HLMall_Message where Title=@t", ("t", title));
+
+    /// <summary>The repeater row (its name prefix) of the message.</summary>
+    static string Row(string html, int id) => Regex.Match(html, @"name=""(Repeater1\$ctl\d+)\$HiddenID""[^>]*value=""" + id + @"""").Groups[1].Value;
+
+    [Fact]
+    public async Task VisitorLeavesAMessageThatTheMessageListShowsAndDeletes()
+    {
+        string title = "留言" + Browse.Stamp();
+        var done = await new Site().PostBackAsync("/Message.aspx", Form(title), "Button1");
+        Assert.Contains("alert('提交成功！')", done.Html);
+        Assert.Equal("张三 1 某公司 杭州 想了解开店", Publish.Str("select ContactMen||' '||Sex||' '||CompanyName||' '||Address||' '||Content from HLMall_Message where Title=@t", ("t", title)));
+        int id = Browse.Int("select MessageID from HLMall_Message where Title=@t", ("t", title));
+
+        var admin = new Site();
+        var list = await admin.GetAsync("/SeltaRa/Mall_Message.aspx");
+        Assert.Contains(title, list.Html);
+        var seen = await admin.PostBackAsync(list.Html, null, Row(list.Html, id) + "$SeeContent", "");
+        Assert.Matches(@"<textarea[^>]*ContentBox[^>]*>\s*想了解开店</textarea>", seen.Html);
+        var deleted = await admin.PostBackAsync(seen.Html, null, Row(seen.Html, id) + "$lbtDel", "");
+        Assert.DoesNotContain(title, deleted.Html);
+        Assert.Equal(0, Count(title));
+    }
+
+    [Fact]
+    public async Task ASecondMessageWithinHalfAMinuteAndOverlongFieldsAreRefused()
+    {
+        string s = Browse.Stamp();
+        var site = new Site();
+        await site.PostBackAsync("/Message.aspx", Form("一" + s), "Button1");
+        var again = await site.PostBackAsync("/Message.aspx", Form("二" + s), "Button1");
+        Assert.Contains("在30秒内不能重复提交！", again.Html);
+        Assert.Equal(0, Count("二" + s));
+
+        var longTitle = await new Site().PostBackAsync("/Message.aspx", Form(new string('长', 51)), "Button1");
+        Assert.Contains("标题不能超50字！", longTitle.Html);
+        var longName = await new Site().PostBackAsync("/Message.aspx", Form("三" + s, contact: "七个字的联系人"), "Button1");
+        Assert.Contains("联系人不能超6字！", longName.Html);
+        Assert.Equal(0, Count("三" + s));
+        // the fields are not required: an empty message is taken
+        var empty = await new Site().PostBackAsync("/Message.aspx", Form("", "", ""), "Button1");
+        Assert.Contains("alert('提交成功！')", empty.Html);
+    }
+
+    [Fact]
+    public async Task TheTickedMessagesAreDeletedAndNoTickDeletesNothing()
+    {
+        string s = Browse.Stamp();
+        int a = Browse.Int("insert into HLMall_Message(Title) values(@t) returning MessageID", ("t", "甲" + s));
+        int b = Browse.Int("insert into HLMall_Message(Title) values(@t) returning MessageID", ("t", "乙" + s));
+        int c = Browse.Int("insert into HLMall_Message(Title) values(@t) returning MessageID", ("t", "丙" + s));
+        var admin = new Site();
+        var list = await admin.GetAsync("/SeltaRa/Mall_Message.aspx");
+        var none = await admin.PostBackAsync(list.Html, null, "Butdel");
+        Assert.Contains("甲" + s, none.Html);
+        var all = await admin.PostBackAsync(none.Html, null, "Allselect");
+        Assert.True(Regex.Matches(all.Html, "checked=\"checked\"").Count >= 3);
+        var cleared = await admin.PostBackAsync(all.Html, null, "NotSelect");
+        Assert.DoesNotContain("checked", cleared.Html);
+        var ticked = await admin.PostBackAsync(cleared.Html, new() { [Row(cleared.Html, a) + "$CheckBox1"] = "on", [Row(cleared.Html, c) + "$CheckBox1"] = "on" }, "Butdel");
+        Assert.Equal(0, Count("甲" + s) + Count("丙" + s));
+        Assert.Equal(1, Count("乙" + s));
+        Assert.Contains("乙" + s, ticked.Html);
+        Assert.DoesNotContain("甲" + s, ticked.Html);
+    }
+}
+
+public class ChannelListTests
+{
+    [Fact]
+    public async Task VisitorOpensAChannelsArticleList()
+    {
+        string s = Browse.Stamp();
+        int channel = Publish.NewChannel(), other = Publish.NewChannel();
+        int a = Publish.NewArticle(channel, "列一" + s), b = Publish.NewArticle(channel, "列二" + s);
+        Publish.NewArticle(other, "别的" + s);
+        var site = new Site();
+        var page = await site.GetAsync("/list.aspx?cid=" + channel);
+        string title = Publish.Str("select Title from HLShop_Module where id=@i", ("i", channel));
+        Assert.Matches("<title>\\s*" + title, page.Html);
+        Assert.Contains("<h3>" + title + "</h3>", page.Html);
+        Assert.Contains($"<a href=\"/ShowArticle.aspx?id={a}\">列一{s}</a>", page.Html);
+        Assert.Contains($"<a href=\"/ShowArticle.aspx?id={b}\">列二{s}</a>", page.Html);
+        Assert.DoesNotContain("别的" + s, page.Html);
+        Assert.Contains("没有找到相关数据！", (await site.GetAsync("/list.aspx")).Html);
+        Assert.Contains("没有找到相关数据！", (await site.GetAsync("/list.aspx?cid=0")).Html);
+    }
+}

@@ -57,7 +57,7 @@ public partial class Agriculture : MelneNex_Root
     //获取店铺点击量最高的前三个商品
     protected DataTable GetProductHitsByClassID(string classId)
     {
-        string sql = "select top 3  ProductID,dbo.HLShop_Product.ShopID,SalerID,Hits,ProductImageUrl,ProductName,StandPrice,ShopName from dbo.HLShop_Product inner join dbo.HLShop_Shop on dbo.HLShop_Product.ShopID=dbo.HLShop_Shop.ShopID order by Hits desc";
+        string sql = "select top 3  ProductID,dbo.HLShop_Product.ShopID,SalerID,Hits,ProductImageUrl,ProductName,StandPrice,ShopName from dbo.HLShop_Product inner join dbo.HLShop_Shop on dbo.HLShop_Product.ShopID=dbo.HLShop_Shop.ShopID where dbo.HLShop_Product.ClassID=" + Convert.ToInt32(classId) + " order by Hits desc";
 
          DataTable dt = conn.GetDataTable(sql); 
         return dt;

@@ -541,3 +541,64 @@ public class ChannelListTests
         Assert.Contains("没有找到相关数据！", (await site.GetAsync("/list.aspx?cid=0")).Html);
     }
 }
+
+public class EliteAndChannelPageTests
+{
+    [Fact]
+    public async Task AreaSearchAndMapRankTheEliteProductsAndSearchACity()
+    {
+        string s = Browse.Stamp();
+        var (shop, _) = Browse.Shop("精店" + s);
+        int top = Browse.Product(shop, "置顶的精品商品名字很长" + s, elite: 1, image: "/UpLoadFile/e1.jpg");
+        int second = Browse.Product(shop, "次<精品>" + s, elite: 1);
+        int plain = Browse.Product(shop, "普通" + s);
+        int noPicture = Browse.Product(shop, "无图精品" + s, elite: 1, image: "");
+        // only these come first (no other test ranks products this way)
+        Db.Execute("update HLShop_Product set OnTop=0, IsHot=0 where ShopID<>@s", ("s", shop));
+        Db.Execute("update HLShop_Product set OnTop=1, IsHot=1 where ProductID=@a", ("a", top));
+        Db.Execute("update HLShop_Product set OnTop=1 where ProductID=@b", ("b", second));
+        var site = new Site();
+        foreach (var path in new[] { "/AreaSearch.aspx", "/Map.aspx" })
+        {
+            var page = await site.GetAsync(path);
+            Assert.Contains($"<dt><a href='ShowProduct.aspx?ProductID={top}' target='_blank'><span>1</span><strong>置顶的精品商品名字很...</strong></a><img src='/UpLoadFile/e1.jpg'", page.Html);
+            Assert.Matches($"<dd><span>2</span><a href='ShowProduct.aspx\\?ProductID={second}' target='_blank'>", page.Html);
+            Assert.DoesNotContain("普通" + s, page.Html);
+            Assert.DoesNotContain("无图精品" + s, page.Html);
+            // the area page writes the names HTML-encoded, the map page as they are
+            Assert.Contains(path == "/AreaSearch.aspx" ? "次&lt;精品&gt;" : "次<精品>", page.Html);
+
+            var city = await site.NoRedirect.SendAsync(new HttpRequestMessage(HttpMethod.Post, path.TrimStart('/'))
+            {
+                Content = new FormUrlEncodedContent(Regex.Matches(page.Html, @"<input type=""hidden"" name=""([^""]+)"" id=""[^""]+"" value=""([^""]*)""")
+                    .Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)))
+                    .Append(new("txtSearchCity", " Hangzhou ")).Append(new("btnSeach_City", "搜索")))
+            });
+            Assert.Equal("/productlist.aspx?city=Hangzhou", city.Headers.Location.OriginalString);
+        }
+        Assert.Contains("Hangzhou", (await site.GetAsync("/productlist.aspx?city=Hangzhou")).Html);
+    }
+
+    [Fact]
+    public async Task AgricultureShowsItsFloorsAndEachBoxsMostViewedProducts()
+    {
+        string s = Browse.Stamp();
+        var (shop, _) = Browse.Shop("农店" + s);
+        int first = Browse.Product(shop, "一楼" + s, 543, image: "");
+        int second = Browse.Product(shop, "二楼" + s, 139);
+        int hit131 = Browse.Product(shop, "金牛" + s, 131), hit502 = Browse.Product(shop, "数据" + s, 502);
+        Db.Execute("update HLShop_Product set Hits=999999 where ProductID in (@a,@b)", ("a", hit131), ("b", hit502));
+        var page = (await new Site().GetAsync("/Agriculture.aspx")).Html;
+        string floor1 = page[page.IndexOf("id=\"dlProduct1F\"")..page.IndexOf("id=\"dlProduct2F\"")], floor2 = page[page.IndexOf("id=\"dlProduct2F\"")..page.IndexOf("id=\"dlProductHits1\"")];
+        Assert.Contains($"ProductID={first}\"><img src=\"Skin/CommStyle/images/noneimg.jpg\"", floor1);
+        Assert.DoesNotContain("二楼" + s, floor1);
+        Assert.Contains("二楼" + s, floor2);
+        // each box keeps to its own class
+        string box1 = page[page.IndexOf("<h4>金牛在线")..page.IndexOf("<h4>数据专区")], box2 = page[page.IndexOf("<h4>数据专区")..page.IndexOf("<h4>需求图鉴")];
+        Assert.Contains("金牛" + s, box1);
+        Assert.Contains("农店" + s, box1);
+        Assert.DoesNotContain("数据" + s, box1);
+        Assert.Contains("数据" + s, box2);
+        Assert.Equal(3, Regex.Matches(page[page.IndexOf("class=\"promote\"")..page.IndexOf("<h3>1F")], "<img ").Count);
+    }
+}

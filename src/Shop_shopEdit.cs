@@ -463,9 +463,8 @@ public partial class Shop_shopEdit : MelneNex.Web.Shop.Shop
                                 rankPrice2 = 0;
                             }
                         }
-                        // This default matches neither "topSelling" nor "topCollect", so a module
-                        // saved with it shows an empty ranking in RankSorting.
-                        string rankShowType = "本月热销排行";
+                        // The default is this month's best sellers (本月热销排行), which RankSorting knows as "topSelling".
+                        string rankShowType = "topSelling";
                         if (SetGetCookies.Get("RankShowType") != null)
                             rankShowType = SetGetCookies.Get("RankShowType").Value;
 

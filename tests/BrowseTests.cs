@@ -602,3 +602,101 @@ public class EliteAndChannelPageTests
         Assert.Equal(3, Regex.Matches(page[page.IndexOf("class=\"promote\"")..page.IndexOf("<h3>1F")], "<img ").Count);
     }
 }
+
+public class ShopDecorationPageTests
+{
+    /// <summary>A signed-in member's shop with its ten module rows (as opening a shop makes them).</summary>
+    static (Site site, int shop, int owner, string name) OwnShop(string shopName)
+    {
+        var (site, owner, name) = SignedIn.Member();
+        int shop = Browse.Int("insert into HLShop_Shop(ShopName,ShopOwnerID,ShopOwnerName,logoPath,ShowType) values(@n,@u,@o,'/UpLoadFile/logo.gif','1,') returning ShopID",
+            ("n", shopName), ("u", owner), ("o", name));
+        Db.Execute("update HL_User set ShopID=@s where UserID=@u", ("s", shop), ("u", owner));
+        Db.Execute("insert into HLMall_StoreModule(ShopID,ModuleID) select @s, g from generate_series(1,10) g", ("s", shop));
+        return (site, shop, owner, name);
+    }
+
+    static string Module(int shop, int module, string columns) =>
+        Publish.Str($"select {columns} from HLMall_StoreModule where ShopID=@s and ModuleID=@m", ("s", shop), ("m", module));
+
+    [Fact]
+    public async Task OwnerSeesTheDecorationViewOfHisShop()
+    {
+        string s = Browse.Stamp();
+        var (site, shop, _, name) = OwnShop("装修" + s);
+        var friend = Browse.Shop("友店" + s);
+        Db.Execute("insert into HLShop_FriendLink(ShopID,ByShopID,FriendUserId) values(@s,@b,@u)", ("s", shop), ("b", friend.shop), ("u", friend.owner));
+        int cheap = Browse.Product(shop, "便宜精品" + s, elite: 1), dear = Browse.Product(shop, "昂贵精品" + s, elite: 1);
+        Db.Execute("update HLShop_Product set StandPrice=500 where ProductID=@p", ("p", dear));
+        Db.Execute("update HLMall_StoreModule set ModuleName='人气排行',ShowType='topCollect',ShowProductNum=5 where ShopID=@s and ModuleID=1", ("s", shop));
+        Db.Execute("update HLMall_StoreModule set Sortingway='Lowprice',ShowProductNum=6 where ShopID=@s and ModuleID=5", ("s", shop));
+        Db.Execute("insert into HLShop_MyFavourite(F_Type,F_ProductID) values(0,@p),(0,@p)", ("p", dear));
+
+        var page = await site.GetAsync("/Store/ShopEdit.aspx");
+        Assert.Contains($"id=\"shop{shop}\"", page.Html);
+        Assert.Contains($"店铺装修：{name} 的店铺（风格 0）", page.Html);
+        Assert.Contains($"Edit_module.aspx?ShopID={shop}&amp;Column=logo", page.Html);
+        Assert.Contains("href=\"EditCSS/css0/style.css\"", page.Html);
+        Assert.Contains("value=\"/UpLoadFile/logo.gif\"", page.Html);
+        Assert.Contains($"<a href=\"ShopIndex.aspx?ShopID={friend.shop}\" target=\"_blank\">友店{s}</a>", page.Html);
+        // the ranking by favourites: the favoured product first, its count shown
+        Assert.Contains("人气排行", page.Html);
+        string rank = page.Html[page.Html.IndexOf("class=\"rank\"")..page.Html.IndexOf("class=\"recommend\"")];
+        Assert.True(rank.IndexOf("昂贵精品") < rank.IndexOf("便宜精品"));
+        Assert.Contains("收藏 2 次", rank);
+        // ?RankTag picks the ranking: this month's sales of orders that are done
+        int order = Browse.Int("insert into HLShop_Order(OrderFormNum,Status) values(@n,2) returning OrderFormID", ("n", "N" + s));
+        Db.Execute("insert into HLShop_OrderItem(OrderFormID,OrderFormNum,ProductID,Quantity) values(@o,@n,@p,3)", ("o", order), ("n", "N" + s), ("p", cheap));
+        var selling = (await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&RankTag=topSelling")).Html;
+        string sold = selling[selling.IndexOf("class=\"rank\"")..selling.IndexOf("class=\"recommend\"")];
+        Assert.Contains("便宜精品", sold);
+        Assert.Contains("已售出 3 件", sold);
+        Assert.DoesNotContain("昂贵精品", sold);
+        // the elite products, cheapest first; a price range and a keyword narrow them
+        string elite = page.Html[page.Html.IndexOf("class=\"recommend\"")..page.Html.IndexOf("class=\"links\"")];
+        Assert.True(elite.IndexOf("便宜精品") < elite.IndexOf("昂贵精品"));
+        var ranged = (await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&KeyPrice1=200&KeyPrice2=600")).Html;
+        Assert.DoesNotContain("便宜精品", ranged[ranged.IndexOf("class=\"recommend\"")..]);
+        var keyed = (await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&SearchKey=便宜")).Html;
+        Assert.DoesNotContain("昂贵精品", keyed[keyed.IndexOf("class=\"recommend\"")..]);
+        // another style set previewed
+        Assert.Contains("href=\"EditCSS/css2/style.css\"", (await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&tag=isSelect&cssID=2")).Html);
+    }
+
+    [Fact]
+    public async Task OpeningTheViewSavesTheModulesTheEditorChanged()
+    {
+        string s = Browse.Stamp();
+        var (site, shop, _, _) = OwnShop("存" + s);
+        var uri = new Uri(Site.Url);
+        void Cookie(string n, string v) => site.Cookies.Add(uri, new Cookie(n, Uri.EscapeDataString(v), "/"));
+        Cookie("ModuleID", "1,5,7");
+        Cookie("RankModuleName", "热卖");
+        Cookie("RankShowNum", "3");
+        Cookie("EliteProNum", "x");
+        Cookie("EliteOrderBy", "Hightprice");
+        Cookie("PLModuleName", "全部商品");
+        Cookie("PLitemNum", "12");
+        await site.GetAsync("/Store/ShopEdit.aspx");
+        // a missing show type is this month's best sellers; a count that is not a number falls back to 6
+        Assert.Equal("热卖 3 topSelling", Module(shop, 1, "ModuleName||' '||ShowProductNum||' '||ShowType"));
+        Assert.Equal("6 Hightprice", Module(shop, 5, "ShowProductNum||' '||Sortingway"));
+        Assert.Equal("全部商品 12 Humanspirit", Module(shop, 7, "ModuleName||' '||ShowProductNum||' '||Sortingway"));
+        Assert.Equal("10", Module(shop, 6, "ShowPostsNum"));
+    }
+
+    [Fact]
+    public async Task OnlyTheSignedInOwnerGetsTheView()
+    {
+        string s = Browse.Stamp();
+        var (_, shop, _, _) = OwnShop("别人的" + s);
+        var visitor = await new Site().GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}");
+        Assert.Contains("请先登录！", visitor.Html);
+        Assert.Contains("Passport/Login.aspx?ComeUrl=", visitor.Html);
+        var (other, _, _) = SignedIn.Member();
+        var notOwner = await other.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}");
+        Assert.Equal(200, notOwner.Status);
+        Assert.DoesNotContain("店铺装修：", notOwner.Html);
+        Assert.DoesNotContain($"value=\"{shop}\"", notOwner.Html);
+    }
+}

@@ -292,7 +292,7 @@ public partial class Store_Edit_module : MelneNex.Web.Shop.Shop
         }
         dt.Dispose();
 
-        if(this.conn.ExecuteCount("select count(*) from HLShop_FriendLink where FriendUserId="+By_UserID) > 0)
+        if(this.conn.ExecuteCount("select count(*) from HLShop_FriendLink where FriendUserId="+By_UserID+" and ShopID="+this.ShopID) > 0)
         {
             this.lbError.Text = "该用户链接已存在！" + info;
             return;
@@ -323,7 +323,7 @@ public partial class Store_Edit_module : MelneNex.Web.Shop.Shop
         try
         {
             iUserID = Int32.Parse(hfb.Value);
-            this.conn.Execute("delete HLShop_FriendLink where FriendUserID=" + iUserID);
+            this.conn.Execute("delete HLShop_FriendLink where FriendUserID=" + iUserID + " and ShopID=" + this.ShopID);
         }
         catch (Exception exceptions)
         {

@@ -700,3 +700,92 @@ public class ShopDecorationPageTests
         Assert.DoesNotContain($"value=\"{shop}\"", notOwner.Html);
     }
 }
+
+public class ShopDecorationPopupTests
+{
+    static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACwAAAAAAQABAAACAkQBADs=");
+
+    /// <summary>The one-pixel GIF claiming the given size.</summary>
+    static byte[] GifOf(int width, int height)
+    {
+        var gif = (byte[])Gif.Clone();
+        gif[6] = (byte)width; gif[7] = (byte)(width >> 8); gif[8] = (byte)height; gif[9] = (byte)(height >> 8);
+        return gif;
+    }
+
+    static string Owner(int shop) => Publish.Str("select u.UserName from HLShop_Shop s join HL_User u on u.UserID=s.ShopOwnerID where s.ShopID=@s", ("s", shop));
+
+    [Fact]
+    public async Task OwnerLinksAndUnlinksFriendShopsByMemberName()
+    {
+        string s = Browse.Stamp();
+        var mine = Browse.Shop("我店" + s);
+        var other = Browse.Shop("他店" + s);
+        var friend = Browse.Shop("友店" + s);
+        string path = $"/Store/Edit_module.aspx?ShopID={mine.shop}&Column=links";
+        var site = new Site();
+        var added = await site.PostBackAsync(path, new() { ["UserNameBox"] = Owner(friend.shop) }, "AddLinks");
+        Assert.Contains("友店" + s, added.Html);
+        Assert.Equal(1, Browse.Int("select count(*) from HLShop_FriendLink where ShopID=@s and ByShopID=@b and FriendUserId=@u", ("s", mine.shop), ("b", friend.shop), ("u", friend.owner)));
+        // another shop may link the same friend
+        await site.PostBackAsync($"/Store/Edit_module.aspx?ShopID={other.shop}&Column=links", new() { ["UserNameBox"] = Owner(friend.shop) }, "AddLinks");
+        Assert.Equal(2, Browse.Int("select count(*) from HLShop_FriendLink where FriendUserId=@u", ("u", friend.owner)));
+
+        async Task<string> Add(string name) => (await site.PostBackAsync(path, new() { ["UserNameBox"] = name }, "AddLinks")).Html;
+        Assert.Contains("添加链接不能为空！", await Add(""));
+        Assert.Contains("该用户不存在或用户未开店！", await Add("无此人" + s));
+        Assert.Contains($"店铺的名称为：我店{s}。是当前装修店铺。", await Add(Owner(mine.shop)));
+        Assert.Contains("该用户链接已存在！", await Add(Owner(friend.shop)));
+
+        var list = await site.GetAsync(path);
+        var removed = await site.PostBackAsync(list.Html, null, Publish.RowCommand(list.Html, "友店" + s, "Dellbt"), "");
+        Assert.DoesNotContain("友店" + s, removed.Html);
+        Assert.Equal(0, Browse.Int("select count(*) from HLShop_FriendLink where ShopID=@s", ("s", mine.shop)));
+        Assert.Equal(1, Browse.Int("select count(*) from HLShop_FriendLink where ShopID=@s", ("s", other.shop)));
+    }
+
+    [Fact]
+    public async Task OwnerUploadsALogoThatFitsItsSize()
+    {
+        var (shop, _) = Browse.Shop("标" + Browse.Stamp());
+        string path = $"/Store/Edit_module.aspx?ShopID={shop}&Column=logo";
+        var site = new Site();
+        var agreed = await site.PostBackAsync(path, null, "ButOK");
+        async Task<PageResult> Upload(string name, byte[] data) => await site.PostMultipartAsync(agreed.Html, null, "UploadSave", new() { ["FileUpload1"] = (name, data) });
+        Assert.Contains("上传的图片不能大于230 * 70px！", (await Upload("big.gif", GifOf(300, 50))).Html);
+        Assert.Contains("上传的图片格式错误！", (await Upload("logo.txt", new byte[] { 1, 2, 3 })).Html);
+        Assert.Contains("文件路径不能为空！", (await Upload("", null)).Html);
+        Assert.Equal("", Publish.Str("select logoPath from HLShop_Shop where ShopID=@s", ("s", shop)));
+
+        var saved = await Upload("logo.gif", GifOf(200, 60));
+        Assert.Contains("SuccessColse=Yes", saved.Url.Query);
+        Assert.Contains("保存成功！", saved.Html);
+        string logo = Publish.Str("select logoPath from HLShop_Shop where ShopID=@s", ("s", shop));
+        Assert.Equal($"/UpLoadFile/ShopLogo/Shop_{shop}_1.gif", logo);
+        File.Delete(Path.Combine(Publish.WebRoot, logo.TrimStart('/')));
+    }
+
+    [Fact]
+    public async Task OwnerSetsTheBackgroundAndTheCustomBlocksAndSeesHisModulesPrefilled()
+    {
+        var (shop, _) = Browse.Shop("背" + Browse.Stamp());
+        Db.Execute("insert into HLMall_StoreModule(ShopID,ModuleID) select @s, g from generate_series(1,10) g", ("s", shop));
+        Db.Execute("update HLMall_StoreModule set ModuleName='排行榜',ShowProductNum=5,ShowType='topCollect',Pricerange1=10 where ShopID=@s and ModuleID=1", ("s", shop));
+        var site = new Site();
+        var background = await site.PostBackAsync($"/Store/Edit_module.aspx?ShopID={shop}&Column=Background", new() { ["J_iShowDtitle"] = "on" }, "ButBackground");
+        Assert.Contains("保存成功！", background.Html);
+        Assert.Equal("2,", Publish.Str("select ShowType from HLShop_Shop where ShopID=@s", ("s", shop)));
+        await site.PostBackAsync($"/Store/Edit_module.aspx?ShopID={shop}&Column=Background", null, "ButBackground");
+        Assert.Equal("3,", Publish.Str("select ShowType from HLShop_Shop where ShopID=@s", ("s", shop)));
+
+        var custom = await site.PostBackAsync($"/Store/Edit_module.aspx?ShopID={shop}&Column=LeftCus", new() { ["CusTitle"] = "公告", ["ProductDescripe"] = "<p>欢迎光临</p>" }, "ButCus");
+        Assert.Contains("保存成功！", custom.Html);
+        Assert.Equal("公告 <p>欢迎光临</p>", Publish.Str("select ModuleName||' '||CustomizeComment from HLMall_StoreModule where ShopID=@s and ModuleID=9", ("s", shop)));
+
+        var rank = await site.GetAsync($"/Store/Edit_module.aspx?ShopID={shop}&Column=ShopRank");
+        Assert.Contains("value=\"排行榜\"", rank.Html);
+        Assert.Matches("<option (selected=\"selected\" )?value=\"5\"( selected=\"selected\")?>", rank.Html[rank.Html.IndexOf("displayCount")..]);
+        Assert.Contains("value=\"10.00\"", rank.Html);
+        Assert.Contains("编辑出错，请联系管理员！", (await site.GetAsync("/Store/Edit_module.aspx")).Html);
+    }
+}

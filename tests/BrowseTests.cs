@@ -789,3 +789,53 @@ public class ShopDecorationPopupTests
         Assert.Contains("编辑出错，请联系管理员！", (await site.GetAsync("/Store/Edit_module.aspx")).Html);
     }
 }
+
+public class ShopStylePageTests
+{
+    [Fact]
+    public async Task StylePreviewShowsTheOwnerAndTheStyleSet()
+    {
+        var (shop, owner) = Browse.Shop("风" + Browse.Stamp());
+        string name = Publish.Str("select UserName from HL_User where UserID=@u", ("u", owner));
+        var site = new Site();
+        var page = await site.GetAsync($"/Store/ShopTemplate.aspx?ShopID={shop}&cssID=2");
+        Assert.Contains($"<span class=\"owner\">{name}</span>", page.Html);
+        Assert.Contains("href=\"EditCSS/css2/style.css\"", page.Html);
+        Assert.Contains("id=\"HiddenCSSID\" name=\"HiddenCSSID\" value=\"2\"", page.Html);
+        // numbers that don't parse: no shop, the first style set
+        var bad = await site.GetAsync("/Store/ShopTemplate.aspx?ShopID=x&cssID=y");
+        Assert.Contains("<span class=\"owner\">未知</span>", bad.Html);
+        Assert.Contains("value=\"1\"", bad.Html);
+        // the pages whose content is their markup: the style sets to preview and to decorate with
+        Assert.Contains($"href=\"ShopTemplate.aspx?ShopID={shop}&amp;cssID=1\"", (await site.GetAsync($"/Store/Superpageset.aspx?ShopID={shop}")).Html);
+        Assert.Contains("href=\"../Store/ShopEdit.aspx?tag=isSelect&amp;cssID=2\"", (await site.GetAsync("/Member/TemplateEdit.aspx")).Html);
+    }
+}
+
+[CollectionDefinition("ShopConfigShowShop", DisableParallelization = true)]
+public class ShopConfigShowShopCollection { }
+
+/// <summary>The search page's shop part follows the shop setting ShowShop (switched off for a moment here).</summary>
+[Collection("ShopConfigShowShop")]
+public class AdSearchTests
+{
+    [Fact]
+    public async Task ShopPartShowsOnlyWhileShopsAreShown()
+    {
+        var site = new Site();
+        var shown = await site.GetAsync("/ad_Search.aspx");
+        Assert.Contains("<h3>搜店铺</h3>", shown.Html);
+        Assert.Contains("name=\"ProvinceCity1$Province\"", shown.Html);
+        // the shop search button and the province list post the page back as it was
+        Assert.Contains("<h3>搜店铺</h3>", (await site.PostBackAsync(shown.Html, new() { ["SearchShopName"] = "店" }, "SearchShopButton")).Html);
+        Assert.Contains("<h3>搜店铺</h3>", (await site.PostBackAsync("/ad_Search.aspx", null, "ProvinceCity1$Province", "")).Html);
+        Db.Execute("update HLShop_Config set ShowShop='0'");
+        try
+        {
+            var hidden = await new Site().GetAsync("/ad_Search.aspx");
+            Assert.DoesNotContain("搜店铺", hidden.Html);
+            Assert.Contains("<h3>搜商品</h3>", hidden.Html);
+        }
+        finally { Db.Execute("update HLShop_Config set ShowShop='1'"); }
+    }
+}

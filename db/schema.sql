@@ -302,10 +302,12 @@ CREATE TABLE HL_User (
 );
 CREATE UNIQUE INDEX IX_HL_User_UserName ON HL_User (UserName);
 -- Registration gives a new member the UserID max(UserID)+1 itself (or UCenter's uid): the serial
--- then moves on past the largest UserID, so that rows added without a UserID don't collide.
+-- then moves on past the largest UserID, so that rows added without a UserID don't collide. It never
+-- moves back: a UserID it handed to a row not yet committed is not in max(UserID).
 CREATE FUNCTION hl_user_serial() RETURNS trigger LANGUAGE plpgsql AS $$
 BEGIN
-  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'), (SELECT max(UserID) FROM dbo.HL_User));
+  PERFORM setval(pg_get_serial_sequence('dbo.hl_user', 'userid'),
+    greatest((SELECT max(UserID) FROM dbo.HL_User), (SELECT last_value FROM dbo.hl_user_userid_seq)));
   RETURN NULL;
 END $$;
 CREATE TRIGGER HL_User_Serial AFTER INSERT ON HL_User FOR EACH STATEMENT EXECUTE FUNCTION hl_user_serial();
@@ -370,11 +372,15 @@ CREATE TABLE HLShop_Application (
 );
 CREATE INDEX IX_HLShop_Application_UserID ON HLShop_Application (UserID, IdentifyType);
 
+-- Administrator groups. AdminPower (as HL_Admin.Power) is the '|'-separated flags of the back office's
+-- numbered rights, "1|0|1|...": right n is flag n (from 0); Access=1 holds every right. Group 1 is the
+-- sub-site administrators' group (分站管理员), set only through the city-area box.
 CREATE TABLE HL_AdminGroup (
     GroupID serial primary key,
     GroupName varchar(100) not null default '',
     Description varchar(500) default '',
-    AdminPower text not null default ''
+    AdminPower text not null default '',
+    Access smallint not null default 0
 );
 
 CREATE TABLE HL_Admin (
@@ -394,7 +400,10 @@ CREATE TABLE HL_Admin (
     CreateTime timestamp not null default getdate(),
     LastLoginIP varchar(50) default '',
     LastLoginTime timestamp,
-    LoginTimes int not null default 0
+    LoginTimes int not null default 0,
+    Power text not null default '',
+    LoginDate timestamp,
+    LoginIP varchar(50) default ''
 );
 CREATE UNIQUE INDEX IX_HL_Admin_AdminName ON HL_Admin (AdminName);
 
@@ -407,8 +416,22 @@ CREATE TABLE HL_Log (
     Content text,
     Module varchar(100) default '',
     IP varchar(50) default '',
-    CreateTime timestamp not null default getdate()
+    CreateTime timestamp not null default getdate(),
+    Url varchar(500) default '',
+    Domain varchar(200) default '',
+    LogType int not null default 0
 );
+
+-- Fees charged to members; the back office's fee list (Admin_FeeCount) reads them with the member's name.
+CREATE TABLE HLShop_Records (
+    ID serial primary key,
+    UserID int not null default 0,
+    Monery numeric(18,2) not null default 0,
+    Content varchar(500) default '',
+    AddTime timestamp not null default getdate()
+);
+CREATE VIEW HLView_Records AS
+SELECT r.ID, r.UserID, u.UserName, r.Monery, r.Content, r.AddTime FROM HLShop_Records r LEFT JOIN HL_User u ON u.UserID = r.UserID;
 
 -- ---------------------------------------------------------------------------------------------
 -- Products, orders and product specifications
@@ -648,12 +671,26 @@ CREATE TABLE HLShop_Shop (
     Province varchar(50) default '',
     City varchar(50) default '',
     ShopAddress varchar(255) default '',
-    -- the shop's root class (HLShop_Class), its kind (0 common, 1 senior, 2 verified brand shop:
-    -- the shop lists' badge and filters), credit and the mall's recommendation
+    Area varchar(50) default '',
     ShopCategoryID int not null default 0,
+    ShopOperatorItem varchar(500) default '',
+    ShopIntro text default '',
+    ShopAnnouncement text default '',
+    ShopAdUrl varchar(500) default '',
+    ShopSmallImageUrl varchar(500) default '',
+    ShopMQ varchar(100) default '',
+    ShopHelp text default '',
+    ShopURL varchar(200) default '',
+    ShopStyle varchar(200) default '',
+    ShopTemplate varchar(200) default '',
     ShopIdentify int not null default 0,
+    RecommendShop smallint not null default 0,
+    IsTax smallint not null default 0,
+    Tax numeric(18,2) not null default 0,
+    ShopClick int not null default 0,
     ShopCredit int not null default 0,
-    RecommendShop smallint not null default 0
+    ShopCloseDate timestamp,
+    LastTimeLogin timestamp
 );
 CREATE INDEX IX_HLShop_Shop_Owner ON HLShop_Shop (ShopOwnerID);
 

@@ -15,15 +15,18 @@ public static class Browse
     public static int ChildClass(string name, int parent) => Int(
         "insert into HLShop_Class(ClassName,ParentID,RootID,ParentPath,Depth) values(@n,@p,2000,'0,'||@p,1) returning ClassID", ("n", name), ("p", parent));
 
-    /// <summary>An open shop of a new member (with QQ and Wangwang when given); its ShopID and the owner's UserID.</summary>
-    public static (int shop, int owner) Shop(string name, int classId = 0, string province = "", int identify = 0,
+    /// <summary>
+    /// An open shop of a new member (with QQ and Wangwang when given; brand: the owner is verified as a
+    /// brand shop; group: the shop group, 2 a senior one); its ShopID and the owner's UserID.
+    /// </summary>
+    public static (int shop, int owner) Shop(string name, int classId = 0, string province = "", bool brand = false, int group = 1,
         string address = "", string qq = "", string ww = "", int credit = 0, string image = "")
     {
-        int owner = Int("insert into HL_User(UserName,SaleCrediet) values(@n,@c) returning UserID", ("n", "so" + Stamp()), ("c", credit));
+        int owner = Int("insert into HL_User(UserName,SaleCrediet,BandShopVerifiy) values(@n,@c,@b) returning UserID", ("n", "so" + Stamp()), ("c", credit), ("b", brand ? 1 : 0));
         Db.Execute("insert into HL_UserInfo(UserID,OICQ,Taobaowangwang) values(@u,@q,@w)", ("u", owner), ("q", qq), ("w", ww));
-        int shop = Int("insert into HLShop_Shop(ShopName,ShopOwnerID,ShopOwnerName,ShopCategoryID,Province,ShopIdentify,ShopAddress,ShopCredit,ShopImageUrl)"
-            + " values(@n,@u,(select UserName from HL_User where UserID=@u),@c,@p,@i,@a,@cr,@img) returning ShopID",
-            ("n", name), ("u", owner), ("c", classId), ("p", province), ("i", identify), ("a", address), ("cr", credit), ("img", image));
+        int shop = Int("insert into HLShop_Shop(ShopName,ShopOwnerID,ShopOwnerName,ShopCategoryID,Province,ShopGroupID,ShopAddress,ShopCredit,ShopImageUrl)"
+            + " values(@n,@u,(select UserName from HL_User where UserID=@u),@c,@p,@g,@a,@cr,@img) returning ShopID",
+            ("n", name), ("u", owner), ("c", classId), ("p", province), ("g", group), ("a", address), ("cr", credit), ("img", image));
         Db.Execute("update HL_User set ShopID=@s where UserID=@u", ("s", shop), ("u", owner));
         return (shop, owner);
     }
@@ -125,7 +128,7 @@ public class SharedControlTests
         string s = Browse.Stamp();
         int cls = Browse.RootClass("类" + s), empty = Browse.RootClass("空" + s);
         var plain = Browse.Shop("普通" + s, cls);
-        var brand = Browse.Shop("品牌" + s, cls, identify: 2, image: "/UpLoadFile/shop.gif");
+        var brand = Browse.Shop("品牌" + s, cls, brand: true, image: "/UpLoadFile/shop.gif");
         string reg = Browse.Register("ShowShop", "~/Shop/UserControls/ShowShop.ascx");
         using var host = new Browse.HostPage(reg,
             $"<uc:ShowShop ID=\"All\" runat=\"server\" ClassID=\"{cls}\" ShowNum=\"5\" ShowUIType=\"imgtext\" />"
@@ -309,14 +312,14 @@ public class ShopListTests
         string s = Browse.Stamp();
         int cls = Browse.RootClass("街" + s);
         Browse.Shop("A" + s, cls, address: "杭州西湖", credit: 5);
-        var b = Browse.Shop("B" + s, cls, identify: 2, address: "北京海淀", credit: 9, qq: "54321");
-        Browse.Shop("C" + s, cls, identify: 1, address: "杭州滨江", credit: 1);
+        var b = Browse.Shop("B" + s, cls, brand: true, address: "北京海淀", credit: 9, qq: "54321");
+        Browse.Shop("C" + s, cls, group: 2, address: "杭州滨江", credit: 1);
         var site = new Site();
         // the shop street's class links lead here (lower-case "browse" beside the street)
         var street = await site.GetAsync("/Shop/browse/index.aspx");
         Assert.Contains($"<a href='ShopList.aspx?ParentID={cls}' target='_blank'>街{s}/</a>", street.Html);
         var all = await site.GetAsync($"/Shop/browse/ShopList.aspx?ParentID={cls}");
-        Assert.Equal(new[] { "B" + s, "A" + s, "C" + s }, Names(all.Html, s));
+        Assert.Equal(new[] { "C" + s, "B" + s, "A" + s }, Names(all.Html, s));
         Assert.Single(Regex.Matches(all.Html, "shop_identify.gif"));
         Assert.Contains("src=\"http://wpa.qq.com/pa?p=1:54321:4\"", all.Html);
         Assert.Contains("src=\"/Shop/Images/show_nopic.gif\"", all.Html);

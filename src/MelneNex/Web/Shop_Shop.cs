@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Web.UI;
+using System.Xml;
 using System.Web.UI.HtmlControls;
 using MelneNex.Common;
 
@@ -9,7 +11,7 @@ namespace MelneNex.Web
     /// <summary>
     /// The members' shops (HLShop_Shop): ShopOwnerID is the member, ShopStatus 1 open, 0 shut by
     /// the owner, -1 closed by the mall; ShopGroupID the shop's group (HL_ShopGroup, whose Power
-    /// lists what its shops may do, e.g. "secondurl").
+    /// lists what its shops may do).
     /// </summary>
     public class Shop_Shop : BllBase
     {
@@ -39,11 +41,10 @@ namespace MelneNex.Web
             return Count("select count(*) from HLShop_Product where ShopID=@p0 and EnableSale=1 and IsApprove=1 and EndDate>getdate()", ShopID);
         }
 
-        /// <summary>The shop's group lets it have a second-level domain (power "secondurl").</summary>
+        /// <summary>The shop's group lets it have a second-level domain (HL_ShopGroup.IsUseSecUrl).</summary>
         public bool IsSecUrl(int ShopID)
         {
-            DataTable dt = Table("select g.Power from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0", ShopID);
-            return dt.Rows.Count > 0 && Array.IndexOf(StaticFun.IsNull(dt.Rows[0]["Power"]).Split(','), "secondurl") >= 0;
+            return Count("select count(*) from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0 and g.IsUseSecUrl=1", ShopID) > 0;
         }
 
         /// <summary>Sets the shop's skin (CSSID).</summary>
@@ -61,96 +62,124 @@ namespace MelneNex.Web
             link.Attributes["type"] = "text/css";
             return link;
         }
-
-        // The open shops (ShopStatus 1) with their owner's credit (SalerCrediet), QQ and Wangwang
-        // (OICQ, Taobaowangwang), how many products they have on sale (ShopProductNum) and their
-        // kind as BandShop (ShopIdentify: 2 = verified brand shop).
-        private const string ShopList = "select s.*,u.SaleCrediet as SalerCrediet,i.OICQ,i.Taobaowangwang,s.ShopIdentify as BandShop,"
-            + "(select count(*) from HLShop_Product p where p.ShopID=s.ShopID and p.EnableSale=1 and p.IsApprove=1) as ShopProductNum"
-            + " from HLShop_Shop s left join HL_User u on u.UserID=s.ShopOwnerID left join HL_UserInfo i on i.UserID=s.ShopOwnerID where s.ShopStatus=1";
-
-        // The shop's root class is that class or lies under it ("" or "0": any class).
-        private static string ClassFilter(string classID)
-        {
-            int id = StaticFun.ToInt32(classID);
-            return id <= 0 ? "" : " and (s.ShopCategoryID=" + id + " or s.ShopCategoryID in (select ClassID from HLShop_Class where ','+ParentPath+',' like '%," + id + ",%'))";
-        }
-
-        private static string Like(string part)
-        {
-            return "%" + (part ?? "") + "%";
-        }
-
-        // The search's conditions: part of the shop's and the owner's name, the province ("请选择" or "": any) and the class.
-        private static string SearchFilter(string ShopName, string SalerName, string Province, string ClassID)
-        {
-            return (string.IsNullOrEmpty(ShopName) ? "" : " and s.ShopName like @p0")
-                + (string.IsNullOrEmpty(SalerName) ? "" : " and s.ShopOwnerName like @p1")
-                + (string.IsNullOrEmpty(Province) || Province == "请选择" ? "" : " and s.Province=@p2")
-                + ClassFilter(ClassID);
-        }
-
-        /// <summary>The shops the search finds (see GetHLShopBySearch): ShopID only, one row a shop.</summary>
-        public DataTable GetHLShopCount(string ShopName, string SalerName, string Province, string ClassID)
-        {
-            return Table("select s.ShopID from HLShop_Shop s where s.ShopStatus=1" + SearchFilter(ShopName, SalerName, Province, ClassID),
-                Like(ShopName), Like(SalerName), Province ?? "");
-        }
-
         /// <summary>
-        /// One page (1-based) of the open shops whose name and owner's name contain the words
-        /// given, in that province ("请选择": any) and root class ("" or "0": any), the newest first;
-        /// each shop's columns with SalerCrediet, OICQ, Taobaowangwang, BandShop and ShopProductNum.
+        /// Opens the member's shop (waiting, ShopStatus 0, when it needs checking; its group's
+        /// closing date, the days in CloseDate.xml's node s&lt;group&gt;, when there is one) and
+        /// files it as his shop; the new shop's row comes back.
         /// </summary>
-        public DataTable GetHLShopBySearch(int PageIndex, int PageSize, string ShopName, string SalerName, string Province, string ClassID)
+        public DataTable AddNewShop(int UserID, string ShopName, string ShopImageUrl, string ShopIntro, string ShopAdUrl, int ShopCategoryID, string ShopMQ,
+            int NeedCheck, string ShopOperatorItem, string UserName, string ShopAddress, int ShopGroupID, string closeDateFile, string Province, string City,
+            string Area)
         {
-            if (PageIndex < 1) PageIndex = 1;
-            return Table("select * from (select ROW_NUMBER() OVER (order by ShopID desc) as row,t.* from (" + ShopList
-                + SearchFilter(ShopName, SalerName, Province, ClassID) + ") as t) as r"
-                + " where row between " + ((PageIndex - 1) * PageSize + 1) + " and " + PageIndex * PageSize + " order by row",
-                Like(ShopName), Like(SalerName), Province ?? "");
-        }
-
-        /// <summary>
-        /// The open shops a shop list shows, from the first shop of page <paramref name="PageIndex"/>
-        /// (<paramref name="PageSize"/> shops a page, 1-based) to the last: a list control shows the
-        /// first PageSize of them, the shop list pages them itself. Filters ("" or 0: none):
-        /// ShopGroupID, part of the shop's and owner's name, the root class, Province, City, a product
-        /// it sells (part of the name), the place (part of ShopAddress) and OtherType "recommend"
-        /// (RecommendShop). The kinds flagged "1" are kept (CommondShop: ShopIdentify 0, SeniorShop:
-        /// 1, BandShop: 2); with none flagged, every kind. SortType 1 newest, 2 oldest, 3 credit,
-        /// 4 most products, 5 name; anything else: recommended, then credit, then newest.
-        /// Columns as GetHLShopBySearch.
-        /// </summary>
-        public DataTable SearchShopPerPage(int PageSize, int PageIndex, int ShopGroupID, string ShopName, string ShopOwnerName, int ClassID,
-            string Province, string Product, string ProductPlace, string City, int SortType, string CommondShop, string SeniorShop,
-            string BandShop, string OtherType)
-        {
-            string where = (ShopGroupID > 0 ? " and s.ShopGroupID=" + ShopGroupID : "")
-                + (string.IsNullOrEmpty(ShopName) ? "" : " and s.ShopName like @p0")
-                + (string.IsNullOrEmpty(ShopOwnerName) ? "" : " and s.ShopOwnerName like @p1")
-                + ClassFilter(ClassID.ToString())
-                + (string.IsNullOrEmpty(Province) ? "" : " and s.Province=@p2")
-                + (string.IsNullOrEmpty(City) ? "" : " and s.City=@p3")
-                + (string.IsNullOrEmpty(Product) ? "" : " and exists(select 1 from HLShop_Product p where p.ShopID=s.ShopID and p.EnableSale=1 and p.ProductName like @p4)")
-                + (string.IsNullOrEmpty(ProductPlace) ? "" : " and s.ShopAddress like @p5")
-                + (OtherType == "recommend" ? " and s.RecommendShop=1" : "");
-            string kinds = (CommondShop == "1" ? ",0" : "") + (SeniorShop == "1" ? ",1" : "") + (BandShop == "1" ? ",2" : "");
-            if (kinds != "") where += " and s.ShopIdentify in (" + kinds.Substring(1) + ")";
-            string order;
-            switch (SortType)
+            int days = 0;
+            if (File.Exists(closeDateFile))
             {
-                case 1: order = "ShopRegDate desc, ShopID desc"; break;
-                case 2: order = "ShopRegDate, ShopID"; break;
-                case 3: order = "ShopCredit desc, ShopID desc"; break;
-                case 4: order = "ShopProductNum desc, ShopID desc"; break;
-                case 5: order = "ShopName, ShopID"; break;
-                default: order = "RecommendShop desc, ShopCredit desc, ShopID desc"; break;
+                XmlDocument doc = new XmlDocument();
+                doc.Load(closeDateFile);
+                XmlNode node = doc.DocumentElement.SelectSingleNode("s" + ShopGroupID);
+                if (node != null) days = StaticFun.ToInt32(node.InnerText);
             }
-            int skip = Math.Max(0, (PageIndex - 1) * PageSize);
-            return Table("select * from (select ROW_NUMBER() OVER (order by " + order + ") as row,t.* from (" + ShopList + where + ") as t) as r"
-                + " where row>" + skip + " order by row",
-                Like(ShopName), Like(ShopOwnerName), Province ?? "", City ?? "", Like(Product), Like(ProductPlace));
+            int id = StaticFun.ToInt32(Scalar("insert into HLShop_Shop(ShopOwnerID,ShopName,ShopImageUrl,ShopIntro,ShopAdUrl,ShopCategoryID,ShopMQ,ShopStatus,"
+                + "ShopOperatorItem,ShopOwnerName,ShopAddress,ShopGroupID,ShopCloseDate,Province,City,Area) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,"
+                + "@p11," + (days > 0 ? "dateadd(day," + days + ",getdate())" : "null") + ",@p12,@p13,@p14);select @@IDENTITY",
+                UserID, ShopName ?? "", ShopImageUrl ?? "", ShopIntro ?? "", ShopAdUrl ?? "", ShopCategoryID, ShopMQ ?? "", NeedCheck == 1 ? 0 : 1,
+                ShopOperatorItem ?? "", UserName ?? "", ShopAddress ?? "", ShopGroupID, Province ?? "", City ?? "", Area ?? ""));
+            Execute("update HL_User set ShopID=@p0 where UserID=@p1", id, UserID);
+            return GetShopByShopID(id);
+        }
+
+        /// <summary>The owner saves his shop's settings (ShopStatus 1 open, 0 shut; ShopIdentify kept as given); true when saved.</summary>
+        public bool UpdateBaseShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopSmallImageUrl,
+            string ShopOperatorItem, int ShopID, string ShopAdUrl, int ShopStatus, int ShopIdentify, string SecUrl)
+        {
+            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,ShopImageUrl=@p4,ShopSmallImageUrl=@p5,"
+                + "ShopOperatorItem=@p6,ShopAdUrl=case when @p8='' then ShopAdUrl else @p8 end,ShopStatus=@p9,ShopIdentify=@p10,SecUrl=@p11 where ShopID=@p7",
+                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopSmallImageUrl ?? "", ShopOperatorItem ?? "",
+                ShopID, ShopAdUrl ?? "", ShopStatus, ShopIdentify, SecUrl ?? "") > 0;
+        }
+
+        /// <summary>An administrator saves everything about the shop; true when saved.</summary>
+        public bool UpdateShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopOperatorItem,
+            int ShopID, string ShopAddress, int ShopStatus, bool RecommendShop, DateTime LastTimeLogin, string ShopAdUrl, string ShopOwnerName, int ShopClick,
+            DateTime ShopCloseDate, string ShopHelp, int ShopIdentify, DateTime ShopRegDate, string ShopStyle, string ShopTemplate, string ShopURL, bool IsTax,
+            double Tax, int ShopGroupID, int ShopCredit, string Province, string City, string Area)
+        {
+            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,ShopImageUrl=@p4,ShopOperatorItem=@p5,"
+                + "ShopAddress=@p7,ShopStatus=@p8,RecommendShop=@p9,LastTimeLogin=@p10,ShopAdUrl=@p11,ShopOwnerName=@p12,ShopClick=@p13,ShopCloseDate=@p14,"
+                + "ShopHelp=@p15,ShopIdentify=@p16,ShopRegDate=@p17,ShopStyle=@p18,ShopTemplate=@p19,ShopURL=@p20,IsTax=@p21,Tax=@p22,ShopGroupID=@p23,"
+                + "ShopCredit=@p24,Province=@p25,City=@p26,Area=@p27 where ShopID=@p6",
+                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopOperatorItem ?? "", ShopID, ShopAddress ?? "",
+                ShopStatus, RecommendShop, LastTimeLogin, ShopAdUrl ?? "", ShopOwnerName ?? "", ShopClick, ShopCloseDate, ShopHelp ?? "", ShopIdentify,
+                ShopRegDate, ShopStyle ?? "", ShopTemplate ?? "", ShopURL ?? "", IsTax, (decimal)Tax, ShopGroupID, ShopCredit, Province ?? "", City ?? "",
+                Area ?? "") > 0;
+        }
+
+        // The open shops matching the search, with the owner's IM names (OICQ, Taobaowangwang).
+        private string Search(string ShopName, string SalerName, string Place, string ClassID, out object[] values)
+        {
+            values = new object[] { ShopName ?? "", SalerName ?? "", Place == "请选择" ? "" : Place ?? "", StaticFun.ToInt32(ClassID) };
+            return " from HLShop_Shop s left join HL_UserInfo i on i.UserID=s.ShopOwnerID where s.ShopStatus=1"
+                + (string.IsNullOrEmpty(ShopName) ? "" : " and s.ShopName like '%'+@p0+'%'")
+                + (string.IsNullOrEmpty(SalerName) ? "" : " and s.ShopOwnerName like '%'+@p1+'%'")
+                + ((string)values[2] == "" ? "" : " and (s.Province+s.City+s.Area like '%'+@p2+'%')")
+                + ((int)values[3] > 0 ? " and s.ShopCategoryID=@p3" : "");
+        }
+
+        /// <summary>A page (from 1) of the open shops by name, owner, place ("请选择": any) and class ("": any), newest first.</summary>
+        public DataTable GetHLShopBySearch(int PageIndex, int PageSize, string ShopName, string SalerName, string Place, string ClassID)
+        {
+            object[] values;
+            string from = Search(ShopName, SalerName, Place, ClassID, out values);
+            int size = Math.Max(1, PageSize), page = Math.Max(1, PageIndex);
+            return Table("select * from (select ROW_NUMBER() OVER (order by s.ShopID desc) as row,s.*,i.OICQ,i.Taobaowangwang" + from + ") as t where row between "
+                + ((page - 1) * size + 1) + " and " + (page * size) + " order by row", values);
+        }
+
+        /// <summary>Every shop the same search finds (the pager counts the rows).</summary>
+        public DataTable GetHLShopCount(string ShopName, string SalerName, string Place, string ClassID)
+        {
+            object[] values;
+            return Table("select s.ShopID" + Search(ShopName, SalerName, Place, ClassID, out values), values);
+        }
+
+        /// <summary>
+        /// The open shops for the shop lists, from the first of page PageIndex (from 1, PageSize a
+        /// page) to the last: a list label shows the first PageSize of them, the shop list pages
+        /// them itself. ClassID 0 any class; Place a part
+        /// of the province, city or address; Product a product name the shop sells; CommonShop,
+        /// SeniorShop, BandShop "1" take the shops of group 1, of a higher group, of an owner
+        /// verified as a brand (none ticked: all); OtherType "recommend" the recommended shops.
+        /// SortType 1 newest, 2 most visited, 3 best credit, else by ShopID. The other values
+        /// (shop, owner, names, keyword) narrow by name when given. Besides the shop's columns:
+        /// SaleCrediet and SalerCrediet (the owner's credit), BandShopVerifiy, BandShop (2 for an
+        /// owner verified as a brand, else 1: the lists' badge), OICQ, Taobaowangwang and
+        /// ShopProductNum (the products it has on sale).
+        /// </summary>
+        public DataTable SearchShopPerPage(int PageSize, int PageIndex, int ShopID, string ShopName, string OwnerName, int ClassID, string Keyword,
+            string Product, string Place, string Unused, int SortType, string CommonShop, string SeniorShop, string BandShop, string OtherType)
+        {
+            string where = " where s.ShopStatus=1";
+            if (ShopID > 0) where += " and s.ShopID=@p0";
+            if (!string.IsNullOrEmpty(ShopName)) where += " and s.ShopName like '%'+@p1+'%'";
+            if (!string.IsNullOrEmpty(OwnerName)) where += " and s.ShopOwnerName like '%'+@p2+'%'";
+            if (ClassID > 0) where += " and s.ShopCategoryID=@p3";
+            if (!string.IsNullOrEmpty(Keyword)) where += " and (s.ShopName like '%'+@p4+'%' or s.ShopOperatorItem like '%'+@p4+'%')";
+            if (!string.IsNullOrEmpty(Product)) where += " and s.ShopID in (select ShopID from HLShop_Product where ProductName like '%'+@p5+'%')";
+            if (!string.IsNullOrEmpty(Place)) where += " and (s.Province+s.City+s.ShopAddress like '%'+@p6+'%')";
+            string kinds = "";
+            if (CommonShop == "1") kinds += " or s.ShopGroupID<=1";
+            if (SeniorShop == "1") kinds += " or s.ShopGroupID>1";
+            if (BandShop == "1") kinds += " or u.BandShopVerifiy=1";
+            if (kinds != "") where += " and (" + kinds.Substring(4) + ")";
+            if (OtherType == "recommend") where += " and s.RecommendShop=1";
+            string order = SortType == 1 ? "s.ShopRegDate desc" : SortType == 2 ? "s.ShopClick desc" : SortType == 3 ? "s.ShopCredit desc" : "s.ShopID desc";
+            int size = Math.Max(1, PageSize), page = Math.Max(1, PageIndex);
+            return Table("select * from (select ROW_NUMBER() OVER (order by " + order + ",s.ShopID desc) as row,s.*,u.SaleCrediet,u.SaleCrediet as SalerCrediet,"
+                + "u.BandShopVerifiy,case when u.BandShopVerifiy=1 then 2 else 1 end as BandShop,i.OICQ,i.Taobaowangwang,"
+                + "(select count(*) from HLShop_Product p where p.ShopID=s.ShopID and p.EnableSale=1 and p.IsApprove=1) as ShopProductNum"
+                + " from HLShop_Shop s left join HL_User u on u.UserID=s.ShopOwnerID left join HL_UserInfo i on i.UserID=s.ShopOwnerID" + where
+                + ") as t where row>" + (page - 1) * size + " order by row",
+                ShopID, ShopName ?? "", OwnerName ?? "", ClassID, Keyword ?? "", Product ?? "", Place ?? "");
         }
     }
 }

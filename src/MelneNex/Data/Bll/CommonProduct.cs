@@ -3,10 +3,10 @@ using MelneNex.Common;
 
 namespace MelneNex.Data.Bll
 {
-    /// <summary>The product boxes' queries (the hot and new goods lists): each call opens and closes a connection of its own.</summary>
+    /// <summary>The product boxes' own queries (the SQL is the caller's).</summary>
     public static class CommonProduct
     {
-        /// <summary>The rows of the box's own query.</summary>
+        /// <summary>The rows the query gives.</summary>
         public static DataTable GetSqlString(string sql)
         {
             using (Conn conn = new Conn()) return conn.GetDataTable(sql);

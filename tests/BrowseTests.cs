@@ -63,13 +63,16 @@ public static class Browse
 
 public class SharedControlTests
 {
+    /// <summary>A page with a pager set to that page of the rows, ten a page; a click shows the page asked for and moves there.</summary>
+    static Browse.HostPage PagerHost(int index, int total) => new(Browse.Register("ListPager", "~/ListPager.ascx"),
+        "<uc:ListPager ID=\"Pager\" runat=\"server\" OnPagingItemClick=\"Paged\" /><asp:Label ID=\"Msg\" runat=\"server\" />",
+        $"protected void Page_Load(object s, EventArgs e) {{ if (!IsPostBack) Pager.SetData({index}, 10, {total}); }}\n"
+        + $"protected void Paged(object s, EventArgs e) {{ Msg.Text = \"page=\" + Pager.PageIndex; Pager.SetData(Pager.PageIndex, {total}); }}");
+
     [Fact]
     public async Task ListPagerShowsAWindowOfPagesAndReportsTheOneClicked()
     {
-        using var host = new Browse.HostPage(Browse.Register("ListPager", "~/ListPager.ascx"),
-            "<uc:ListPager ID=\"Pager\" runat=\"server\" OnPagingItemClick=\"Paged\" /><asp:Label ID=\"Msg\" runat=\"server\" />",
-            "protected void Page_Load(object s, EventArgs e) { if (!IsPostBack) Pager.SetData(7, 10, 95); }\n"
-            + "protected void Paged(object s, EventArgs e) { Msg.Text = \"page=\" + Pager.PageIndex; Pager.SetData(Pager.PageIndex, 95); }");
+        using var host = PagerHost(7, 95);
         var site = new Site();
         var page = await site.GetAsync(host.Path);
         // 95 rows of 10 are 10 pages; index 7 lies in the second window of six: pages 7 to 10, the 8th marked
@@ -85,10 +88,7 @@ public class SharedControlTests
     [Fact]
     public async Task ListPagerStopsAtTheFirstPage()
     {
-        using var host = new Browse.HostPage(Browse.Register("ListPager", "~/ListPager.ascx"),
-            "<uc:ListPager ID=\"Pager\" runat=\"server\" OnPagingItemClick=\"Paged\" /><asp:Label ID=\"Msg\" runat=\"server\" />",
-            "protected void Page_Load(object s, EventArgs e) { if (!IsPostBack) Pager.SetData(0, 10, 25); }\n"
-            + "protected void Paged(object s, EventArgs e) { Msg.Text = \"page=\" + Pager.PageIndex; }");
+        using var host = PagerHost(0, 25);
         var site = new Site();
         var page = await site.GetAsync(host.Path);
         Assert.Equal(3, Regex.Matches(page.Html, @"lbLink_\d+""").Count);

@@ -11,7 +11,8 @@ namespace MelneNex.Web
     /// <summary>
     /// The members' shops (HLShop_Shop): ShopOwnerID is the member, ShopStatus 1 open, 0 shut by
     /// the owner, -1 closed by the mall; ShopGroupID the shop's group (HL_ShopGroup, whose Power
-    /// lists what its shops may do).
+    /// lists what its shops may do, e.g. "changeskin"); ShopIdentify 1 the shop waits for the
+    /// mall's check; ShopStyle its skin; ShopCategoryID its root class (HLShop_Class).
     /// </summary>
     public class Shop_Shop : BllBase
     {
@@ -47,10 +48,10 @@ namespace MelneNex.Web
             return Count("select count(*) from HLShop_Shop s join HL_ShopGroup g on g.ID=s.ShopGroupID where s.ShopID=@p0 and g.IsUseSecUrl=1", ShopID) > 0;
         }
 
-        /// <summary>Sets the shop's skin (CSSID).</summary>
-        public bool UpdateShopTem(string CSSID, int ShopID)
+        /// <summary>Sets the shop's skin: ShopStyle, the name of a "Shop" skin's style sheet (HL_Skin.SkinPath without folder and extension).</summary>
+        public bool UpdateShopTem(string ShopStyle, int ShopID)
         {
-            return Execute("update HLShop_Shop set CSSID=@p0 where ShopID=@p1", StaticFun.ToInt32(CSSID), ShopID) > 0;
+            return Execute("update HLShop_Shop set ShopStyle=@p0 where ShopID=@p1", ShopStyle ?? "", ShopID) > 0;
         }
 
         /// <summary>A link to the style sheet at that path, for the page's head.</summary>
@@ -62,40 +63,50 @@ namespace MelneNex.Web
             link.Attributes["type"] = "text/css";
             return link;
         }
+
         /// <summary>
-        /// Opens the member's shop (waiting, ShopStatus 0, when it needs checking; its group's
-        /// closing date, the days in CloseDate.xml's node s&lt;group&gt;, when there is one) and
-        /// files it as his shop; the new shop's row comes back.
+        /// Opens the member's shop in the shop group ShopGroupID, closing on the group's date in the
+        /// file closeDateFile (App_Data/CloseDate.xml, node s&lt;group&gt;; ten years on when it has
+        /// none); NeedCheck 1 leaves it waiting for the mall's check (ShopIdentify 1). The member's
+        /// ShopID becomes the new shop's. Returns the new shop's row.
         /// </summary>
         public DataTable AddNewShop(int UserID, string ShopName, string ShopImageUrl, string ShopIntro, string ShopAdUrl, int ShopCategoryID, string ShopMQ,
-            int NeedCheck, string ShopOperatorItem, string UserName, string ShopAddress, int ShopGroupID, string closeDateFile, string Province, string City,
-            string Area)
+            int NeedCheck, string ShopOperatorItem, string ShopOwnerName, string ShopAddress, int ShopGroupID, string closeDateFile,
+            string Province, string City, string Area)
         {
-            int days = 0;
+            DateTime close = DateTime.Now.AddYears(10);
             if (File.Exists(closeDateFile))
             {
-                XmlDocument doc = new XmlDocument();
-                doc.Load(closeDateFile);
-                XmlNode node = doc.DocumentElement.SelectSingleNode("s" + ShopGroupID);
-                if (node != null) days = StaticFun.ToInt32(node.InnerText);
+                XmlDocument xml = new XmlDocument();
+                xml.XmlResolver = null;
+                xml.Load(closeDateFile);
+                XmlNode node = xml.SelectSingleNode("/Items/s" + ShopGroupID);
+                DateTime date;
+                if (node != null && DateTime.TryParse(node.InnerText, out date)) close = date;
             }
-            int id = StaticFun.ToInt32(Scalar("insert into HLShop_Shop(ShopOwnerID,ShopName,ShopImageUrl,ShopIntro,ShopAdUrl,ShopCategoryID,ShopMQ,ShopStatus,"
-                + "ShopOperatorItem,ShopOwnerName,ShopAddress,ShopGroupID,ShopCloseDate,Province,City,Area) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,"
-                + "@p11," + (days > 0 ? "dateadd(day," + days + ",getdate())" : "null") + ",@p12,@p13,@p14);select @@IDENTITY",
-                UserID, ShopName ?? "", ShopImageUrl ?? "", ShopIntro ?? "", ShopAdUrl ?? "", ShopCategoryID, ShopMQ ?? "", NeedCheck == 1 ? 0 : 1,
-                ShopOperatorItem ?? "", UserName ?? "", ShopAddress ?? "", ShopGroupID, Province ?? "", City ?? "", Area ?? ""));
-            Execute("update HL_User set ShopID=@p0 where UserID=@p1", id, UserID);
-            return GetShopByShopID(id);
+            int shopID = Count("insert into HLShop_Shop(ShopOwnerID,ShopName,ShopImageUrl,ShopIntro,ShopAdUrl,ShopCategoryID,ShopMQ,ShopIdentify,ShopOperatorItem,"
+                + "ShopOwnerName,ShopAddress,ShopGroupID,ShopCloseDate,Province,City,Area,ShopStatus,ShopRegDate,LastTimeLogin)"
+                + " values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,1,getdate(),getdate()); select @@IDENTITY",
+                UserID, ShopName ?? "", ShopImageUrl ?? "", ShopIntro ?? "", ShopAdUrl ?? "", ShopCategoryID, ShopMQ ?? "", NeedCheck, ShopOperatorItem ?? "",
+                ShopOwnerName ?? "", ShopAddress ?? "", ShopGroupID, close, Province ?? "", City ?? "", Area ?? "");
+            Execute("update HL_User set ShopID=@p0 where UserID=@p1", shopID, UserID);
+            Execute("update HL_UserInfo set ShopID=@p0 where UserID=@p1", shopID, UserID);
+            return GetShopByShopID(shopID);
         }
 
-        /// <summary>The owner saves his shop's settings (ShopStatus 1 open, 0 shut; ShopIdentify kept as given); true when saved.</summary>
-        public bool UpdateBaseShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopSmallImageUrl,
-            string ShopOperatorItem, int ShopID, string ShopAdUrl, int ShopStatus, int ShopIdentify, string SecUrl)
+        /// <summary>
+        /// The owner's edit of his shop: the logo (ShopImageUrl), banner (ShopAdUrl) or small picture
+        /// (ShopSmallImageUrl) given as "" keeps the old one; ShopIdentify 1 leaves the shop waiting for
+        /// the mall's check.
+        /// </summary>
+        public bool UpdateBaseShop(string ShopName, string ShopAnnouncement, string ShopIntro, int ShopCategoryID, string ShopImageUrl, string ShopAdUrl,
+            string ShopOperatorItem, int ShopID, string ShopSmallImageUrl, int ShopStatus, int ShopIdentify, string SecUrl)
         {
-            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,ShopImageUrl=@p4,ShopSmallImageUrl=@p5,"
-                + "ShopOperatorItem=@p6,ShopAdUrl=case when @p8='' then ShopAdUrl else @p8 end,ShopStatus=@p9,ShopIdentify=@p10,SecUrl=@p11 where ShopID=@p7",
-                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopSmallImageUrl ?? "", ShopOperatorItem ?? "",
-                ShopID, ShopAdUrl ?? "", ShopStatus, ShopIdentify, SecUrl ?? "") > 0;
+            return Execute("update HLShop_Shop set ShopName=@p0,ShopAnnouncement=@p1,ShopIntro=@p2,ShopCategoryID=@p3,"
+                + "ShopImageUrl=case when @p4='' then ShopImageUrl else @p4 end,ShopAdUrl=case when @p5='' then ShopAdUrl else @p5 end,"
+                + "ShopOperatorItem=@p6,ShopSmallImageUrl=case when @p8='' then ShopSmallImageUrl else @p8 end,ShopStatus=@p9,ShopIdentify=@p10,SecUrl=@p11 where ShopID=@p7",
+                ShopName ?? "", ShopAnnouncement ?? "", ShopIntro ?? "", ShopCategoryID, ShopImageUrl ?? "", ShopAdUrl ?? "", ShopOperatorItem ?? "",
+                ShopID, ShopSmallImageUrl ?? "", ShopStatus, ShopIdentify, SecUrl ?? "") > 0;
         }
 
         /// <summary>An administrator saves everything about the shop; true when saved.</summary>

@@ -92,9 +92,9 @@ namespace MelneNex.Web.Shop
 
         private void InsertItem(DataRow product, int quantity, decimal price)
         {
-            Execute("insert into HLShop_OrderItem(OrderFormID,OrderFormNum,ProductID,ProductName,SalerID,UserID,Quantity,PUnit,StandPrice,TruePrice,SubTotal,Color) "
-                + "values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11)", OrderFormID, OrderFormNum, StaticFun.ToInt32(product["ProductID"]),
-                StaticFun.IsNull(product["ProductName"]), SalerID, UserID, quantity, StaticFun.IsNull(product["PUnit"]), StaticFun.ToDecimal2(product["StandPrice"]),
+            Execute("insert into HLShop_OrderItem(OrderFormID,OrderFormNum,ProductID,ProductName,SalerID,Quantity,PUnit,StandPrice,TruePrice,SubTotal,Color) "
+                + "values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10)", OrderFormID, OrderFormNum, StaticFun.ToInt32(product["ProductID"]),
+                StaticFun.IsNull(product["ProductName"]), SalerID, quantity, StaticFun.IsNull(product["PUnit"]), StaticFun.ToDecimal2(product["StandPrice"]),
                 price, price * quantity, GuiGe ?? "");
         }
 

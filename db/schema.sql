@@ -1789,8 +1789,7 @@ CREATE TABLE HLShop_HotKey (
 );
 
 -- ---------------------------------------------------------------------------------------------
--- Visitors' messages to the mall (/Message.aspx, read on /SeltaRa/Mall_Message.aspx) and the
--- shops' friend links (a shop links to the shop of member FriendUserId, ByShopID)
+-- Visitors' messages to the mall (/Message.aspx, read on /SeltaRa/Mall_Message.aspx)
 -- ---------------------------------------------------------------------------------------------
 CREATE TABLE HLMall_Message (
     MessageID serial primary key,
@@ -1807,12 +1806,3 @@ CREATE TABLE HLMall_Message (
     CreateTime timestamp not null default getdate(),
     Content varchar(500) default ''
 );
-
-CREATE TABLE HLShop_FriendLink (
-    ID serial primary key,
-    ShopID int not null default 0,
-    ByShopID int not null default 0,
-    FriendUserId int not null default 0,
-    CreateTime timestamp not null default getdate()
-);
-CREATE INDEX IX_HLShop_FriendLink_Shop ON HLShop_FriendLink (ShopID);

@@ -41,11 +41,9 @@ public partial class User_Alipay_alipayto : MelneNex.Web.Shop.Member.Member
         string seller_email = DTOrder.Rows[0]["PayAccount"].ToString();
         string _input_charset = alipayconfig.Input_charset;
 
-        // Built here but not passed to Alipay; the fixed return and notify addresses below are
-        // used instead.
         string return_url2 = Payconfig["SiteUrl"].ToString().Contains("http://") ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();
-        string notify_url = "http://www.paysite.example/PayReturn/User/Alipay/notify_url.aspx";
-        string return_url = "http://www.paysite.example/PayReturn/User/Alipay/return_url.aspx";
+        string notify_url = return_url2 + "PayReturn/User/Alipay/notify_url.aspx";
+        string return_url = return_url2 + "PayReturn/User/Alipay/return_url.aspx";
         string show_url = alipayconfig.Show_url;
         string sign_type = alipayconfig.Sign_type;
         string antiphishing = alipayconfig.Antiphishing;

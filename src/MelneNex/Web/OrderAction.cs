@@ -57,13 +57,16 @@ namespace MelneNex.Web
             return true;
         }
 
-        /// <summary>The gateway says the order (by number) is paid ("Pay"): the rest of MoneyTotal is received.</summary>
+        /// <summary>
+        /// The gateway says the order (by number) is paid: the rest of MoneyTotal is received, as paid
+        /// ("Pay") or held by the mall for the seller until the buyer signs for the goods ("NotPaySaler").
+        /// </summary>
         public bool PayReturn(string OrderFormNum, string status)
         {
             DataRow order = Order("OrderFormNum", OrderFormNum ?? "");
-            if (order == null || status != "Pay") return false;
+            if (order == null || (status != "Pay" && status != "NotPaySaler")) return false;
             decimal rest = StaticFun.ToDecimal2(order["MoneyTotal"]) - StaticFun.ToDecimal2(order["MoneyReceipt"]);
-            if (rest > 0) Receive(order, rest, 0, "AliPay", "pay", "在线支付");
+            if (rest > 0) Receive(order, rest, 0, "AliPay", status == "Pay" ? "pay" : "NotPaySaler", "在线支付");
             return true;
         }
 

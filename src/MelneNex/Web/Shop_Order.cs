@@ -45,18 +45,23 @@ namespace MelneNex.Web
             return GetOrderByOrderID(OrderFormID);
         }
 
-        /// <summary>The order with its items (one row an item: ProductID, ProductName, Quantity, TruePrice).</summary>
+        /// <summary>
+        /// The order with its items (one row an item: ProductID, ProductName, Quantity, TruePrice) and
+        /// the seller's Alipay account (BussinessCount, PayAccount, BussinesMD5Key).
+        /// </summary>
         public DataTable GetAllByOrderFormNum(string OrderFormNum)
         {
-            return Table("select o.*,i.ItemID,i.ProductName,i.Quantity,i.TruePrice,i.SubTotal from HLShop_Order o join HLShop_OrderItem i on i.OrderFormID=o.OrderFormID"
-                + " where o.OrderFormNum=@p0 order by i.ItemID", OrderFormNum ?? "");
+            return Table("select o.*,i.ID as ItemID,i.ProductName,i.Quantity,i.TruePrice,i.SubTotal,t.BussinessCount,t.PayAccount,t.BussinesMD5Key"
+                + " from HLShop_Order o join HLShop_OrderItem i on i.OrderFormID=o.OrderFormID"
+                + " left join HLShop_PayType t on t.TypeID=(select min(TypeID) from HLShop_PayType where UserID=o.SalerID and OnlinePay='Alipay' and IsDisabled=0)"
+                + " where o.OrderFormNum=@p0 order by i.ID", OrderFormNum ?? "");
         }
 
         /// <summary>The order with its first item and the seller's Tenpay account (BussinessCount, PayAccount, BussinesMD5Key).</summary>
         public DataTable GetTenPayByOrderFormNum(string OrderFormNum)
         {
             return Table("select o.*,i.ProductName,i.Quantity,t.BussinessCount,t.PayAccount,t.BussinesMD5Key from HLShop_Order o"
-                + " left join HLShop_OrderItem i on i.ItemID=(select min(ItemID) from HLShop_OrderItem where OrderFormID=o.OrderFormID)"
+                + " left join HLShop_OrderItem i on i.ID=(select min(ID) from HLShop_OrderItem where OrderFormID=o.OrderFormID)"
                 + " left join HLShop_PayType t on t.TypeID=(select min(TypeID) from HLShop_PayType where UserID=o.SalerID and OnlinePay='Tenpay' and IsDisabled=0)"
                 + " where o.OrderFormNum=@p0", OrderFormNum ?? "");
         }

@@ -51,9 +51,9 @@ namespace MelneNex.Web.Admin
             //字符编码格式 目前支持 gb2312 或 utf-8
             string input_charset = aconfig.Input_charset;
             //服务器异步通知页面
-            string notify_url = "http://www.shop.example/PayReturn/Admin/Alipay/notify_url.aspx";
+            string notify_url = Payconfig["SiteUrl"] + "PayReturn/Admin/Alipay/notify_url.aspx";
             //付款完成后跳转的页面
-            string return_url = "http://www.shop.example/PayReturn/Admin/Alipay/return_url.aspx";
+            string return_url = Payconfig["SiteUrl"] + "PayReturn/Admin/Alipay/return_url.aspx";
             //商品展示地址
             string show_url = aconfig.Show_url;
             

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="MelneNex.Web.Admin.Admin_Alipay_alipayto" %>

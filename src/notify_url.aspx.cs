@@ -12,7 +12,7 @@ using MelneNex.Web;
 using MelneNex.OnLinePay;
 using MelneNex.Common;
 
-public partial class User_Alipay_notify_url : MelneNex.Web.Shop.Member.Member
+public partial class User_Alipay_notify_url : MelneNex.Web.MelneNex_Root
 {
     /// <summary>
     /// Server-to-server payment notification from Alipay; the plain success or fail text written

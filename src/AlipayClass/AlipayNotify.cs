@@ -10,13 +10,13 @@ namespace AlipayClass
     /// </summary>
     public class AlipayNotify
     {
+        /// <param name="sign_type">MD5, in UTF-8 (AlipayConfig), as the requests are signed (MelneNex.Alipay.Service.Sign).</param>
         /// <param name="transport">How the real service is reached ("https" or "http"); either way the gateway's notify_verify answers.</param>
         public AlipayNotify(SortedDictionary<string, string> inputPara, string notify_id, string partner, string key, string input_charset,
             string sign_type, string transport)
         {
-            SortedDictionary<string, string> para = AlipayFunction.Para_filter(inputPara);
-            PreSignStr = AlipayFunction.Create_linkstring(para);
-            Mysign = AlipayFunction.Sign(PreSignStr, key, input_charset);
+            PreSignStr = AlipayFunction.Create_linkstring(inputPara);
+            Mysign = MelneNex.Alipay.Service.Sign(inputPara, key);
             ResponseTxt = AlipayFunction.Get("notify_verify", partner, "notify_id", notify_id);
         }
 

@@ -139,7 +139,6 @@ public partial class Member_TORTAZO_PayVipCards : Member
             DataTable dt = OnlinePaySeting.GetPaySetingByID(PayTypeID);
             if (dt.Rows.Count <= 0) this.WriteErrMsg("", Language.Get("Common/NotData"), "");
             string SysStr = dt.Rows[0]["SysStr"].ToString();
-            PaynNum = DateTime.Now.ToString("yyyyMMddhhmmss") + Text.MakePassword(2);    //订单编号
             string subject = "购买VIP卡";	      //订单名称
             string body = this.ltr_notice.Text;                                     //订单描述
             string extra_common_param = this.h_extra_common_param.Value;     //额外参数

@@ -332,6 +332,29 @@ public class CardTests
         Assert.Equal($"/Member/TORTAZO_PayVipCards.aspx?count=2&FaceValue=100.00&CardStoreID={store}", buy.Url.PathAndQuery);
     }
 
+    // ---- paying for VIP cards (/Member/TORTAZO_PayVipCards.aspx) ----
+
+    const string PayVip = "/Member/TORTAZO_PayVipCards.aspx?count=2&FaceValue=100.00&CardStoreID=1";
+
+    [Fact]
+    public async Task MemberPaysForVipCardsThroughAlipaysSignedForm()
+    {
+        var (member, me, _) = SignedIn.Member();
+        var page = await member.GetAsync(PayVip);
+        Assert.Contains("您要购买：2张面值为100.00的银卡", page.Html);
+        Assert.Contains("value=\"200.00\"", page.Html);
+
+        var form = await member.PostBackAsync(page.Html, new() { ["PayType"] = "1" }, "Button1");
+
+        var f = OnlinePaymentTests.Inputs(form.Html);
+        Assert.Equal(Db.Scalar("select PayNum from HL_PayOnline where UserID=@u and eBankID=1 and PayMoney=200 and PayStatus=0", ("u", me)), f["out_trade_no"]);
+        Assert.Equal("200.00", f["total_fee"]);
+        Assert.Equal("购买VIP卡", f["subject"]);
+        Assert.Equal("1-2_100.00", f["extra_common_param"]);
+        Assert.Equal(OnlinePaymentTests.AliSign(f, Db.Scalar("select AlipayKey from HL_Config").ToString()), f["sign"]);
+        Assert.Equal(0, Convert.ToInt32(Db.Scalar("select count(*) from TORTAZO_UserVipCard where PurchaseUserID=@u", ("u", me))));
+    }
+
     // ---- the card web service ----
 
     static async Task<(int status, string body)> Service(Site site, string query)

@@ -33,7 +33,7 @@ public class OnlinePaymentTests
         p.Where(kv => !leaveOut.Contains(kv.Key) && kv.Value != "").OrderBy(kv => kv.Key, StringComparer.Ordinal).Select(kv => kv.Key + "=" + kv.Value));
 
     /// <summary>Alipay's signature: lower-case MD5 of the sorted non-empty parameters (sign and sign_type left out) and the key.</summary>
-    static string AliSign(IEnumerable<KeyValuePair<string, string>> p, string key) => SignedIn.Md5(Line(p, "sign", "sign_type") + key);
+    internal static string AliSign(IEnumerable<KeyValuePair<string, string>> p, string key) => SignedIn.Md5(Line(p, "sign", "sign_type") + key);
 
     /// <summary>Tenpay's signature: upper-case MD5 of the sorted non-empty parameters (sign left out), "&amp;key=" and the key.</summary>
     static string TenSign(IEnumerable<KeyValuePair<string, string>> p, string key) => SignedIn.Md5(Line(p, "sign") + "&key=" + key).ToUpperInvariant();
@@ -68,7 +68,7 @@ public class OnlinePaymentTests
         foreach (var (id, text) in labels) Assert.Contains($"<span id=\"{id}\">{text}</span>", page.Html);
     }
 
-    static Dictionary<string, string> Inputs(string html) => Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" value=\"([^\"]*)\"")
+    internal static Dictionary<string, string> Inputs(string html) => Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" value=\"([^\"]*)\"")
         .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
 
     [Fact]

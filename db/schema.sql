@@ -596,7 +596,6 @@ CREATE TABLE HLShop_Order (
     InvoiceContent text,
     InvoiceRate numeric(18,2) not null default 0,
     CouponItemID int not null default 0,
-    BussinessCount int not null default 0,
     BuyerReview smallint not null default 0,
     SalerReview smallint not null default 0,
     TeamBuyLeavel int not null default 0,

@@ -589,7 +589,6 @@ CREATE TABLE HLShop_Order (
     Invoice_TotalPrice numeric(18,2) not null default 0,
     PresentExpTotal int not null default 0,
     SelectedPayType varchar(50) default '0',
-    PayAccount varchar(100) default '',
     DeliverTypeName varchar(100) default '',
     NeedInvoice smallint not null default 0,
     Invoiced smallint not null default 0,

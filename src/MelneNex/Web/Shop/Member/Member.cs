@@ -36,12 +36,6 @@ namespace MelneNex.Web.Shop.Member
             return OwnerPower(userID, "stockmanage");
         }
 
-        /// <summary>The kind of goods an order list shows (query "showProType"; "5" points goods), "" for all.</summary>
-        public string ShowProType
-        {
-            get { return Fetch.Get("showProType"); }
-        }
-
         /// <summary>
         /// Books a confirmed order in the seller's stock (JXC): a sales stock-out document ("outSell")
         /// with one line a product, what the buyer owes and has paid; with goods sent (deliverStatus

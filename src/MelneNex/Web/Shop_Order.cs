@@ -61,8 +61,11 @@ namespace MelneNex.Web
                 + " where o.OrderFormNum=@p0", OrderFormNum ?? "");
         }
 
-        /// <summary>Sets the order's Status, DeliverStatus and PayStatus; "" leaves one as it is.</summary>
-        public bool updateStatus(string OrderFormNum, string Status, string DeliverStatus, string PayStatus)
+        /// <summary>
+        /// Sets the order's PayStatus (-1: the seller refunded it), DeliverStatus (1 sent) and Status
+        /// (1 confirmed); "" leaves one as it is.
+        /// </summary>
+        public bool updateStatus(string OrderFormNum, string PayStatus, string DeliverStatus, string Status)
         {
             string set = "UpdateTime=getdate()";
             if (Status != "") set += ",Status=" + StaticFun.ToInt32(Status);
@@ -79,12 +82,12 @@ namespace MelneNex.Web
             return Execute("delete from HLShop_Order where OrderFormID=@p0", id) > 0;
         }
 
-        /// <summary>A page of the buyer's orders: where is "" or conditions starting with "and" on HLShop_Order; TelPhone, when given, a part of the order's phone or mobile.</summary>
+        /// <summary>The buyer's orders (HLShop_Order as a): where is "" or conditions on them; TelPhone, when given, a part of the order's phone or mobile.</summary>
         public DataTable GetBuyOrder(string TelPhone, string where, int UserID, params IDbDataParameter[] ps)
         {
-            return TableWith("select * from HLShop_Order where UserID=@p0"
-                + (string.IsNullOrEmpty(TelPhone) ? "" : " and (Phone like '%'+@p1+'%' or Mobile like '%'+@p1+'%')")
-                + " " + where + " order by OrderFormID desc", ps, UserID, TelPhone ?? "");
+            return TableWith("select a.* from HLShop_Order a where a.UserID=@p0"
+                + (string.IsNullOrEmpty(TelPhone) ? "" : " and (a.Phone like '%'+@p1+'%' or a.Mobile like '%'+@p1+'%')")
+                + (string.IsNullOrEmpty(where) || where.Trim() == "" ? "" : " and (" + where + ")") + " order by a.OrderFormID desc", ps, UserID, TelPhone ?? "");
         }
 
         #region 拍卖

@@ -219,16 +219,16 @@ namespace MelneNex.Web
 
         #region 拼单（组合商品的配件）
 
-        /// <summary>The product is a part of another product's bundle (HLShop_PartProduct).</summary>
+        /// <summary>The product is a part of another product's bundle (HL_GroupShopProduct).</summary>
         public bool IfJustPart(int ProductID)
         {
-            return Count("select count(*) from HLShop_PartProduct where SecondaryProductID=@p0", ProductID) > 0;
+            return Count("select count(*) from HL_GroupShopProduct where SecondaryProductID=@p0", ProductID) > 0;
         }
 
         /// <summary>The product's part rows (yikouPrice: the bundle price of one, SecondaryCount: how many); null when it is none.</summary>
         public DataTable GetPartProduct(int ProductID)
         {
-            DataTable dt = Table("select * from HLShop_PartProduct where SecondaryProductID=@p0 order by PartID", ProductID);
+            DataTable dt = Table("select * from HL_GroupShopProduct where SecondaryProductID=@p0 order by PartID", ProductID);
             return dt.Rows.Count > 0 ? dt : null;
         }
 
@@ -292,6 +292,13 @@ namespace MelneNex.Web
         }
 
         #endregion
+
+        /// <summary>Opens the URL in a window of that target (with the window.open features) from the page's answer.</summary>
+        public void Redirect(string url, string target, string features)
+        {
+            System.Web.HttpContext.Current.Response.Write("<script type=\"text/javascript\">window.open('" + (url ?? "").Replace("'", "\\'") + "','"
+                + target + "','" + features + "');</script>");
+        }
 
         #region 发布和修改商品
 
@@ -399,7 +406,7 @@ namespace MelneNex.Web
         public DataTable GetListSalerProduct(int SalerID)
         {
             return Table("select ProductID," + PartColumns + " from HLShop_Product where SalerID=@p0 and IsDeleted=0 and EnableSale=1 and Stocks>0"
-                + " and ProductID not in (select SecondaryProductID from HLShop_PartProduct) order by ProductID desc", SalerID);
+                + " and ProductID not in (select SecondaryProductID from HL_GroupShopProduct) order by ProductID desc", SalerID);
         }
 
         /// <summary>The same list for the edit page.</summary>
@@ -411,7 +418,7 @@ namespace MelneNex.Web
         /// <summary>The parts of the main product (SecondaryProName, PartKeys: "ProductID,StandPrice,PartPrice,PUnit,Stocks,bundle price,count").</summary>
         public DataTable GetEditPartProduct(int ProductID)
         {
-            return Table("select * from HLShop_PartProduct where MainProductID=@p0 order by PartID", ProductID);
+            return Table("select * from HL_GroupShopProduct where MainProductID=@p0 order by PartID", ProductID);
         }
 
         /// <summary>Adds a part to the main product's bundle at the bundle price (yikouPrice) and count.</summary>
@@ -422,7 +429,7 @@ namespace MelneNex.Web
             if (part.Rows.Count == 0) return false;
             string keys = SecondaryProductID + "," + StaticFun.ToDecimal2(part.Rows[0]["StandPrice"]) + "," + PartPrice + "," + PUnit + ","
                 + StaticFun.ToInt32(part.Rows[0]["Stocks"]) + "," + yikouPrice + "," + SecondaryCount;
-            return Execute("insert into HLShop_PartProduct(UserID,MainProductID,SecondaryProductID,MainProName,SecondaryProName,yikouPrice,SecondaryPrice,PartKeys,SecondaryCount) "
+            return Execute("insert into HL_GroupShopProduct(UserID,MainProductID,SecondaryProductID,MainProName,SecondaryProName,yikouPrice,SecondaryPrice,PartKeys,SecondaryCount) "
                 + "values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8)", UserID, MainProductID, SecondaryProductID, MainProName ?? "", SecondaryProName ?? "", yikouPrice,
                 PartPrice, keys, SecondaryCount) > 0;
         }
@@ -436,20 +443,20 @@ namespace MelneNex.Web
         /// <summary>The main product has parts.</summary>
         public bool ExistProduct(int MainProductID)
         {
-            return Count("select count(*) from HLShop_PartProduct where MainProductID=@p0", MainProductID) > 0;
+            return Count("select count(*) from HL_GroupShopProduct where MainProductID=@p0", MainProductID) > 0;
         }
 
         /// <summary>What the main product's parts cost in the bundle: one row, Money.</summary>
         public DataSet GetPartMoney(int MainProductID)
         {
-            return Use(c => c.GetDataSet("select isnull(sum(yikouPrice*SecondaryCount),0) as Money from HLShop_PartProduct where MainProductID=@p0",
+            return Use(c => c.GetDataSet("select isnull(sum(yikouPrice*SecondaryCount),0) as Money from HL_GroupShopProduct where MainProductID=@p0",
                 Parameters(c, new object[] { MainProductID })));
         }
 
         /// <summary>Takes the part out of the main product's bundle; the rows removed.</summary>
         public int DeletePartProduct(int SecondaryProductID, int MainProductID)
         {
-            return Execute("delete from HLShop_PartProduct where SecondaryProductID=@p0 and MainProductID=@p1", SecondaryProductID, MainProductID);
+            return Execute("delete from HL_GroupShopProduct where SecondaryProductID=@p0 and MainProductID=@p1", SecondaryProductID, MainProductID);
         }
 
         /// <summary>Sets the part's price in bundles (PartPrice; 0: in none); the rows changed.</summary>
@@ -503,5 +510,14 @@ namespace MelneNex.Web
         }
 
         #endregion
+
+        /// <summary>
+        /// The seller's recommended products (IsElite=1) not in the recycle bin, newest first;
+        /// proWhere is the page's own " and ..." condition on the product type.
+        /// </summary>
+        public DataTable GetEliteProductBySalerID(int SalerID, string proWhere)
+        {
+            return Table("select * from HLShop_Product where SalerID=@p0 and IsElite=1 and IsDeleted=0 " + proWhere + " order by ProductID desc", SalerID);
+        }
     }
 }

@@ -842,3 +842,53 @@ public class AdSearchTests
         finally { Db.Execute("update HLShop_Config set ShowShop='1'"); }
     }
 }
+
+public class BuyRequestListTests
+{
+    static int Request(int requester, string title, int cls, string place, string image = "") => Browse.Int(
+        "insert into HLShop_Request(RequesterID,RequestTitle,RequestCategoryID,RequestPlace,UploadImageUrl,RequestNumber,Unit,Price,ValidDate,EndDate)"
+        + " values(@u,@t,@c,@p,@i,5,'件',12.5,30,getdate()+interval '30 day') returning RequestID",
+        ("u", requester), ("t", title), ("c", cls), ("p", place), ("i", image));
+
+    [Fact]
+    public async Task VisitorBrowsesBuyRequestsByClassPlaceAndTitle()
+    {
+        string s = Browse.Stamp();
+        int root = Browse.RootClass("求" + s), child = Browse.ChildClass("购" + s, root);
+        var (_, buyer) = Browse.Shop("买家" + s, qq: "777888", ww: "wang" + s);
+        Request(buyer, "杭州求购" + s, child, "浙江省杭州市");
+        Request(buyer, "北京求购" + s, root, "北京市");
+        Request(buyer, "别类求购" + s, 0, "北京市");
+        var site = new Site();
+        var page = await site.GetAsync($"/Shop/Browse/browse_offer.aspx?ClassID={root}&ClassName={Uri.EscapeDataString("求" + s)}&RequestTitle={s}&ProductPlace=");
+        Assert.Contains("共2件求购商品", page.Html);
+        Assert.Contains("杭州求购" + s, page.Html);
+        Assert.Contains("北京求购" + s, page.Html);
+        Assert.DoesNotContain("别类求购" + s, page.Html);
+        Assert.Contains($"ClassID={root}&RequestTitle={s}&ProductPlace=\">求{s}</a>", page.Html);
+        Assert.Contains("src=\"http://wpa.qq.com/pa?p=1:777888:4\"", page.Html);
+        Assert.Contains($"uid=wang{s}&amp;s=2", page.Html);
+        Assert.Contains("src=\"Images/show_nopic.gif\"", page.Html);
+
+        var inZhejiang = await site.PostBackAsync(page.Html, new() { ["F_ProductPlace"] = "浙江省" }, "F_ProductPlace", "");
+        Assert.Contains("共1件求购商品", inZhejiang.Html);
+        Assert.DoesNotContain("北京求购" + s, inZhejiang.Html);
+
+        // the class tree narrows to the child class picked
+        var childOnly = await site.PostBackAsync(page.Html, null, "TreeView1", "sel|0_0");
+        Assert.Contains("共1件求购商品", childOnly.Html);
+        Assert.Contains("杭州求购" + s, childOnly.Html);
+        Assert.Contains($"ClassID={child}&", childOnly.Html);
+    }
+
+    [Fact]
+    public async Task EmptyQueryValuesListEveryRequest()
+    {
+        string s = Browse.Stamp();
+        var (_, buyer) = Browse.Shop("全买" + s);
+        Request(buyer, "全部求购" + s, 0, "上海市");
+        var page = await new Site().GetAsync("/Shop/Browse/browse_offer.aspx?ClassID=&ClassName=&RequestTitle=&ProductPlace=");
+        Assert.Contains("全部求购" + s, page.Html);
+        Assert.Contains("value=\"0\" name=\"TxtClassID\"", page.Html);
+    }
+}

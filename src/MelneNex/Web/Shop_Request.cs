@@ -75,5 +75,25 @@ namespace MelneNex.Web
             string order = System.Text.RegularExpressions.Regex.IsMatch(OrderBy ?? "", "^[A-Za-z_]+( desc| asc)?$") ? OrderBy : "RequestID desc";
             return Table("select *,DATEDIFF(s,getdate(),EndDate) as LeftTime from HLShop_Request" + where + " order by " + order, Title ?? "", Place ?? "");
         }
+
+        /// <summary>
+        /// The requests of GetGetRequestListBySQL with their requester's UserName and IM names (OICQ,
+        /// Taobaowangwang), as the buy-request list shows them.
+        /// </summary>
+        public DataTable GetRequestListWithContact(string OrderBy, string ClassID, string Place, string Status, string ValidOnly, string Title)
+        {
+            DataTable dt = GetGetRequestListBySQL(OrderBy, ClassID, Place, Status, ValidOnly, Title);
+            string[] columns = { "UserName", "OICQ", "Taobaowangwang" };
+            foreach (string column in columns) dt.Columns.Add(column, typeof(string));
+            if (dt.Rows.Count == 0) return dt;
+            System.Collections.Generic.List<string> ids = new System.Collections.Generic.List<string>();
+            foreach (DataRow row in dt.Rows) ids.Add(Convert.ToInt32(row["RequesterID"]).ToString());
+            DataTable users = Table("select u.UserID,u.UserName,i.OICQ,i.Taobaowangwang from HL_User u left join HL_UserInfo i on i.UserID=u.UserID"
+                + " where u.UserID in (" + string.Join(",", ids.ToArray()) + ")");
+            foreach (DataRow row in dt.Rows)
+                foreach (DataRow user in users.Select("UserID=" + Convert.ToInt32(row["RequesterID"])))
+                    foreach (string column in columns) row[column] = StaticFun.IsNull(user[column]);
+            return dt;
+        }
     }
 }

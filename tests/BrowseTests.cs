@@ -630,7 +630,7 @@ public class ShopDecorationPageTests
         var friend = Browse.Shop("友店" + s);
         Db.Execute("insert into HLShop_FriendLink(ShopID,ByShopID,FriendUserId) values(@s,@b,@u)", ("s", shop), ("b", friend.shop), ("u", friend.owner));
         int cheap = Browse.Product(shop, "便宜精品" + s, elite: 1), dear = Browse.Product(shop, "昂贵精品" + s, elite: 1);
-        Db.Execute("update HLShop_Product set StandPrice=500 where ProductID=@p", ("p", dear));
+        Db.Execute("update HLShop_Product set StandPrice=500, CurrentPrice=450 where ProductID=@p", ("p", dear));
         Db.Execute("update HLMall_StoreModule set ModuleName='人气排行',ShowType='topCollect',ShowProductNum=5 where ShopID=@s and ModuleID=1", ("s", shop));
         Db.Execute("update HLMall_StoreModule set Sortingway='Lowprice',ShowProductNum=6 where ShopID=@s and ModuleID=5", ("s", shop));
         Db.Execute("insert into HLShop_MyFavourite(F_Type,F_ProductID) values(0,@p),(0,@p)", ("p", dear));

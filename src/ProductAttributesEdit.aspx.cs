@@ -207,9 +207,8 @@ public partial class SeltaRa_Admin_ProductAttributesEdit : MelneNex.Web.Admin.Ad
                         HtmlInputCheckBox cb = (HtmlInputCheckBox)ri.FindControl("boxs");
                         if (cb.Checked)
                         {
-                         // Existing links are looked up under the old name from the query string,
-                         // while new links are added under the new name.
-                         DataTable dt= shp.GetType_SpecByTypeName(Request.QueryString["Type"].ToString(), Convert.ToInt32(cb.Value));
+                         // UpdateType has moved the links to the new name, so they are looked up under it.
+                         DataTable dt= shp.GetType_SpecByTypeName(TextBox_Type.Text.Trim(), Convert.ToInt32(cb.Value));
                          if (dt.Rows.Count == 0)
                          {
                              shp.GetAddtype_spec(TextBox_Type.Text.Trim(), Convert.ToInt32(cb.Value));

@@ -449,6 +449,98 @@ public class TradeSetupTests
         Assert.DoesNotContain("上一页", beyond.Html);
     }
 
+    // ---- product types and their attributes ----
+
+    const string Edit = "/SeltaRa/Admin_ProductAttributesEdit.aspx";
+
+    static int Attribute(string type, string name, string methods = "0", string value = "") => M.Int(
+        "insert into HLShop_ProductAttributes(Attributes_Type,Attributes_Name,Attributes_Value,Attributes_Methods) values(@t,@n,@v,@m) returning Attributes_ID",
+        ("t", type), ("n", name), ("v", value), ("m", methods));
+
+    static int Links(string type, int spec) => M.Int("select count(*) from HLShop_Type_Spec where Attributes_Type=@t and sp_id=@s", ("t", type), ("s", spec));
+
+    [Fact]
+    public async Task AdministratorAddsATypeWithASpecificationAndAttributesToIt()
+    {
+        string type = M.Name("类型");
+        var admin = SignedIn.Admin();
+        var page = await admin.PostBackAsync(Edit + "?Model=_AddType", new() { ["TextBox_Type"] = type, ["Repeater1$ctl00$boxs"] = "1" }, "Button_OK");
+        Assert.Equal("添加成功！", M.Message(page));
+        Assert.Equal(1, Links(type, 1));
+
+        // a value list typed for "手工录入" is dropped; "从列表中选择" opens the box and keeps it
+        page = await admin.PostBackAsync(Edit + "?Model=_Add&TypeName=" + Uri.EscapeDataString(type), new() { ["TextBox_Name"] = "产地", ["TextBox_Value"] = "x", ["RadioButtonList_Methods"] = "0", ["RadioButtonList_Select"] = "0" }, "Button_OK");
+        Assert.Equal("添加成功！", M.Message(page));
+        page = await admin.GetAsync(Edit + "?Model=_Add&TypeName=" + Uri.EscapeDataString(type));
+        page = await admin.PostBackAsync(page.Html, new() { ["RadioButtonList_Methods"] = "1" }, "RadioButtonList_Methods", "");
+        page = await admin.PostBackAsync(page.Html, new() { ["TextBox_Name"] = "材质", ["TextBox_Value"] = "棉\n麻", ["RadioButtonList_Select"] = "1" }, "Button_OK");
+        Assert.Equal("添加成功！", M.Message(page));
+        Assert.Equal("产地|0||材质|1|棉\n麻", M.Str("select string_agg(Attributes_Name||'|'||Attributes_Methods||'|'||Attributes_Value, '|' order by Attributes_ID) from HLShop_ProductAttributes where Attributes_Type=@t and Attributes_Name<>''", ("t", type)));
+
+        var list = await admin.GetAsync("/SeltaRa/Admin_ProductAttributes.aspx");
+        list = await admin.PostBackAsync(list.Html, new() { ["TextBox_Type"] = type }, "Button_Search");
+        Assert.Matches($">{type}</a></td><td>2</td>", list.Html);
+    }
+
+    [Fact]
+    public async Task TypeAndAttributeFormsRefuseEmptyNamesAndATypeNameTaken()
+    {
+        string type = M.Name("类型");
+        Attribute(type, "");
+        var admin = SignedIn.Admin();
+        Assert.Equal("商品类型名称不能为空！", M.Message(await admin.PostBackAsync(Edit + "?Model=_AddType", new() { ["TextBox_Type"] = "" }, "Button_OK")));
+        Assert.Equal("该商品类型名称已存在，不能重复！", M.Message(await admin.PostBackAsync(Edit + "?Model=_AddType", new() { ["TextBox_Type"] = type }, "Button_OK")));
+        Assert.Equal("商品类型名称不能为空！", M.Message(await admin.PostBackAsync(Edit + "?Model=_Add&TypeName=", new() { ["TextBox_Name"] = "产地" }, "Button_OK")));
+        Assert.Equal("商品属性名称不能为空！", M.Message(await admin.PostBackAsync(Edit + "?Model=_Add&TypeName=" + Uri.EscapeDataString(type), new() { ["TextBox_Name"] = "" }, "Button_OK")));
+        Assert.Equal(1, M.Int("select count(*) from HLShop_ProductAttributes where Attributes_Type=@t", ("t", type)));
+    }
+
+    [Fact]
+    public async Task RenamingATypeKeepsOneLinkForEachSpecificationTicked()
+    {
+        string type = M.Name("类型"), renamed = M.Name("新类型");
+        Attribute(type, "");
+        Db.Execute("insert into HLShop_Type_Spec(Attributes_Type,sp_id) values(@t,1),(@t,2)", ("t", type));
+        var admin = SignedIn.Admin();
+        var page = await admin.GetAsync(Edit + "?Model=_EditType&Type=" + Uri.EscapeDataString(type));
+        Assert.Equal(2, Regex.Matches(page.Html, "type=\"checkbox\" checked=\"checked\"").Count);
+
+        page = await admin.PostBackAsync(page.Html, new() { ["TextBox_Type"] = renamed, ["Repeater1$ctl01$boxs"] = null }, "Button_OK");
+        Assert.Equal("编辑成功！", M.Message(page));
+        Assert.Equal((1, 0, 0), (Links(renamed, 1), Links(renamed, 2), Links(type, 1)));
+        Assert.Equal(1, M.Int("select count(*) from HLShop_ProductAttributes where Attributes_Type=@t", ("t", renamed)));
+    }
+
+    [Fact]
+    public async Task AdministratorEditsAndDeletesAttributesAndDeletesAType()
+    {
+        string type = M.Name("类型");
+        int id = Attribute(type, "材质", "1", "棉"), other = Attribute(type, "产地");
+        Db.Execute("insert into HLShop_Type_Spec(Attributes_Type,sp_id) values(@t,1)", ("t", type));
+        var admin = SignedIn.Admin();
+        var list = await admin.GetAsync("/SeltaRa/Admin_ProductAttributesList.aspx?Type=" + Uri.EscapeDataString(type));
+        Assert.Contains("<td>材质</td><td>" + type + "</td><td>从列表中选择</td>", list.Html);
+        var add = await admin.PostBackAsync(list.Html, null, "LinkButton_Add", "");
+        Assert.Matches("Admin_ProductAttributesEdit.aspx\\?Model=_Add&+TypeName=", add.Url.ToString());
+        Assert.Matches($"<option selected=\"selected\" value=\"{type}\">", add.Html);
+
+        var page = await admin.GetAsync(Edit + "?Model=_Edit&Id=" + id);
+        page = await admin.PostBackAsync(page.Html, new() { ["TextBox_Name"] = "面料", ["TextBox_Value"] = "丝" }, "Button_OK");
+        Assert.Equal("编辑成功！", M.Message(page));
+        Assert.Equal("面料 丝", M.Str("select Attributes_Name||' '||Attributes_Value from HLShop_ProductAttributes where Attributes_ID=@i", ("i", id)));
+
+        page = await admin.PostBackAsync(list.Html, null, M.Row(list.Html, "<td>产地</td>", "lbDelete"), "");
+        Assert.Equal("删除成功！", M.Message(page));
+        Assert.Equal(0, M.Int("select count(*) from HLShop_ProductAttributes where Attributes_ID=@i", ("i", other)));
+
+        var types = await admin.PostBackAsync("/SeltaRa/Admin_ProductAttributes.aspx", new() { ["TextBox_Type"] = type }, "Button_Search");
+        var edit = await admin.PostBackAsync(types.Html, null, M.Row(types.Html, type, "lbEdit"), "");
+        Assert.Equal(type, Field(edit.Html, "TextBox_Type"));
+        page = await admin.PostBackAsync(types.Html, null, M.Row(types.Html, type, "lbDelete"), "");
+        Assert.Equal("删除成功！", M.Message(page));
+        Assert.Equal(0, M.Int("select count(*) from HLShop_ProductAttributes where Attributes_Type=@t", ("t", type)) + Links(type, 1));
+    }
+
     // ---- the product editor's shell ----
 
     [Fact]

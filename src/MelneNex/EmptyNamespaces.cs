@@ -2,7 +2,7 @@
 // using directives compile. MelneNex.Web.Components: StockNumberDetail.aspx.cs and
 // Admin_Admin_Application.aspx.cs; MelneNex.Service: ProfitManage.aspx.cs and OverduePayableMoney.aspx.cs;
 // MelneNex.Enumeration: choose.aspx.cs; MelneNex.Data.SQLServerDAL: OrderSale.aspx.cs;
-// MelneNex.Common.xBaseClass: Message.2.aspx.cs.
+// MelneNex.Common.xBaseClass: Message.2.aspx.cs; MelneNex.SQLDAL: ProductAttributes.aspx.cs.
 namespace MelneNex.Web.Components
 {
 }
@@ -42,5 +42,9 @@ namespace MelneNex.Data.SQLServerDAL
 }
 
 namespace MelneNex.Common.xBaseClass
+{
+}
+
+namespace MelneNex.SQLDAL
 {
 }

@@ -27,15 +27,16 @@ public class TradeSetupTests
     public async Task AdministratorOpensAPaymentTypeAndSeesItsSettings()
     {
         string name = M.Name("支付");
-        int id = M.Int("insert into HLShop_PayType(TypeName,PayType,OnlinePay,PayAccount,BussinessCount,payTypeFlag,Discount,IsDisabled,Intro) "
-            + "values(@n,0,'Alipay','pay@shop.test','2088001','key123',9.5,1,'说明') returning TypeID", ("n", name));
+        // a seller's Tenpay: the site's Alipay pages sign with whichever Alipay row they find
+        int id = M.Int("insert into HLShop_PayType(UserID,TypeName,PayType,OnlinePay,PayAccount,BussinessCount,payTypeFlag,Discount,IsDisabled,Intro) "
+            + "values(@u,@n,0,'Tenpay','pay@shop.test','2088001','key123',9.5,1,'说明') returning TypeID", ("u", M.Member().id), ("n", name));
         var page = await SignedIn.Admin().GetAsync("/SeltaRa/Admin_PaymentType.aspx?typeID=" + id);
 
         Assert.Equal(name, Field(page.Html, "TxtPayName"));
         Assert.Equal("pay@shop.test", Field(page.Html, "OnlinePayEmail"));
         Assert.Equal("key123", Field(page.Html, "OnlinePayFlag"));
         Assert.Equal("9.50", Field(page.Html, "TxtDisCount"));
-        Assert.Matches("<option selected=\"selected\" value=\"Alipay\">", page.Html);
+        Assert.Matches("<option selected=\"selected\" value=\"Tenpay\">", page.Html);
         Assert.Matches("<input[^>]*checked=\"checked\"[^>]*name=\"ChDisable\"|<input[^>]*name=\"ChDisable\"[^>]*checked", page.Html);
         Assert.DoesNotContain("id=\"downline\"", page.Html);   // offline choices only for an offline type
     }
@@ -44,7 +45,7 @@ public class TradeSetupTests
     public async Task SavingAPaymentTypeWritesNothingEvenWithAnEmptyName()
     {
         string name = M.Name("支付");
-        int id = M.Int("insert into HLShop_PayType(TypeName,PayType,OutlinePay) values(@n,2,'bank') returning TypeID", ("n", name));
+        int id = M.Int("insert into HLShop_PayType(UserID,TypeName,PayType,OutlinePay) values(@u,@n,2,'bank') returning TypeID", ("u", M.Member().id), ("n", name));
         var page = await SignedIn.Admin().PostBackAsync("/SeltaRa/Admin_PaymentType.aspx?typeID=" + id, new() { ["TxtPayName"] = "", ["TxtDisCount"] = "5" }, "OnLinePaySubmit");
 
         Assert.Equal(name, Field(page.Html, "TxtPayName"));

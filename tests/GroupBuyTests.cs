@@ -163,6 +163,11 @@ public class GroupBuyTests
     }
 }
 
+/// <summary>The group-buy lists count the whole site's running group buys: the tests that add some run
+/// together, and alone.</summary>
+[CollectionDefinition("GroupBuys", DisableParallelization = true)]
+public class GroupBuysCollection { }
+
 [CollectionDefinition("SiteCityArea", DisableParallelization = true)]
 public class SiteCityAreaCollection { }
 

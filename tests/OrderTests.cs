@@ -431,9 +431,11 @@ public class GroupBuyOrderTests
     {
         var seller = OrderDesk.Seller();
         var buyer = OrderDesk.Buyer();
-        var running = OrderDesk.Order(seller, buyer, "MoneyReceipt=4", 3);
-        var ended = OrderDesk.Order(seller, buyer, "MoneyReceipt=4", 3, "EndDate=getdate()-interval '1 day'");
-        var unpaid = OrderDesk.Order(seller, buyer, "", 3);
+        // a running group buy has a tier, as the group-buy list needs of each (/Tuan/Tuanlist.aspx)
+        const string tier = "TeamNum=1,TeamName='一团',TeamNumber1=2,TeamPrice1=15";
+        var running = OrderDesk.Order(seller, buyer, "MoneyReceipt=4", 3, tier);
+        var ended = OrderDesk.Order(seller, buyer, "MoneyReceipt=4", 3, tier + ",EndDate=getdate()-interval '1 day'");
+        var unpaid = OrderDesk.Order(seller, buyer, "", 3, tier);
         string othersOrder = Goods.Order(OrderDesk.Buyer().userId, "别人", (seller.userId, seller.shopId, seller.name), running.product, 0, "TradeType=3");
 
         var page = await buyer.site.GetAsync("/Member/Shop_buyTeam.aspx");

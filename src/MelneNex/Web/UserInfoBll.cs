@@ -26,10 +26,13 @@ namespace MelneNex.Web
                 + " from HL_User u left join HL_UserInfo i on i.UserID=u.UserID where u.UserID=@p0", UserID);
         }
 
-        /// <summary>The member as a shop owner shows: UserName, ShopID, SaleCrediet, BuyCrediet and AuthenticationType.</summary>
+        /// <summary>
+        /// The member as a shop owner shows: UserName, ShopID, SaleCrediet, BuyCrediet, RegTime and the identity
+        /// badges AuthenticationType, CompanyIdentify, MobileIdentify, BandShopIdentify and OtherIdentify1.
+        /// </summary>
         public DataTable GetShopUserBaseInfoByUserID(int UserID)
         {
-            return Table("select u.UserName,u.ShopID,u.SaleCrediet,u.BuyCrediet,i.AuthenticationType"
+            return Table("select u.UserName,u.ShopID,u.SaleCrediet,u.BuyCrediet,u.RegTime,i.AuthenticationType,i.CompanyIdentify,i.MobileIdentify,i.BandShopIdentify,i.OtherIdentify1"
                 + " from HL_User u left join HL_UserInfo i on i.UserID=u.UserID where u.UserID=@p0", UserID);
         }
 

@@ -484,7 +484,7 @@ CREATE TABLE HLShop_Product (
     PayType varchar(100) default '',
     DeliverType varchar(100) default '0',
     DeliverPayType varchar(50) default '',
-    Guarantee varchar(200) default '',
+    Guarantee varchar(200) default 'False',
     NeedInvoice smallint not null default 0,
     IntegraUse smallint not null default 0,
     UploadFiles varchar(1000) default '',
@@ -588,7 +588,7 @@ CREATE TABLE HLShop_Order (
     Deliver_TotalPrice numeric(18,2) not null default 0,
     Invoice_TotalPrice numeric(18,2) not null default 0,
     PresentExpTotal int not null default 0,
-    SelectedPayType varchar(50) default '',
+    SelectedPayType varchar(50) default '0',
     DeliverTypeName varchar(100) default '',
     NeedInvoice smallint not null default 0,
     Invoiced smallint not null default 0,
@@ -624,7 +624,11 @@ CREATE TABLE HLShop_OrderItem (
     SubTotal numeric(18,2) not null default 0,
     Color varchar(100) default '',
     Size varchar(100) default '',
-    Remark varchar(500) default ''
+    Remark varchar(500) default '',
+    NeedInvoice smallint not null default 0,
+    -- the names the order pages read the item's ID and money by
+    ItemID int GENERATED ALWAYS AS (ID) STORED,
+    TotalPrice numeric(18,2) GENERATED ALWAYS AS (SubTotal) STORED
 );
 CREATE INDEX IX_HLShop_OrderItem_Order ON HLShop_OrderItem (OrderFormID);
 CREATE INDEX IX_HLShop_OrderItem_Num ON HLShop_OrderItem (OrderFormNum);
@@ -701,12 +705,24 @@ CREATE TABLE HLShop_FriendLink (
     AddTime timestamp not null default getdate()
 );
 
--- Withdrawals asked for by sellers (Status 1 done).
+-- A shop's money records (Shop_BankrollItem; Status 1 done): withdrawals asked for by sellers,
+-- refunds of an order (MoneyType 3 to the member's balance, 4 otherwise) and cash given to a
+-- customer (OrderFormID -1).
 CREATE TABLE HLShop_BankrollItem (
     BankrollItemID serial primary key,
+    UserID int not null default 0,
     SalerID int not null default 0,
-    DateAndTime timestamp not null default getdate(),
-    Status int not null default 0
+    Money numeric(18,2) not null default 0,
+    MoneyType int not null default 0,
+    CurrencyType int not null default 0,
+    eBankID int not null default 0,
+    PaymentID int not null default 0,
+    Status int not null default 0,
+    OrderFormID int not null default 0,
+    AdminID int not null default 0,
+    Remark varchar(500) default '',
+    Memo varchar(200) default '',
+    DateAndTime timestamp not null default getdate()
 );
 
 -- Shop groups (HLShop_Shop.ShopGroupID): Power is the comma list of the powers the shop pages
@@ -1510,6 +1526,7 @@ CREATE TABLE HLShop_ProductLikeCategory (
 -- Questions on a product (M_UserType 'buyer') and the seller's answers ('saler', M_ReplayID: the question).
 CREATE TABLE HLShop_Message (
     M_ID serial primary key,
+    M_RequestID int not null default 0,
     M_ReplayID int not null default 0,
     M_Type int not null default 0,
     M_ProductID int not null default 0,
@@ -1614,8 +1631,9 @@ CREATE TABLE HLShop_Comment (
 );
 
 -- The parts sold with a main product as a bundle ("拼单"): yikouPrice is the bundle price of one
--- part, SecondaryCount how many go with the main product.
-CREATE TABLE HLShop_PartProduct (
+-- part, SecondaryCount how many go with the main product; PartKeys is the part as the publishing
+-- pages list it: "ProductID,StandPrice,PartPrice,PUnit,Stocks,yikouPrice,SecondaryCount".
+CREATE TABLE HL_GroupShopProduct (
     PartID serial primary key,
     UserID int not null default 0,
     MainProductID int not null default 0,
@@ -1638,7 +1656,10 @@ CREATE TABLE HLShop_DeliverType (
     DefaultPrice numeric(18,2) not null default 0,
     Increment numeric(18,2) not null default 0,
     IsDisabled smallint not null default 0,
-    InputTime timestamp not null default getdate()
+    InputTime timestamp not null default getdate(),
+    -- the freight and way of charging the product import (Shop_GetProduct) reads
+    Charge numeric(18,2) GENERATED ALWAYS AS (DefaultPrice) STORED,
+    ChargeType int not null default 0
 );
 
 -- A seller's (UserID 0: the mall's) ways of payment: PayType 0 online, 1 balance, 2 offline.
@@ -1784,4 +1805,110 @@ CREATE TABLE HLShop_HotKey (
     KeyName varchar(100) not null default '',
     hits int not null default 0,
     search_url varchar(500) not null default ''
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Trade records: members' money movements, orders' invoices, reviews after a trade
+-- ---------------------------------------------------------------------------------------------
+-- A member's money movement: cType 1 money in, 0 money out; uBalance the balance after it.
+CREATE TABLE HL_AccountDetails (
+    ID serial primary key,
+    UserID int not null default 0,
+    cMoney numeric(18,2) not null default 0,
+    cType int not null default 0,
+    uBalance numeric(18,2) not null default 0,
+    CreateTime timestamp not null default getdate(),
+    Remark varchar(500) default ''
+);
+CREATE INDEX IX_HL_AccountDetails_User ON HL_AccountDetails (UserID);
+
+-- A buyer's (UserName) request for an invoice of an order, drawn by the seller (SalerID).
+-- InvoiceType 0 local tax, 1 state tax, 2 VAT; InputTime asked, InvoiceDate drawn.
+CREATE TABLE HLShop_InvoiceItem (
+    ID serial primary key,
+    OrderFormID int not null default 0,
+    OrderFormNum varchar(50) default '',
+    UserName varchar(50) default '',
+    SalerID int not null default 0,
+    InvoiceType int not null default 0,
+    Invoicetitle varchar(200) default '',
+    InvoiceContent varchar(500) default '',
+    InvoiceMoney numeric(18,2) not null default 0,
+    InvoiceNum varchar(100) default '',
+    Inputer varchar(50) default '',
+    InvoiceDrawer varchar(50) default '',
+    InputTime timestamp not null default getdate(),
+    InvoiceDate timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_InvoiceItem_Order ON HLShop_InvoiceItem (OrderFormID);
+
+-- A review after a trade, written by UserID/UserName of ReviewerID/ReviewerName (the one
+-- reviewed): TransSize 0 the buyer reviews the seller, 1 the seller the buyer. ReviewStar 1 good,
+-- 0 neutral, -1 bad; ReviewStatus 1 legal, 0 illegal.
+CREATE TABLE HLShop_Review (
+    ReviewsID serial primary key,
+    ShopID int not null default 0,
+    ProductID int not null default 0,
+    UserID int not null default 0,
+    OrderID int not null default 0,
+    UserName varchar(50) default '',
+    ReviewTitle varchar(100) default '',
+    ReviewContent text default '',
+    ReviewStar int not null default 0,
+    ReviewDate timestamp not null default getdate(),
+    TransSize int not null default 0,
+    ReviewerID int not null default 0,
+    ReviewerName varchar(50) default '',
+    ReviewStatus int not null default 1
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Selling: product attributes, buy requests and complaints
+-- ---------------------------------------------------------------------------------------------
+-- The attributes of each product type (Attributes_Type; a row with no name just holds the type).
+-- Attributes_Methods 0 typed in, 1 chosen from Attributes_Value (one value a line), 2 several
+-- lines of text; Attributes_Select 0 one value, 1 one of several, 2 several of several.
+CREATE TABLE HLShop_ProductAttributes (
+    Attributes_ID serial primary key,
+    Attributes_Type varchar(100) not null default '',
+    Attributes_Name varchar(100) not null default '',
+    Attributes_Value text not null default '',
+    Attributes_Methods varchar(10) not null default '0',
+    Attributes_Select varchar(10) not null default '0'
+);
+
+-- What members ask to buy (求购): Status 1 waiting for review; valid ValidDate days from CreateDate.
+CREATE TABLE HLShop_Request (
+    RequestID serial primary key,
+    RequesterID int not null default 0,
+    RequestTitle varchar(200) not null default '',
+    RequestCategoryID int not null default 0,
+    Description text,
+    UploadImageUrl varchar(500) default '',
+    RequestPlace varchar(100) default '',
+    Price numeric(18,2) not null default 0,
+    ValidDate int not null default 0,
+    Remark varchar(1000) default '',
+    RequestNumber int not null default 0,
+    Unit varchar(20) default '',
+    Status int not null default 1,
+    IsPick int not null default 0,
+    RequestClick int not null default 0,
+    CreateDate timestamp not null default getdate(),
+    EndDate timestamp
+);
+
+-- Complaints (ComplainType 投诉) and reports (举报) of one member against another; Status 1 answered.
+CREATE TABLE HLShop_Complain (
+    ComplainID serial primary key,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    ComplainType varchar(20) not null default '',
+    ComplainUserID int not null default 0,
+    ComplainUserName varchar(50) default '',
+    Reason text,
+    Status smallint not null default 0,
+    Result text,
+    StartTime timestamp not null default getdate(),
+    ResultTime timestamp
 );

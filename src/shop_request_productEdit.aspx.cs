@@ -9,7 +9,7 @@ using MelneNex.Web;
 
 public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.Shop
 {
-    public static int RequestID = 0;
+    public int RequestID = Fetch.GetID("RequestProductID");
     protected void Page_PreInit(object sender, EventArgs e)
     {
         try
@@ -58,27 +58,19 @@ public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.S
                 p_remark.Text = dt.Rows[0]["Remark"].ToString();
                 P_uint.Text = dt.Rows[0]["Unit"].ToString();
                 p_validay.Text = dt.Rows[0]["ValidDate"].ToString();
-                ProductImg.ImageUrl = "UpLoadFile/ShopRequest/"+Product_Logo;
+                ProductImg.ImageUrl = Product_Logo;
                 //拆分地点
                 string p = "";
                 string c = "";
                 string n = dt.Rows[0]["RequestPlace"].ToString();
-                int l = n.Length;
-                
-                if ((n.Contains("黑龙江")) || (n.Contains("内蒙古")))
-                {
-                    p = n.Substring(0, 3);
-                    c = n.Substring(3, l - 3);
-                }
-                else
-                {
-                    p = n.Substring(0, 2);
-                    c = n.Substring(2, l - 2);
-                }
+                // the place is the province and the city run together: the longest province it begins with
+                foreach (DataRow province in new Shop_City().GetAllProvince().Rows)
+                    if (n.StartsWith(province["Province"].ToString()) && province["Province"].ToString().Length > p.Length) p = province["Province"].ToString();
+                c = n.Substring(p.Length);
                 System.Web.UI.WebControls.DropDownList D_Province = (System.Web.UI.WebControls.DropDownList)MelnenexProvinceCity1.FindControl("Province");
                 System.Web.UI.WebControls.DropDownList D_City = (System.Web.UI.WebControls.DropDownList)MelnenexProvinceCity1.FindControl("City");
-                D_Province.SelectedValue = p;
-                D_City.SelectedValue = c;
+                MelnenexProvinceCity1.SelectedProvince = p;
+                MelnenexProvinceCity1.SelectedCity = c;
                 //判断是否不是从ShopClassChoose传来
                 if (Request.UrlReferrer == null || !(Request.UrlReferrer.ToString().Contains("ShopClassChoose.aspx")))
                 {
@@ -169,7 +161,7 @@ public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.S
         //首先进行图片的上传
         UpLoadFile uptofile = new UpLoadFile();
         uptofile.SaveInFoder = "/UploadFile/ShopRequest/";
-        string RecLogopath = "/UpLoadFile/ShopRequest/" + H_ProductImg.Value;
+        string RecLogopath = H_ProductImg.Value;
         if (RecLogopath == "/UpLoadFile/ShopRequest/")
             RecLogopath = "";
         return uptofile.UploadPic(FileUpload1, config, RecLogopath);

@@ -355,6 +355,34 @@ public class CardTests
         Assert.Equal(0, Convert.ToInt32(Db.Scalar("select count(*) from TORTAZO_UserVipCard where PurchaseUserID=@u", ("u", me))));
     }
 
+    [Fact]
+    public async Task MemberPaysForVipCardsFromTheBalanceAndGetsTheCardsAndTheirCoupons()
+    {
+        var (member, me, _) = SignedIn.Member();
+        Db.Execute("update HL_User set Balance=500 where UserID=" + me);
+
+        var page = await member.PostBackAsync(PayVip, new() { ["PayType"] = "0" }, "Button1");
+
+        Assert.Equal("VIP卡购买成功！", Message(page));
+        Assert.Equal("2 200.00 silver", Db.Scalar("select count(*)||' '||sum(FaceValue)||' '||min(CardCategory) from TORTAZO_UserVipCard where PurchaseUserID=@u", ("u", me)));
+        // 200 paid, each card brings a coupon of 5% of its face value
+        Assert.Equal(310m, Db.Scalar("select Balance from HL_User where UserID=" + me));
+        Assert.Equal("200.00 0 300.00", Db.Scalar("select cMoney||' '||cType||' '||uBalance from HL_AccountDetails where UserID=" + me));
+        Assert.Equal(1, Db.Scalar("select PayStatus from HL_PayOnline where UserID=" + me));
+    }
+
+    [Fact]
+    public async Task PayingForVipCardsNeedsAWayToPayEnoughBalanceAndTheCardsOnSale()
+    {
+        var (member, me, _) = SignedIn.Member();
+        Db.Execute("update HL_User set Balance=150 where UserID=" + me);
+        Assert.Equal("请选择通道！", Message(await member.PostBackAsync(PayVip, new(), "Button1")));
+        Assert.Equal("您的帐户余额不足！", Message(await member.PostBackAsync(PayVip, new() { ["PayType"] = "0" }, "Button1")));
+        Assert.Equal("数据不合法！", Message(await member.GetAsync("/Member/TORTAZO_PayVipCards.aspx?count=2&FaceValue=99&CardStoreID=1")));
+        Assert.Equal(150m, Db.Scalar("select Balance from HL_User where UserID=" + me));
+        Assert.Equal(0, Convert.ToInt32(Db.Scalar("select count(*) from TORTAZO_UserVipCard where PurchaseUserID=@u", ("u", me))));
+    }
+
     // ---- the card web service ----
 
     static async Task<(int status, string body)> Service(Site site, string query)

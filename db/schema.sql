@@ -1912,3 +1912,22 @@ CREATE TABLE HLShop_Complain (
     StartTime timestamp not null default getdate(),
     ResultTime timestamp
 );
+
+-- ---------------------------------------------------------------------------------------------
+-- Visitors' messages to the mall (/Message.aspx, read on /SeltaRa/Mall_Message.aspx)
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLMall_Message (
+    MessageID serial primary key,
+    Title varchar(50) not null default '',
+    ContactMen varchar(20) not null default '',
+    Sex smallint not null default 0,
+    CompanyName varchar(100) default '',
+    Address varchar(100) default '',
+    TelPhone varchar(50) default '',
+    HomeTel varchar(50) default '',
+    Facsimile varchar(50) default '',
+    Website varchar(100) default '',
+    Email varchar(100) default '',
+    CreateTime timestamp not null default getdate(),
+    Content varchar(500) default ''
+);

@@ -1,7 +1,8 @@
 // Namespaces the first commit's pages import but take no type from; declaring them lets those
 // using directives compile. MelneNex.Web.Components: StockNumberDetail.aspx.cs and
 // Admin_Admin_Application.aspx.cs; MelneNex.Service: ProfitManage.aspx.cs and OverduePayableMoney.aspx.cs;
-// MelneNex.Enumeration: choose.aspx.cs; MelneNex.Data.SQLServerDAL: OrderSale.aspx.cs.
+// MelneNex.Enumeration: choose.aspx.cs; MelneNex.Data.SQLServerDAL: OrderSale.aspx.cs;
+// MelneNex.Common.xBaseClass: Message.2.aspx.cs.
 namespace MelneNex.Web.Components
 {
 }
@@ -37,5 +38,9 @@ namespace MelneNex.Enumeration
 }
 
 namespace MelneNex.Data.SQLServerDAL
+{
+}
+
+namespace MelneNex.Common.xBaseClass
 {
 }

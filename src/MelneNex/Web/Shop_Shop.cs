@@ -154,12 +154,17 @@ namespace MelneNex.Web
         }
 
         /// <summary>
-        /// A page (from 1) of the open shops for the shop lists: ClassID 0 any class; Place a part
+        /// The open shops for the shop lists, from the first of page PageIndex (from 1, PageSize a
+        /// page) to the last: a list label shows the first PageSize of them, the shop list pages
+        /// them itself. ClassID 0 any class; Place a part
         /// of the province, city or address; Product a product name the shop sells; CommonShop,
         /// SeniorShop, BandShop "1" take the shops of group 1, of a higher group, of an owner
         /// verified as a brand (none ticked: all); OtherType "recommend" the recommended shops.
         /// SortType 1 newest, 2 most visited, 3 best credit, else by ShopID. The other values
-        /// (shop, owner, names, keyword) narrow by name when given.
+        /// (shop, owner, names, keyword) narrow by name when given. Besides the shop's columns:
+        /// SaleCrediet and SalerCrediet (the owner's credit), BandShopVerifiy, BandShop (2 for an
+        /// owner verified as a brand, else 1: the lists' badge), OICQ, Taobaowangwang and
+        /// ShopProductNum (the products it has on sale).
         /// </summary>
         public DataTable SearchShopPerPage(int PageSize, int PageIndex, int ShopID, string ShopName, string OwnerName, int ClassID, string Keyword,
             string Product, string Place, string Unused, int SortType, string CommonShop, string SeniorShop, string BandShop, string OtherType)
@@ -180,9 +185,11 @@ namespace MelneNex.Web
             if (OtherType == "recommend") where += " and s.RecommendShop=1";
             string order = SortType == 1 ? "s.ShopRegDate desc" : SortType == 2 ? "s.ShopClick desc" : SortType == 3 ? "s.ShopCredit desc" : "s.ShopID desc";
             int size = Math.Max(1, PageSize), page = Math.Max(1, PageIndex);
-            return Table("select * from (select ROW_NUMBER() OVER (order by " + order + ",s.ShopID desc) as row,s.*,u.SaleCrediet,u.BandShopVerifiy,i.OICQ,i.Taobaowangwang"
+            return Table("select * from (select ROW_NUMBER() OVER (order by " + order + ",s.ShopID desc) as row,s.*,u.SaleCrediet,u.SaleCrediet as SalerCrediet,"
+                + "u.BandShopVerifiy,case when u.BandShopVerifiy=1 then 2 else 1 end as BandShop,i.OICQ,i.Taobaowangwang,"
+                + "(select count(*) from HLShop_Product p where p.ShopID=s.ShopID and p.EnableSale=1 and p.IsApprove=1) as ShopProductNum"
                 + " from HLShop_Shop s left join HL_User u on u.UserID=s.ShopOwnerID left join HL_UserInfo i on i.UserID=s.ShopOwnerID" + where
-                + ") as t where row between " + ((page - 1) * size + 1) + " and " + (page * size) + " order by row",
+                + ") as t where row>" + (page - 1) * size + " order by row",
                 ShopID, ShopName ?? "", OwnerName ?? "", ClassID, Keyword ?? "", Product ?? "", Place ?? "");
         }
     }

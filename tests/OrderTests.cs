@@ -24,11 +24,13 @@ public static class OrderDesk
         return (site, id, name);
     }
 
-    /// <summary>An unconfirmed, unpaid order of 2 x 20 of a new product of the seller (10 in stock); `set` sets more order columns.</summary>
+    /// <summary>An unconfirmed, unpaid order of 2 x 20 of a new product of the seller (10 in stock); `set` sets more order columns, `productSet` more product columns.</summary>
     public static (string num, int id, int product) Order((Site site, int userId, int shopId, string name) seller, (Site site, int userId, string name) buyer,
         string set = "", int type = 1, string productSet = "")
     {
-        int product = Goods.Product((seller.userId, seller.shopId, seller.name), Goods.Unique("货"), 20, type, productSet);
+        // a group buy has a tier (one without breaks the group-buy list)
+        int product = Goods.Product((seller.userId, seller.shopId, seller.name), Goods.Unique("货"), 20, type, type == 3 ? "TeamNum=1,TeamName='一团',TeamNumber1=5,TeamPrice1=18" : "");
+        if (productSet != "") Db.Execute($"update HLShop_Product set {productSet} where ProductID={product}");
         string num = Goods.Order(buyer.userId, buyer.name, (seller.userId, seller.shopId, seller.name), product, 0,
             $"PayStatus=0,MoneyGoods=40,MoneyTotal=40,TradeType={type},ProductID={product},ContacterName='李买家',Mobile='13800002222',Email='{buyer.name}@localhost'");
         if (set != "") Db.Execute($"update HLShop_Order set {set} where OrderFormNum=@n", ("n", num));

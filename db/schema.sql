@@ -484,7 +484,7 @@ CREATE TABLE HLShop_Product (
     PayType varchar(100) default '',
     DeliverType varchar(100) default '0',
     DeliverPayType varchar(50) default '',
-    Guarantee varchar(200) default '',
+    Guarantee varchar(200) default 'False',
     NeedInvoice smallint not null default 0,
     IntegraUse smallint not null default 0,
     UploadFiles varchar(1000) default '',
@@ -596,7 +596,6 @@ CREATE TABLE HLShop_Order (
     InvoiceContent text,
     InvoiceRate numeric(18,2) not null default 0,
     CouponItemID int not null default 0,
-    BussinessCount int not null default 0,
     BuyerReview smallint not null default 0,
     SalerReview smallint not null default 0,
     TeamBuyLeavel int not null default 0,
@@ -1528,6 +1527,7 @@ CREATE TABLE HLShop_ProductLikeCategory (
 -- Questions on a product (M_UserType 'buyer') and the seller's answers ('saler', M_ReplayID: the question).
 CREATE TABLE HLShop_Message (
     M_ID serial primary key,
+    M_RequestID int not null default 0,
     M_ReplayID int not null default 0,
     M_Type int not null default 0,
     M_ProductID int not null default 0,
@@ -1632,8 +1632,9 @@ CREATE TABLE HLShop_Comment (
 );
 
 -- The parts sold with a main product as a bundle ("拼单"): yikouPrice is the bundle price of one
--- part, SecondaryCount how many go with the main product.
-CREATE TABLE HLShop_PartProduct (
+-- part, SecondaryCount how many go with the main product; PartKeys is the part as the publishing
+-- pages list it: "ProductID,StandPrice,PartPrice,PUnit,Stocks,yikouPrice,SecondaryCount".
+CREATE TABLE HL_GroupShopProduct (
     PartID serial primary key,
     UserID int not null default 0,
     MainProductID int not null default 0,
@@ -1656,7 +1657,10 @@ CREATE TABLE HLShop_DeliverType (
     DefaultPrice numeric(18,2) not null default 0,
     Increment numeric(18,2) not null default 0,
     IsDisabled smallint not null default 0,
-    InputTime timestamp not null default getdate()
+    InputTime timestamp not null default getdate(),
+    -- the freight and way of charging the product import (Shop_GetProduct) reads
+    Charge numeric(18,2) GENERATED ALWAYS AS (DefaultPrice) STORED,
+    ChargeType int not null default 0
 );
 
 -- A seller's (UserID 0: the mall's) ways of payment: PayType 0 online, 1 balance, 2 offline.
@@ -1802,4 +1806,129 @@ CREATE TABLE HLShop_HotKey (
     KeyName varchar(100) not null default '',
     hits int not null default 0,
     search_url varchar(500) not null default ''
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Trade records: members' money movements, orders' invoices, reviews after a trade
+-- ---------------------------------------------------------------------------------------------
+-- A member's money movement: cType 1 money in, 0 money out; uBalance the balance after it.
+CREATE TABLE HL_AccountDetails (
+    ID serial primary key,
+    UserID int not null default 0,
+    cMoney numeric(18,2) not null default 0,
+    cType int not null default 0,
+    uBalance numeric(18,2) not null default 0,
+    CreateTime timestamp not null default getdate(),
+    Remark varchar(500) default ''
+);
+CREATE INDEX IX_HL_AccountDetails_User ON HL_AccountDetails (UserID);
+
+-- A buyer's (UserName) request for an invoice of an order, drawn by the seller (SalerID).
+-- InvoiceType 0 local tax, 1 state tax, 2 VAT; InputTime asked, InvoiceDate drawn.
+CREATE TABLE HLShop_InvoiceItem (
+    ID serial primary key,
+    OrderFormID int not null default 0,
+    OrderFormNum varchar(50) default '',
+    UserName varchar(50) default '',
+    SalerID int not null default 0,
+    InvoiceType int not null default 0,
+    Invoicetitle varchar(200) default '',
+    InvoiceContent varchar(500) default '',
+    InvoiceMoney numeric(18,2) not null default 0,
+    InvoiceNum varchar(100) default '',
+    Inputer varchar(50) default '',
+    InvoiceDrawer varchar(50) default '',
+    InputTime timestamp not null default getdate(),
+    InvoiceDate timestamp not null default getdate()
+);
+CREATE INDEX IX_HLShop_InvoiceItem_Order ON HLShop_InvoiceItem (OrderFormID);
+
+-- A review after a trade, written by UserID/UserName of ReviewerID/ReviewerName (the one
+-- reviewed): TransSize 0 the buyer reviews the seller, 1 the seller the buyer. ReviewStar 1 good,
+-- 0 neutral, -1 bad; ReviewStatus 1 legal, 0 illegal.
+CREATE TABLE HLShop_Review (
+    ReviewsID serial primary key,
+    ShopID int not null default 0,
+    ProductID int not null default 0,
+    UserID int not null default 0,
+    OrderID int not null default 0,
+    UserName varchar(50) default '',
+    ReviewTitle varchar(100) default '',
+    ReviewContent text default '',
+    ReviewStar int not null default 0,
+    ReviewDate timestamp not null default getdate(),
+    TransSize int not null default 0,
+    ReviewerID int not null default 0,
+    ReviewerName varchar(50) default '',
+    ReviewStatus int not null default 1
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Selling: product attributes, buy requests and complaints
+-- ---------------------------------------------------------------------------------------------
+-- The attributes of each product type (Attributes_Type; a row with no name just holds the type).
+-- Attributes_Methods 0 typed in, 1 chosen from Attributes_Value (one value a line), 2 several
+-- lines of text; Attributes_Select 0 one value, 1 one of several, 2 several of several.
+CREATE TABLE HLShop_ProductAttributes (
+    Attributes_ID serial primary key,
+    Attributes_Type varchar(100) not null default '',
+    Attributes_Name varchar(100) not null default '',
+    Attributes_Value text not null default '',
+    Attributes_Methods varchar(10) not null default '0',
+    Attributes_Select varchar(10) not null default '0'
+);
+
+-- What members ask to buy (求购): Status 1 waiting for review; valid ValidDate days from CreateDate.
+CREATE TABLE HLShop_Request (
+    RequestID serial primary key,
+    RequesterID int not null default 0,
+    RequestTitle varchar(200) not null default '',
+    RequestCategoryID int not null default 0,
+    Description text,
+    UploadImageUrl varchar(500) default '',
+    RequestPlace varchar(100) default '',
+    Price numeric(18,2) not null default 0,
+    ValidDate int not null default 0,
+    Remark varchar(1000) default '',
+    RequestNumber int not null default 0,
+    Unit varchar(20) default '',
+    Status int not null default 1,
+    IsPick int not null default 0,
+    RequestClick int not null default 0,
+    CreateDate timestamp not null default getdate(),
+    EndDate timestamp
+);
+
+-- Complaints (ComplainType 投诉) and reports (举报) of one member against another; Status 1 answered.
+CREATE TABLE HLShop_Complain (
+    ComplainID serial primary key,
+    UserID int not null default 0,
+    UserName varchar(50) default '',
+    ComplainType varchar(20) not null default '',
+    ComplainUserID int not null default 0,
+    ComplainUserName varchar(50) default '',
+    Reason text,
+    Status smallint not null default 0,
+    Result text,
+    StartTime timestamp not null default getdate(),
+    ResultTime timestamp
+);
+
+-- ---------------------------------------------------------------------------------------------
+-- Visitors' messages to the mall (/Message.aspx, read on /SeltaRa/Mall_Message.aspx)
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE HLMall_Message (
+    MessageID serial primary key,
+    Title varchar(50) not null default '',
+    ContactMen varchar(20) not null default '',
+    Sex smallint not null default 0,
+    CompanyName varchar(100) default '',
+    Address varchar(100) default '',
+    TelPhone varchar(50) default '',
+    HomeTel varchar(50) default '',
+    Facsimile varchar(50) default '',
+    Website varchar(100) default '',
+    Email varchar(100) default '',
+    CreateTime timestamp not null default getdate(),
+    Content varchar(500) default ''
 );

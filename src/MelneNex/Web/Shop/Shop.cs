@@ -17,8 +17,8 @@ namespace MelneNex.Web.Shop
 
         private DataRow _shopconfig;
 
-        /// <summary>The mall's shop settings (the HLShop_Config row).</summary>
-        protected DataRow shopconfig
+        /// <summary>The mall's shop settings (the HLShop_Config row); public: a control reads them through a Shop it makes.</summary>
+        public DataRow shopconfig
         {
             get
             {
@@ -148,6 +148,12 @@ namespace MelneNex.Web.Shop
             return StaticFun.ToInt32(conn.GetScalar("insert into HLShop_CouponItem(CouponID,CouponNum,UserName,GetOrderID) values(" + couponID + ",@Num,@UserName,"
                 + orderFormID + "); select @@IDENTITY", conn.CreateParameter("@Num", DbType.String, "YH" + StaticFun.TimeString(DateTime.Now)),
                 conn.CreateParameter("@UserName", DbType.String, userName ?? "")));
+        }
+
+        /// <summary>The kind of product a page lists or publishes: the query value "showProType" (e.g. "5" points goods).</summary>
+        public string ShowProType
+        {
+            get { return Fetch.Get("showProType"); }
         }
     }
 }

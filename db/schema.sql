@@ -1860,7 +1860,8 @@ CREATE TABLE HLShop_Review (
     TransSize int not null default 0,
     ReviewerID int not null default 0,
     ReviewerName varchar(50) default '',
-    ReviewStatus int not null default 1
+    ReviewStatus int not null default 1,
+    ReviewUpdateTimes int not null default 0
 );
 
 -- ---------------------------------------------------------------------------------------------

@@ -571,7 +571,7 @@ public class OrderPageTests
 {
     static string Url(string num) => "/Member/Shop_BuyOrder.aspx?OrderFormNum=" + num;
 
-    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    [Fact]
     public async Task BuyerAndSellerSeeTheOrderWithItsMoneyPaymentsAndSendingsButNobodyElse()
     {
         var seller = OrderDesk.Seller();
@@ -596,7 +596,7 @@ public class OrderPageTests
         Assert.Equal("没有找到相关数据！", Goods.Message(await buyer.site.GetAsync("/Member/Shop_BuyOrder.aspx")));
     }
 
-    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    [Fact]
     public async Task SellerConfirmsTheOrderAndTellsTheBuyerBySiteMessageMailAndText()
     {
         var seller = OrderDesk.Seller();
@@ -619,7 +619,7 @@ public class OrderPageTests
         Assert.DoesNotContain("value=\"删除订单\"", (await seller.site.GetAsync(Url(order.num))).Html);
     }
 
-    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    [Fact]
     public async Task SellerDeletesAnUnconfirmedOrderAndChangesAnItemsPriceOfAnother()
     {
         var seller = OrderDesk.Seller(2);
@@ -640,7 +640,7 @@ public class OrderPageTests
         Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and MoneyGoods=30 and MoneyTotal=35", ("o", order.id)));
     }
 
-    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    [Fact]
     public async Task SellerAgreesToAReturnAndTheBuyersBalanceGetsThePaymentBack()
     {
         var seller = OrderDesk.Seller();
@@ -657,7 +657,7 @@ public class OrderPageTests
         Assert.DoesNotContain("value=\"同意退货\"", (await seller.site.GetAsync(Url(order.num))).Html);
     }
 
-    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    [Fact]
     public async Task BuyerSignsForTheGoodsAndGoodsSentFifteenDaysAgoCountAsReceived()
     {
         var seller = OrderDesk.Seller();
@@ -674,7 +674,7 @@ public class OrderPageTests
         Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and Status=2", ("o", order.id)));
     }
 
-    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    [Fact]
     public async Task TheButtonsGoOnToSendingAndPayingAndNoSecondInvoiceIsOffered()
     {
         var seller = OrderDesk.Seller();
@@ -690,7 +690,7 @@ public class OrderPageTests
         Assert.DoesNotContain("value=\"开发票\"", (await seller.site.GetAsync(Url(order.num))).Html);
     }
 
-    [Fact(Skip = "waits on Shop_InvoiceItem (issue 13)")]
+    [Fact]
     public async Task ALockedSellerCannotBeDealtWithAndALockedBuyerIsSentToSignIn()
     {
         var seller = OrderDesk.Seller();
@@ -710,7 +710,7 @@ public class OrderPageTests
 /// <summary>A seller's invoices (/Member/Shop_InvoiceView.aspx) and rating the other side of a finished order (/Member/Shop_AddReview.aspx).</summary>
 public class InvoiceAndReviewTests
 {
-    [Fact(Skip = "waits on Shop_InvoiceItem and Shop_Review (issue 13)")]
+    [Fact]
     public async Task SellerFindsTheInvoicesOfHisOrdersAndDrawsOne()
     {
         var seller = OrderDesk.Seller();
@@ -738,7 +738,7 @@ public class InvoiceAndReviewTests
     static string ReviewUrl((string num, int id, int product) order, int reviewer, string reviewerName, int side) =>
         $"/Member/Shop_AddReview.aspx?ItemID={order.id}&ProductID={order.product}&ProductName=%E8%B4%A7&ReviewerID={reviewer}&ReviewerName={reviewerName}&TransSize={side}";
 
-    [Fact(Skip = "waits on Shop_InvoiceItem and Shop_Review (issue 13)")]
+    [Fact]
     public async Task BuyerRatesTheSellerOfAFinishedOrderAndChangesItOnce()
     {
         var seller = OrderDesk.Seller();
@@ -761,7 +761,7 @@ public class InvoiceAndReviewTests
         Assert.DoesNotContain("value=\"修改评价\"", (await buyer.site.GetAsync(modify)).Html);
     }
 
-    [Fact(Skip = "waits on Shop_InvoiceItem and Shop_Review (issue 13)")]
+    [Fact]
     public async Task OnlyAFinishedOrdersOwnSidesRateAndWithAShortTitle()
     {
         var seller = OrderDesk.Seller();
@@ -786,7 +786,7 @@ public class BuyerMessageTests
         "insert into HLShop_Message(M_UserID,M_SenderName,M_ReceiverID,M_Content,M_UserType) values(@b,@n,@s,@c,'buyer') returning M_ID",
         ("b", buyer.userId), ("n", buyer.name), ("s", seller), ("c", text));
 
-    [Fact(Skip = "waits on Shop_Message (issue 5)")]
+    [Fact]
     public async Task SellerReadsABuyersMessageAndAnswersIt()
     {
         var seller = OrderDesk.Seller();
@@ -810,7 +810,7 @@ public class BuyerMessageTests
         Assert.Equal("没有找到相关数据！", Goods.Message(await seller.site.GetAsync("/Member/Shop_Buyer_Message.aspx?action=send&MessageID=" + (id + 100000))));
     }
 
-    [Fact(Skip = "waits on Shop_Message (issue 5)")]
+    [Fact]
     public async Task SellerDeletesTheTickedMessages()
     {
         var seller = OrderDesk.Seller();

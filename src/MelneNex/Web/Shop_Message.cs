@@ -70,5 +70,16 @@ namespace MelneNex.Web
                 + " where m.M_UserType='buyer' and m.M_ReplayID=0 and (m.M_ShopID=@p0 or m.M_ReceiverID=(select ShopOwnerID from HLShop_Shop where ShopID=@p0))"
                 + " order by m.M_ID desc", ShopID);
         }
+
+        /// <summary>
+        /// The buyers' messages to the member or his shop, newest first, with the sender's QQ (OICQ) and
+        /// Taobao Wangwang (Taobaowangwang) for their status icons.
+        /// </summary>
+        public DataTable GetBuyerMessageByUserID(int UserID)
+        {
+            return Table("select m.*,isnull(i.OICQ,'') as OICQ,isnull(i.Taobaowangwang,'') as Taobaowangwang from HLShop_Message m"
+                + " left join HL_UserInfo i on i.UserID=m.M_UserID where m.M_UserType='buyer'"
+                + " and (m.M_ReceiverID=@p0 or m.M_ShopID in (select ShopID from HLShop_Shop where ShopOwnerID=@p0)) order by m.M_ID desc", UserID);
+        }
     }
 }

@@ -36,10 +36,10 @@ namespace MelneNex.Web
             return paging.ShowPagePanel();
         }
 
-        /// <summary>The writer changes the review's rating, title and content.</summary>
+        /// <summary>The writer changes the review's rating, title and content (counted in ReviewUpdateTimes: the page allows one change).</summary>
         public bool UpdateReview(int ReviewsID, int ReviewStar, string ReviewTitle, string ReviewContent)
         {
-            return Execute("update HLShop_Review set ReviewStar=@p0,ReviewTitle=@p1,ReviewContent=@p2 where ReviewsID=@p3",
+            return Execute("update HLShop_Review set ReviewStar=@p0,ReviewTitle=@p1,ReviewContent=@p2,ReviewUpdateTimes=ReviewUpdateTimes+1 where ReviewsID=@p3",
                 ReviewStar, ReviewTitle ?? "", ReviewContent ?? "", ReviewsID) > 0;
         }
 

@@ -149,17 +149,17 @@ public class GroupBuyTests
     [Fact]
     public async Task SearchFindsGoodsByKeywordAndAnEmptyKeywordListsThemAll()
     {
-        AddProduct("搜" + Stamp + "手表", 1, 99);
+        AddProduct("团搜" + Stamp + "手表", 1, 99);
         AddProduct("另一件" + Stamp, 1, 99);
         var site = new Site();
 
-        var found = await site.PostBackAsync("/Tuan/Default.aspx", new() { ["KeyBox"] = "搜" + Stamp }, "SearchButton");
+        var found = await site.PostBackAsync("/Tuan/Default.aspx", new() { ["KeyBox"] = "团搜" + Stamp }, "SearchButton");
         Assert.Equal(1, Count(found.Html, "class=\"product\""));
-        Assert.Contains("搜" + Stamp + "手表", found.Html);
+        Assert.Contains("团搜" + Stamp + "手表", found.Html);
 
         var everything = await site.PostBackAsync("/Tuan/Default.aspx", new() { ["KeyBox"] = "" }, "SearchButton");
         Assert.Contains("另一件" + Stamp, everything.Html);
-        Assert.Contains("搜" + Stamp + "手表", everything.Html);
+        Assert.Contains("团搜" + Stamp + "手表", everything.Html);
     }
 }
 

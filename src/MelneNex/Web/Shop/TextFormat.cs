@@ -60,14 +60,14 @@ namespace MelneNex.Web.Shop
             }
         }
 
-        /// <summary>DeliverStatus 0 未发货, 1 配货中, 2 已发货, 3 已签收, 4 已完成, -1 退货中, -2 已退货.</summary>
+        /// <summary>DeliverStatus 0 未发货, 1 已发货 (AddOrderSend sets it), 2 已收货, 3 已签收, 4 已完成, -1 退货中, -2 已退货.</summary>
         public static string GetDeliverStatus(string status)
         {
             switch ((status ?? "").Trim())
             {
                 case "0": return "未发货";
-                case "1": return "配货中";
-                case "2": return "已发货";
+                case "1": return "已发货";
+                case "2": return "已收货";
                 case "3": return "已签收";
                 case "4": return "已完成";
                 case "-1": return "退货中";

@@ -123,10 +123,10 @@ public class OnlinePaymentTests
         Assert.Equal("88.50", f["total_fee"]);
         Assert.Equal("在线充值", f["subject"]);
         Assert.Equal(Site.Url + "/PayReturn/Admin/Alipay/notify_url.aspx", f["notify_url"]);
-        // signed with the key of the Alipay account whose partner and seller it names
-        string key = Db.Scalar("select BussinesMD5Key from HLShop_PayType where OnlinePay='Alipay' and BussinessCount=@p and PayAccount=@a limit 1",
-            ("p", f["partner"]), ("a", f["seller_email"])).ToString();
-        Assert.Equal(AliSign(f, key), f["sign"]);
+        // the account is the first Alipay pay type of any member (the page's query, without an order)
+        var first = Db.Scalar("select coalesce(BussinessCount,'')||' '||coalesce(BussinesMD5Key,'') from HLShop_PayType where OnlinePay='Alipay' limit 1").ToString().Split(' ');
+        Assert.Equal(first[0], f.GetValueOrDefault("partner", ""));
+        Assert.Equal(AliSign(f, first[1]), f["sign"]);
         Assert.Equal("没有找到相关数据！", Goods.Message(await buyer.GetAsync("/PayReturn/Admin/Alipay/alipayto.aspx?OrderFormNum=nosuch")));
     }
 

@@ -123,9 +123,10 @@ public class OnlinePaymentTests
         Assert.Equal("88.50", f["total_fee"]);
         Assert.Equal("在线充值", f["subject"]);
         Assert.Equal(Site.Url + "/PayReturn/Admin/Alipay/notify_url.aspx", f["notify_url"]);
-        // signed with the key of the first Alipay account, the one whose partner and seller the page takes (other tests add some)
-        string key = Db.Scalar("select BussinesMD5Key from HLShop_PayType where OnlinePay='Alipay' limit 1").ToString();
-        Assert.Equal(AliSign(f, key), f["sign"]);
+        // the account is the first Alipay pay type of any member (the page's query, without an order)
+        var first = Db.Scalar("select coalesce(BussinessCount,'')||' '||coalesce(BussinesMD5Key,'') from HLShop_PayType where OnlinePay='Alipay' limit 1").ToString().Split(' ');
+        Assert.Equal(first[0], f.GetValueOrDefault("partner", ""));
+        Assert.Equal(AliSign(f, first[1]), f["sign"]);
         Assert.Equal("没有找到相关数据！", Goods.Message(await buyer.GetAsync("/PayReturn/Admin/Alipay/alipayto.aspx?OrderFormNum=nosuch")));
     }
 

@@ -356,10 +356,15 @@ public class OrderPaymentTests
         var order = OrderDesk.Order(seller, buyer);
         int offline = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,OutlinePay) values(@s,'汇款',2,'银行汇款') returning TypeID", ("s", seller.userId)));
         int online = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,OnlinePay) values(@s,'支付宝',0,'Alipay') returning TypeID", ("s", seller.userId)));
+        int tenpay = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,OnlinePay) values(@s,'财付通',0,'Tenpay') returning TypeID", ("s", seller.userId)));
         string url = "/Member/Shop_PayOrder.aspx?OrderFormNum=" + order.num;
 
         var gateway = await buyer.site.PostBackAsync(url, Goods.Fields(("PayTypeList", online.ToString())), "butSubmit");
-        Assert.Equal("/Member/alipayto.aspx?OrderFormNum=" + order.num + "&pay=40.00", gateway.Url.PathAndQuery);
+        Assert.Equal("/PayReturn/User/Alipay/alipayto.aspx?OrderFormNum=" + order.num + "&TotalPrice=40.00", gateway.Url.PathAndQuery);
+        Assert.Contains("name=\"total_fee\" value=\"40.00\"", gateway.Html);
+        gateway = await buyer.site.PostBackAsync(url, Goods.Fields(("PayTypeList", tenpay.ToString())), "butSubmit");
+        Assert.Equal("/PayReturn/TenpayApp/index.aspx?OrderFormNum=" + order.num, gateway.Url.PathAndQuery);
+        Assert.Contains("<span id=\"TxtOrderno\">" + order.num + "</span>", gateway.Html);
         var offlinePage = await buyer.site.PostBackAsync(url, Goods.Fields(("PayTypeList", offline.ToString()), ("Money", "15")), "butSubmit");
         Assert.Equal("/Member/Shop_PayMents.aspx", offlinePage.Url.AbsolutePath);
         Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and eBankID='OffLine' and MoneyTrue=15", ("o", order.id)));

@@ -93,13 +93,16 @@ namespace MelneNex.Web
 
         /// <summary>
         /// Pays the order online with the seller's way of payment PayType: the member is sent to
-        /// the site's gateway page with the order (alipayto.aspx builds the gateway's request).
+        /// the site's gateway page of its OnlinePay with the order (Tenpay's index.aspx, else
+        /// Alipay's alipayto.aspx with the sum as TotalPrice; each builds the gateway's request).
         /// </summary>
         public void PayOrderOnline(int UserID, string OrderFormNum, int OrderFormID, int PayType, decimal pay, string remark, string callBackShowUrl, bool isOnLine)
         {
             Execute("update HLShop_Order set SelectedPayType=@p1,Remark=case when @p2='' then Remark else @p2 end where OrderFormID=@p0", OrderFormID, PayType, remark ?? "");
-            HttpContext.Current.Response.Redirect("alipayto.aspx?OrderFormNum=" + HttpUtility.UrlEncode(OrderFormNum) + "&pay="
-                + pay.ToString(System.Globalization.CultureInfo.InvariantCulture), false);
+            string num = HttpUtility.UrlEncode(OrderFormNum);
+            HttpContext.Current.Response.Redirect(StaticFun.IsNull(Scalar("select OnlinePay from HLShop_PayType where TypeID=@p0", PayType)) == "Tenpay"
+                ? "~/PayReturn/TenpayApp/index.aspx?OrderFormNum=" + num
+                : "~/PayReturn/User/Alipay/alipayto.aspx?OrderFormNum=" + num + "&TotalPrice=" + pay.ToString(System.Globalization.CultureInfo.InvariantCulture), false);
         }
 
         /// <summary>The buyer signs for the goods: the order is done, its sendings received.</summary>

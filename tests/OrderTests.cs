@@ -682,6 +682,24 @@ public class OrderPageTests
     }
 
     [Fact]
+    public async Task TheMoneyHeldFromTheBuyersBalanceGoesToTheSellerWhenHeSignsForTheGoods()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer, "Status=1,PayStatus=1,MoneyReceipt=45,MoneyTotal=45,DeliverStatus=1");
+        Db.Execute("update HL_User set Balance=10 where UserID=@s", ("s", seller.userId));
+        // 40 from the buyer's balance, held by the mall; 5 through Alipay, which went to the seller's own account
+        Db.Execute("insert into HLShop_PayInfo(OrderFormNum,OrderFormID,UserID,SalerID,eBankID,MoneyPay,MoneyTrue,Status) values(@n,@o,@b,@s,'ShopBank',40,40,'NotPaySaler'),(@n,@o,@b,@s,'AliPay',5,5,'NotPaySaler')",
+            ("n", order.num), ("o", order.id), ("b", buyer.userId), ("s", seller.userId));
+
+        Assert.Equal("操作成功！", Goods.Message(await buyer.site.PostBackAsync(Url(order.num), null, "ButCusReceive")));
+
+        Assert.Equal("50.00 " + SignedIn.Md5(seller.userId + "|50.00"), Db.Scalar("select Balance||' '||EncryptMoney from HL_User where UserID=@s", ("s", seller.userId)));
+        Assert.Equal("40.00 1 50.00 订单" + order.num + "货款", Db.Scalar("select string_agg(cMoney||' '||cType||' '||uBalance||' '||Remark,',') from HL_AccountDetails where UserID=@s", ("s", seller.userId)));
+        Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and Status='NotPaySaler'", ("o", order.id)));
+    }
+
+    [Fact]
     public async Task TheButtonsGoOnToSendingAndPayingAndNoSecondInvoiceIsOffered()
     {
         var seller = OrderDesk.Seller();

@@ -105,10 +105,23 @@ namespace MelneNex.Web
                 : "~/PayReturn/User/Alipay/alipayto.aspx?OrderFormNum=" + num + "&TotalPrice=" + pay.ToString(System.Globalization.CultureInfo.InvariantCulture), false);
         }
 
-        /// <summary>The buyer signs for the goods: the order is done, its sendings received.</summary>
+        /// <summary>
+        /// The buyer signs for the goods: the order is done, its sendings received, and what the mall
+        /// held of his balance payments goes to the seller's balance (an income in HL_AccountDetails).
+        /// </summary>
         public bool CusReceive(int OrderFormID)
         {
             Execute("update HLShop_DeliverItem set Received=1,ReceiveDate=getdate() where OrderID=@p0 and Received=0", OrderFormID);
+            DataRow order = Order("OrderFormID", OrderFormID);
+            decimal held = StaticFun.ToDecimal2(Scalar("select sum(MoneyTrue) from HLShop_PayInfo where OrderFormID=@p0 and Status='NotPaySaler' and eBankID='ShopBank'", OrderFormID));
+            if (order != null && held > 0)
+            {
+                int saler = StaticFun.ToInt32(order["SalerID"]);
+                decimal balance = StaticFun.ToDecimal2(Scalar("select Balance from HL_User where UserID=@p0", saler)) + held;
+                Execute("update HL_User set Balance=Balance+@p1,EncryptMoney=@p2 where UserID=@p0", saler, held, Text.GetUserBalanceKey(saler, balance));
+                Execute("insert into HL_AccountDetails(UserID,cMoney,cType,uBalance,CreateTime,Remark) values(@p0,@p1,1,@p2,getdate(),@p3)",
+                    saler, held, balance, "订单" + order["OrderFormNum"] + "货款");
+            }
             Execute("update HLShop_PayInfo set Status='pay' where OrderFormID=@p0 and Status='NotPaySaler'", OrderFormID);
             return Execute("update HLShop_Order set Status=2,DeliverStatus=3,UpdateTime=getdate() where OrderFormID=@p0", OrderFormID) > 0;
         }

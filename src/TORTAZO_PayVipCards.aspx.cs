@@ -204,7 +204,7 @@ public partial class Member_TORTAZO_PayVipCards : Member
             UserCardRecordModel record = new UserCardRecordModel();
             record.Amount = cardStore.FaceValue;
             record.Remark = "购买VIP卡";
-            record.CardType = "1"; // 类型：VIP卡
+            record.CardType = "-1"; // 类型：VIP卡
             record.UserID = user.UserID;
 
             vipCard.CardCategory = cardStore.CardCategory;

@@ -372,6 +372,20 @@ public class CardTests
     }
 
     [Fact]
+    public async Task VipCardsBoughtShowInTheMembersVipCardRecords()
+    {
+        var (member, me, _) = SignedIn.Member();
+        Db.Execute("update HL_User set Balance=500 where UserID=" + me);
+        Assert.Equal("VIP卡购买成功！", Message(await member.PostBackAsync(PayVip, new() { ["PayType"] = "0" }, "Button1")));
+        string card = Db.Scalar("select min(CardNumber) from TORTAZO_UserVipCard where PurchaseUserID=" + me).ToString();
+
+        var page = await member.GetAsync($"/Member/TORTAZO_UserCardRecode.aspx?CardType=-1&CardNumber={card}");
+
+        Assert.Contains("<td>购买VIP卡</td>", page.Html);
+        Assert.Contains("<td>VIP卡</td>", page.Html);
+    }
+
+    [Fact]
     public async Task PayingForVipCardsNeedsAWayToPayEnoughBalanceAndTheCardsOnSale()
     {
         var (member, me, _) = SignedIn.Member();

@@ -356,10 +356,15 @@ public class OrderPaymentTests
         var order = OrderDesk.Order(seller, buyer);
         int offline = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,OutlinePay) values(@s,'汇款',2,'银行汇款') returning TypeID", ("s", seller.userId)));
         int online = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,OnlinePay) values(@s,'支付宝',0,'Alipay') returning TypeID", ("s", seller.userId)));
+        int tenpay = Convert.ToInt32(Db.Scalar("insert into HLShop_PayType(UserID,TypeName,PayType,OnlinePay) values(@s,'财付通',0,'Tenpay') returning TypeID", ("s", seller.userId)));
         string url = "/Member/Shop_PayOrder.aspx?OrderFormNum=" + order.num;
 
         var gateway = await buyer.site.PostBackAsync(url, Goods.Fields(("PayTypeList", online.ToString())), "butSubmit");
-        Assert.Equal("/Member/alipayto.aspx?OrderFormNum=" + order.num + "&pay=40.00", gateway.Url.PathAndQuery);
+        Assert.Equal("/PayReturn/User/Alipay/alipayto.aspx?OrderFormNum=" + order.num + "&TotalPrice=40.00", gateway.Url.PathAndQuery);
+        Assert.Contains("name=\"total_fee\" value=\"40.00\"", gateway.Html);
+        gateway = await buyer.site.PostBackAsync(url, Goods.Fields(("PayTypeList", tenpay.ToString())), "butSubmit");
+        Assert.Equal("/PayReturn/TenpayApp/index.aspx?OrderFormNum=" + order.num, gateway.Url.PathAndQuery);
+        Assert.Contains("<span id=\"TxtOrderno\">" + order.num + "</span>", gateway.Html);
         var offlinePage = await buyer.site.PostBackAsync(url, Goods.Fields(("PayTypeList", offline.ToString()), ("Money", "15")), "butSubmit");
         Assert.Equal("/Member/Shop_PayMents.aspx", offlinePage.Url.AbsolutePath);
         Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and eBankID='OffLine' and MoneyTrue=15", ("o", order.id)));
@@ -674,6 +679,24 @@ public class OrderPageTests
         Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and Status=2", ("o", old.id)));
         Assert.Equal("操作成功！", Goods.Message(await buyer.site.PostBackAsync(Url(order.num), null, "ButCusReceive")));
         Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and Status=2", ("o", order.id)));
+    }
+
+    [Fact]
+    public async Task TheMoneyHeldFromTheBuyersBalanceGoesToTheSellerWhenHeSignsForTheGoods()
+    {
+        var seller = OrderDesk.Seller();
+        var buyer = OrderDesk.Buyer();
+        var order = OrderDesk.Order(seller, buyer, "Status=1,PayStatus=1,MoneyReceipt=45,MoneyTotal=45,DeliverStatus=1");
+        Db.Execute("update HL_User set Balance=10 where UserID=@s", ("s", seller.userId));
+        // 40 from the buyer's balance, held by the mall; 5 through Alipay, which went to the seller's own account
+        Db.Execute("insert into HLShop_PayInfo(OrderFormNum,OrderFormID,UserID,SalerID,eBankID,MoneyPay,MoneyTrue,Status) values(@n,@o,@b,@s,'ShopBank',40,40,'NotPaySaler'),(@n,@o,@b,@s,'AliPay',5,5,'NotPaySaler')",
+            ("n", order.num), ("o", order.id), ("b", buyer.userId), ("s", seller.userId));
+
+        Assert.Equal("操作成功！", Goods.Message(await buyer.site.PostBackAsync(Url(order.num), null, "ButCusReceive")));
+
+        Assert.Equal("50.00 " + SignedIn.Md5(seller.userId + "|50.00"), Db.Scalar("select Balance||' '||EncryptMoney from HL_User where UserID=@s", ("s", seller.userId)));
+        Assert.Equal("40.00 1 50.00 订单" + order.num + "货款", Db.Scalar("select string_agg(cMoney||' '||cType||' '||uBalance||' '||Remark,',') from HL_AccountDetails where UserID=@s", ("s", seller.userId)));
+        Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and Status='NotPaySaler'", ("o", order.id)));
     }
 
     [Fact]

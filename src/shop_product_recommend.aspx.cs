@@ -100,7 +100,7 @@ public partial class Shop_Manage_shop_product_recommend : MelneNex.Web.Shop.Memb
     protected void DataListEliteProduct_ItemDataBound(object sender, DataListItemEventArgs e)
     {
         HtmlImage img = (HtmlImage)e.Item.FindControl("Editeproductimage");
-        if (!File.Exists(Server.MapPath(img.Src.Replace("/", "\\"))))
+        if (!File.Exists(Server.MapPath(img.Src)))
         {
             img.Src = "../Images/show_nopic.gif";
         }
@@ -181,7 +181,7 @@ public partial class Shop_Manage_shop_product_recommend : MelneNex.Web.Shop.Memb
         foreach (GridViewRow row in GVProduct.Rows)
         {
             HtmlImage img = (HtmlImage)row.FindControl("productimage");
-            if (!File.Exists(Server.MapPath(img.Src.Replace("/", "\\"))))
+            if (!File.Exists(Server.MapPath(img.Src)))
             {
                 img.Src = "../Images/show_nopic.gif";
             }

@@ -15,7 +15,7 @@ public class MemberShopTests
     static string Message(PageResult page) => M.Message(page);
 
     /// <summary>A signed-in member whose profile (HL_UserInfo) is verified (AuthenticationType 1) and in 北京市/北京市/东城区.</summary>
-    static (Site site, int id, string name) Verified(int group = 1)
+    internal static (Site site, int id, string name) Verified(int group = 1)
     {
         var m = SignedIn.Member(group);
         Db.Execute("insert into HL_UserInfo(UserID,TrueName,Province,City,CMArea,Address,AuthenticationType) values(@u,'张三','北京市','北京市','东城区','长安街1号',1)", ("u", m.userId));

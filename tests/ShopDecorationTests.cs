@@ -27,6 +27,14 @@ public class ShopDecorationTests
         return (shop, owner);
     }
 
+    /// <summary>A verified member who opened his shop on /Member/Shop_OpenShop.aspx; his site and the shop.</summary>
+    static async Task<(Site site, int shop, int owner)> Opened()
+    {
+        var (site, id, name) = MemberShopTests.Verified();
+        Assert.Equal("恭喜您，店铺开通成功！", M.Message(await site.PostBackAsync("/Member/Shop_OpenShop.aspx", new() { ["TxtShopName"] = name + "的店" }, "ButSaveNewShop")));
+        return (site, Convert.ToInt32(Db.Scalar("select ShopID from HL_User where UserID=@u", ("u", id))), id);
+    }
+
     static object Module(int shop, int module, string column)
         => Db.Scalar($"select {column} from HLMall_StoreModule where ShopID=@s and ModuleID=@m", ("s", shop), ("m", module));
 
@@ -63,6 +71,18 @@ public class ShopDecorationTests
         Assert.Equal(300, slider.GetProperty("SliderElement").GetInt32());
         Assert.Equal("轮播", Module(shop, 4, "ModuleName"));
         Assert.Equal(0, (await Call(new Site(), "GetShopSliderData", new { ShopID = 0 })).GetArrayLength());
+    }
+
+    [Fact]
+    public async Task AShopOpenedInTheMemberCentreIsDecoratedAndPublished()
+    {
+        var (site, shop, owner) = await Opened();
+        // the member centre's "修改店铺资料" link
+        var view = await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&SalerID={owner}");
+        Assert.Contains($"id=\"shop{shop}\"", view.Html);
+        await Call(site, "setShopKey", new { StrKeys = "新店 开张" });
+        Assert.Equal(1, (await Call(site, "ConfirmIssue", new { ShopID = shop, cssID = 0 })).GetInt32());
+        Assert.Equal("新店 开张", Module(shop, 3, "Keyword"));
     }
 
     [Fact]

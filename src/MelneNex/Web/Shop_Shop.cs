@@ -68,7 +68,8 @@ namespace MelneNex.Web
         /// Opens the member's shop in the shop group ShopGroupID, closing on the group's date in the
         /// file closeDateFile (App_Data/CloseDate.xml, node s&lt;group&gt;; ten years on when it has
         /// none); NeedCheck 1 leaves it waiting for the mall's check (ShopIdentify 1). The member's
-        /// ShopID becomes the new shop's. Returns the new shop's row.
+        /// ShopID becomes the new shop's, and the shop gets its home-page module rows (HLMall_StoreModule),
+        /// which decorating it reads and updates. Returns the new shop's row.
         /// </summary>
         public DataTable AddNewShop(int UserID, string ShopName, string ShopImageUrl, string ShopIntro, string ShopAdUrl, int ShopCategoryID, string ShopMQ,
             int NeedCheck, string ShopOperatorItem, string ShopOwnerName, string ShopAddress, int ShopGroupID, string closeDateFile,
@@ -91,6 +92,7 @@ namespace MelneNex.Web
                 ShopOwnerName ?? "", ShopAddress ?? "", ShopGroupID, close, Province ?? "", City ?? "", Area ?? "");
             Execute("update HL_User set ShopID=@p0 where UserID=@p1", shopID, UserID);
             Execute("update HL_UserInfo set ShopID=@p0 where UserID=@p1", shopID, UserID);
+            Execute("insert into HLMall_StoreModule(ShopID,ModuleID) values(@p0,1),(@p0,3),(@p0,4),(@p0,5),(@p0,6),(@p0,7),(@p0,8),(@p0,9),(@p0,10)", shopID);
             return GetShopByShopID(shopID);
         }
 

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The shop web service (/ShopWebService.asmx) as the decoration and forum pages' scripts call it:
@@ -83,6 +84,18 @@ public class ShopDecorationTests
         await Call(site, "setShopKey", new { StrKeys = "新店 开张" });
         Assert.Equal(1, (await Call(site, "ConfirmIssue", new { ShopID = shop, cssID = 0 })).GetInt32());
         Assert.Equal("新店 开张", Module(shop, 3, "Keyword"));
+    }
+
+    [Fact]
+    public async Task PublishSendsTheStyleChosenInTheDecorationView()
+    {
+        var (site, shop, _) = await Opened();
+        var view = await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&tag=isSelect&cssID=2");
+        string popup = WebUtility.HtmlDecode(Regex.Match(view.Html, "href=\"(Edit_module.aspx[^\"]*Column=IssueOK[^\"]*)\"").Groups[1].Value);
+        // the 发布 button's call, its script object made JSON
+        string args = Regex.Match((await site.GetAsync("/Store/" + popup)).Html, @"save\('ConfirmIssue', (\{[^}]*\})\)").Groups[1].Value;
+        Assert.Equal(1, (await Call(site, "ConfirmIssue", JsonDocument.Parse(Regex.Replace(args, @"(\w+):", "\"$1\":")).RootElement)).GetInt32());
+        Assert.Equal(2, Convert.ToInt32(Db.Scalar("select CSSID from HLShop_Shop where ShopID=@s", ("s", shop))));
     }
 
     [Fact]

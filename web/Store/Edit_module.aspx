@@ -106,7 +106,7 @@
 
     <asp:Panel ID="SuccessIssue" runat="server" Visible="false">
         <h3>发布店铺</h3>
-        <input type="button" value="发布" onclick="save('ConfirmIssue', { ShopID: <%= ShopID %>, cssID: 0 })" />
+        <input type="button" value="发布" onclick="save('ConfirmIssue', { ShopID: <%= ShopID %>, cssID: <%= MelneNex.Common.StaticFun.ToInt32(Request.QueryString["cssID"]) %> })" />
     </asp:Panel>
 
     <asp:Panel ID="setCustomizeComment" runat="server" Visible="false">

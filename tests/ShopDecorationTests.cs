@@ -1,6 +1,7 @@
 using System.Net;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The shop web service (/ShopWebService.asmx) as the decoration and forum pages' scripts call it:
@@ -25,6 +26,14 @@ public class ShopDecorationTests
         int shop = Convert.ToInt32(Db.Scalar("insert into HLShop_Shop(ShopName,ShopOwnerID) values(@n,@u) returning ShopID", ("n", "店" + Stamp), ("u", owner)));
         Db.Execute("insert into HLMall_StoreModule(ShopID,ModuleID) select @s, g from generate_series(1,10) g", ("s", shop));
         return (shop, owner);
+    }
+
+    /// <summary>A verified member who opened his shop on /Member/Shop_OpenShop.aspx; his site and the shop.</summary>
+    static async Task<(Site site, int shop, int owner)> Opened()
+    {
+        var (site, id, name) = MemberShopTests.Verified();
+        Assert.Equal("恭喜您，店铺开通成功！", M.Message(await site.PostBackAsync("/Member/Shop_OpenShop.aspx", new() { ["TxtShopName"] = name + "的店" }, "ButSaveNewShop")));
+        return (site, Convert.ToInt32(Db.Scalar("select ShopID from HL_User where UserID=@u", ("u", id))), id);
     }
 
     static object Module(int shop, int module, string column)
@@ -63,6 +72,30 @@ public class ShopDecorationTests
         Assert.Equal(300, slider.GetProperty("SliderElement").GetInt32());
         Assert.Equal("轮播", Module(shop, 4, "ModuleName"));
         Assert.Equal(0, (await Call(new Site(), "GetShopSliderData", new { ShopID = 0 })).GetArrayLength());
+    }
+
+    [Fact]
+    public async Task AShopOpenedInTheMemberCentreIsDecoratedAndPublished()
+    {
+        var (site, shop, owner) = await Opened();
+        // the member centre's "修改店铺资料" link
+        var view = await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&SalerID={owner}");
+        Assert.Contains($"id=\"shop{shop}\"", view.Html);
+        await Call(site, "setShopKey", new { StrKeys = "新店 开张" });
+        Assert.Equal(1, (await Call(site, "ConfirmIssue", new { ShopID = shop, cssID = 0 })).GetInt32());
+        Assert.Equal("新店 开张", Module(shop, 3, "Keyword"));
+    }
+
+    [Fact]
+    public async Task PublishSendsTheStyleChosenInTheDecorationView()
+    {
+        var (site, shop, _) = await Opened();
+        var view = await site.GetAsync($"/Store/ShopEdit.aspx?ShopID={shop}&tag=isSelect&cssID=2");
+        string popup = WebUtility.HtmlDecode(Regex.Match(view.Html, "href=\"(Edit_module.aspx[^\"]*Column=IssueOK[^\"]*)\"").Groups[1].Value);
+        // the 发布 button's call, its script object made JSON
+        string args = Regex.Match((await site.GetAsync("/Store/" + popup)).Html, @"save\('ConfirmIssue', (\{[^}]*\})\)").Groups[1].Value;
+        Assert.Equal(1, (await Call(site, "ConfirmIssue", JsonDocument.Parse(Regex.Replace(args, @"(\w+):", "\"$1\":")).RootElement)).GetInt32());
+        Assert.Equal(2, Convert.ToInt32(Db.Scalar("select CSSID from HLShop_Shop where ShopID=@s", ("s", shop))));
     }
 
     [Fact]

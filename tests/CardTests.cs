@@ -65,9 +65,7 @@ public class CardTests
     {
         var admin = SignedIn.Admin();
         var page = await admin.PostBackAsync("/Admin/TORTAZO_UserGiftCardFestivalEdit.aspx", new() { ["txtFestivalName"] = "", ["ddl_FestivalType"] = "1" }, "Add");
-        Assert.Contains("请填写节日名称", page.Html);
-        Assert.Contains("请选择节日开始时间", page.Html);
-        Assert.Contains("请选择节日结束时间", page.Html);
+        Assert.Equal("请填写节日名称！\n请选择节日开始时间！\n请选择节日结束时间！\n", Goods.Alerts(page));   // "\\n" is a new line in the alert
 
         string taken = Festival();
         page = await admin.PostBackAsync("/Admin/TORTAZO_UserGiftCardFestivalEdit.aspx", new() { ["txtFestivalName"] = taken }, "Add");

@@ -1,5 +1,4 @@
 using System.Threading;
-using System.Web;
 using System.Web.UI;
 
 // The pages call this class as MelneNex.Data.MessageBox (16 calls spell it out, and ManageAd.aspx.cs
@@ -19,17 +18,17 @@ namespace MelneNex.Data
             page.ClientScript.RegisterStartupScript(page.GetType(), key, script, true);
         }
 
-        /// <summary>Shows msg in an alert.</summary>
+        /// <summary>Shows msg in an alert. msg is written into the script as the page hands it in (written
+        /// for a script: "\\n" is a new line in the alert).</summary>
         public static void Show(Page page, string msg)
         {
-            Register(page, "alert('" + HttpUtility.JavaScriptStringEncode(msg ?? "") + "');");
+            Register(page, "alert('" + msg + "');");
         }
 
-        /// <summary>Shows msg in an alert, then goes to url.</summary>
+        /// <summary>Shows msg in an alert, then goes to url (both written into the script as handed in).</summary>
         public static void ShowAndRedirect(Page page, string msg, string url)
         {
-            Register(page, "alert('" + HttpUtility.JavaScriptStringEncode(msg ?? "") + "');window.location.href='"
-                + HttpUtility.JavaScriptStringEncode(url ?? "") + "';");
+            Register(page, "alert('" + msg + "');window.location.href='" + url + "';");
         }
     }
 }

@@ -21,6 +21,7 @@ public partial class SeltaRa_Admin_FeeCount : Admin
     {
 		int page = Fetch.GetID("page");
 		if(page == 0) page=1;
+		if (!IsPostBack) this.txtUserName.Text = Fetch.Get("UserName");
 		string userName = this.txtUserName.Text.Replace("'", "''");
 		MelneNex.Web.Pagination ppg= new MelneNex.Web.Pagination();
 		// Shows 12 records per page ordered by Id; an empty name matches every record.
@@ -29,6 +30,7 @@ public partial class SeltaRa_Admin_FeeCount : Admin
 		
 		// With no matching rows SUM returns NULL, which GetScalar gives as null: the total is then empty.
 		this.lbCount.Text = Convert.ToString(this.conn.GetScalar("SELECT sum(Monery) FROM HLView_Records WHERE UserName LIKE'%"+userName+"%'"));
+		ppg.P_LinkHead = "&UserName=" + Server.UrlEncode(this.txtUserName.Text);
 		this.PagePanel.Text = ppg.ShowPagePanel();
     }
 

@@ -56,8 +56,8 @@ namespace MelneNex.Web
         /// </summary>
         /// <param name="postedFile">the upload</param>
         /// <param name="folder">the folder on disk</param>
-        /// <param name="fileName">the name to give it ("" : a new name from the time); the
-        /// upload's extension is added when the name has no picture extension</param>
+        /// <param name="fileName">the name to give it; a name without a picture extension ("" too) is
+        /// the start of a new name, followed by the time and the upload's extension</param>
         /// <param name="addWatermark">write the site's name in the lower right corner</param>
         /// <param name="createSmallPic">keep the picture as it is and save a thumbnail that fits in
         /// width x height beside it, named "name_small.ext"; when false the picture itself is made
@@ -70,12 +70,11 @@ namespace MelneNex.Web
             string extension = Path.GetExtension(postedFile.FileName).ToLowerInvariant();
             if (Array.IndexOf(PictureExtensions, extension) < 0) return "";
 
-            string name = string.IsNullOrEmpty(fileName)
-                ? DateTime.Now.ToString("yyyyMMddHHmmssfff") + new Random().Next(100, 999)
-                : fileName;
+            string name = fileName ?? "";
             foreach (char bad in Path.GetInvalidFileNameChars()) name = name.Replace(bad, '_');
             name = name.Replace('/', '_').Replace('\\', '_');
-            if (Array.IndexOf(PictureExtensions, Path.GetExtension(name).ToLowerInvariant()) < 0) name += extension;
+            if (Array.IndexOf(PictureExtensions, Path.GetExtension(name).ToLowerInvariant()) < 0)
+                name += DateTime.Now.ToString("yyyyMMddHHmmssfff") + new Random().Next(100, 999) + extension;
 
             string dir = (folder ?? "").Replace('\\', Path.DirectorySeparatorChar);
             if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);

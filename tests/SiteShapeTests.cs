@@ -584,16 +584,43 @@ public class SkinTests
                 "AddSkinButton", new() { ["FileUpload1"] = ("pic.gif", Gif) });
             Assert.Contains("添加成功，需要继续添加吗？", added.Html);
             Assert.Contains("window.location.href='Admin_SkinManage.aspx?t='", added.Html);
-            Assert.Equal("Basic Default /Basic/" + name + ".css /UploadFile/Preview/Basic_preview__Basic_.gif 0",
+            Assert.Matches("^Basic Default /Basic/" + name + @"\.css /UploadFile/Preview/Basic_preview__Basic_\d+\.gif 0$",
                 Publish.Str("select SkinType||' '||ProjectName||' '||SkinPath||' '||SkinPreviewImg||' '||IsDefault from HL_Skin where SkinName=@n", ("n", "风格" + name)));
             Assert.Equal("p { color: red; }", File.ReadAllText(css));
-            Assert.Equal(Gif, File.ReadAllBytes(Shape.Web("UploadFile/Preview/Basic_preview__Basic_.gif")));
         }
         finally
         {
             File.Delete(css);
-            File.Delete(Shape.Web("UploadFile/Preview/Basic_preview__Basic_.gif"));
+            File.Delete(Shape.Web(Publish.Str("select coalesce(max(SkinPreviewImg),'x') from HL_Skin where SkinName=@n", ("n", "风格" + name))));
             Db.Execute("delete from HL_Skin where SkinName=@n", ("n", "风格" + name));
+        }
+    }
+
+    [Fact]
+    public async Task TwoSkinsOfOneTypeKeepTheirOwnPreviews()
+    {
+        string name = "t" + Publish.Stamp();
+        byte[] other = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
+        var admin = FromSkinList();
+        try
+        {
+            foreach (var (n, pic) in new[] { ("甲", Gif), ("乙", other) })
+                await admin.PostMultipartAsync((await admin.GetAsync("/SeltaRa/Admin_AddSkin.aspx?Action=Add&SkinType=Shop")).Html,
+                    new() { ["SkinName"] = n + name, ["Skin_ProjectName"] = n + name }, "AddSkinButton", new() { ["FileUpload1"] = ("pic.gif", pic) });
+            string first = Publish.Str("select SkinPreviewImg from HL_Skin where SkinName=@n", ("n", "甲" + name));
+            string second = Publish.Str("select SkinPreviewImg from HL_Skin where SkinName=@n", ("n", "乙" + name));
+            Assert.NotEqual(first, second);
+            Assert.Equal(Gif, File.ReadAllBytes(Shape.Web(first)));
+            Assert.Equal(other, File.ReadAllBytes(Shape.Web(second)));
+        }
+        finally
+        {
+            foreach (string n in new[] { "甲", "乙" })
+            {
+                File.Delete(Shape.Web("Skin/Default/Shop/" + n + name + ".css"));
+                File.Delete(Shape.Web(Publish.Str("select coalesce(max(SkinPreviewImg),'x') from HL_Skin where SkinName=@n", ("n", n + name))));
+                Db.Execute("delete from HL_Skin where SkinName=@n", ("n", n + name));
+            }
         }
     }
 

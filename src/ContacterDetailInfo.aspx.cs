@@ -51,7 +51,7 @@ public partial class Member_ClientRelation_ContacterDetailInfo : Member
             lblDepartment.Text = clientContacter.Department;
             lblPosition.Text = clientContacter.Position;
             lblOperation.Text = clientContacter.Operation;
-            lblCountry.Text = clientContacter.Company;
+            lblCountry.Text = clientContacter.Country;
             lblProvinceCity.Text = clientContacter.Province + "&nbsp;" + clientContacter.City + "&nbsp;" + clientContacter.Districts;
             lblAddress.Text = clientContacter.Address;
             lblZipCode.Text = clientContacter.ZipCode;

@@ -297,14 +297,14 @@ public partial class Member_ClientRelation_ContacterManage : Member
             if (client != null)
             {
                 txtClient.Text = client.ClientName;
-                hfDuiYingKeHu.Value = client.ClientID.ToString();
+                hfDuiYingKeHu.Value = client.ClientName;
             }
             txtTrueName.Text = clientContacter.TrueName;
             txtTitle.Text = clientContacter.Title;
             txtDepartment.Text = clientContacter.Department;
             txtPosition.Text = clientContacter.Position;
             txtOperation.Text = clientContacter.Operation;
-            StaticFunApp.ddlSelect(ddlCountry, clientContacter.Company);
+            StaticFunApp.ddlSelect(ddlCountry, clientContacter.Country);
             MelneNexProvinceCity1.SelectedProvince = clientContacter.Province;
             MelneNexProvinceCity1.SelectedCity = clientContacter.City;
             MelneNexProvinceCity1.SelectedArea = clientContacter.Districts;

@@ -556,6 +556,21 @@ public class ClientRelationTests
         Assert.DoesNotContain("杨丁", other.Html);
     }
 
+    [Fact]
+    public async Task AContactsCountryIsShownAndAnEditSavesWithoutPickingTheCustomerAgain()
+    {
+        var (site, uid, _) = SignedIn.Member(2);
+        int k = AddContact(AddClient(uid, Unique("国联")), uid, "孔丙");
+        Db.Execute("update HL_ClientContacter set Country='其他',Company='孔氏公司' where ContacterID=@k", ("k", k));
+
+        Assert.Contains("<span id=\"lblCountry\">其他</span>", (await site.GetAsync(Dir + $"ContacterDetailInfo.aspx?contacterID={k}")).Html);
+        var form = await site.GetAsync(Dir + $"ContacterManage.aspx?TabMenu=tabAdd&action=editinfo&contacterID={k}");
+        Assert.Contains("<option selected=\"selected\" value=\"其他\">", form.Html);
+        var saved = await site.PostBackAsync(form.Html, Fields(("txtTitle", "女士")), "btnSave");
+        Assert.Equal("更新联系人信息成功！", Message(saved));
+        Assert.Equal(1, Count("select count(*) from HL_ClientContacter where ContacterID=@k and Title='女士' and Country='其他'", ("k", k)));
+    }
+
     // ---- ServiceManage: services ------------------------------------------------------------------
 
     [Fact]

@@ -484,6 +484,18 @@ public class JxcOrderTests
     }
 
     [Fact]
+    public async Task EditingOnlyTheRemarkOfASalesDocumentKeepsItsMoneyAndStatus()
+    {
+        var (site, me, _) = SignedIn.Member(Jxc.Keeper);
+        int doc = Jxc.Doc(me, Jxc.Order(me, "买家甲", 40, 0, 0), "outSell", Name("XSCKD"), 42, 10, 2, set: "ReceiptEndDate='2030-01-01'");
+        var edit = await site.GetAsync($"/Member/JXC/StockOrderSale.aspx?action=editinfo&infoOrderID={doc}");
+
+        Assert.Equal("修改销售出库单信息成功！", Jxc.Message(await site.PostBackAsync(edit.Html, new() { ["txtRemarks"] = "只改备注" }, "btnSave")));
+        Assert.Equal(1, Count("select count(*) from HLJXC_StockInfoOrder where InfoOrderID=@d and Remark='只改备注' and Fee=2 and ReceiptMoney=42 " +
+            "and AlreadyReceiptMoney=10 and StockStatus=3 and ReceiptDate is not null", ("d", doc)));
+    }
+
+    [Fact]
     public async Task TheDocumentPickerListsOwnDocumentsWithoutAVoucherForTheFinancePower()
     {
         var (site, me, _) = SignedIn.Member(Jxc.Keeper);

@@ -168,6 +168,11 @@ namespace MelneNex.Web.Shop.Member
                         txtReceiptEndDate.Text = model.ReceiptEndDate.ToString();
                         txtRemarks.Text = model.Remark;
                         hfOrderID.Value = model.OrderID.ToString();
+                        hfFee.Value = model.Fee.ToString();
+                        hfMoney.Value = (model.ReceiptMoney - model.Fee).ToString();
+                        hfAlreadyMoney.Value = model.AlreadyReceiptMoney.ToString();
+                        hfTime.Value = model.ReceiptDate.ToString();
+                        if (model.StockStatus == 3) hfDeliverStatus.Value = "1";
                         break;
                 }
             }

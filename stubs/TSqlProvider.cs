@@ -125,7 +125,7 @@ namespace TSqlStandIn
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
             var c = Build();
-            if (!IsProcedure) return c.ExecuteReader(behavior);
+            if (!IsProcedure) return new SpelledReader(c.ExecuteReader(behavior), TSql.Spellings(CommandText));
             var tables = new List<DataTable>();
             using (c)
             using (var r = c.ExecuteReader())
@@ -207,6 +207,56 @@ namespace TSqlStandIn
             if (p.Size > 0 && v is string) np.Size = p.Size;
             return np;
         }
+    }
+
+    // PostgreSQL folds the names of the result columns to lower case; SQL Server keeps the spelling of the
+    // query's text. Each result column named (in lower case) like a name in the text takes the text's spelling.
+    public sealed class SpelledReader : DbDataReader
+    {
+        readonly DbDataReader inner;
+        readonly Dictionary<string, string> spellings;
+
+        public SpelledReader(DbDataReader inner, Dictionary<string, string> spellings) { this.inner = inner; this.spellings = spellings; }
+
+        public override string GetName(int i) { string n = inner.GetName(i), s; return spellings.TryGetValue(n, out s) ? s : n; }
+        public override DataTable GetSchemaTable()
+        {
+            DataTable t = inner.GetSchemaTable();
+            if (t != null) foreach (DataRow r in t.Rows) r["ColumnName"] = GetName(Convert.ToInt32(r["ColumnOrdinal"]));
+            return t;
+        }
+        public override int GetOrdinal(string name) { return inner.GetOrdinal(name); }
+        public override object this[int i] { get { return inner[i]; } }
+        public override object this[string name] { get { return inner[name]; } }
+        public override int Depth { get { return inner.Depth; } }
+        public override int FieldCount { get { return inner.FieldCount; } }
+        public override bool HasRows { get { return inner.HasRows; } }
+        public override bool IsClosed { get { return inner.IsClosed; } }
+        public override int RecordsAffected { get { return inner.RecordsAffected; } }
+        public override bool Read() { return inner.Read(); }
+        public override bool NextResult() { return inner.NextResult(); }
+        public override void Close() { inner.Close(); }
+        protected override void Dispose(bool disposing) { if (disposing) inner.Dispose(); }
+        public override IEnumerator GetEnumerator() { return new DbEnumerator(this, false); }
+        public override string GetDataTypeName(int i) { return inner.GetDataTypeName(i); }
+        public override Type GetFieldType(int i) { return inner.GetFieldType(i); }
+        public override object GetValue(int i) { return inner.GetValue(i); }
+        public override int GetValues(object[] values) { return inner.GetValues(values); }
+        public override bool IsDBNull(int i) { return inner.IsDBNull(i); }
+        public override bool GetBoolean(int i) { return inner.GetBoolean(i); }
+        public override byte GetByte(int i) { return inner.GetByte(i); }
+        public override long GetBytes(int i, long offset, byte[] buffer, int at, int length) { return inner.GetBytes(i, offset, buffer, at, length); }
+        public override char GetChar(int i) { return inner.GetChar(i); }
+        public override long GetChars(int i, long offset, char[] buffer, int at, int length) { return inner.GetChars(i, offset, buffer, at, length); }
+        public override DateTime GetDateTime(int i) { return inner.GetDateTime(i); }
+        public override decimal GetDecimal(int i) { return inner.GetDecimal(i); }
+        public override double GetDouble(int i) { return inner.GetDouble(i); }
+        public override float GetFloat(int i) { return inner.GetFloat(i); }
+        public override Guid GetGuid(int i) { return inner.GetGuid(i); }
+        public override short GetInt16(int i) { return inner.GetInt16(i); }
+        public override int GetInt32(int i) { return inner.GetInt32(i); }
+        public override long GetInt64(int i) { return inner.GetInt64(i); }
+        public override string GetString(int i) { return inner.GetString(i); }
     }
 
     public sealed class TSqlParameter : DbParameter
@@ -346,6 +396,16 @@ namespace TSqlStandIn
             s = Top(s);
             s = Casts(s);
             return Regex.Replace(s, @"\x01(\d+)\x02", m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+
+        // Each name in the T-SQL text (outside literals and comments; not @parameters) by its lower case, spelled as
+        // the text first spells it: "select a.UserName as Buyer" gives username -> UserName, buyer -> Buyer.
+        public static Dictionary<string, string> Spellings(string sql)
+        {
+            var names = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Mask(sql ?? "", new List<string>()), @"(?<![\w@$#])[A-Za-z_]\w*"))
+                if (!names.ContainsKey(m.Value.ToLowerInvariant())) names.Add(m.Value.ToLowerInvariant(), m.Value);
+            return names;
         }
 
         // 'literals' become \x01index\x02; -- and /* */ comments are dropped.

@@ -130,7 +130,7 @@ public class LabelTests
     }
 
     const string Xslt = "<?xml version=\"1.0\" encoding=\"utf-8\"?><xsl:transform version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\">"
-        + "<xsl:output method=\"html\" /><xsl:param name=\"owner\" /><xsl:template match=\"/NewDataSet\"><ul><xsl:for-each select=\"Table\"><li><xsl:value-of select=\"title\" /></li></xsl:for-each></ul></xsl:template></xsl:transform>";
+        + "<xsl:output method=\"html\" /><xsl:param name=\"owner\" /><xsl:template match=\"/NewDataSet\"><ul><xsl:for-each select=\"Table\"><li><xsl:value-of select=\"Title\" /></li></xsl:for-each></ul></xsl:template></xsl:transform>";
 
     [Fact]
     public async Task QueryLabelTemplateIsPreviewedSavedAndWrittenAsAScript()

@@ -525,7 +525,6 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
             area = StaticFunApp.GetSelectValue(ddlArea);
         }
 
-        address = "";
         if (my_receive_address.SelectedValue != "") {
             MelneNex.Web.Shop_Address addressbll = new MelneNex.Web.Shop_Address(this.conn);
             DataTable address_dt = addressbll.GetAddressByID(Convert.ToInt32(my_receive_address.SelectedValue), m_BuyUserID);

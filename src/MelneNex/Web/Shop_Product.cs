@@ -319,6 +319,7 @@ namespace MelneNex.Web
         /// CurrentPrice, StandPrice is the price sold at, MarketPrice the market price
         /// (MemberPrice). The shop's discount and present settings (Discount.. PresentMoney3), the
         /// manufacturer, brand, weight and the other values the page sends as zero or "" are not kept.
+        /// No freight template (DeliverType "") is kept as 0, as SQL Server's int column keeps it.
         /// </summary>
         public DataTable AddProduct(int ShopID, int SalerID, int SpecialID, string ProductPlace, string ProductNum, int ClassID, string ProductName,
             string Description, string ProductStandard, string Manufacturer, string Brand, string ProductIntro, string ProductImageUrl, string ProductType,
@@ -344,7 +345,7 @@ namespace MelneNex.Web
                 ShopID, SalerID, ProductPlace ?? "", ProductNum ?? "", ClassID, ProductName ?? "", Description ?? "", ProductStandard ?? "", ProductIntro ?? "",
                 ProductImageUrl ?? "", StaticFun.ToInt32(ProductType, 1), CustomPrice, AuctionStartPrice, ImcrementPrice, MarketPrice, StandPrice, TeamName ?? "",
                 TeamNum, TeamPrice1, TempSubScriptionRate, TeamNumber1, TeamPrice2, TeamNumber2, TeamPrice3, TeamNumber3, TeamPrice4, TeamNumber4, TeamPrice5,
-                TeamNumber5, IsElite, Stocks, EnableSingleSell, Keyword ?? "", DeliverType ?? "", DeliverCharge ?? "", NeedInvoice, Guarantee.ToString(), ValidDay,
+                TeamNumber5, IsElite, Stocks, EnableSingleSell, Keyword ?? "", string.IsNullOrEmpty(DeliverType) ? "0" : DeliverType, DeliverCharge ?? "", NeedInvoice, Guarantee.ToString(), ValidDay,
                 AutoPostBack, Remark ?? "", DeliverPayType.ToString(), PayType ?? "", BeginDate, EndDate, EnableSale, PUnit ?? "", ProductSmallImageUrl ?? "",
                 TaxRate, UploadFiles ?? "", Province ?? "", City ?? "", Color ?? "", Size ?? "", Attributes ?? "", ColorAttribute ?? "", SizeAttribute ?? "",
                 CustomPriceText ?? "", IntegraUse));
@@ -377,7 +378,7 @@ namespace MelneNex.Web
                 ProductID, ProductPlace ?? "", ClassID, ProductName ?? "", ProductStandard ?? "", ProductIntro ?? "", ProductImageUrl ?? "",
                 StaticFun.ToInt32(ProductType, 1), StandPrice, AuctionStartPrice, ImcrementPrice, MarketPrice, TeamName ?? "", TeamNum, TeamPrice1,
                 TempSubScriptionRate, TeamNumber1, TeamPrice2, TeamNumber2, TeamPrice3, TeamNumber3, TeamPrice4, TeamNumber4, TeamPrice5, TeamNumber5,
-                IsElite, Stocks, IsSold, DeliverType ?? "", NeedInvoice, Guarantee.ToString(), ValidDay, AutoPostBack, Remark ?? "", DeliverPayType.ToString(),
+                IsElite, Stocks, IsSold, string.IsNullOrEmpty(DeliverType) ? "0" : DeliverType, NeedInvoice, Guarantee.ToString(), ValidDay, AutoPostBack, Remark ?? "", DeliverPayType.ToString(),
                 PayType ?? "", PUnit ?? "", ProductSmallImageUrl ?? "", TaxRate, UploadFiles ?? "", Keyword ?? "", BeginDate, EndDate, Province ?? "",
                 City ?? "", Color ?? "", Size ?? "", Attributes ?? "", CustomPrice ?? "", IntegraUse) > 0;
         }

@@ -377,7 +377,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
                MelneNex.Common.Text.ToDecimal(TeamPrice3.Text), MelneNex.Common.Text.ToInt32(TeamNumber3.Text), MelneNex.Common.Text.ToDecimal(TeamPrice4.Text),
                MelneNex.Common.Text.ToInt32(TeamNumber4.Text), MelneNex.Common.Text.ToDecimal(TeamPrice5.Text), MelneNex.Common.Text.ToInt32(TeamNumber5.Text),
                IsElite.Checked, MelneNex.Common.Text.ToInt32(ProductStock.Text), true, KeyWord.Text, user.UserName, 0, 0, "",
-               CheckBoxList_DeliverType.SelectedValue, "", Needinvoid, System.Convert.ToBoolean(Guarantee.SelectedValue), Valids,
+               CheckBoxList_DeliverType.SelectedValue, "", System.Convert.ToBoolean(NeedInvoice.SelectedValue), System.Convert.ToBoolean(Guarantee.SelectedValue), Valids,
                AutoPostBack.Checked, UserRemark.Text, System.Convert.ToInt32(Radio_DeliverPayType.SelectedValue),
                builder.ToString() ,builder.ToString() ,0,0, false, false,0,
                datetimePublis, datetimeEnds, 0, Publish, MelneNex.Common.Text.ToInt32(TemplateID.SelectedValue), 

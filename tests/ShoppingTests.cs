@@ -325,11 +325,30 @@ public class BuyTests
         string num = Db.Scalar("select OrderFormNum from HLShop_Order where UserID=@u", ("u", uid)).ToString();
         Assert.Contains("/Member/Index.aspx?mainurl=Shop_BuyOrder.aspx?OrderFormNum=" + num, done.Html);
         Assert.Equal(1, Goods.Count("select count(*) from HLShop_Order where OrderFormNum=@n and SalerID=@s and ShopID=@shop and BuyerName=@b and TradeType=1 " +
-            "and MoneyGoods=60 and MoneyTotal=60 and ContacterName='张三' and Province='江苏省' and City='南京市' and Mobile='13700001111' and Remark='请尽快发货' and Status=0",
+            "and MoneyGoods=60 and MoneyTotal=60 and ContacterName='张三' and Province='江苏省' and City='南京市' and Address='中山路1号' and Mobile='13700001111' and Remark='请尽快发货' and Status=0",
             ("n", num), ("s", seller.userId), ("shop", seller.shopId), ("b", name)));
         Assert.Equal(1, Goods.Count("select count(*) from HLShop_OrderItem where OrderFormNum=@n and ProductID=@p and Quantity=2 and TruePrice=30 and SubTotal=60", ("n", num), ("p", id)));
         // the buyer became one of the seller's customers
         Assert.Equal(1, Goods.Count("select count(*) from HL_Client where Owner=@o and ClientName=@n and LastRelationTime is not null", ("o", seller.userId), ("n", name)));
+    }
+
+    [Fact]
+    public async Task GoodsPublishedWithTheSellerBearingTheFreightAreBoughtWithFreightZero()
+    {
+        var s = Selling.Seller();   // no freight template: the page's default 卖家承担运费 stays chosen
+        string name = Goods.Unique("包邮");
+        var published = await s.site.PostBackAsync("/SaleProduct.aspx", Goods.Fields(("ClassID", PublishProductTests.Class().ToString()), ("ProductName", name),
+            ("TxtPuint", "件"), ("ProductStock", "5"), ("StandPrice", "20")), "Button_Submit");
+        Assert.StartsWith("成功发布产品！", Goods.Message(published));
+        int id = Goods.Count("select ProductID from HLShop_Product where ProductName=@n", ("n", name));
+        var (site, uid, _) = Goods.Member();
+
+        var done = await site.PostBackAsync((await OpenBuyPage(site, id, 1)).Html, NewAddress(), "ImageButton1");
+        Assert.Equal("下单成功！请尽快付款。", Goods.Message(done));
+        Assert.Equal(1, Goods.Count("select count(*) from HLShop_Order where UserID=@u and Deliver_TotalPrice=0 and MoneyTotal=20", ("u", uid)));
+        // an edit keeps the product buyable
+        Assert.Equal("商品修改成功！", Goods.Message(await s.site.PostBackAsync("/EditProduct.aspx?ProductID=" + id, Goods.Fields(), "Button_Submit")));
+        Assert.Equal("0", Selling.Cell("select DeliverType from HLShop_Product where ProductID=@p", ("p", id)));
     }
 
     [Fact]

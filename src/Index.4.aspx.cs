@@ -63,8 +63,8 @@ using MelneNex.Web.Shop.Member;
 
             if (Fetch.Get("mainurl") != String.Empty)
             {
-                string url = this.Page.Request.Url.ToString().ToLower();
-                int index = url.LastIndexOf("mainurl");
+                string url = this.Page.Request.Url.ToString();
+                int index = url.ToLower().LastIndexOf("mainurl");
                 string mainURL = url.Substring(index + 8);
                 m_mainUrl = mainURL;
             }

@@ -373,7 +373,7 @@ public class PassportTests
         Assert.Contains("会员中心：" + name, page.Html);
         Assert.Equal(new[] { "Lbuyer", "Lsaler", "Lmanageshop", "OpenShop", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(page));
         Assert.Equal(new[] { "Lbuyer", "LClientRelation", "Lsaler", "Lmanageshop", "OpenShop", "LStock", "LFinance", "LPromotion_ProductScore", "LPromotion_ProductPromotion",
-            "LPromotion_ManageOrder", "LPromotion_SaleView", "LPromotion_SaleOrderView", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(traderPage));
+            "LPromotion_ManageOrder", "LPromotion_SaleView", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(traderPage));
         Assert.Contains("href=\"/Passport/PasswordManager.aspx\"", page.Html);
     }
 
@@ -389,7 +389,25 @@ public class PassportTests
         Assert.Contains($"href=\"../Store/ShopEdit.aspx?ShopID=77&amp;SalerID={id}\"", page.Html);
         Assert.Contains("Lmyshop", Blocks(page));
         Assert.DoesNotContain("OpenShop", Blocks(page));
-        Assert.Contains("<iframe name=\"main\" src=\"shop_buyorder.aspx\"", page.Html);
+        Assert.Contains("<iframe name=\"main\" src=\"Shop_BuyOrder.aspx\"", page.Html);
+    }
+
+    [Fact]
+    public async Task MemberCentreFrameOpensThePageEachMenuItemNames()
+    {
+        var (site, id, _) = SignedIn.Member(2);
+        Db.Execute("update HL_User set ShopID=77 where UserID=" + id);
+
+        var links = Regex.Matches((await site.GetAsync("/Member/Index.aspx")).Html, "href=\"/Member/Index.aspx\\?mainurl=([^\"]+)\"")
+            .Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+
+        Assert.Equal(23, links.Length);
+        foreach (var page in links)
+        {
+            var frame = await site.GetAsync("/Member/Index.aspx?mainurl=" + page);
+            Assert.Equal(page, WebUtility.HtmlDecode(Regex.Match(frame.Html, "<iframe name=\"main\" src=\"([^\"]+)\"").Groups[1].Value));
+            Assert.True((await site.GetAsync("/Member/" + page)).Status != 404, page);
+        }
     }
 
     [Fact]

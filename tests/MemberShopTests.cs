@@ -252,7 +252,7 @@ public class MemberShopTests
     public async Task MemberSeesTheStateOfHisChecksAndApplications()
     {
         var (site, id, _, _) = Owner();
-        Db.Execute("update HL_User set IdVerifiy=1, CompanyVerifiy=9 where UserID=@u", ("u", id));
+        Db.Execute("update HL_UserInfo set CompanyIdentify=9 where UserID=@u", ("u", id));
         Db.Execute("insert into HLShop_Application(UserID,IdentifyType,Status,Remark) values(@u,2,9,'待审')", ("u", id));
         var page = await site.GetAsync("/Member/Shop_Identify.aspx");
         Assert.Contains("已通过身份认证", page.Html);
@@ -260,6 +260,23 @@ public class MemberShopTests
         Assert.Contains("未通过品牌商城认证", page.Html);
         Assert.Contains("<td>企业认证</td><td>9</td><td>待审</td>", Regex.Replace(page.Html, @"\s+", ""));
         Assert.Contains("id=\"myshop\"", page.Html);
+    }
+
+    [Fact]
+    public async Task IdentifyPageShowsTheCheckAsApplyingAndPassingWriteIt()
+    {
+        var (site, id, name) = Verified();
+        var page = await site.GetAsync("/Credit/Identify_company.aspx");
+        page = await site.PostMultipartAsync(page.Html, new(), "btnSavaImg", new() { ["FileUpload1"] = ("licence.png", Gif) });
+        await site.PostMultipartAsync(page.Html, new() { ["CompanyName"] = "某某有限公司" }, "SaveInfo", null);
+        var applied = (await site.GetAsync("/Member/Shop_Identify.aspx")).Html;
+        Assert.Contains("已通过身份认证", applied);
+        Assert.Contains(">企业认证正在审核中</a>", applied);
+
+        var admin = SignedIn.Admin();
+        var list = await admin.GetAsync("/SeltaRa/Admin_ShopUserCheck.aspx?un=" + name);
+        await admin.PostBackAsync(list.Html, new() { ["chk_select"] = id.ToString(), ["IdentifyCheckBoxList$1"] = "CompanyIdentify" }, "BtnPass");
+        Assert.Contains("已通过企业认证", (await site.GetAsync("/Member/Shop_Identify.aspx")).Html);
     }
 
     [Fact]

@@ -41,8 +41,9 @@ namespace MelneNex.Web
         public int ShopID;
         public decimal Balance;
         public int UserEP;
-        public int IdVerifiy;
-        public int CompanyVerifiy;
+        /// <summary>The identity and company checks as applying and passing write them (HL_UserInfo AuthenticationType, CompanyIdentify): 1 passed, 9 under review.</summary>
+        public int IdVerifiy { get { return UserInforRes == null ? 0 : StaticFun.ToInt32(UserInforRes["AuthenticationType"]); } }
+        public int CompanyVerifiy { get { return UserInforRes == null ? 0 : StaticFun.ToInt32(UserInforRes["CompanyIdentify"]); } }
         public int BandShopVerifiy;
         /// <summary>The seller's and the buyer's credit (HL_User), as text.</summary>
         public string SaleCrediet = "0";
@@ -94,8 +95,6 @@ namespace MelneNex.Web
             ShopID = StaticFun.ToInt32(row["ShopID"]);
             Balance = StaticFun.ToDecimal2(row["Balance"]);
             UserEP = StaticFun.ToInt32(row["UserEP"]);
-            IdVerifiy = StaticFun.ToInt32(row["IdVerifiy"]);
-            CompanyVerifiy = StaticFun.ToInt32(row["CompanyVerifiy"]);
             BandShopVerifiy = StaticFun.ToInt32(row["BandShopVerifiy"]);
             SaleCrediet = StaticFun.ToInt32(row["SaleCrediet"]).ToString();
             BuyCrediet = StaticFun.ToInt32(row["BuyCrediet"]).ToString();

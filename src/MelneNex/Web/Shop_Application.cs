@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Text;
 using MelneNex.Common;
 
@@ -9,7 +10,8 @@ namespace MelneNex.Web
     /// Members' verification requests (HLShop_Application): IdentifyType 1 personal identity,
     /// 2 company, 3 brand shop. IdentifyDetail holds the request's fields as "Name#value" items
     /// joined by '$' (GetContentByName reads one back). Status: 9 waiting, 1 passed, 0 cancelled,
-    /// -1 refused; the member's flag of that kind (HL_UserInfo, HL_User) follows the check.
+    /// -1 refused; the member's flag of that kind (HL_UserInfo, HL_User) follows the check,
+    /// and his HL_UserInfo flag waits (9) with a request.
     /// Built with a page's Conn it works on that connection; otherwise (and through
     /// <see cref="instance"/>) each call opens a connection of its own.
     /// </summary>
@@ -123,7 +125,7 @@ namespace MelneNex.Web
         {
             return Save("insert into HLShop_Application(UserID,UserName,IdentifyType,IdentifyDetail,Remark,UploadUrl,Status,CreateTime,UpdateTime)"
                 + " values(" + userID + ",@UserName," + identifyType + ",@IdentifyDetail,@Remark,@UploadUrl,9,getdate(),getdate())",
-                Use(c => Parameters(c, userName, detail, remark, uploadUrl)), moreSql);
+                Use(c => Parameters(c, userName, detail, remark, uploadUrl)), Waiting(userID, identifyType, moreSql));
         }
 
         /// <summary>The request changed by its member: waiting (status 9) again.</summary>
@@ -132,7 +134,14 @@ namespace MelneNex.Web
         {
             return Save("update HLShop_Application set UserName=@UserName,IdentifyDetail=@IdentifyDetail,Remark=@Remark,UploadUrl=@UploadUrl,"
                 + "Status=9,UpdateTime=getdate() where IdentifyID=" + identifyID + " and UserID=" + userID + " and IdentifyType=" + identifyType,
-                Use(c => Parameters(c, userName, detail, remark, uploadUrl)), moreSql);
+                Use(c => Parameters(c, userName, detail, remark, uploadUrl)), Waiting(userID, identifyType, moreSql));
+        }
+
+        /// <summary>The caller's SQL and the member's HL_UserInfo flag of the request's kind set waiting (9).</summary>
+        private static string[] Waiting(int userID, int identifyType, string[] moreSql)
+        {
+            string column = identifyType == 2 ? "CompanyIdentify" : identifyType == 3 ? "BandShopIdentify" : "AuthenticationType";
+            return (moreSql ?? new string[0]).Concat(new[] { "update HL_UserInfo set " + column + "=9 where UserID=" + userID }).ToArray();
         }
 
         /// <summary>

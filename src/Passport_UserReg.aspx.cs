@@ -693,7 +693,8 @@ public partial class Passport_UserReg : MelneNex.Web.Shop.Shop
         user.Password = RegPassword;
         user.UserLogin();
 
-        conn.Execute("insert into HL_UserInfo (UserID) values(" + user.UserID + ")");
+        if (fields_infr == "")
+            conn.Execute("insert into HL_UserInfo (UserID) values(" + user.UserID + ")");
 
         if (config["HLIntegration"].ToString() == "1")
         {

@@ -85,7 +85,7 @@ public class PassportTests
         Assert.Equal("注册成功！欢迎您的加入", Message(page));
         Assert.Equal($"{SignedIn.Md5("abc12345")} {email} 2 {SignedIn.Md5("光明小学")}",
             Db.Scalar("select Password||' '||Email||' '||GroupID||' '||Answer from HL_User where UserName=@n", ("n", name)));
-        Assert.Equal("13800138000", Db.Scalar("select i.MobilePhone from HL_UserInfo i join HL_User u on u.UserID=i.UserID where u.UserName=@n order by i.UserInfoID limit 1", ("n", name)));
+        Assert.Equal("1 13800138000", Db.Scalar("select count(*)||' '||max(i.MobilePhone) from HL_UserInfo i join HL_User u on u.UserID=i.UserID where u.UserName=@n", ("n", name)));
         var mail = await Mailbox.For(email);
         Assert.Equal("美乐商城会员注册通知", mail.subject);
         Assert.Contains($"您的用户名：{name}<br />您的密码：abc12345", mail.body);

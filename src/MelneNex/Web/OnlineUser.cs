@@ -41,10 +41,10 @@ namespace MelneNex.Web
         public int ShopID;
         public decimal Balance;
         public int UserEP;
-        /// <summary>The identity and company checks as applying and passing write them (HL_UserInfo AuthenticationType, CompanyIdentify): 1 passed, 9 under review.</summary>
+        /// <summary>The identity and company checks as applying and passing write them (HL_UserInfo AuthenticationType, CompanyIdentify, BandShopIdentify): 1 passed, 9 under review.</summary>
         public int IdVerifiy { get { return UserInforRes == null ? 0 : StaticFun.ToInt32(UserInforRes["AuthenticationType"]); } }
         public int CompanyVerifiy { get { return UserInforRes == null ? 0 : StaticFun.ToInt32(UserInforRes["CompanyIdentify"]); } }
-        public int BandShopVerifiy;
+        public int BandShopVerifiy { get { return UserInforRes == null ? 0 : StaticFun.ToInt32(UserInforRes["BandShopIdentify"]); } }
         /// <summary>The seller's and the buyer's credit (HL_User), as text.</summary>
         public string SaleCrediet = "0";
         public string BuyCrediet = "0";
@@ -95,7 +95,6 @@ namespace MelneNex.Web
             ShopID = StaticFun.ToInt32(row["ShopID"]);
             Balance = StaticFun.ToDecimal2(row["Balance"]);
             UserEP = StaticFun.ToInt32(row["UserEP"]);
-            BandShopVerifiy = StaticFun.ToInt32(row["BandShopVerifiy"]);
             SaleCrediet = StaticFun.ToInt32(row["SaleCrediet"]).ToString();
             BuyCrediet = StaticFun.ToInt32(row["BuyCrediet"]).ToString();
             LastLoginIP = StaticFun.IsNull(row["LastLoginIP"]);

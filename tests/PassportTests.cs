@@ -85,7 +85,7 @@ public class PassportTests
         Assert.Equal("注册成功！欢迎您的加入", Message(page));
         Assert.Equal($"{SignedIn.Md5("abc12345")} {email} 2 {SignedIn.Md5("光明小学")}",
             Db.Scalar("select Password||' '||Email||' '||GroupID||' '||Answer from HL_User where UserName=@n", ("n", name)));
-        Assert.Equal("13800138000", Db.Scalar("select i.MobilePhone from HL_UserInfo i join HL_User u on u.UserID=i.UserID where u.UserName=@n order by i.UserInfoID limit 1", ("n", name)));
+        Assert.Equal("1 13800138000", Db.Scalar("select count(*)||' '||max(i.MobilePhone) from HL_UserInfo i join HL_User u on u.UserID=i.UserID where u.UserName=@n", ("n", name)));
         var mail = await Mailbox.For(email);
         Assert.Equal("美乐商城会员注册通知", mail.subject);
         Assert.Contains($"您的用户名：{name}<br />您的密码：abc12345", mail.body);
@@ -373,7 +373,7 @@ public class PassportTests
         Assert.Contains("会员中心：" + name, page.Html);
         Assert.Equal(new[] { "Lbuyer", "Lsaler", "Lmanageshop", "OpenShop", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(page));
         Assert.Equal(new[] { "Lbuyer", "LClientRelation", "Lsaler", "Lmanageshop", "OpenShop", "LStock", "LFinance", "LPromotion_ProductScore", "LPromotion_ProductPromotion",
-            "LPromotion_ManageOrder", "LPromotion_SaleView", "LPromotion_SaleOrderView", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(traderPage));
+            "LPromotion_ManageOrder", "LPromotion_SaleView", "LManagecredit", "L_a_PresentExp", "LAccount" }, Blocks(traderPage));
         Assert.Contains("href=\"/Passport/PasswordManager.aspx\"", page.Html);
     }
 
@@ -389,7 +389,25 @@ public class PassportTests
         Assert.Contains($"href=\"../Store/ShopEdit.aspx?ShopID=77&amp;SalerID={id}\"", page.Html);
         Assert.Contains("Lmyshop", Blocks(page));
         Assert.DoesNotContain("OpenShop", Blocks(page));
-        Assert.Contains("<iframe name=\"main\" src=\"shop_buyorder.aspx\"", page.Html);
+        Assert.Contains("<iframe name=\"main\" src=\"Shop_BuyOrder.aspx\"", page.Html);
+    }
+
+    [Fact]
+    public async Task MemberCentreFrameOpensThePageEachMenuItemNames()
+    {
+        var (site, id, _) = SignedIn.Member(2);
+        Db.Execute("update HL_User set ShopID=77 where UserID=" + id);
+
+        var links = Regex.Matches((await site.GetAsync("/Member/Index.aspx")).Html, "href=\"/Member/Index.aspx\\?mainurl=([^\"]+)\"")
+            .Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+
+        Assert.Equal(23, links.Length);
+        foreach (var page in links)
+        {
+            var frame = await site.GetAsync("/Member/Index.aspx?mainurl=" + page);
+            Assert.Equal(page, WebUtility.HtmlDecode(Regex.Match(frame.Html, "<iframe name=\"main\" src=\"([^\"]+)\"").Groups[1].Value));
+            Assert.True((await site.GetAsync("/Member/" + page)).Status != 404, page);
+        }
     }
 
     [Fact]

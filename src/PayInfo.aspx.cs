@@ -67,7 +67,7 @@ public partial class Member_Shop__PayInfo : Member
         if (doState == "Edit")         //修改操作
         {
             Shop_PayType payobj = new Shop_PayType();
-            DataTable t = payobj.GetPayTypeByOnlinePay(doPost);
+            DataTable t = payobj.GetPayTypeByOnlinePay(doPost, base.user.UserID);
 
             DataRow dr = t.Rows[0];
 
@@ -115,7 +115,7 @@ public partial class Member_Shop__PayInfo : Member
         if (doState == "Edit")         //修改操作
         {
             //取原来的支付宝密钥
-            string sql = "SELECT TypeID,BussinesMD5Key From [HLShop_PayType] Where OnlinePay='" + TypeName.Replace("'", "''") + "'";
+            string sql = "SELECT TypeID,BussinesMD5Key From [HLShop_PayType] Where OnlinePay='" + TypeName.Replace("'", "''") + "' and UserID=" + MemberID;
             DataTable dt = this.conn.GetDataTable(sql);
             int TypeID = Convert.ToInt32(dt.Rows[0]["TypeID"]);
             if (TypeName != "Alipay" && sh_key.Value.Trim() != "") //如果商户密钥框不为空，则使用新密钥

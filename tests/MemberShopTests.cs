@@ -385,11 +385,12 @@ public class MemberShopTests
     // ---- payment methods (/Member/Shop__PayInfo.aspx) ----
 
     [Fact]
-    public async Task SellerAddsAPaymentMethodAndEditsItKeepingTheKey()
+    public async Task SellerAddsAPaymentMethodAndEditsHisOwnKeepingTheKey()
     {
         var (site, id, _) = SignedIn.Member();
         string gateway = M.Name("PayPal");
         string url = $"/Member/Shop__PayInfo.aspx?pid=2&doPost={gateway}";
+        Db.Execute("insert into HLShop_PayType(UserID,MemberID,TypeName,OnlinePay,BussinessCount) values(@u,@u,@g,@g,'别人的贝宝')", ("u", id + 100000), ("g", gateway));
         var page = await site.GetAsync(url);
         Assert.Contains("贝宝帐号：", page.Html);
         Assert.DoesNotContain("alipay_account", page.Html);
@@ -403,6 +404,7 @@ public class MemberShopTests
         Assert.Equal("编辑成功！", Message(page));
         Assert.Equal("我的贝宝 pp@pay k1 2.00 贝宝付款", M.Str("select BussinessCount||' '||YunYingShangID||' '||BussinesMD5Key||' '||Discount||' '||Intro from HLShop_PayType where OnlinePay=@g and UserID=@u",
             ("g", gateway), ("u", id)));
+        Assert.Equal("别人的贝宝 ", M.Str("select BussinessCount||' '||Intro from HLShop_PayType where OnlinePay=@g and UserID<>@u", ("g", gateway), ("u", id)));
     }
 
     // ---- points and ad clicks ----

@@ -70,10 +70,10 @@ namespace MelneNex.Web
             return Select("TypeID=@p0", TypeID);
         }
 
-        /// <summary>The ways of payment through that gateway (OnlinePay, e.g. "Alipay"), as the payment-method page finds them.</summary>
-        public DataTable GetPayTypeByOnlinePay(string OnlinePay)
+        /// <summary>The seller's ways of payment through that gateway (OnlinePay, e.g. "Alipay"), as the payment-method page finds them.</summary>
+        public DataTable GetPayTypeByOnlinePay(string OnlinePay, int UserID)
         {
-            return Select("OnlinePay=@p0", OnlinePay ?? "");
+            return Select("OnlinePay=@p0 and UserID=@p1", OnlinePay ?? "", UserID);
         }
 
         /// <summary>The member's payment fee (paytip, in percent): the mall's PayFee setting.</summary>

@@ -20,6 +20,6 @@ public partial class IMS_ad_ADPrevrew : System.Web.UI.Page
             port=":"+System.Web.HttpContext.Current.Request.Url.Port.ToString();
             
         }
-        ADContent.Text = "<script type='text/javascript' charset=\"gb2312\" src='http://" + System.Web.HttpContext.Current.Request.Url.Host.ToString()+port+ "/AD/" + this.Page.Request["JS"].ToString() + "'></script>";
+        ADContent.Text = "<script type='text/javascript' charset=\"gb2312\" src='http://" + System.Web.HttpContext.Current.Request.Url.Host.ToString()+port+ "/AD/" + HttpUtility.HtmlEncode(this.Page.Request["JS"].ToString()) + "'></script>";
     }
 }

@@ -53,7 +53,7 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
     protected string GetQuery()
     {
         string condition = "";
-        string beginTime = Fetch.Get("BeginTime");
+        string beginTime = IsPostBack ? null : Fetch.Get("BeginTime");
         if (!string.IsNullOrEmpty(beginTime))
         {
             txtSearchBeginDate.Text = beginTime;
@@ -67,7 +67,7 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
             condition = condition + " and DATEDIFF(DD, InputDate,'" + beginTime.Replace("'", "''") + "')<=0";
             linkHead = linkHead + "&BeginTime=" + beginTime;
         }
-        string endTime = Fetch.Get("EndTime");
+        string endTime = IsPostBack ? null : Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(endTime))
         {
             txtSearchEndDate.Text = endTime;
@@ -80,7 +80,8 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
         {
             if (!string.IsNullOrEmpty(beginTime))
             {
-                if (Convert.ToDateTime(beginTime) > Convert.ToDateTime(endTime))
+                DateTime beginDate, endDate;
+                if (!DateTime.TryParse(beginTime, out beginDate) || !DateTime.TryParse(endTime, out endDate) || beginDate > endDate)
                 {
                     WriteErrMsg("", Language.Get("Common/DateTimeErr"), "");
                 }
@@ -89,7 +90,7 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
             linkHead = linkHead + "&EndTime=" + endTime;
         }
 
-        string subjcetID = Fetch.Get("subjcetID");
+        string subjcetID = IsPostBack ? null : Fetch.Get("subjcetID");
         if (!string.IsNullOrEmpty(subjcetID))
         {
             StaticFunApp.ddlSelect(ddlSubject, subjcetID);

@@ -82,7 +82,7 @@ public partial class Admin_Admin_JXC_AccountSubjectDetailMoney : MelneNex.Web.Ad
     protected string GetQuery()
     {
         string query = " where 1=1 ";
-        string selYear=MelneNex.Common.Fetch.Get("selYear");
+        string selYear = IsPostBack ? "" : MelneNex.Common.Fetch.Get("selYear");
         if (!string.IsNullOrEmpty(selYear))
         {
             StaticFunApp.ddlSelect(ddlYear, selYear);
@@ -97,7 +97,7 @@ public partial class Admin_Admin_JXC_AccountSubjectDetailMoney : MelneNex.Web.Ad
             linkHead = linkHead + "&selYear=" + selYear;
         }
 
-        string beginMonth = MelneNex.Common.Fetch.Get("BeginMonth");
+        string beginMonth = IsPostBack ? "" : MelneNex.Common.Fetch.Get("BeginMonth");
         if (!string.IsNullOrEmpty(beginMonth))
         {
             StaticFunApp.ddlSelect(ddlBeginMonth, beginMonth);
@@ -112,7 +112,7 @@ public partial class Admin_Admin_JXC_AccountSubjectDetailMoney : MelneNex.Web.Ad
             linkHead = linkHead + "&BeginMonth=" + beginMonth;
         }
 
-        string endMonth = MelneNex.Common.Fetch.Get("EndMonth");
+        string endMonth = IsPostBack ? "" : MelneNex.Common.Fetch.Get("EndMonth");
         if (!string.IsNullOrEmpty(endMonth))
         {
             StaticFunApp.ddlSelect(ddlEndMonth, endMonth);
@@ -134,7 +134,7 @@ public partial class Admin_Admin_JXC_AccountSubjectDetailMoney : MelneNex.Web.Ad
             linkHead = linkHead + "&EndMonth=" + endMonth;
         }
 
-        string subjcetID = MelneNex.Common.Fetch.Get("subjcetID");
+        string subjcetID = IsPostBack ? "" : MelneNex.Common.Fetch.Get("subjcetID");
         if (!string.IsNullOrEmpty(subjcetID))
         {
             StaticFunApp.ddlSelect(ddlSubject, subjcetID);
@@ -149,7 +149,7 @@ public partial class Admin_Admin_JXC_AccountSubjectDetailMoney : MelneNex.Web.Ad
             linkHead = linkHead + "&subjcetID=" + subjcetID;
         }
 
-        string ownerName = MelneNex.Common.Fetch.Get("ownername");
+        string ownerName = IsPostBack ? "" : MelneNex.Common.Fetch.Get("ownername");
         if (!string.IsNullOrEmpty(ownerName))
         {
             txtSearchSalerName.Text = ownerName;

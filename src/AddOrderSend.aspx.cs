@@ -179,6 +179,10 @@ public partial class Member_Shop_AddOrderSend : MelneNex.Web.Shop.Member.Member,
                 if (_BuyerID.ToString() != user.UserID.ToString()) {//如果提交的用户和订单买家用户不一致
                     WriteErrMsg("", Language.GetMemberMsg("Common/NotData"), "");
                 }
+            } else {//其他类型，仅允许订单买家或卖家查看
+                if (_BuyerID.ToString() != user.UserID.ToString() && _SalerID.ToString() != user.UserID.ToString()) {
+                    WriteErrMsg("", Language.GetMemberMsg("Common/NotData"), "");
+                }
             }
 
 

@@ -318,13 +318,14 @@ public class SeltaRa_Admin_AddAdminGroup : MelneNex.Web.Admin.Admin
     }
     protected void SetPower(string Power)
     {
-        // Each segment is cut to its first character before use. An empty segment makes Substring
-        // throw, and nothing is set at all.
+        // Each segment is cut to its first character before use. An empty segment is left empty
+        // and clears its box.
         string[] ps = Power.Split('|');
         int i = 0;
         for (; i < ps.Length; i++)
         {
-            ps[i] = ps[i].Substring(0, 1);
+            if (ps[i].Length > 0)
+                ps[i] = ps[i].Substring(0, 1);
         }
         try
         {

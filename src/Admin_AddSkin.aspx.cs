@@ -24,7 +24,10 @@ public partial class SeltaRa_Admin_AddSkin : Admin
 
         if (!IsPostBack)
         {
-            Response.Cookies["backPage"].Value = Request.UrlReferrer.AbsolutePath;
+            if (Request.UrlReferrer != null)
+            {
+                Response.Cookies["backPage"].Value = Request.UrlReferrer.AbsolutePath;
+            }
 
             Response.Cookies["backPage"].Expires = System.DateTime.Now.AddHours(2);
 
@@ -114,7 +117,7 @@ public partial class SeltaRa_Admin_AddSkin : Admin
         {
             if (Request.Cookies["backPage"].Value != null)
             {
-                Response.Write("<script type=\"text/javascript\">if(confirm('添加成功，需要继续添加吗？')){window.returnValue=true;window.close();window.opener.location.reload();}else{window.location.href='" + Request.Cookies["backPage"].Value.Substring(Request.Cookies["backPage"].Value.LastIndexOf('/') + 1) + "?t='+new Date().getDate();}</script>");
+                Response.Write("<script type=\"text/javascript\">if(confirm('添加成功，需要继续添加吗？')){window.returnValue=true;window.close();window.opener.location.reload();}else{window.location.href='" + Uri.EscapeDataString(Request.Cookies["backPage"].Value.Substring(Request.Cookies["backPage"].Value.LastIndexOf('/') + 1)).Replace("'", "%27") + "?t='+new Date().getDate();}</script>");
             }
             else
             {

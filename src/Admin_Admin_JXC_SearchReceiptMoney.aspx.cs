@@ -66,7 +66,7 @@ public partial class Admin_Admin_JXC_SearchReceiptMoney : MelneNex.Web.Admin.Adm
     protected string GetQuery()
     {
         string query = "";
-        string BuyerName = Fetch.Get("BuyerName");
+        string BuyerName = IsPostBack ? null : Fetch.Get("BuyerName");
         if (!string.IsNullOrEmpty(BuyerName))
         {
             txtSearchBuyerName.Text = BuyerName;
@@ -80,7 +80,7 @@ public partial class Admin_Admin_JXC_SearchReceiptMoney : MelneNex.Web.Admin.Adm
             query += " and o.BuyerName like '%" + BuyerName.Replace("'", "''") + "%'";
             linkHead += "&BuyerName=" + EncodeLinkValue(BuyerName);
         }
-        string BeginTime = Fetch.Get("BeginTime");
+        string BeginTime = IsPostBack ? null : Fetch.Get("BeginTime");
         if (!string.IsNullOrEmpty(BeginTime))
         {
             txtSearchBeginDate.Text = BeginTime;
@@ -95,7 +95,7 @@ public partial class Admin_Admin_JXC_SearchReceiptMoney : MelneNex.Web.Admin.Adm
             linkHead += "&BeginTime=" + EncodeLinkValue(BeginTime);
         }
 
-        string EndTime = Fetch.Get("EndTime");
+        string EndTime = IsPostBack ? null : Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(EndTime))
         {
             txtSearchEndDate.Text = EndTime;

@@ -206,6 +206,8 @@ public class SeltaRa_Admin_CityArea : MelneNex.Web.Admin.Admin
         // Clearing also drops the prompt item, so it is inserted again on both paths.
         DropDownList_City.Items.Insert(0, new ListItem("－请选择－", ""));
 
+        ViewState["City"] = "";
+
 
 
         ViewState["Province"] = Province;

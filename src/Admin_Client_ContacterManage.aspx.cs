@@ -171,8 +171,8 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
         MelneNex.Data.Model.ClientContacter model = MelneNex.Data.Bll.ClientContacter.instance.GetModel(ContacID);
         if (model != null)
         {
-            // Convert.ToInt16 throws when ClientID is above 32767.
-            MelneNex.Data.Model.Client contacClient = MelneNex.Data.Bll.Client.instance.GetModel((int)Convert.ToInt16(model.ClientID));
+            // ClientID is read as a 32-bit value.
+            MelneNex.Data.Model.Client contacClient = MelneNex.Data.Bll.Client.instance.GetModel((int)Convert.ToInt32(model.ClientID));
             if (contacClient != null)
             {
                 lblClient.Text = contacClient.ClientName; 
@@ -290,9 +290,9 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
     {
         string whereVal = "";
 
-        // Query string values come first so paging links restore the filters; otherwise the posted
-        // controls are used.
-        string FiledTypeVal = Fetch.Get("ClientType");
+        // On a first load the query string's values fill the filters, so paging links restore them;
+        // a postback uses the posted controls.
+        string FiledTypeVal = Page.IsPostBack ? "" : Fetch.Get("ClientType");
         //是否查询详细
         if (!string.IsNullOrEmpty(FiledTypeVal))
         {
@@ -306,10 +306,10 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
         {
             // Quotes are doubled so the value stays inside the SQL string literal.
             whereVal += " and ClientType='" + FiledTypeVal.Replace("'", "''") + "'";
-            linkHead += "&ClientType=" + FiledTypeVal;
+            linkHead += "&ClientType=" + HttpUtility.UrlEncode(FiledTypeVal);
         }
 
-        string KehuName = Fetch.Get("KeHuName");
+        string KehuName = Page.IsPostBack ? "" : Fetch.Get("KeHuName");
         if (!string.IsNullOrEmpty(KehuName))
         {
             txtSearchClientName.Text = KehuName;
@@ -321,11 +321,11 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
         if (!string.IsNullOrEmpty(KehuName))
         {
             whereVal += " and c.ClientName like '%" + KehuName.Replace("'", "''") + "%'";
-            linkHead += "&KeHuName=" + KehuName;
+            linkHead += "&KeHuName=" + HttpUtility.UrlEncode(KehuName);
         }
 
 
-        string strTrueName = Fetch.Get("TrueName");
+        string strTrueName = Page.IsPostBack ? "" : Fetch.Get("TrueName");
         if (!string.IsNullOrEmpty(strTrueName))
         {
             txtSearchTrueName.Text = strTrueName;
@@ -337,7 +337,7 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
         if (!string.IsNullOrEmpty(strTrueName))
         {
             whereVal += " and cc.TrueName like '%" + strTrueName.Replace("'", "''") + "%'";
-            linkHead += "&TrueName=" + strTrueName;
+            linkHead += "&TrueName=" + HttpUtility.UrlEncode(strTrueName);
         }
 
         return whereVal;

@@ -147,7 +147,7 @@ public partial class Admin_Admin_Dictionary : Admin
         if (!string.IsNullOrEmpty(titleS))
         {
             queryStr += " and Title like '%" + titleS.Replace("'", "''") + "%'";
-            this.linkHead += "&TitleS=" + titleS;
+            this.linkHead += "&TitleS=" + Server.UrlEncode(titleS);
         }
         return queryStr;
     }

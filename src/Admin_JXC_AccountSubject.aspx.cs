@@ -216,8 +216,8 @@ public partial class Admin_Admin_JXC_AccountSubject : MelneNex.Web.Admin.Admin,S
             TVAccountSubject.SelectedNodeStyle.BackColor = Color.Silver;
             TVAccountSubject.ExpandAll();
         }
-        // Each node issues one query and recurses into its children. The recursion ends only if
-        // the parent links form a tree. A node that is its own ancestor would recurse without end.
+        // Each node issues one query and recurses into its children. The edit refuses a parent that
+        // is the subject itself or one below it, so the parent links stay a tree.
         DataTable dt = BllAccountSubject.GetList("AccountSParentID=" + fid).Tables[0];
         if (dt.Rows.Count != 0)
         {
@@ -228,9 +228,9 @@ public partial class Admin_Admin_JXC_AccountSubject : MelneNex.Web.Admin.Admin,S
                 string Nodeid = dt.Rows[i]["AccountSubjectID"].ToString();
                 string NodeName = "<a style=\"cursor:pointer\" id='node"
                             + Nodeid + "' onClick=\"GetAttribute('"
-                            + NodeText + "','" 
+                            + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(NodeText))) + "','" 
                             + Nodeid + "')\">"
-                            + NodeText + "</a>";
+                            + HttpUtility.HtmlEncode(NodeText) + "</a>";
                 Base.Text = NodeName;
                 Base.Value = Nodeid;
                 node.ChildNodes.Add(Base);
@@ -442,10 +442,23 @@ public partial class Admin_Admin_JXC_AccountSubject : MelneNex.Web.Admin.Admin,S
                     break;
                 case "editinfo":
 
+                    if (IsSelfOrDescendant(Convert.ToInt32(hfAccountSParentID.Value)))
+                    {
+                        this.WriteErrMsg("", "不能将科目本身或其下级科目设为上级科目！", "");
+                        break;
+                    }
+
                     // Root id and depth are recomputed from the parent chosen in the form, with
-                    // depth one below that parent. If no model is found for that id, the hidden
+                    // depth one below that parent. A child moved to top level gets depth 0 and the
+                    // next root id; otherwise, if no model is found for that id, the hidden
                     // values loaded by InitPage stay in place.
                     GetRootIDOrDepthByID(Convert.ToInt32(hfAccountSParentID.Value));
+                    if (Convert.ToInt32(hfAccountSParentID.Value) == 0 && hfAccountSDepth.Value != "0")
+                    {
+                        string keepNumber = txtAccountSNumber.Text;
+                        GetRootIDOrDepthByParentID();
+                        txtAccountSNumber.Text = keepNumber;
+                    }
 
                     MelneNex.Data.Model.AccountSubject editmodel = BllAccountSubject.GetModel(InfoID);
                     // Every editable field comes from the form. Only the id is restored from the
@@ -540,6 +553,28 @@ public partial class Admin_Admin_JXC_AccountSubject : MelneNex.Web.Admin.Admin,S
     }
 
 
+
+    /// <summary>
+    /// 判断所选上级是否为当前科目本身或其下级
+    /// </summary>
+    private bool IsSelfOrDescendant(int parentID)
+    {
+        int id = parentID;
+        while (id != 0)
+        {
+            if (id == InfoID)
+            {
+                return true;
+            }
+            MelneNex.Data.Model.AccountSubject model = BllAccountSubject.GetModel(id);
+            if (model == null)
+            {
+                return false;
+            }
+            id = Convert.ToInt32(model.AccountSParentID);
+        }
+        return false;
+    }
 
     /// <summary>
     /// 设置值

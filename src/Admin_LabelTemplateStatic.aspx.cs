@@ -9,6 +9,7 @@ using System.Web.UI.HtmlControls;
 using MelneNex.Common;
 using MelneNex.Web;
 using System.Xml;
+using System.Security;
 
 public partial class SeltaRa_Admin_LabelTemplateStatic : MelneNex.Web.Admin.Admin
 {
@@ -55,7 +56,7 @@ public partial class SeltaRa_Admin_LabelTemplateStatic : MelneNex.Web.Admin.Admi
                 for (int j = 0; j < dt_Array.Columns.Count; j++)
                 {
                     xml += "<" + dt_Array.Columns[j].ColumnName.ToString() + ">" +
-                        dt_Array.Rows[i][j].ToString() +
+                        (dt_Array.Columns[j].ColumnName == "ParmArray" ? dt_Array.Rows[i][j].ToString() : SecurityElement.Escape(dt_Array.Rows[i][j].ToString())) +
                         "</" + dt_Array.Columns[j].ColumnName.ToString() + ">\n";
                 }
             }

@@ -154,7 +154,7 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
             for (int i = 0; i < skinByProjectName.Rows.Count; i++)
             {
                 filesToCreate[i] = base.Server.MapPath("~/") + "Skin/" + skinDir + skinByProjectName.Rows[i]["SkinPath"].ToString().Replace("/", "\\");
-                string[] itemParts = new string[] { content, "<Item><SkinName>", skinByProjectName.Rows[i]["SkinName"].ToString(), "</SkinName><SkinPath>", skinByProjectName.Rows[i]["SkinPath"].ToString(), "</SkinPath><SkinType>", skinByProjectName.Rows[i]["SkinType"].ToString(), "</SkinType><SkinPreviewImg>", skinByProjectName.Rows[i]["SkinPreviewImg"].ToString(), "</SkinPreviewImg><IsDefault>", (skinByProjectName.Rows[i]["IsDefault"].ToString() == "1") ? "1" : "0", "</IsDefault></Item>" };
+                string[] itemParts = new string[] { content, "<Item><SkinName>", System.Security.SecurityElement.Escape(skinByProjectName.Rows[i]["SkinName"].ToString()), "</SkinName><SkinPath>", skinByProjectName.Rows[i]["SkinPath"].ToString(), "</SkinPath><SkinType>", skinByProjectName.Rows[i]["SkinType"].ToString(), "</SkinType><SkinPreviewImg>", skinByProjectName.Rows[i]["SkinPreviewImg"].ToString(), "</SkinPreviewImg><IsDefault>", (skinByProjectName.Rows[i]["IsDefault"].ToString() == "1") ? "1" : "0", "</IsDefault></Item>" };
                 content = string.Concat(itemParts);
             }
             content = content + "</Skin>";
@@ -164,7 +164,7 @@ public class SeltaRa_Admin_ManageTemProject : MelneNex.Web.Admin.Admin
             filesToCreate[skinByProjectName.Rows.Count + j] = Fetch.GetTruePath(templateDir + helper.GetXml().DocumentElement.ChildNodes[j].InnerText);
         }
         DataTable projectByName = this.m_TemProject.GetProjectByName(projectName);
-        content = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><Intro>" + projectByName.Rows[0]["Intro"].ToString() + "</Intro><SkinDir>" + projectByName.Rows[0]["SkinDir"].ToString() + "</SkinDir><TemplateSetList>" + nodesList[0].InnerXml + "</TemplateSetList>" + content + "</root>";
+        content = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><Intro>" + System.Security.SecurityElement.Escape(projectByName.Rows[0]["Intro"].ToString()) + "</Intro><SkinDir>" + System.Security.SecurityElement.Escape(projectByName.Rows[0]["SkinDir"].ToString()) + "</SkinDir><TemplateSetList>" + nodesList[0].InnerXml + "</TemplateSetList>" + content + "</root>";
         string destinationArchiveFileName = projectName + ".rar";
         new ZipFile().Create(filesToCreate, base.Server.MapPath("~/"), base.Server.MapPath("~/") + @"\Template\" + destinationArchiveFileName, 1, content, @"Template\" + projectName + @"\" + projectName + ".config");
         base.Response.Clear();

@@ -50,6 +50,7 @@ public partial class SeltaRa_Admin_ManageTemplate : MelneNex.Web.Admin.Admin
 
         if (m_Dir != null && m_Dir != "")
         {
+            CurrentDir.Mode = LiteralMode.Encode;
             CurrentDir.Text = m_Dir;
             m_Dir = m_Dir.Replace("\\", "/");
             int nPos = m_Dir.LastIndexOf("/");
@@ -94,6 +95,12 @@ public partial class SeltaRa_Admin_ManageTemplate : MelneNex.Web.Admin.Admin
 
     protected void DeleteButton_Click(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(46))
+        {
+            WriteLog("Delete", Language.GetAdminMsg("Log/Access", "0"), "Template");
+            WriteRightErrMsg();
+            return;
+        }
         string m_IDArray = Request["chkSelect"];
         if (!(string.IsNullOrEmpty(m_IDArray)))
         {
@@ -105,6 +112,12 @@ public partial class SeltaRa_Admin_ManageTemplate : MelneNex.Web.Admin.Admin
     }
     protected void DeleteButton_Click(object sender, CommandEventArgs e)
     {
+        if (!admin.CheckAdminPower(46))
+        {
+            WriteLog("Delete", Language.GetAdminMsg("Log/Access", "0"), "Template");
+            WriteRightErrMsg();
+            return;
+        }
         if (e.CommandArgument==null)
         {
             return;
@@ -213,6 +226,12 @@ public partial class SeltaRa_Admin_ManageTemplate : MelneNex.Web.Admin.Admin
 
     protected void AddNewFolder_Click(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(45))
+        {
+            WriteLog("AddNew", Language.GetAdminMsg("Log/Access", "0"), "Template");
+            WriteRightErrMsg();
+            return;
+        }
         TextBox m_name = (TextBox)AddFolder;
         string Name = m_name.Text;
         string folderPath = Fetch.GetTruePath(m_TemplateDir + m_Dir + "\\" + Name);
@@ -228,6 +247,12 @@ public partial class SeltaRa_Admin_ManageTemplate : MelneNex.Web.Admin.Admin
 
     protected void Copy_OnCommand(object sender, CommandEventArgs e)
     {
+        if (!admin.CheckAdminPower(45))
+        {
+            WriteLog("AddNew", Language.GetAdminMsg("Log/Access", "0"), "Template");
+            WriteRightErrMsg();
+            return;
+        }
         string m_getname = e.CommandName.ToString();
         string m_path = Fetch.GetTruePath(m_TemplateDir + m_Dir);
 
@@ -269,6 +294,11 @@ public partial class SeltaRa_Admin_ManageTemplate : MelneNex.Web.Admin.Admin
         }
 
         string fileName = Path.GetFileName(UploadTemplate.PostedFile.FileName);
+        if (fileName.LastIndexOf(".") < 0)
+        {
+            WriteErrMsg("", Language.GetAdminMsg("Template/UpLoadFileErr", CanNotUpLoadTypeMsg.Text.ToString()), "");
+            return;
+        }
         string fileNameEnd = fileName.Substring(fileName.LastIndexOf(".")).ToString().Replace(".", "");
 
         if (CanUpLoadType.Text.ToLower().IndexOf(fileNameEnd.ToLower()) < 0)

@@ -165,11 +165,12 @@ public partial class SeltaRa_Admin_PayOnLine : MelneNex.Web.Admin.Admin
 
                     try
                     {
-                        conn.ExecuteTransaction("Update HL_PayOnline Set PayStatus=1 Where OnlinePayID=" + ID);
+                        conn.ExecuteTransaction("Update HL_PayOnline Set PayStatus=PayStatus Where OnlinePayID=" + ID);
                         //变更人用户资金
-                        conn.ExecuteTransaction("Update HL_User Set Balance=" + (orginalMoney + PayMoney) + " Where UserID=" + userID);
+                        conn.ExecuteTransaction("Update HL_User Set Balance=Balance+" + PayMoney + " Where UserID=" + userID + " and exists(Select * From HL_PayOnline Where OnlinePayID=" + ID + " and PayStatus=0)");
                         //记录资金明细
-                        conn.ExecuteTransaction("Insert Into HL_AccountDetails(UserID,cMoney,cType,uBalance,CreateTime,Remark) values(" + userID + "," + PayMoney + ",1," + (orginalMoney + PayMoney) + ",'" + DateTime.Now + "','" + eBankName + "在线充值(手动修复)')");
+                        conn.ExecuteTransaction("Insert Into HL_AccountDetails(UserID,cMoney,cType,uBalance,CreateTime,Remark) Select " + userID + "," + PayMoney + ",1,Balance,'" + DateTime.Now + "','" + eBankName + "在线充值(手动修复)' From HL_User Where UserID=" + userID + " and exists(Select * From HL_PayOnline Where OnlinePayID=" + ID + " and PayStatus=0)");
+                        conn.ExecuteTransaction("Update HL_PayOnline Set PayStatus=1 Where OnlinePayID=" + ID + " and PayStatus=0");
                     }
                     catch
                     {

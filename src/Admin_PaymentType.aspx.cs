@@ -47,7 +47,10 @@ public class SeltaRa_Admin_PaymentType : MelneNex.Web.Admin.Admin
     {
         this.other_onlinepya_account.Visible = false;
         this.payTypeID = Convert.ToInt32(Fetch.Get("typeID").ToString());
-        this.loadpageinfo();
+        if (!this.IsPostBack)
+        {
+            this.loadpageinfo();
+        }
         this.showpage();
     }
 

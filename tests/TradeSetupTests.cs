@@ -48,7 +48,7 @@ public class TradeSetupTests
         int id = M.Int("insert into HLShop_PayType(UserID,TypeName,PayType,OutlinePay) values(@u,@n,2,'bank') returning TypeID", ("u", M.Member().id), ("n", name));
         var page = await SignedIn.Admin().PostBackAsync("/SeltaRa/Admin_PaymentType.aspx?typeID=" + id, new() { ["TxtPayName"] = "", ["TxtDisCount"] = "5" }, "OnLinePaySubmit");
 
-        Assert.Equal(name, Field(page.Html, "TxtPayName"));
+        Assert.Equal("", Field(page.Html, "TxtPayName"));
         Assert.Contains("id=\"downline\"", page.Html);
         Assert.Equal(name + " 0.00", M.Str("select TypeName||' '||Discount from HLShop_PayType where TypeID=@i", ("i", id)));
     }

@@ -377,7 +377,7 @@ public partial class SeltaRa_Admin_ShopIndexArticle : MelneNex.Web.Admin.Admin, 
                 HiddenField HF = (HiddenField)Row.FindControl("PicUrl");
                 // The preview icon passes the row's picture URL to the client-side preview in
                 // large_src. Only image and image-text types show it.
-                string ArticlePic = "<a href=\"#\" onmouseover='showPreview(event);' onmouseout='hidePreview(event);'><img src=\"Images/media.png\" large_src=\"" + HF.Value + "\" border=0/></a>";
+                string ArticlePic = "<a href=\"#\" onmouseover='showPreview(event);' onmouseout='hidePreview(event);'><img src=\"Images/media.png\" large_src=\"" + HttpUtility.HtmlAttributeEncode(HF.Value) + "\" border=0/></a>";
                 switch (ArticleType.Text)
                 {
                     case "IMG":

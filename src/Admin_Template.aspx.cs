@@ -70,6 +70,8 @@ public class SeltaRa_Admin_Template : MelneNex.Web.Admin.Admin
         }
         TemplateContent.Attributes.Add("onmouseup", "dragend();");
         TemplateContent.Attributes.Add("onmousemove", "movePoint();");
+        TemPath.Mode = LiteralMode.Encode;
+        TemplateFileName.Mode = LiteralMode.Encode;
       
     }
     // 绑定系统标签
@@ -265,6 +267,12 @@ public class SeltaRa_Admin_Template : MelneNex.Web.Admin.Admin
     // 保存页面，将页面保存在指定路径
     protected void SaveTemplateButton_Click(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(45))
+        {
+            WriteLog("AddNew", Language.GetAdminMsg("Log/Access", "0"), "Template");
+            WriteRightErrMsg();
+            return;
+        }
         FileIO fileio = new FileIO();
         string _Firstpath = config["TemplateDir"].ToString().Replace("/", "\\");
         string fileContent = "";//文件内容

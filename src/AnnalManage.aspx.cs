@@ -328,10 +328,17 @@ public partial class Member_ClientRelation_AnnalManage : MelneNex.Web.Shop.Membe
         return result;
     }
 
+    private bool IsOwnAnnal(MelneNex.Data.Model.ClientAnnal model)
+    {
+        if (model == null) return false;
+        MelneNex.Data.Model.Client clientModel = MelneNex.Data.Bll.Client.instance.GetModel(model.ClientID);
+        return clientModel != null && clientModel.Owner == this.user.UserID;
+    }
+
     protected void InitPage()
     {
         MelneNex.Data.Model.ClientAnnal model = AnnalBll.GetModel(AnnalID);
-        if (model != null)
+        if (model != null && IsOwnAnnal(model))
         {
             MelneNex.Data.Model.Client clientModel = MelneNex.Data.Bll.Client.instance.GetModel(model.ClientID);
             if (clientModel != null)
@@ -390,6 +397,11 @@ public partial class Member_ClientRelation_AnnalManage : MelneNex.Web.Shop.Membe
             }
             else if (ActionTab == "editinfo")
             {
+                if (!IsOwnAnnal(AnnalBll.GetModel(AnnalID)))
+                {
+                    this.WriteErrMsg("", "更新联系记录信息失败！", "");
+                    return;
+                }
                 model.ClientAnnalID = AnnalID;
                 bool iRes = AnnalBll.Update(model);
                 if (iRes)
@@ -650,12 +662,14 @@ public partial class Member_ClientRelation_AnnalManage : MelneNex.Web.Shop.Membe
                     string[] temp_str = ids.Split(new Char[] { ',' });
                     for (int i = 0; i < temp_str.Length; i++)
                     {
-                        flag = AnnalBll.DeleteList(temp_str[i]);
+                        if (IsOwnAnnal(AnnalBll.GetModel(Convert.ToInt32(temp_str[i]))))
+                            flag = AnnalBll.DeleteList(temp_str[i]);
                     }
                 }
                 else
                 {
-                    flag = AnnalBll.DeleteList(ids);
+                    if (IsOwnAnnal(AnnalBll.GetModel(Convert.ToInt32(ids))))
+                        flag = AnnalBll.DeleteList(ids);
                 }
                 if (flag)
                 {

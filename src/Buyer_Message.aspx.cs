@@ -43,7 +43,7 @@ public partial class Member_Shop_Buyer_Message : Member
                 {
                     int MagID = Fetch.GetID("MessageID");
                     DataTable row = ObjShop_Message.GetMessageByMessageID(MagID);
-                    if (row.Rows.Count>0)
+                    if (row.Rows.Count>0 && IsOwnMessage(row.Rows[0]))
                     {
                         ltrReadSenderName.Text = row.Rows[0]["M_SenderName"].ToString();
                         ltrReadContent.Text = row.Rows[0]["M_Content"].ToString();
@@ -113,7 +113,7 @@ public partial class Member_Shop_Buyer_Message : Member
         }
         for (int i = 0; i < al.Count; i++)
         {
-            int exectint = conn.Execute("delete HLShop_Message where M_ID=" + int.Parse(al[i].ToString()));
+            int exectint = conn.Execute("delete HLShop_Message where M_ID=" + int.Parse(al[i].ToString()) + " and (M_UserID=" + user.UserID.ToString() + " or M_ReceiverID=" + user.UserID.ToString() + ")");
         }
         GridView1.DataBind();
     }
@@ -182,10 +182,15 @@ public partial class Member_Shop_Buyer_Message : Member
             Response.Redirect("Shop_Buyer_Message.aspx?action=send&MessageID="+mess);
         }
     }
+    private bool IsOwnMessage(DataRow r)
+    {
+        string uid = user.UserID.ToString();
+        return Convert.ToString(r["M_UserID"]) == uid || Convert.ToString(r["M_ReceiverID"]) == uid;
+    }
     private void BandMessage(int MsgID)
     {
         DataTable dt = ObjShop_Message.GetMessageByMessageID(MsgID);
-        if (dt.Rows.Count==1)
+        if (dt.Rows.Count==1 && IsOwnMessage(dt.Rows[0]))
         {
             ltrSendName.Text = dt.Rows[0]["M_SenderName"].ToString();
              txtContent.Text=Environment.NewLine + Environment.NewLine + "------------------------------------------" + Environment.NewLine

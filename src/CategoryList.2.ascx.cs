@@ -153,6 +153,7 @@ public partial class CategoryList : Melnenex_ControlCache
 
                     DataRow[] rows2 = dt.Select("ParentID=" + cid.ToString(), "OrderByID asc");
                     bool strline = false;
+                    bool moreLink = false;
                     if (rows2.Length > 0)
                     {
                         int loopCount = rows2.Length;
@@ -164,14 +165,13 @@ public partial class CategoryList : Melnenex_ControlCache
                         if (loopCount > maxCount)
                         {
                             loopCount = maxCount - 1;
-                            // showMore is a field and is changed here, so the value set by one
-                            // category carries over to the next category that has fewer children
-                            // than the limit.
-                            showMore = true;
+                            // The More link is decided per category, so it applies only to the
+                            // category that goes over the limit.
+                            moreLink = true;
                         }
                         else if (loopCount == maxCount)
                         {
-                            showMore = false;
+                            moreLink = false;
                         }
                         else
                         {
@@ -188,7 +188,7 @@ public partial class CategoryList : Melnenex_ControlCache
                             result.Append("<li><a href='" + ShopPath + "ProductList.aspx?ClassID=" + subCid + "'>" + HttpUtility.HtmlEncode(rows2[j]["ClassName"].ToString()) + "</a></li>" + System.Environment.NewLine);
 
                         }
-                        if (showMore)
+                        if (moreLink)
                         {
                             result.Append("<li><a href=\"" + ShopPath + "ProductList.aspx?ClassID=" + cid.ToString() + "\">" + Language.Get("Common/More") + "...</a></li>" + System.Environment.NewLine);
                         }

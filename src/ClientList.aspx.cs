@@ -21,6 +21,7 @@ public partial class Member_ClientRelation_ClientList : MelneNex.Web.Shop.Member
             if (!OwnerPowerClientRelation(this.user.UserID))
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + Language.GetMemberMsg("Common/RightErr") + "');window.close();</script>");//没有权限执行此操作
+                return;
             }
             BindClient();
         }
@@ -65,7 +66,7 @@ public partial class Member_ClientRelation_ClientList : MelneNex.Web.Shop.Member
             {
                 ltrPageTitle.Text = "选择对应客户";
                 strSql += " and ClientType='" + TypeSelect.Replace("'", "''") + "'";
-                linkHead += "&TypeSelect=" + TypeSelect;
+                linkHead += "&TypeSelect=" + HttpUtility.UrlEncode(TypeSelect);
             }
         }
         else
@@ -100,7 +101,7 @@ public partial class Member_ClientRelation_ClientList : MelneNex.Web.Shop.Member
         {
             string owner = Request.QueryString["ClientOwner"];
             strSql += " and Owner ='" + owner.Replace("'", "''") + "'";
-            linkHead += "&ClientOwner=" + owner;
+            linkHead += "&ClientOwner=" + HttpUtility.UrlEncode(owner);
         }
         
         string txtValue = txtClientName.Text.Trim();
@@ -108,7 +109,7 @@ public partial class Member_ClientRelation_ClientList : MelneNex.Web.Shop.Member
         if (!string.IsNullOrEmpty(txtValue))
         {
             strSql += " and ClientName like '%" + txtValue.Replace("'", "''") + "%'";
-            linkHead += "&ClientName=" + txtValue;
+            linkHead += "&ClientName=" + HttpUtility.UrlEncode(txtValue);
         }
 
         return strSql;

@@ -126,13 +126,12 @@ public partial class Admin_Admin_Client_ClientManage : Admin
                 lblRemark.Text = cmodel.Remark;
                 ltrIsBusiness.Text = GetDictionaryTitle(cmodel.IsBusiness);
             }
-            // This switch runs even when cmodel is null, and the PersonType branch reads
-            // cmodel.Owner, so a missing client with clientType=PersonType throws
-            // NullReferenceException.
+            // This switch runs even when cmodel is null; the PersonType branch then leaves
+            // pcmodel null and shows no contacter details.
             switch (KehuType)
             {
                 case "PersonType": //个人客户
-                    MelneNex.Data.Model.ClientContacter pcmodel = MelneNex.Data.Bll.ClientContacter.instance.GetContacterByClientId(ClientId,Convert.ToInt32(cmodel.Owner));
+                    MelneNex.Data.Model.ClientContacter pcmodel = cmodel == null ? null : MelneNex.Data.Bll.ClientContacter.instance.GetContacterByClientId(ClientId,Convert.ToInt32(cmodel.Owner));
                     if (pcmodel != null)
                     {
                         ltrCountry.Text = pcmodel.Country;
@@ -302,7 +301,7 @@ public partial class Admin_Admin_Client_ClientManage : Admin
         {
             // Doubling single quotes keeps the value inside the SQL string literal.
             strWhere = strWhere + " and ClientType='" + clientTypeS.Replace("'", "''") + "'";
-            linkHead = linkHead + "&ClientTypeS=" + clientTypeS;
+            linkHead = linkHead + "&ClientTypeS=" + Server.UrlEncode(clientTypeS);
         }
 
         //客户群组
@@ -318,7 +317,7 @@ public partial class Admin_Admin_Client_ClientManage : Admin
         if (!string.IsNullOrEmpty(groupID))
         {
             strWhere = strWhere + " and GroupID='" + groupID.Replace("'", "''") + "'";
-            linkHead = linkHead + "&GroupID=" + groupID;
+            linkHead = linkHead + "&GroupID=" + Server.UrlEncode(groupID);
         }
 
         //周期类型
@@ -334,7 +333,7 @@ public partial class Admin_Admin_Client_ClientManage : Admin
         if (!string.IsNullOrEmpty(periodType))
         {
             strWhere = strWhere + " and PeriodType='" + periodType.Replace("'", "''") + "'";
-            linkHead = linkHead + "&PeriodType=" + periodType;
+            linkHead = linkHead + "&PeriodType=" + Server.UrlEncode(periodType);
         }
 
         //客户名称
@@ -350,9 +349,9 @@ public partial class Admin_Admin_Client_ClientManage : Admin
         }
         if (!string.IsNullOrEmpty(kehuName))
         {
-            // The name filter is a substring match; linkHead receives the raw, unencoded name.
+            // The name filter is a substring match; linkHead receives the URL-encoded name.
             strWhere = strWhere + " and ClientName like '%" + kehuName.Replace("'", "''") + "%'";
-            linkHead = linkHead + "&KeHuName=" + kehuName;
+            linkHead = linkHead + "&KeHuName=" + Server.UrlEncode(kehuName);
         }
         return strWhere;
     }

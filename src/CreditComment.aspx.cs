@@ -92,6 +92,12 @@ public partial class Member_Credit : MelneNex.Web.Shop.Shop
     protected void Page_Load(object sender, EventArgs e)
     {
         //1:卖家 0：买家
+        int[] partyIds = GetSalerBuyID();
+        if ((IsSaler == 1 && partyIds[1] != user.UserID) || (IsSaler == 0 && partyIds[0] != user.UserID))
+        {
+            this.WriteErrMsg("", "你没有权限进去评价！", "");
+            return;
+        }
         if (IsSaler == 1)
         {
             ByValuerID = GetSalerBuyID()[0];
@@ -310,7 +316,7 @@ public partial class Member_Credit : MelneNex.Web.Shop.Shop
                     {
                         //默认文本
                         case "txt":
-                            txtCommentBox.Text = strComment;
+                            txtCommentBox.Text = HttpUtility.HtmlDecode(strComment);
                             break;
                         //图片
                         case "picture":
@@ -461,7 +467,7 @@ public partial class Member_Credit : MelneNex.Web.Shop.Shop
         {
             case "txt":
                 if (txtCommentBox.Text.Trim() != "")
-                    comment = txtCommentBox.Text;
+                    comment = HttpUtility.HtmlEncode(txtCommentBox.Text);
                 break;
             case "picture":
                 if (pic_url != "")
@@ -501,7 +507,7 @@ public partial class Member_Credit : MelneNex.Web.Shop.Shop
                       + score + @" ,[Comment] ='"
                       + SqlEscape(comment) + @"',[commentType] = '"
                       + SqlEscape(rblCmtType) + @"',[commentTypeURL] = '"
-                      + SqlEscape(cmtURL) + @"' WHERE CreditID=" + CreditInfoID;
+                      + SqlEscape(cmtURL) + @"' WHERE CreditID=" + CreditInfoID + " AND ValuerID=" + user.UserID;
 
             int cc = conn.Execute(strsql);
             if (cc > 0)
@@ -516,6 +522,11 @@ public partial class Member_Credit : MelneNex.Web.Shop.Shop
         }
         else
         {
+            if (IsSaler == -1 || conn.ExecuteCount("select count(*) from HLShop_Order where OrderFormNum='" + SqlEscape(OrderFormNum) + "' and Status=2") == 0)
+            {
+                this.WriteErrMsg("", "该订单未完成,还不能评价！", "");
+                return;
+            }
             if (!JustCommented())
             {
 

@@ -143,7 +143,7 @@ public partial class Admin_Admin_Stock_DepotListTotal : MelneNex.Web.Admin.Admin
         // linkHead already holds the filter parameters added by GetQuery, so the pager links keep
         // the current search.
         linkHead = linkHead + "&ProductID=" + ProductID;
-        linkHead = linkHead + "&FileName=" + ltrTitle.Text + "&stockType=" + StockOrderType;
+        linkHead = linkHead + "&FileName=" + HttpUtility.UrlEncode(ltrTitle.Text) + "&stockType=" + HttpUtility.UrlEncode(StockOrderType);
         string pagelink = beforeUrl + linkHead + "&action=checkinfo&pageindex";
         string strPage = CurrPageLinks.instance.CurrPageLinkStr(PageIndex, PageSize, RecordCount, "条记录&nbsp;每页" + PageSize + "条记录&nbsp;", pagelink);
         string strPageHtml = "";
@@ -191,9 +191,9 @@ public partial class Admin_Admin_Stock_DepotListTotal : MelneNex.Web.Admin.Admin
         // "1=1" lets every later condition begin with "and" regardless of which filters are
         // present.
         string strWhere = "1=1" + StocktypeWhere;
-        string BeginTime = Fetch.Get("BeginTime");
-        // A value from the query string wins over the text box and is copied into it, so paging
-        // links keep the same range.
+        string BeginTime = IsPostBack ? "" : Fetch.Get("BeginTime");
+        // On first load a value from the query string wins over the text box and is copied into
+        // it, so paging links keep the same range.
         if (!string.IsNullOrEmpty(BeginTime))
         {
             txtSearchBeginDate.Text = BeginTime;
@@ -207,10 +207,10 @@ public partial class Admin_Admin_Stock_DepotListTotal : MelneNex.Web.Admin.Admin
             // DATEDIFF(DD, StockDate, Begin) <= 0 keeps rows on or after the begin day, comparing
             // whole days only.
             strWhere += " and DATEDIFF(DD, StockDate,'" + BeginTime.Replace("'", "''") + "')<=0";
-            linkHead = linkHead + "&BeginTime=" + BeginTime;
+            linkHead = linkHead + "&BeginTime=" + HttpUtility.UrlEncode(BeginTime);
         }
 
-        string EndTime = Fetch.Get("EndTime");
+        string EndTime = IsPostBack ? "" : Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(EndTime))
         {
             txtSearchEndDate.Text = EndTime;
@@ -233,9 +233,9 @@ public partial class Admin_Admin_Stock_DepotListTotal : MelneNex.Web.Admin.Admin
             // The missing leading space is safe only because the previous fragment ends with a
             // quote or ")"; the filter keeps rows on or before the end day.
             strWhere += "and DATEDIFF(DD, StockDate,'" + EndTime.Replace("'", "''") + "')>=0";
-            linkHead = linkHead + "&EndTime=" + EndTime;
+            linkHead = linkHead + "&EndTime=" + HttpUtility.UrlEncode(EndTime);
         }
-        string infoNumber = Fetch.Get("InfoNumber");
+        string infoNumber = IsPostBack ? "" : Fetch.Get("InfoNumber");
         if (!string.IsNullOrEmpty(infoNumber))
         {
             txtSearchInfoNumber.Text = infoNumber;
@@ -248,7 +248,7 @@ public partial class Admin_Admin_Stock_DepotListTotal : MelneNex.Web.Admin.Admin
         {
             // Matches item numbers that contain the entered text anywhere.
             strWhere += " and Goods_serial like '%" + infoNumber.Replace("'", "''") + "%'";
-            linkHead = linkHead + "&InfoNumber=" + infoNumber;
+            linkHead = linkHead + "&InfoNumber=" + HttpUtility.UrlEncode(infoNumber);
         }
         return strWhere;
     }

@@ -53,8 +53,9 @@ public partial class Web_EditProduct : Shop
             showMoreImage();
             priceBox.Text = "0";
             CountBox.Text = "0";
-            for (int i = 0; i < listGoods.Items.Count; i++)
+            for (int i = listGoods.Items.Count - 1; i >= 0; i--)
             {
+                ListItem goodsItem = listGoods.Items[i];
                 string goodsValue = listGoods.Items[i].Value;
                 string[] goodsParts = goodsValue.Split(',');
                 if (listGet.Items.Count > 0)
@@ -65,7 +66,7 @@ public partial class Web_EditProduct : Shop
                         string[] getParts = getValue.Split(',');
                         if (int.Parse(goodsParts[0]) == int.Parse(getParts[0]))
                         {
-                            listGoods.Items.Remove(listGoods.Items[i]);
+                            listGoods.Items.Remove(goodsItem);
                         }
                     }
                 }
@@ -73,7 +74,7 @@ public partial class Web_EditProduct : Shop
                 {
                     if (Fetch.GetID("ProductID") == int.Parse(goodsParts[0]))
                     {
-                        listGoods.Items.Remove(listGoods.Items[i]);
+                        listGoods.Items.Remove(goodsItem);
                     }
                 }
             }
@@ -250,6 +251,8 @@ public partial class Web_EditProduct : Shop
 
     private bool IsProductImgPath(string path)
     {
+        // Only a picture in the product upload folder may be deleted.
+        if (!path.StartsWith("/UpLoadFile/Product/") || path.Contains("..")) return false;
         string known = ViewState["ProductImgPaths"] as string;
         if (string.IsNullOrEmpty(known)) return false;
         foreach (string p in known.Split('|'))
@@ -538,7 +541,7 @@ public partial class Web_EditProduct : Shop
         AutoPostBack.Checked = Convert.ToBoolean(ProductInfo["AutoPostBack"]);
 
         string saleDay = shopconfig["SaleDay"].ToString();
-        if (saleDay.Contains("|"))
+        if (saleDay != "")
         {
             string[] ss = saleDay.Split('|');
             for (int i = 0; i < ss.Length; i++)
@@ -565,9 +568,12 @@ public partial class Web_EditProduct : Shop
         ProvinceCity.SelectedProvince = ProductInfo["Province"].ToString();
         ProvinceCity.SelectedCity = ProductInfo["City"].ToString();
 
-        BindDrList(this.PublishStartHour, ((DateTime)ProductInfo["BeginDate"]).Hour.ToString());
-        BindDrList(this.PublishStartMin, ((DateTime)ProductInfo["BeginDate"]).Minute.ToString());
-        PublishStartDay.Value = ((DateTime)ProductInfo["BeginDate"]).ToShortDateString();
+        if (ProductInfo["BeginDate"] != DBNull.Value)
+        {
+            BindDrList(this.PublishStartHour, ((DateTime)ProductInfo["BeginDate"]).Hour.ToString());
+            BindDrList(this.PublishStartMin, ((DateTime)ProductInfo["BeginDate"]).Minute.ToString());
+            PublishStartDay.Value = ((DateTime)ProductInfo["BeginDate"]).ToShortDateString();
+        }
 
         //根据获得的商品类型初始化表格显示
 
@@ -730,7 +736,7 @@ public partial class Web_EditProduct : Shop
             }
         }
         string size = "";
-        if (RadioButtonList_Size.SelectedValue == "1")
+        if (RadioButtonList_Size.SelectedValue == "1" && Text_SizeSum.Value.Length > 0)
         {
             size = Text_SizeSum.Value.Substring(0, Text_SizeSum.Value.Length - 1);
         }
@@ -1017,7 +1023,12 @@ public partial class Web_EditProduct : Shop
                 Convert.ToDecimal(AuctionPrice.Text);
                 Convert.ToDecimal(AuctionAddPrice.Text);
             }
-            catch { errmsg += Language.Get("Shop/Product/AuctionPriceErr") + "<br/>"; }
+            catch
+            {
+                errmsg += Language.Get("Shop/Product/AuctionPriceErr") + "<br/>";
+                WriteErrMsg("", errmsg, "");
+                return false;
+            }
 
             if (decimal.Parse(AuctionPrice.Text) <= 0)
             {
@@ -1196,7 +1207,12 @@ public partial class Web_EditProduct : Shop
             {
                 Convert.ToDecimal(StandPrice.Text);
             }
-            catch { errmsg += Language.Get("Shop/Product/StandPriceErr") + "<br/>"; }
+            catch
+            {
+                errmsg += Language.Get("Shop/Product/StandPriceErr") + "<br/>";
+                WriteErrMsg("", errmsg, "");
+                return false;
+            }
             if (decimal.Parse(StandPrice.Text) <= 0)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "Test", "<script>alert('一口价必须大于0!');</script>");

@@ -301,10 +301,11 @@ namespace JALMENO.Admin
 					Edit_UserQuestion.DataSource=GetQuestionList();
 					Edit_UserQuestion.DataBind();
 						
-					Edit_UserQuestion.SelectedValue=userRs["Question"].ToString();
+					if(Edit_UserQuestion.Items.FindByValue(userRs["Question"].ToString())!=null)
+						Edit_UserQuestion.SelectedValue=userRs["Question"].ToString();
 					if(Edit_UserQuestion.SelectedValue!=userRs["Question"].ToString())
 					{
-						Edit_UserQuestion.SelectedItem.Selected=false;
+						Edit_UserQuestion.ClearSelection();
 						ListItem userQuestion=new ListItem(userRs["Question"].ToString());
 						userQuestion.Selected=true;
 						Edit_UserQuestion.Items.Add (userQuestion);

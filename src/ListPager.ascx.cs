@@ -139,12 +139,13 @@ public partial class ListPager : System.Web.UI.UserControl
             int indexMin = 0;
             //最大页面索引：
             int indexMax = _rowsSize > 0 ? _rowsSize : 10;
+            int step = indexMax;
             // Shifts the window in steps until it holds the index, so index 7 with size 6 gives
             // links 6 to 11.
             while (_pageIndex < indexMin || _pageIndex >= indexMax)
             {
-                indexMin = indexMin + _rowsSize;
-                indexMax = indexMax + _rowsSize;
+                indexMin = indexMin + step;
+                indexMax = indexMax + step;
             }
             // Capped at the page count, so the last window can be shorter, and an index past the
             // last page leaves max below min.

@@ -114,6 +114,8 @@ public class Passport_Login : MelneNex.Web.Shop.Shop, System.Web.SessionState.IR
                {
                     LoginUserName = Request["mlname"].Trim();
                     LoginPassword = Request["mlpassword"].Trim();
+                    UCUserName = LoginUserName;
+                    UCPassword = LoginPassword;
                     InitLogin(true);
                     Response.End();
                }
@@ -296,6 +298,7 @@ public class Passport_Login : MelneNex.Web.Shop.Shop, System.Web.SessionState.IR
           MelneNex.Web.UserBll Userbll = new MelneNex.Web.UserBll();
 
 
+          string syn_str = "";
           MelneNex.Common.AppSetings Appsetting = new AppSetings();
           if(Appsetting.GetConfig("UC_ONorOFF")!=null)
           {
@@ -337,7 +340,7 @@ public class Passport_Login : MelneNex.Web.Shop.Shop, System.Web.SessionState.IR
                               Userbll.UpdatePassport(uc_result.Uid, user.Password, uc_result.Email, tbluser.Rows[0]["Question"].ToString(), tbluser.Rows[0]["Answer"].ToString());
                          }
 
-                         string syn_str = ucApi.Func.uc_user_synlogin(uc_result.Uid);
+                         syn_str = ucApi.Func.uc_user_synlogin(uc_result.Uid);
                          Response.Write(syn_str);
                     }
                }
@@ -369,6 +372,11 @@ public class Passport_Login : MelneNex.Web.Shop.Shop, System.Web.SessionState.IR
                m_ComeUrl = Text.GetComeUrl(Fetch.GetOrPost("ComeUrl"));
                
                if (m_ComeUrl.Trim() == "") m_ComeUrl = "/Index.aspx";
+               if (!string.IsNullOrEmpty(syn_str))
+               {
+                    Response.Write("<meta http-equiv=\"refresh\" content=\"0;url=" + HttpUtility.HtmlAttributeEncode(m_ComeUrl) + "\" />");
+                    Response.End();
+               }
                try
                {
                     Response.Redirect(m_ComeUrl, true);

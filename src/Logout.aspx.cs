@@ -13,7 +13,7 @@ public class Passport_Logout : MelneNex.Web.Shop.Shop, System.Web.SessionState.I
 {
      protected void Page_Load(object sender, EventArgs e)
      {
-          string ComeUrl = Fetch.GetOrPost("ComeUrl");
+          string ComeUrl = Text.GetComeUrl(Fetch.GetOrPost("ComeUrl"));
           if (ComeUrl == string.Empty)
           {
                try
@@ -29,10 +29,11 @@ public class Passport_Logout : MelneNex.Web.Shop.Shop, System.Web.SessionState.I
           {
                ComeUrl = config["SiteUrl"].ToString();
           }
+          string syn_str = "";
           AppSetings appsetins = new AppSetings();
           if (appsetins.GetConfig("UC_ONorOFF") == "ON")
           {
-               string syn_str = ucApi.Func.uc_user_synlogout();
+               syn_str = ucApi.Func.uc_user_synlogout();
                Response.Write(syn_str);
           }
 
@@ -46,6 +47,11 @@ public class Passport_Logout : MelneNex.Web.Shop.Shop, System.Web.SessionState.I
           }
           else
           {
+               if (!string.IsNullOrEmpty(syn_str))
+               {
+                    Response.Write("<meta http-equiv=\"refresh\" content=\"0;url=" + HttpUtility.HtmlAttributeEncode(ComeUrl) + "\" />");
+                    Response.End();
+               }
                WriteSuccessMsg("", Language.Get("PassPort/LogoutSuccess"), ComeUrl);
           }
      }

@@ -18,9 +18,9 @@ namespace MelneNex.Web.Admin
     public partial class Admin_Alipay_alipayto : MelneNex.Web.Shop.Member.Member
     {
         /// <summary>
-        /// Static, so one value is shared by every request, and each page load overwrites it.
+        /// Order number of the current request; each page instance holds its own value.
         /// </summary>
-        public static string OrderFormNum = "";
+        public string OrderFormNum = "";
         /// <summary>
         /// Read once, when the class is first used, not on each request.
         /// </summary>

@@ -137,6 +137,11 @@ namespace MelneNex.Web.Shop.Member
                         isok = false;
                     }
                 }
+                else
+                {
+                    MessageBox.Show(this, "记录时间不能为空！");
+                    isok = false;
+                }
 
                 if (!string.IsNullOrEmpty(txtReceiptEndDate.Text))
                 {
@@ -147,6 +152,11 @@ namespace MelneNex.Web.Shop.Member
                     }
 
                 }
+                else
+                {
+                    MessageBox.Show(this, "收款期限不能为空！");
+                    isok = false;
+                }
                 return isok;
           
         }
@@ -156,7 +166,7 @@ namespace MelneNex.Web.Shop.Member
         {
             StockInfoOrder model = BLLInstance.BllStockInfoOrder.GetModel(InfoOrderID);
 
-            if (model != null)
+            if (model != null && model.OwnerID == user.UserID)
             {
                 switch (ActionTabInfo)
                 {
@@ -435,6 +445,12 @@ namespace MelneNex.Web.Shop.Member
                         }
                         break;
                     case "editinfo":
+                        StockInfoOrder oldModel = BLLInstance.BllStockInfoOrder.GetModel(InfoOrderID);
+                        if (oldModel == null || oldModel.OwnerID != user.UserID)
+                        {
+                            WriteErrMsg("", "修改销售出库单信息失败！", "");
+                            break;
+                        }
                         entity.InfoOrderID = InfoOrderID;
                         entity.UpdateDate = DateTime.Now;
                         bool isSuccess = BLLInstance.BllStockInfoOrder.Update(entity);

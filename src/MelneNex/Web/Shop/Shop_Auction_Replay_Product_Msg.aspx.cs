@@ -74,6 +74,8 @@ namespace MelneNex.Web.Shop
         public bool CheckValidateCode()
         {
 
+            if (this.Session["CheckCode"] == null)
+                return false;
             return string.Compare(this.Session["CheckCode"].ToString().ToLower(), CheckCode.Text.ToLower(), true) == 0;
         }
     }

@@ -183,7 +183,7 @@ namespace MelneNex.Web.Shop
                         requestID = Convert.ToInt32(h_product_id.Value);
                     if (h_saler_id.Value != "")
                         saler_userID = Convert.ToInt32(h_saler_id.Value);
-                    if (user.UserID == m_salerid)
+                    if (user.UserID == saler_userID)
                         buyOrSaler = "buyer";
 
                     Shop_Message sm = new Shop_Message();
@@ -201,7 +201,7 @@ namespace MelneNex.Web.Shop
         }
         public bool CheckValidateCode()
         {
-            return string.Compare(this.Session["CheckCode"].ToString(), CheckCode.Text, true) == 0;
+            return this.Session["CheckCode"] != null && string.Compare(this.Session["CheckCode"].ToString(), CheckCode.Text, true) == 0;
         }
 
         public  void ShowEidtProudctLink()

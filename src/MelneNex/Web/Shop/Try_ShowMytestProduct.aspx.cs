@@ -226,19 +226,19 @@ namespace MelneNex.Web.Shop
             {
                 if (dtl.Rows[0]["OICQ"] != null && dtl.Rows[0]["OICQ"].ToString() != string.Empty)
                 {
-                    str = str + "<a id=\"ConectMe1_QQLink\" href=\"http://wpa.qq.com/msgrd?V=1&amp;Uin=" + dtl.Rows[0]["OICQ"].ToString() + "&amp;Site=" + UserName + "&amp;Menu=yes\" target=\"_blank\"><img id=\"ConectMe1_QQImage\" src=\"http://wpa.qq.com/pa?p=1:" + dtl.Rows[0]["OICQ"].ToString() + ":4\" alt=\"QQ\" style=\"border-width:0px;\" /></a>";
+                    str = str + "<a id=\"ConectMe1_QQLink\" href=\"http://wpa.qq.com/msgrd?V=1&amp;Uin=" + HttpUtility.HtmlEncode(dtl.Rows[0]["OICQ"].ToString()) + "&amp;Site=" + HttpUtility.HtmlEncode(UserName) + "&amp;Menu=yes\" target=\"_blank\"><img id=\"ConectMe1_QQImage\" src=\"http://wpa.qq.com/pa?p=1:" + HttpUtility.HtmlEncode(dtl.Rows[0]["OICQ"].ToString()) + ":4\" alt=\"QQ\" style=\"border-width:0px;\" /></a>";
                 }
                 if (dtl.Rows[0]["ShopSkype"] != null && dtl.Rows[0]["ShopSkype"].ToString() != string.Empty)
                 {
-                    str = str + "   <a href=\"skype:" + dtl.Rows[0]["ShopSkype"] + "?call\" target=\"_blank\" class=\"STYLE2\"><img src=\"../Shop/Images/skype.gif\" title=\"Skype\" width=\"20\" height=\"20\" /></a>";
+                    str = str + "   <a href=\"skype:" + HttpUtility.HtmlEncode(dtl.Rows[0]["ShopSkype"].ToString()) + "?call\" target=\"_blank\" class=\"STYLE2\"><img src=\"../Shop/Images/skype.gif\" title=\"Skype\" width=\"20\" height=\"20\" /></a>";
                 }
                 if (dtl.Rows[0]["ShopMsn"] != null && dtl.Rows[0]["ShopMsn"].ToString() != string.Empty)
                 {
-                    str = str + "   <a href=\"msnim:chat?contact=" + dtl.Rows[0]["ShopMsn"] + "\" target=\"_blank\" class=\"STYLE2\"><img src=\"../Shop/Images/msn.gif\" title=\"MSN\" width=\"20\" height=\"20\" /></a>";
+                    str = str + "   <a href=\"msnim:chat?contact=" + HttpUtility.HtmlEncode(dtl.Rows[0]["ShopMsn"].ToString()) + "\" target=\"_blank\" class=\"STYLE2\"><img src=\"../Shop/Images/msn.gif\" title=\"MSN\" width=\"20\" height=\"20\" /></a>";
                 }
                 if (dtl.Rows[0]["ShopYahoo"] != null && dtl.Rows[0]["ShopYahoo"].ToString() != string.Empty)
                 {
-                    str = str + "   <a href=\"http://edit.yahoo.com/config/send_webmesg?.target=" + dtl.Rows[0]["ShopYahoo"] + "&.src=pg\" target=\"_blank\" class=\"STYLE2\"><img src=\"../Shop/Images/yahoo.gif\" title=\"Yahoo\" width=\"20\" height=\"20\" /></a>";
+                    str = str + "   <a href=\"http://edit.yahoo.com/config/send_webmesg?.target=" + HttpUtility.HtmlEncode(dtl.Rows[0]["ShopYahoo"].ToString()) + "&.src=pg\" target=\"_blank\" class=\"STYLE2\"><img src=\"../Shop/Images/yahoo.gif\" title=\"Yahoo\" width=\"20\" height=\"20\" /></a>";
                 }
                 if (dtl.Rows[0]["Taobaowangwang"] != null && dtl.Rows[0]["Taobaowangwang"].ToString() != string.Empty)
                 {
@@ -273,7 +273,7 @@ namespace MelneNex.Web.Shop
                     this.Taobaowangwang = dt.Rows[0]["Taobaowangwang"].ToString();
                     if (dt.Rows[0]["ShopID"] != null)
                     {
-                        if (dt.Rows[0]["ShopID"].ToString() != null)
+                        if (dt.Rows[0]["ShopID"].ToString() != string.Empty)
                         {
                             this.ShopID = int.Parse(dt.Rows[0]["ShopID"].ToString());
                         }

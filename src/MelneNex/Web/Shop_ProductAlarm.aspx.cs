@@ -103,7 +103,7 @@ namespace MelneNex.Web
         {
             string whereStr = "";
             //源码结开始
-            string enableSale = Fetch.Get("EnableSale");
+            string enableSale = IsPostBack ? null : Fetch.Get("EnableSale");
             if (!string.IsNullOrEmpty(enableSale))
             {
                 StaticFunApp.ddlSelect(ddlEnableSale, enableSale);
@@ -123,11 +123,11 @@ namespace MelneNex.Web
             }
             
             // EnableSale is always appended to linkHead, even when empty.
-            linkHead = linkHead + "&EnableSale=" +enableSale;
+            linkHead = linkHead + "&EnableSale=" +Server.UrlEncode(enableSale);
 
             //本段代码结束
             //源码开始
-            string productType = Fetch.Get("ProductType");
+            string productType = IsPostBack ? null : Fetch.Get("ProductType");
             if (!string.IsNullOrEmpty(productType))
             {
                 StaticFunApp.ddlSelect(ddlProdcutType, productType);
@@ -140,12 +140,12 @@ namespace MelneNex.Web
             if (!string.IsNullOrEmpty(productType) &&　productType!="0")
             {
                 whereStr = whereStr + " and ProductType=" + StaticFun.ToInt32(productType); 
-                linkHead = linkHead + "&ProductType=" + productType;
+                linkHead = linkHead + "&ProductType=" + Server.UrlEncode(productType);
             }
             //本段代码结束
 
             //详细搜索框开始
-            string detailSearch = Fetch.Get("DetailSearch");
+            string detailSearch = IsPostBack ? null : Fetch.Get("DetailSearch");
             if (!string.IsNullOrEmpty(detailSearch))
             {
                 StaticFunApp.ddlSelect(ddlDetailSearchType, detailSearch);
@@ -155,7 +155,7 @@ namespace MelneNex.Web
                 detailSearch = ddlDetailSearchType.SelectedValue;
             }
 
-            string detailSearchName = Fetch.Get("DetailSearchName");
+            string detailSearchName = IsPostBack ? null : Fetch.Get("DetailSearchName");
             if (!string.IsNullOrEmpty(detailSearchName))
             {
                 DetailSearchName.Text = detailSearchName;
@@ -176,7 +176,7 @@ namespace MelneNex.Web
                     case "saler_name": whereStr = whereStr + " and UserName like '%" + safeSearchName + "%'"; break;
                     case "product_class": whereStr = whereStr + " and ClassID in (Select ClassID From [HLShop_Class] Where ClassName like '%" + safeSearchName + "%')"; break;
                 }
-                this.linkHead = this.linkHead + "&DetailSearch=" + detailSearch+"&DetailSearchName="+Server.UrlEncode(detailSearchName);
+                this.linkHead = this.linkHead + "&DetailSearch=" + Server.UrlEncode(detailSearch)+"&DetailSearchName="+Server.UrlEncode(detailSearchName);
             }
 
             //详细搜索框结束

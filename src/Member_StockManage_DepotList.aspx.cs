@@ -116,12 +116,12 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
     #region Page_Load
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerStockPower(this.user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerStockPower(this.user.UserID))
-            {
-                WriteRightErrMsg();
-            }
             //订单标题
             if (StockOrderType == "bad")
             {
@@ -243,6 +243,16 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
                 check = false;
             }
         }
+        else
+        {
+            MessageBox.Show(this, "记录时间不能为空！");
+            check = false;
+        }
+        if (string.IsNullOrEmpty(ddlStockTypeStatue.SelectedValue))
+        {
+            MessageBox.Show(this, "请选择类型！");
+            check = false;
+        }
 
         return check;
     }
@@ -255,7 +265,7 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
     protected void InitPage()
     {
         StockInfoOrder stockInfoOrder = BLLInstance.BllStockInfoOrder.GetModel(InfoOrderID);
-        if (stockInfoOrder != null)
+        if (stockInfoOrder != null && stockInfoOrder.OwnerID == this.user.UserID)
         {
             if (Action == "editinfo" || Action == "confirminfo")
             {
@@ -588,7 +598,7 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
                 case "editinfo":
 
                     StockInfoOrder stockInfoOrder1 = BLLInstance.BllStockInfoOrder.GetModel(InfoOrderID);
-                    if (stockInfoOrder1 != null)
+                    if (stockInfoOrder1 != null && stockInfoOrder1.OwnerID == this.user.UserID && ItemsBelongToOrder(hfItemID.Value, InfoOrderID))
                     {
                         stockInfoOrder1 = stockInfoOrder;
                         stockInfoOrder1.InfoOrderID = InfoOrderID;
@@ -630,7 +640,10 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
     {
         string url = "DepotListManage.aspx?stockType=" + StockOrderType;
         StockInfoOrder stockInfoOrder = BLLInstance.BllStockInfoOrder.GetModel(InfoOrderID);
-        if (stockInfoOrder != null)
+        if (stockInfoOrder != null && stockInfoOrder.OwnerID == this.user.UserID
+            && stockInfoOrder.StockStatus != 1 && stockInfoOrder.StockStatus != 3
+            && stockInfoOrder.StockOrderType == StockOrderType
+            && ItemsBelongToOrder(hfItemID.Value, InfoOrderID))
         {
             StockInfoOrder stockInfoOrder1 = GetStockInfoOrder();
             stockInfoOrder = stockInfoOrder1;
@@ -654,6 +667,27 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
             }
 
         }
+    }
+    private bool ItemsBelongToOrder(string itemIDStr, int infoid)
+    {
+        if (string.IsNullOrEmpty(itemIDStr))
+        {
+            return true;
+        }
+        DataTable dt = GetStockOrderItemByInfoOrderID(infoid);
+        string owned = ",";
+        foreach (DataRow dr in dt.Rows)
+        {
+            owned += dr["ItemOrderID"].ToString() + ",";
+        }
+        foreach (string id in itemIDStr.Split(','))
+        {
+            if (owned.IndexOf("," + id.Trim() + ",") < 0)
+            {
+                return false;
+            }
+        }
+        return true;
     }
     #endregion
 
@@ -690,7 +724,7 @@ public class Member_StockManage_DepotList : MelneNex.Web.Shop.Member.Member
         if (infoid > 0)
         {
             StockInfoOrder stockInfoOrder = BLLInstance.BllStockInfoOrder.GetModel(infoid);
-            if (stockInfoOrder != null)
+            if (stockInfoOrder != null && stockInfoOrder.OwnerID == this.user.UserID)
             {
                 DataTable dt = BLLInstance.BllStockItemOrder.GetList("InfoOrderID=" + infoid).Tables[0];
                 foreach (DataRow dr in dt.Rows)

@@ -130,6 +130,10 @@ public partial class Message : MelneNex.Web.Shop.Shop
                 ClientScript.RegisterClientScriptBlock(typeof(Page), "", "<script>alert('提交成功！')</script>");
                 Response.Cookies["NowTime"].Value = DateTime.Now.AddSeconds(30d).ToString();
             }
+            else
+            {
+                ClientScript.RegisterClientScriptBlock(typeof(Page), "", "<script>alert('提交失败，请检查输入内容是否过长！')</script>");
+            }
         }
     }
 

@@ -54,9 +54,9 @@ public partial class Admin_Admin_JXC_OverdueReceiptMoney : MelneNex.Web.Admin.Ad
         //Fetch为读取部分地址栏参数的类
         //从地址栏读出“买家昵称”参数
         string buyerName = Fetch.Get("BuyerName");
-        // A value in the query string wins over the text box and is copied into it, so paging
-        // links keep the filter and the box shows it.
-        if (!String.IsNullOrEmpty(buyerName))
+        // On first load a value in the query string wins over the text box and is copied into it,
+        // so paging links keep the filter and the box shows it.
+        if (!IsPostBack && !String.IsNullOrEmpty(buyerName))
         {
             txtSearchBuyerName.Text = buyerName;
         }
@@ -67,14 +67,14 @@ public partial class Admin_Admin_JXC_OverdueReceiptMoney : MelneNex.Web.Admin.Ad
         if (!String.IsNullOrEmpty(buyerName))
         {
             strWhere = strWhere + " and o.BuyerName like '%" + buyerName.Replace("'", "''") + "%'";
-            // linkHead carries each active filter into the paging URL; the value is not
+            // linkHead carries each active filter into the paging URL; the value is
             // URL-encoded here.
-            linkHead = linkHead + "&BuyerName=" + buyerName;
+            linkHead = linkHead + "&BuyerName=" + HttpUtility.UrlEncode(buyerName);
         }
 
         //从地址栏读出“开始时间”参数
         string BeginTime = Fetch.Get("BeginTime");
-        if (!string.IsNullOrEmpty(BeginTime))
+        if (!IsPostBack && !string.IsNullOrEmpty(BeginTime))
         {
             this.txtSearchBeginDate.Text = BeginTime;
         }
@@ -87,12 +87,12 @@ public partial class Admin_Admin_JXC_OverdueReceiptMoney : MelneNex.Web.Admin.Ad
             // DATEDIFF(DD, InputTime, BeginTime) <= 0 keeps orders placed on or after the start
             // day, ignoring the time of day.
             strWhere += " and DATEDIFF(DD, o.InputTime,'" + BeginTime.Replace("'", "''") + "')<=0";
-            linkHead = linkHead + "&BeginTime=" + BeginTime;
+            linkHead = linkHead + "&BeginTime=" + HttpUtility.UrlEncode(BeginTime);
         }
 
         //从地址栏读出“结束时间”参数
         string EndTime = Fetch.Get("EndTime");
-        if (!string.IsNullOrEmpty(EndTime))
+        if (!IsPostBack && !string.IsNullOrEmpty(EndTime))
         {
             this.txtSearchEndDate.Text = EndTime;
         }
@@ -116,7 +116,7 @@ public partial class Admin_Admin_JXC_OverdueReceiptMoney : MelneNex.Web.Admin.Ad
             // This keeps orders placed on or before the end day, so both bounds are inclusive at
             // day level.
             strWhere += "and DATEDIFF(DD, o.InputTime,'" + EndTime.Replace("'", "''") + "')>=0";
-            linkHead = linkHead + "&EndTime=" + EndTime;
+            linkHead = linkHead + "&EndTime=" + HttpUtility.UrlEncode(EndTime);
         }
 
 

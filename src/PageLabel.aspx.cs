@@ -27,10 +27,13 @@ public partial class SeltaRa_Admin_PageLabel : MelneNex.Web.Admin.Admin
             WriteLog("View",Language.GetAdminMsg("Log/Access","0"),"PageLabel");
             WriteRightErrMsg();
         }
-        // The grid is rebound on every request, so row commands see freshly bound rows.
+        // The grid is bound on the first load; postbacks keep its rows so row commands can run.
         PagelabelType = Fetch.Get("types", "string");
-        GridView1.DataSource = plb.GetPageLabelByType(PagelabelType);
-        GridView1.DataBind();
+        if (!IsPostBack)
+        {
+            GridView1.DataSource = plb.GetPageLabelByType(PagelabelType);
+            GridView1.DataBind();
+        }
         LableManage.Text = ShowPageLabelType();
     }
     private PageLabelBll _plb=null;
@@ -59,8 +62,8 @@ public partial class SeltaRa_Admin_PageLabel : MelneNex.Web.Admin.Admin
         {
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                // Type values go into the link text and query string unencoded.
-                sb.Append("<a href=\"Admin_PageLable.aspx?types=" + dt.Rows[i]["Type"].ToString() + "\">" + dt.Rows[i]["Type"].ToString() + "</a> | ");
+                // Type values go into the link text and query string encoded.
+                sb.Append("<a href=\"Admin_PageLable.aspx?types=" + HttpUtility.UrlEncode(dt.Rows[i]["Type"].ToString()) + "\">" + HttpUtility.HtmlEncode(dt.Rows[i]["Type"].ToString()) + "</a> | ");
             }
         }
         return sb.ToString();

@@ -243,7 +243,7 @@ public class PageLabelTests
 
         var list = await admin.GetAsync("/SeltaRa/Admin_PageLable.aspx?types=" + Uri.EscapeDataString("页类" + s));
         Assert.Contains("<td>" + name + "</td><td>页类" + s + "</td>", list.Html);
-        Assert.Contains("Admin_PageLable.aspx?types=页类" + s + "\">页类" + s + "</a>", list.Html);
+        Assert.Contains("Admin_PageLable.aspx?types=" + System.Web.HttpUtility.UrlEncode("页类" + s) + "\">页类" + s + "</a>", list.Html);
     }
 
     [Fact]

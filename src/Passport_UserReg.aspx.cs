@@ -238,6 +238,7 @@ public partial class Passport_UserReg : MelneNex.Web.Shop.Shop
             WriteErrMsg("", Language.Get("PassPort/VerifiyErr"), "");
         }
         O_RegPassword = RegPassword;
+        Regpwd = RegPassword;
         O_RegAnswer = RegAnswer;
         RegUser();
     }
@@ -449,7 +450,9 @@ public partial class Passport_UserReg : MelneNex.Web.Shop.Shop
         if (JustMenberType())
         {
             
-            GroupId = int.Parse(Fetch.Post("RadioMemberList"));
+            int postedGroupId;
+            if (int.TryParse(Fetch.Post("RadioMemberList"), out postedGroupId))
+                GroupId = postedGroupId;
         }
         int Locked = 0;
         string checkNum = "";
@@ -653,7 +656,7 @@ public partial class Passport_UserReg : MelneNex.Web.Shop.Shop
             case "4"://管理员审核
                 m_msg.AddMessage(Language.Get("Mobile/UserName"), "Users",
                     Language.Get("Admin/Mobile/UserClass"),
-                    "<b>" + RegUserName + "</b> " + Language.Get("Admin/Mobile/Cfin"),
+                    "<b>" + HttpUtility.HtmlEncode(RegUserName) + "</b> " + Language.Get("Admin/Mobile/Cfin"),
                     0, 0, 1, 0, Language.Get("Admin/Mobile/Admin"), "", 1);
                 break;
         }

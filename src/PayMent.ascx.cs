@@ -284,7 +284,7 @@ public partial class UserControls_PayMent : Melnenex_ControlCache
         {
             product = this.shop_product.GetProductByProductID(productId);
         }
-        if (product.Rows.Count > 0)
+        if (product != null && product.Rows.Count > 0)
         {
             string deliverPayType = product.Rows[0]["DeliverPayType"].ToString();
             hfdeliverPayType.Value = deliverPayType;
@@ -429,7 +429,8 @@ public partial class UserControls_PayMent : Melnenex_ControlCache
                 this.show_new_address.Visible = false;
 
                 this.bindAddress();
-                address_list.SelectedItem.Value = address_list.SelectedValue;
+                address_list.SelectedValue = address_id.ToString();
+                this.BindAdressText();
             }
 
         }

@@ -192,7 +192,7 @@ public partial class UserControls_2012_ProductDetailTopUC : System.Web.UI.UserCo
         {
             txtProductName1.Text = "";
         }
-        Response.Redirect("~\\ProductList.aspx?productname=" + txtProductName1.Text.Trim());
+        Response.Redirect("~\\ProductList.aspx?productname=" + Server.UrlEncode(txtProductName1.Text.Trim()));
     }
     //搜索商家
     protected void btnSearchShop_Click(object sender, EventArgs e)
@@ -202,6 +202,6 @@ public partial class UserControls_2012_ProductDetailTopUC : System.Web.UI.UserCo
             txtShopName1.Text = "";
         }
 
-        Response.Redirect("~\\Search_Shop.aspx?ShopName=" + txtShopName1.Text);
+        Response.Redirect("~\\Search_Shop.aspx?ShopName=" + Server.UrlEncode(txtShopName1.Text));
     }
 }

@@ -109,7 +109,7 @@ public partial class Admin_Admin_Stock_ReStockList : Admin
         {
             strWhere = strWhere + " and ProductType=" + productTypeId;
         }
-        linkHead = linkHead + "&ProductType=" + productType;
+        linkHead = linkHead + "&ProductType=" + Server.UrlEncode(productType);
 
         string detailSearch = MelneNex.Common.Fetch.Get("DetailSearch");
         if (!string.IsNullOrEmpty(detailSearch))
@@ -140,9 +140,8 @@ public partial class Admin_Admin_Stock_ReStockList : Admin
                     strWhere = strWhere + "and SalerID in(Select UserID From [HL_User] Where UserName like '%" + detailSearchName.Replace("'", "''") + "%')";
                     break;
             }
-            // Only the free-text name is URL-encoded; the search type comes from the fixed
-            // dropdown values.
-            linkHead = linkHead + "&DetailSearch=" + detailSearch + "&DetailSearchName=" + Server.UrlEncode(detailSearchName);
+            // Both the search type and the free-text name are URL-encoded.
+            linkHead = linkHead + "&DetailSearch=" + Server.UrlEncode(detailSearch) + "&DetailSearchName=" + Server.UrlEncode(detailSearchName);
         }
 
         return strWhere;

@@ -270,7 +270,7 @@ public partial class Admin_Admin_Client_RemindManage : Admin
                     query += " and (RemindTime>=DATEADD(MM,-1,GETDATE()) and RemindTime<=DATEADD(MM,1,getdate()))";
                     break;
             }
-            linkHead += "&RemindTime=" + selectDate;
+            linkHead += "&RemindTime=" + HttpUtility.UrlEncode(selectDate);
         }
         #endregion
 
@@ -299,7 +299,7 @@ public partial class Admin_Admin_Client_RemindManage : Admin
             {
                 query += " and Status=" + statusValue;
             }
-            linkHead += "&Status=" + status;
+            linkHead += "&Status=" + HttpUtility.UrlEncode(status);
         }
         #endregion
 
@@ -317,7 +317,7 @@ public partial class Admin_Admin_Client_RemindManage : Admin
         {
             // Quotes are doubled so the date stays inside one SQL string literal.
             query += " and DATEDIFF(DD, RemindTime,'" + beginTime.Replace("'", "''") + "')<=0";
-            linkHead += "&BeginTime=" + beginTime;
+            linkHead += "&BeginTime=" + HttpUtility.UrlEncode(beginTime);
         }
         string endTime = Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(endTime))
@@ -342,7 +342,7 @@ public partial class Admin_Admin_Client_RemindManage : Admin
             // This fragment starts with "and" with no leading space, so it relies on the preceding
             // text ending in a space or quote.
             query += "and DATEDIFF(DD, RemindTime,'" + endTime.Replace("'", "''") + "')>=0";
-            linkHead += "&EndTime=" + endTime;
+            linkHead += "&EndTime=" + HttpUtility.UrlEncode(endTime);
         }
         #endregion
 
@@ -360,7 +360,7 @@ public partial class Admin_Admin_Client_RemindManage : Admin
         {
             // Quotes are doubled so the name stays inside the LIKE literal.
             query += " and c.ClientName like '%" + clientName.Replace("'", "''") + "%'";
-            linkHead += "&KeHuName=" + clientName;
+            linkHead += "&KeHuName=" + HttpUtility.UrlEncode(clientName);
         }
         #endregion
         return query;

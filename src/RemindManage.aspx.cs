@@ -246,7 +246,7 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
     protected void InitPage()
     {
         MelneNex.Data.Model.ClientRemindItem model = BLLInstance.BllClientRemindItem.GetModel(RemindId);
-        if (model != null)
+        if (model != null && model.Creater == user.UserName)
         {
             hfRemindID.Value = RemindId.ToString();
             int clientID = Convert.ToInt32(model.CorrelativeClient);
@@ -350,6 +350,12 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
                 else if (ActionTab == "editinfo")
                 {
                     model.RemindId = Convert.ToInt32(hfRemindID.Value);
+                    MelneNex.Data.Model.ClientRemindItem oldModel = BLLInstance.BllClientRemindItem.GetModel(model.RemindId);
+                    if (oldModel == null || oldModel.Creater != user.UserName)
+                    {
+                        WriteErrMsg("", "更新预约提醒记录信息失败！", "");
+                        return;
+                    }
 
                     bool ret = BLLInstance.BllClientRemindItem.Update(model);
                     if (ret)
@@ -470,7 +476,7 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
                 break;
             }
 
-            linkHead = linkHead + "&RemindTime=" + remindTaime;
+            linkHead = linkHead + "&RemindTime=" + HttpUtility.UrlEncode(remindTaime);
         }
 
         string status =MelneNex.Common.Fetch.Get("Status");
@@ -501,7 +507,7 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(beginTime))
         {
             query = query + " and DATEDIFF(DD, RemindTime,'" + beginTime.Replace("'", "''") + "')<=0";
-            linkHead = linkHead + "&BeginTime=" + beginTime;
+            linkHead = linkHead + "&BeginTime=" + HttpUtility.UrlEncode(beginTime);
         }
 
         string endTime = MelneNex.Common.Fetch.Get("EndTime");
@@ -523,7 +529,7 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
                 }
             }
             query = query + " and DATEDIFF(DD, RemindTime,'" + endTime.Replace("'", "''") + "')>=0";
-            linkHead = linkHead + "&EndTime=" + endTime;
+            linkHead = linkHead + "&EndTime=" + HttpUtility.UrlEncode(endTime);
         }
 
         string clientName = MelneNex.Common.Fetch.Get("KeHuName");
@@ -538,7 +544,7 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(clientName))
         {
             query = query + " and c.ClientName like '%" + clientName.Replace("'", "''").Replace("[", "[[]").Replace("%", "[%]").Replace("_", "[_]") + "%'";
-            linkHead = linkHead + "&KeHuName=" + clientName;
+            linkHead = linkHead + "&KeHuName=" + HttpUtility.UrlEncode(clientName);
         }
      return query;
     }   
@@ -596,7 +602,11 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
                 string[] strIDList = strID.Split(',');
                 for (int i = 0; i < strIDList.Length; i++)
                 {
-                    returnValue = BLLInstance.BllClientRemindItem.DeleteList(strIDList[i]);
+                    MelneNex.Data.Model.ClientRemindItem item = BLLInstance.BllClientRemindItem.GetModel(Convert.ToInt32(strIDList[i]));
+                    if (item != null && item.Creater == user.UserName)
+                    {
+                        returnValue = BLLInstance.BllClientRemindItem.DeleteList(strIDList[i]);
+                    }
                 }
                 if (returnValue)
                 {

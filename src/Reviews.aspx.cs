@@ -15,6 +15,8 @@ public partial class AjaxPage_Reviews : System.Web.UI.Page
 
     protected int Count = 0, Filter = 1, pageIndex = 0;
 
+    private static readonly object reviewFileLock = new object();
+
     /// <summary>
     /// 存储
     /// </summary>
@@ -72,6 +74,8 @@ public partial class AjaxPage_Reviews : System.Web.UI.Page
             System.IO.File.WriteAllText(filePath, "<?xml version=\"1.0\" encoding=\"utf-8\" ?><Review></Review>");
         }
 
+        lock (reviewFileLock)
+        {
         XmlDocument document = new XmlDocument();
         document.Load(filePath);
 
@@ -160,5 +164,6 @@ public partial class AjaxPage_Reviews : System.Web.UI.Page
         }
 
         document = null;
+        }
     }
 }

@@ -161,7 +161,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
         ProvinceCity.SelectedCity = user.UserInforRes["City"].ToString();
         string []salesDay=new string []{};
         string daytemp= shopconfig["SaleDay"].ToString();
-        if (daytemp.Contains("|"))
+        if (daytemp != "")
         {
           salesDay=  daytemp.Split('|');
           for (int i = 0; i < salesDay.Length; i++)
@@ -238,7 +238,8 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
         string sizesum = "";
         if (RadioButtonList_Size.SelectedValue == "1")
         {
-            sizesum = Text_SizeSum.Value.Substring(0, Text_SizeSum.Value.Length - 1);
+            if (Text_SizeSum.Value != "")
+                sizesum = Text_SizeSum.Value.Substring(0, Text_SizeSum.Value.Length - 1);
         }
         // 加载动态的表单属性
         int n = int.Parse(this.ViewState["HtmlTable"].ToString());
@@ -359,7 +360,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
                 }
             }
             if (builder.Length > 0) builder.Remove(builder.Length - 1, 1);
-            decimal percent = Convert.ToDecimal(OrderMoneyPercent.Text);
+            decimal percent = MelneNex.Common.Text.ToDecimal(OrderMoneyPercent.Text);
             if (percent < 1) percent = 0;
             int Valids=int.Parse(ValidDay.SelectedValue);
             if (RadioButtonList_ProductType.SelectedValue == "4")
@@ -657,12 +658,12 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 strErr = strErr + MelneNex.Common.Language.Get("Shop/Product/AuctionPriceErr") + "<br/>";
             }
-            if (decimal.Parse(AuctionPrice.Text) <= 0)
+            if (MelneNex.Common.Text.ToDecimal(AuctionPrice.Text) <= 0)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Test", "<script>alert('起拍价必须大于0!');</script>");
                 return false;
             }
-            if (decimal.Parse(AuctionAddPrice.Text) <= 0)
+            if (MelneNex.Common.Text.ToDecimal(AuctionAddPrice.Text) <= 0)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Test", "<script>alert('起副价必须大于0!');</script>");
                 return false;
@@ -808,7 +809,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             switch (teamnumber)
             {
                 case 1:
-                    if (Convert.ToDecimal(TeamPrice1.Text) >= OriginallyPrice11)
+                    if (MelneNex.Common.Text.ToDecimal(TeamPrice1.Text) >= OriginallyPrice11)
                         strErr = strErr + MelneNex.Common.Language.Get("Shop/Product/TeamPriceErr", TeamName1.Text) + "<br/>";
                     if (Convert.ToInt32(TeamNumber1.Text) > Convert.ToInt32(ProductStock.Text))
                         strErr = strErr + MelneNex.Common.Language.Get("Shop/Product/StockErr") + "<br/>";
@@ -859,7 +860,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 strErr = strErr + MelneNex.Common.Language.Get("Shop/Product/PromotePriceErr") + "<br/>";
             }
-            if (decimal.Parse(PromotePrice.Text) <= 0)
+            if (MelneNex.Common.Text.ToDecimal(PromotePrice.Text) <= 0)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Test", "<script>alert('秒杀价必须大于0!');</script>");
                 return false;
@@ -875,7 +876,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 strErr = strErr + MelneNex.Common.Language.Get("Shop/Product/StandPriceErr") + "<br/>";
             }
-            if (decimal.Parse(StandPrice.Text) <= 0)
+            if (MelneNex.Common.Text.ToDecimal(StandPrice.Text) <= 0)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Test", "<script>alert('一口价必须大于0!');</script>");
                 return false;

@@ -69,9 +69,9 @@ public partial class Shop_UserControls_SalerRecommendProduct : System.Web.UI.Use
                          imgurl="Images/nopicture.gif";             
                      }
                      realStr +="<li><a href='Auction.aspx?ProductID="+tb.Rows[i]["ProductID"].ToString()+"'><img src='../"+imgurl+"' align='middle' /></a>"+
-                         "<em>"+tb.Rows[i]["ProductPrice"].ToString()+"</em><a href='Auction.aspx?ProductID="+tb.Rows[i]["ProductID"].ToString()+"' title='"+tb.Rows[i]["ProductName"].ToString()+"'>";
-                     if (tb.Rows[i]["ProductName"].ToString().Length > 25) realStr += tb.Rows[i]["ProductName"].ToString().Substring(0, 26) + "</a></li>";
-                     else realStr += tb.Rows[i]["ProductName"].ToString() + "</a></li>";
+                         "<em>"+tb.Rows[i]["ProductPrice"].ToString()+"</em><a href='Auction.aspx?ProductID="+tb.Rows[i]["ProductID"].ToString()+"' title='"+HttpUtility.HtmlEncode(tb.Rows[i]["ProductName"].ToString()).Replace("'", "&#39;")+"'>";
+                     if (tb.Rows[i]["ProductName"].ToString().Length > 25) realStr += HttpUtility.HtmlEncode(tb.Rows[i]["ProductName"].ToString().Substring(0, 26)) + "</a></li>";
+                     else realStr += HttpUtility.HtmlEncode(tb.Rows[i]["ProductName"].ToString()) + "</a></li>";
                  }
                  realStr += "</ul>";
                  Response.Write(realStr);

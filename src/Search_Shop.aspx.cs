@@ -54,13 +54,13 @@ public partial class Search_Shop : MelneNex.Web.Shop.Shop
     }
     /// <summary>
     /// Tells paging which listing to replay: 1 replays BindShopList, 2 replays SearchList. The
-    /// getter unboxes the session value, so it throws if the value was never set in this session.
+    /// getter returns 1 if the value was never set in this session.
     /// </summary>
     public int Stamp
     {
         get
         {
-            return (int)Session["Stamp"];
+            return Session["Stamp"] as int? ?? 1;
         }
         set
         {

@@ -107,7 +107,10 @@ public class SeltaRa_Admin_Announce : MelneNex.Web.Admin.Admin, IRequiresSession
 			}
 			Label s = (Label)gvr.FindControl("Label1");
 			if (s.Text.Length > 20)
-				s.Text = HtmlReplace(s.Text).Substring(0, 20) + "...";
+			{
+				string plain = HtmlReplace(s.Text);
+				s.Text = plain.Length > 20 ? plain.Substring(0, 20) + "..." : plain;
+			}
 		}
 	}
 	protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)

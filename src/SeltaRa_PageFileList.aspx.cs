@@ -124,7 +124,7 @@ public partial class SeltaRa_Admin_PageFileList : MelneNex.Web.Admin.Admin
                 {
                     RootList.Text += " class=\"floer\" ";
                 }
-                RootList.Text += "><img src=\"images/folder_icon.gif\" border=0/>&nbsp;<a href=\"Admin_PageFileList.aspx?style=1&obj=" + bojText + "&path=\\" + Server.UrlEncode(nashi.Name) + "\">" + nashi.Name + "</a></div>";
+                RootList.Text += "><img src=\"images/folder_icon.gif\" border=0/>&nbsp;<a href=\"Admin_PageFileList.aspx?style=1&obj=" + Server.UrlEncode(bojText) + "&path=\\" + Server.UrlEncode(nashi.Name) + "\">" + nashi.Name + "</a></div>";
 
                 if (fastp != "")
                 {

@@ -200,7 +200,7 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
     protected void InitPage()
     {
         ClientServiceItem model = MelneNex.Data.Bll.BLLInstance.BllClientServiceItem.GetModel(ServiceItemID);
-        if (model != null)
+        if (model != null && IsOwnItem(ServiceItemID))
         {
             MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt32(model.ClientID));
             if(client!=null)
@@ -269,6 +269,11 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
                 else if (ActionTab == "editinfo")
                 {
                     model.ItemID = Convert.ToInt32(ServiceItemID);
+                    if (!IsOwnItem(model.ItemID))
+                    {
+                        WriteErrMsg("", "更新服务记录信息失败！", "");
+                        return;
+                    }
                     bool result = MelneNex.Data.Bll.BLLInstance.BllClientServiceItem.Update(model);
                     if (result)
                     {
@@ -343,6 +348,14 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
     private static string SqlSafe(string value)
     {
         return value == null ? value : value.Replace("'", "''");
+    }
+    /// <summary>
+    /// 服务记录是否属于当前用户的客户
+    /// </summary>
+    private bool IsOwnItem(int itemID)
+    {
+        MelneNex.Data.Bll.ClientByPage clientByPage = new MelneNex.Data.Bll.ClientByPage();
+        return clientByPage.GetListCount("select count(*) from HL_Client as c,HL_ClientServiceItem as s where s.ClientID=c.ClientID and c.Owner=" + user.UserID + " and s.ItemID=" + itemID) > 0;
     }
     /// <summary>
     /// 管理列表 查询条件
@@ -544,7 +557,11 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
                 Gid = deleteString;
                 foreach (string id in Gid.Split(','))
                 {
-                    isOk = MelneNex.Data.Bll.BLLInstance.BllClientServiceItem.DeleteList(id);
+                    int ownID;
+                    if (int.TryParse(id, out ownID) && IsOwnItem(ownID))
+                    {
+                        isOk = MelneNex.Data.Bll.BLLInstance.BllClientServiceItem.DeleteList(id);
+                    }
                 }
                 if (isOk)
                 {

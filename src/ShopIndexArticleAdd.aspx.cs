@@ -358,9 +358,9 @@ public partial class SeltaRa_Admin_ShopIndexArticleAdd : MelneNex.Web.Admin.Admi
         if (m_FileUpload.PostedFile.FileName.Length > 0)
         {
             string UploadDir = "/" + System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString();
-            // Names come from day, hour, minute and second with no padding, e.g. 1 Feb 10:05:03
-            // gives "11053", so two uploads in the same second share a name.
-            string FileName = "/" + System.DateTime.Now.Day.ToString() + System.DateTime.Now.Hour.ToString() + System.DateTime.Now.Minute.ToString() + System.DateTime.Now.Second.ToString();
+            // Names come from day, hour, minute and second, two digits each, e.g. 1 Feb 10:05:03
+            // gives "01100503", so two uploads in the same second share a name.
+            string FileName = "/" + System.DateTime.Now.ToString("ddHHmmss");
             //检查文件后缀名
             if (m_FileUpload.PostedFile.FileName.LastIndexOf(".") < 1)
             {
@@ -368,7 +368,7 @@ public partial class SeltaRa_Admin_ShopIndexArticleAdd : MelneNex.Web.Admin.Admi
                 return string.Empty;
             }
             FileName += m_FileUpload.PostedFile.FileName.Substring(m_FileUpload.PostedFile.FileName.LastIndexOf("."));
-            // The path is month-based under InstallDir, e.g. ".../IndexArticle/20245/11053.jpg"
+            // The path is month-based under InstallDir, e.g. ".../IndexArticle/20245/01100503.jpg"
             // for May 2024, with the month not padded.
             string url = InstallDir + "Shop/UploadFile/IndexArticle" + UploadDir + FileName;
             MelneNex.Web.UpLoadFile up = new UpLoadFile();

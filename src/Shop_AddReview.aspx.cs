@@ -156,6 +156,12 @@ public partial class Shop_Member_Shop_AddReview : Member
         if (H_Action.Value == "modify")
         {
             int strReviewID = Convert.ToInt32(H_ReviewsID.Value);
+            DataTable dtReview = conn.GetDataTable("select * from HLShop_Review where ReviewsID=" + strReviewID.ToString() + " and UserID=" + user.UserID.ToString());
+            if (dtReview.Rows.Count < 1 || (!string.IsNullOrEmpty(dtReview.Rows[0]["ReviewUpdateTimes"].ToString()) && (int)dtReview.Rows[0]["ReviewUpdateTimes"] >= 1) || DateTime.Now >= ((DateTime)dtReview.Rows[0]["ReviewDate"]).AddDays(30))
+            {
+                WriteErrMsg("", "对不起，您不能修改评价", "");
+                return;
+            }
             strReviewID = int.Parse(RadioStart.SelectedValue);
 
             if (shopReview.UpdateReview(Convert.ToInt32(H_ReviewsID.Value), int.Parse(RadioStart.SelectedValue), strReviewTitle, strReviewCont))
@@ -165,6 +171,13 @@ public partial class Shop_Member_Shop_AddReview : Member
         }
         else    // 以下为新增处理
         {
+            int transSize = Convert.ToInt32(Request["TransSize"]);
+            int reviewerID = Convert.ToInt32(strReviewerID);
+            if (!CheckReview(Convert.ToInt32(strItemID), Convert.ToInt32(strProductID), transSize == 1 ? user.UserID : reviewerID, transSize == 1 ? reviewerID : user.UserID, transSize, user.UserID))
+            {
+                WriteErrMsg("", "对不起，您不能进行评价", "");
+                return;
+            }
             string strSql = "INSERT INTO [HLShop_Review]([ShopID],[ProductID],[UserID],[OrderID],[UserName],[ReviewTitle],[ReviewContent],[ReviewStar],[ReviewDate],[TransSize],[ReviewerID],[ReviewerName],[ReviewStatus]) VALUES(@ShopID,@ProductID,@UserID,@OrderID,@UserName,@ReviewTitle,@ReviewContent,@ReviewStar,@ReviewDate,@TransSize,@ReviewerID,@ReviewerName,@ReviewStatus)";
             IDbDataParameter[] sp = new IDbDataParameter[13] {
                    conn.CreateParameter("@ShopID", DbType.Int32, Convert.ToInt32(hfShopID.Value)),
@@ -184,6 +197,7 @@ public partial class Shop_Member_Shop_AddReview : Member
             int count = conn.Execute(strSql, sp);
             if (count > 0)
             {
+                conn.Execute("update HLShop_Order set " + (transSize == 1 ? "SalerReview" : "BuyerReview") + "=1 where OrderFormID=@OrderID", new IDbDataParameter[] { conn.CreateParameter("@OrderID", DbType.Int32, Convert.ToInt32(strItemID)) });
                 WriteSuccessMsg("", Language.Get("Member/Order/OrderAddReview"), "");
             }
         }

@@ -777,6 +777,8 @@ public class InvoiceAndReviewTests
             "and ReviewStar=1 and ReviewTitle='很好' and ReviewContent='发货快' and TransSize=0 and ReviewerName=@sn",
             ("b", buyer.userId), ("s", seller.userId), ("o", order.id), ("p", order.product), ("shop", seller.shopId), ("sn", seller.name));
         Assert.True(review > 0);
+        // the order is rated now: its rating form does not open a second time
+        Assert.Contains("对不起，您不能进行评价", (await buyer.site.GetAsync(ReviewUrl(order, seller.userId, seller.name, 0))).Html);
 
         string modify = $"/Member/Shop_AddReview.aspx?Action=modify&ProductID={order.product}&ReviewerID={seller.userId}&itemid={order.id}";
         var edit = await buyer.site.GetAsync(modify);

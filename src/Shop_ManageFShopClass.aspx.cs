@@ -66,7 +66,12 @@ public partial class Shop_Member_Shop_ManageFShopClass : MelneNex.Web.Shop.Membe
         }
 
         MelneNex.Web.Shop_FShopClass mc = new MelneNex.Web.Shop_FShopClass();
-        mc.UpdateFShopClass(TxtF_ShopClassName.Text, TxtF_ShopClassRemark.Text, int.Parse(TXTPROCLASSID.Text));
+        int classId = int.Parse(TXTPROCLASSID.Text);
+        if (mc.GetFShopClassByUserID(int.Parse(Fetch.GetCookies("Melnenex_UserID"))).Select("F_ShopClassID = " + classId).Length == 0)
+        {
+            return;
+        }
+        mc.UpdateFShopClass(TxtF_ShopClassName.Text, TxtF_ShopClassRemark.Text, classId);
         ObjectDataSource1.Update();
         LabErro.Text = "";
 

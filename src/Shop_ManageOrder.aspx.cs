@@ -61,15 +61,19 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
                 {
                     case "1":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType1") + "——";
+                        proTypeWhere = " and O.TradeType=1 ";
                         break;
                     case "2":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType2") + "——";
+                        proTypeWhere = " and O.TradeType=2 ";
                         break;
                     case "3":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType3") + "——";
+                        proTypeWhere = " and O.TradeType=3 ";
                         break;
                     case "4":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType4") + "——";
+                        proTypeWhere = " and O.TradeType=4 ";
                         break;
                     case "5":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType5") + "——";
@@ -457,6 +461,7 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
                         conn.ExecuteTransaction(delstrock);
                         conn.ExecuteTransaction(delorderitem);
                         conn.ExecuteTransaction(delorder);
+                        isok = true;
                     }
                     catch
                     {
@@ -466,8 +471,10 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
                     }
                     finally
                     {
-                        conn.Commit();
-                        isok = true;
+                        if (isok)
+                        {
+                            conn.Commit();
+                        }
                        
                     }
 
@@ -493,7 +500,7 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
                     DataTable dt = conn.GetDataTable(getorder);
                     if (dt != null)
                     {
-                        if (dt.Rows.Count > 0)
+                        if (dt.Rows.Count > 0 && dt.Rows[0]["DeliverStatus"].ToString() == "-1")
                         {
                             // 2、退积分
                             string trsaction_type = dt.Rows[0]["TradeType"].ToString();
@@ -509,29 +516,6 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
                             string m_SalerName = dt.Rows[0]["SalerName"].ToString();
 
                             string m_InputTime = dt.Rows[0]["InputTime"].ToString();
-
-                            //判断是否为积分换购商品
-                            if (trsaction_type == "5")
-                            {
-                                if (dt.Rows[0]["PresentExpTotal"] != System.DBNull.Value)
-                                {
-                                    string m_PresentExpTotal = dt.Rows[0]["PresentExpTotal"].ToString();
-
-                                    int m_PresentExpTotalInt = Convert.ToInt32(m_PresentExpTotal);
-                                    //退货的积分换购价格>0
-                                    if (m_PresentExpTotalInt > 0)
-                                    {
-                                        UserExpAction expact = new UserExpAction(this.conn);
-
-                                        //对买家加积分
-                                        expact.AddUserExpSql(m_BuyerID, m_PresentExpTotalInt, 1, "订单编号" + m_OrderFormNum + "退货商品的积分", "+");
-
-                                        //对卖家减积分
-                                        expact.AddUserExpSql(mSalerID, m_PresentExpTotalInt, 0, "订单编号" + m_OrderFormNum + "退货商品的积分", "-");
-
-                                    }
-                                }
-                            }
 
                             // 3、退款到钱包
                             OrderAction order = new OrderAction(this.conn);
@@ -558,6 +542,28 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
 
                             if (mIsOk)
                             {
+                                //判断是否为积分换购商品
+                                if (trsaction_type == "5")
+                                {
+                                    if (dt.Rows[0]["PresentExpTotal"] != System.DBNull.Value)
+                                    {
+                                        string m_PresentExpTotal = dt.Rows[0]["PresentExpTotal"].ToString();
+
+                                        int m_PresentExpTotalInt = Convert.ToInt32(m_PresentExpTotal);
+                                        //退货的积分换购价格>0
+                                        if (m_PresentExpTotalInt > 0)
+                                        {
+                                            UserExpAction expact = new UserExpAction(this.conn);
+
+                                            //对买家加积分
+                                            expact.AddUserExpSql(m_BuyerID, m_PresentExpTotalInt, 1, "订单编号" + m_OrderFormNum + "退货商品的积分", "+");
+
+                                            //对卖家减积分
+                                            expact.AddUserExpSql(mSalerID, m_PresentExpTotalInt, 0, "订单编号" + m_OrderFormNum + "退货商品的积分", "-");
+
+                                        }
+                                    }
+                                }
 
                                 ReturnGoodsNotice(m_BuyerName, m_SalerName, m_OrderFormNum, m_InputTime);
                             }

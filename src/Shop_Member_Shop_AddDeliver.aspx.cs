@@ -146,8 +146,8 @@ public partial class Shop_Member_Shop_AddDeliver : MelneNex.Web.Shop.Member.Memb
         if (xn != null)
         {
             ReplaceStr = string.Format(ReplaceStr
-                                , "value=\"" + xn.Attributes["default"].Value + "\""
-                                , "value=\"" + xn.Attributes["defIncrement"].Value + "\"");
+                                , "value=\"" + HttpUtility.HtmlAttributeEncode(xn.Attributes["default"].Value) + "\""
+                                , "value=\"" + HttpUtility.HtmlAttributeEncode(xn.Attributes["defIncrement"].Value) + "\"");
 
             if (xn.HasChildNodes)
             {
@@ -158,9 +158,9 @@ public partial class Shop_Member_Shop_AddDeliver : MelneNex.Web.Shop.Member.Memb
                 {
                     //取得新条目的源头，用于写入页面上预置的运费设置控件
                     ReplaceStr += "window.setTimeout(\"createPostageItem(_$('" + ItemType + "'), '"
-                    + iMail.SelectSingleNode("area").InnerXml + "', '"
-                    + iMail.SelectSingleNode("price").InnerXml + "', '"
-                    + iMail.SelectSingleNode("increment").InnerXml + "', "
+                    + JsEncode(JsEncode(iMail.SelectSingleNode("area").InnerXml)) + "', '"
+                    + JsEncode(JsEncode(iMail.SelectSingleNode("price").InnerXml)) + "', '"
+                    + JsEncode(JsEncode(iMail.SelectSingleNode("increment").InnerXml)) + "', "
                     + ItemPrefix + ");\", timeout)" + Environment.NewLine;
 
                 }
@@ -172,6 +172,12 @@ public partial class Shop_Member_Shop_AddDeliver : MelneNex.Web.Shop.Member.Memb
             ReplaceStr = string.Format(ReplaceStr, "", "");
         }
         return ReplaceStr;
+    }
+
+    private static string JsEncode(string s)
+    {
+        return s.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"")
+            .Replace("<", "\\x3C").Replace(">", "\\x3E").Replace("\r", "\\r").Replace("\n", "\\n");
     }
 
     //设置POST/GET来的相应的运费数据

@@ -13,23 +13,23 @@ using MelneNex.Web.Shop.Member;
 
 public partial class Shop_Member_Shop_RePayOrder : Member
 {
-    public static string UserName = "";
-    public static string SalerName = "";
-    public static string UserTureName = "";
-    public static string SalerTureName = "";
-    public static int OrderFormID = 0;
-    public static string OrderFormNum = "";
-    public static int UserID = 0;
-    public static int SalerID = 0;
-    public static decimal MoneyTotal = 0;
-    public static string Email = "";
-    public static string UserEmail = "";
-    public static string SalerEmail = "";
+    public string UserName = "";
+    public string SalerName = "";
+    public string UserTureName = "";
+    public string SalerTureName = "";
+    public int OrderFormID = 0;
+    public string OrderFormNum = "";
+    public int UserID = 0;
+    public int SalerID = 0;
+    public decimal MoneyTotal = 0;
+    public string Email = "";
+    public string UserEmail = "";
+    public string SalerEmail = "";
     //退款
     // UserName 买家用户名;SalerName 商家用户名;Email 订单填写的Email地址;UserEmail 用户的Email地址;
     // SalerEmail 商家的Email地址;OrderFormID 订单的ID
 
-    public static decimal MoneyReceipt = 0;
+    public decimal MoneyReceipt = 0;
 
     protected void Page_Load(object sender, EventArgs e)
     {

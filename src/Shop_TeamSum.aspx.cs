@@ -301,7 +301,10 @@ public partial class Shop_Member_Shop_TeamSum :  Member
         System.Data.DataTable dtOrder = conn.GetDataTable("select * from HLShop_Order where OrderFormID=" + OrderFormID);
         if (dtOrder.Rows.Count > 0 && dtOrder != null)
         {
-            TemporaryCycle = int.Parse(dtOrder.Rows[0]["Cycle"].ToString());
+            if (dtOrder.Rows[0]["Cycle"] != DBNull.Value)
+            {
+                TemporaryCycle = int.Parse(dtOrder.Rows[0]["Cycle"].ToString());
+            }
             if (dtOrder.Rows[0]["Remembereffect"] == null || dtOrder.Rows[0]["Remembereffect"].ToString() == "")
             {
                 remembereffect = 0;

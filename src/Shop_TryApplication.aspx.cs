@@ -90,7 +90,7 @@ public partial class Member_Shop_TryApplication : Member
                     DropProduct.SelectedIndex = 0;
                 }
             }
-            ProductID = int.Parse(DropProduct.SelectedValue);
+            int.TryParse(DropProduct.SelectedValue, out ProductID);
 
             BindApplication();
             Count();
@@ -199,7 +199,7 @@ public partial class Member_Shop_TryApplication : Member
         IsThroughNum = dtadd.Select(" Through<>0").Length;
         SurplusNum = AppTotalCount - IsThroughNum;
 
-        IsConsignmentNum = dtadd.Select(" DeliverStatus=1").Length;
+        IsConsignmentNum = dtadd.Select(" DeliverStatus>=1").Length;
         SurplusProductNum = TotalProductNum - IsConsignmentNum;
 
         dtadd.Dispose();

@@ -126,9 +126,11 @@ public class TryOutTests
         Assert.Contains($"<option selected=\"selected\" value=\"{first}\">", fallback);
         Assert.Equal(0, Count(fallback, "class=\"application\""));
 
-        // a member without trial products gets the error page
+        // a member without trial products gets the page with no applications
         var (nobody, _, _) = SignedIn.Member();
-        Assert.Equal(500, (await nobody.GetAsync("/Member/Shop_TryApplication.aspx")).Status);
+        var none = await nobody.GetAsync("/Member/Shop_TryApplication.aspx");
+        Assert.Equal(200, none.Status);
+        Assert.Equal(0, Count(none.Html, "class=\"application\""));
     }
 
     [Fact]

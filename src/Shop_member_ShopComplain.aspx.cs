@@ -129,6 +129,12 @@ public partial class Shop_member_ShopComplain : MelneNex.Web.Shop.Member.Member
         {
             m_flag = "2";
             DataTable tmpDtComplain = shop_complain.GetComplainByComplainID(ReviewComplainID);
+            if (tmpDtComplain.Rows.Count == 0
+                || (StaticFun.ToInt32(tmpDtComplain.Rows[0]["UserID"].ToString()) != user.UserID
+                    && StaticFun.ToInt32(tmpDtComplain.Rows[0]["ComplainUserID"].ToString()) != user.UserID))
+            {
+                return;
+            }
             string ComplainType = "";
             if (tmpDtComplain.Columns.Contains("ComplainType"))
             {
@@ -282,7 +288,12 @@ public partial class Shop_member_ShopComplain : MelneNex.Web.Shop.Member.Member
                 bool ifResult = false;
                 if (ReviewComplainID > 0)
                 {
-                    ifResult = shop_complain.EditComplainResultByComplainID(ReviewComplainID, 1, strResult);
+                    DataTable tmpDtComplain = shop_complain.GetComplainByComplainID(ReviewComplainID);
+                    if (tmpDtComplain.Rows.Count > 0
+                        && StaticFun.ToInt32(tmpDtComplain.Rows[0]["ComplainUserID"].ToString()) == user.UserID)
+                    {
+                        ifResult = shop_complain.EditComplainResultByComplainID(ReviewComplainID, 1, strResult);
+                    }
                 }
                 if (ifResult)
                 {

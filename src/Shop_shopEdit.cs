@@ -906,8 +906,8 @@ public partial class Shop_shopEdit : MelneNex.Web.Shop.Shop
             }
             else
             {
-                // This read sits outside any try, so a missing module 5 row throws here.
-                showtj = dt.Rows[0]["Sortingway"].ToString();
+                // Without a module 5 row the sort order keeps its default.
+                if (dt != null && dt.Rows.Count > 0) showtj = dt.Rows[0]["Sortingway"].ToString();
             } 
         }
         else//编辑时获取的值   
@@ -933,8 +933,8 @@ public partial class Shop_shopEdit : MelneNex.Web.Shop.Shop
                 StaticFun.WriteErrorLog(ext, new string[] { "正常操作" });
                 showtj_sum = 6;
             }
-            // This read is also unguarded and throws when the module 5 row is missing.
-            showtj = dt.Rows[0]["Sortingway"].ToString();
+            // Without a module 5 row the sort order keeps its default.
+            if (dt != null && dt.Rows.Count > 0) showtj = dt.Rows[0]["Sortingway"].ToString();
         }       
 
         // An unrecognised Sortingway keeps the newest-first order set above.

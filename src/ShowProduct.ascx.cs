@@ -574,7 +574,7 @@ public partial class Shop_UserControls_ShowProduct : Melnenex_ControlCache
                                 if (!string.IsNullOrEmpty(area) && area != "" && area.Contains("|"))
                                 {
                                     arryArea = area.Split('|');
-                                    proFieldDisplay += "<span class=\"span_" + fd + "\">" + moneryTag + arryArea[1] + moneryUnits + "</span>";
+                                    proFieldDisplay += "<span class=\"span_" + fd + "\">" + moneryTag + HttpUtility.HtmlEncode(arryArea[1]) + moneryUnits + "</span>";
                                 }
                                 break;
                             

@@ -743,8 +743,8 @@ public partial class ShowProduct : MelneNex.Web.Shop.Shop
 
         GetGuige(dr_pro["prc_sp_title"].ToString(), dr_pro["prc_sp_value"].ToString());
 
-        description = string.Format("<meta name=\"description\" content=\"{0}\" />", (dr_pro["Description"] != DBNull.Value ? dr_pro["Description"].ToString() : ""));
-        keyword = string.Format("<meta name=\"keywords\" content=\"{0}\" />", (dr_pro["Keyword"] != DBNull.Value ? dr_pro["Keyword"].ToString() : ""));
+        description = string.Format("<meta name=\"description\" content=\"{0}\" />", HttpUtility.HtmlEncode(dr_pro["Description"] != DBNull.Value ? dr_pro["Description"].ToString() : ""));
+        keyword = string.Format("<meta name=\"keywords\" content=\"{0}\" />", HttpUtility.HtmlEncode(dr_pro["Keyword"] != DBNull.Value ? dr_pro["Keyword"].ToString() : ""));
 
         if (ProductID < 1)
         {
@@ -768,7 +768,7 @@ public partial class ShowProduct : MelneNex.Web.Shop.Shop
         if (SalerID != user.UserID)
         {
             string userPower = user.GetGroupPower("GroupPower");
-            if (userPower.Contains("allowproduceApproval"))
+            if (!userPower.Contains("allowproduceApproval"))
             {
                 if (!IsApprove)
                 {
@@ -1736,9 +1736,9 @@ public partial class ShowProduct : MelneNex.Web.Shop.Shop
 
                 string sendDateTime = @"<time datetime=" + datetime + " pubdate='pubdate'>[" + datetime + @"]</time>";
                 returnString=returnString + @"<dd><p>"
-        + msFisrtString
+        + HttpUtility.HtmlEncode(msFisrtString)
         + @"</p><span class='mr10'><span title='dqw'>"
-        + MsenderName
+        + HttpUtility.HtmlEncode(MsenderName)
         + @"</span></span>" + sendDateTime+"</dl>";
             }
         }

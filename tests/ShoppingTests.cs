@@ -129,6 +129,8 @@ public class ProductPageTests
         Assert.Contains("href=\"/ProductList.aspx\"", expired.Html);
         int off = Goods.Product(seller, Goods.Unique("下"), 1, set: "EnableSale=0");
         Assert.Equal("该商品已下架，暂不能购买！", Goods.Message(await site.GetAsync("/ShowProduct.aspx?productid=" + off)));
+        int waiting = Goods.Product(seller, Goods.Unique("审"), 1, set: "IsApprove=0");
+        Assert.Equal("该商品还未通过审核！", Goods.Message(await site.GetAsync("/ShowProduct.aspx?productid=" + waiting)));
     }
 
     [Fact]

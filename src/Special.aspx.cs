@@ -212,7 +212,7 @@ public partial class SeltaRa_Admin_Special : Admin
             else CBIsElite.Checked = false;
 
             MaxPerPage.Value = dr["MaxPerPage"].ToString();
-            SkinID.SelectedValue = dr["SkinID"].ToString();
+            if (SkinID.Items.FindByValue(dr["SkinID"].ToString()) != null) SkinID.SelectedValue = dr["SkinID"].ToString();
             MaxPerPage.Value = dr["MaxPerPage"].ToString();
             RBTOpenType.SelectedIndex = RBTOpenType.Items.IndexOf(RBTOpenType.Items.FindByValue(dr["OpenType"].ToString()));
             Readme.Value = dr["Readme"].ToString();

@@ -21,6 +21,7 @@ public partial class Member_JXC_StockInfoOrderSelect : MelneNex.Web.Shop.Member.
             if (!OwnerPowerFinancemanage(user.UserID))
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + Language.GetMemberMsg("Common/RightErr") + "');window.close();</script>");
+                return;
             }
             BindList();
         }
@@ -49,15 +50,19 @@ public partial class Member_JXC_StockInfoOrderSelect : MelneNex.Web.Shop.Member.
                 {
                     case "1":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType1") + "——";
+                        proTypeWhere = " and O.TradeType=1 ";
                         break;
                     case "2":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType2") + "——";
+                        proTypeWhere = " and O.TradeType=2 ";
                         break;
                     case "3":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType3") + "——";
+                        proTypeWhere = " and O.TradeType=3 ";
                         break;
                     case "4":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType4") + "——";
+                        proTypeWhere = " and O.TradeType=4 ";
                         break;
                     case "5":
                         ltrProType.Text = Language.Get("Shop/Product/ProductType5") + "——";
@@ -101,7 +106,7 @@ public partial class Member_JXC_StockInfoOrderSelect : MelneNex.Web.Shop.Member.
 
         MelneNex.Data.Bll.ClientByPage bllClientByPager = new MelneNex.Data.Bll.ClientByPage();
         int recordCount = bllClientByPager.GetListCount("select count(*)" + where);
-        string beforeUrl = "StockOrderSaleSelect.aspx?1=1" + linkHead + "&pageindex";
+        string beforeUrl = Request.Path + "?1=1" + linkHead + "&pageindex";
         int pageIndex = (pageindex - 1) * PageSize + 1;
         int PageRecord = pageindex * PageSize;
 

@@ -355,12 +355,15 @@ public partial class Member_JXC_StockOrderSaleSearch : MelneNex.Web.Shop.Member.
                 MelneNex.Data.Model.StockInfoOrder model = BLLInstance.BllStockInfoOrder.GetModel(InfoOrderID);
                 if (model != null && IsSellerOrder(InfoOrderID))
                 {
-                    DateTime ReceiptEndDate = DateTime.Parse(txtReceiptEndDate.Text);
                     string Remark = txtRemarks.Text;
                     model.InfoOrderID = InfoOrderID;
                     model.UpdateDate = DateTime.Now;
                     model.Inputer = txtInputer.Text;
-                    model.ReceiptEndDate = ReceiptEndDate;
+                    if (!string.IsNullOrEmpty(txtReceiptEndDate.Text))
+                    {
+                        DateTime ReceiptEndDate = DateTime.Parse(txtReceiptEndDate.Text);
+                        model.ReceiptEndDate = ReceiptEndDate;
+                    }
                     model.Remark = Remark;
 
                     bool result = BLLInstance.BllStockInfoOrder.Update(model);

@@ -147,6 +147,12 @@ public class JxcTests
             new() { ["txtInputer"] = "张三", ["txtReceiptEndDate"] = "2030-01-31", ["txtRemarks"] = "已对账" }, "btnSave");
         Assert.Equal("修改销售出库单信息成功！", Jxc.Message(page));
         Assert.Equal("张三 2030-01-31 已对账", Db.Scalar("select Inputer||' '||to_char(ReceiptEndDate,'YYYY-MM-DD')||' '||Remark from HLJXC_StockInfoOrder where InfoOrderID=" + doc));
+
+        // an empty deadline (the form allows it) keeps the one stored
+        page = await site.PostBackAsync("/Member/JXC/StockOrderSaleSearch.aspx?action=editinfo&infoOrderID=" + doc,
+            new() { ["txtReceiptEndDate"] = "", ["txtRemarks"] = "再对账" }, "btnSave");
+        Assert.Equal("修改销售出库单信息成功！", Jxc.Message(page));
+        Assert.Equal("2030-01-31 再对账", Db.Scalar("select to_char(ReceiptEndDate,'YYYY-MM-DD')||' '||Remark from HLJXC_StockInfoOrder where InfoOrderID=" + doc));
     }
 
     [Fact]

@@ -114,7 +114,7 @@ public class SeltaRa_Admin_TemProjectInstall : Admin
                 {
                     RootList.Text += " class=\"floer\" ";
                 }
-                RootList.Text += "><img src=\"images/folder_icon.gif\" border=0/>&nbsp;<a href=\"?style=1&obj=" + bojText + "&path=\\" + Server.UrlEncode(sfp.Name) + "\">" + sfp.Name + "</a></div>";
+                RootList.Text += "><img src=\"images/folder_icon.gif\" border=0/>&nbsp;<a href=\"?style=1&obj=" + Server.UrlEncode(bojText) + "&path=\\" + Server.UrlEncode(sfp.Name) + "\">" + sfp.Name + "</a></div>";
                 if (startFolder != "")
                 {
                     if (startFolder == sfp.Name)

@@ -36,14 +36,17 @@ public partial class SeltaRa_Admin_TemplateView : MelneNex.Web.Admin.Admin
         TemplateTitle.Visible = false;
         EditTemplateTitle.Visible = true;
         string TemplateFile = Request["Dir"];
+        TemplateFileName.Mode = LiteralMode.Encode;
         TemplateFileName.Text = TemplateFile;
-        // Dir is joined onto the template directory as it stands, so whatever relative path the
-        // request carries becomes part of the file path that is read.
+        // Dir is joined onto the template directory as it stands, and the resulting path must stay
+        // inside the template directory before it is read.
         string TemplatePath = MelneNex.Common.Fetch.GetTruePath(PhysicalSkinDir + TemplateFile);
         string LabelContent = "";
         FileIO file = new FileIO();
         try
         {
+            if (!System.IO.Path.GetFullPath(TemplatePath).StartsWith(System.IO.Path.GetFullPath(MelneNex.Common.Fetch.GetTruePath(PhysicalSkinDir)), StringComparison.OrdinalIgnoreCase))
+                throw new System.IO.FileNotFoundException(TemplateFile);
             LabelContent = file.ReadFromFile(TemplatePath);
             // Tag replacement runs inside the try as well, so a failure while building a tag's
             // value is reported as a template read error.
@@ -119,11 +122,11 @@ public partial class SeltaRa_Admin_TemplateView : MelneNex.Web.Admin.Admin
         #endregion
         return LabelContent;
     }
-    #region 替换用户自定义lable 递归调用
+    #region 替换用户自定义lable
 
     /// <summary>
     /// Replaces every custom tag that starts with LabelName with an edit icon whose alt text is the
-    /// tag without its closing brace, then calls itself again until no tag is left.
+    /// tag without its closing brace, in a single pass over the content.
     /// </summary>
     public string ReplaceLabel(string LabelContent, string LabelName)
     {
@@ -136,14 +139,13 @@ public partial class SeltaRa_Admin_TemplateView : MelneNex.Web.Admin.Admin
         {
             foreach (System.Text.RegularExpressions.Match m in mc)
             {
-                // The icon keeps the opening brace in its alt text, so the pattern can still match
-                // it when the replaced text is scanned again.
+                // The icon keeps the opening brace in its alt text, so a second scan would match it
+                // again: the replaced text is not scanned again.
                 string Lable = "<IMG src=ButtonImage/standard/modeeditbtn.gif alt=" + m.Value.Replace("}", "") + " />";
                 tmpLabelContent = tmpLabelContent.Replace(m.Value, Lable);
             }
-            // Recursion ends only when a scan finds no match, and the replacement text keeps its
-            // opening brace, so each new pass can find the tag again.
-            return ReplaceLabel(tmpLabelContent, LabelName);
+            // All matches are replaced in this one pass, so the result is returned as it stands.
+            return tmpLabelContent;
         }
         else
         {

@@ -327,13 +327,13 @@ public class TemplateTests
     public async Task ViewShowsSystemLabelValuesAndLabelIcons()
     {
         string name = "v" + Publish.Stamp() + ".html", file = Path.Combine(Dir, name);
-        File.WriteAllText(file, "<h1>{HL.Config.SiteName}</h1><p>{HL.Config.WebMaster}</p>{HL.Label ID=\"热卖\" }");
+        File.WriteAllText(file, "<h1>{HL.Config.SiteName}</h1><p>{HL.Config.WebMaster}</p>{HL.Label ID=\"热卖\" }<style>p{color:red}</style>");
         try
         {
             var admin = SignedIn.Admin();
             string view = Shape.TextArea((await admin.GetAsync("/SeltaRa/Admin_TemplateView.aspx?Dir=/" + name)).Html, "TemplateContent");
             Assert.Equal("<h1><!--{HL.Config.SiteName}-->美乐商城<!--{HL.Config.SiteName/}--></h1><p><!--{HL.Config.WebMaster}-->站长<!--{HL.Config.WebMaster/}--></p>"
-                + "<IMG src=ButtonImage/standard/modeeditbtn.gif alt={HL.Label ID=\"热卖\"  />", view);
+                + "<IMG src=ButtonImage/standard/modeeditbtn.gif alt={HL.Label ID=\"热卖\"  /><style>p{color:red}</style>", view);
             Assert.Contains("读取模板出错", (await admin.GetAsync("/SeltaRa/Admin_TemplateView.aspx?Dir=/nosuch" + name)).Html);
         }
         finally { File.Delete(file); }

@@ -52,6 +52,8 @@ public class WebService : MelneNex.Web.Shop.Shop
     [WebMethod]
     public DataTable GetBuyedGoodsByUserID(int UserID)
     {
+        if (base.user == null || StaticFun.ToInt32(base.user.UserID.ToString()) != UserID)
+            return null;
         StringBuilder strSql = new StringBuilder();
         strSql.Append("select  oi.productid,oi.Quantity,sp.ClassID,sp.ProductName,sp.ProductSmallImageUrl ProductImg,sp.PUnit ");
         strSql.Append("from dbo.HLShop_OrderItem oi ");

@@ -12,6 +12,7 @@ using MelneNex.Web.DataHelper;
 public partial class Witkey_AttendWitkey : MelneNex.Web.Shop.Shop
 {
     private string type = "";
+    private static readonly object UpdateEndLock = new object();
     protected void Page_Load(object sender, EventArgs e)
     {
         // Every handler branches on type. "attend_1" lists tasks the member joined, "attend_2"
@@ -55,6 +56,8 @@ public partial class Witkey_AttendWitkey : MelneNex.Web.Shop.Shop
 
     protected void UpdateEnd()
     {
+        lock (UpdateEndLock)
+        {
         Shop_Witkey w = new Shop_Witkey(conn);
         DataTable dt = w.GetWitkeyAll();
         DateTime dtnow = System.DateTime.Now;
@@ -78,6 +81,7 @@ public partial class Witkey_AttendWitkey : MelneNex.Web.Shop.Shop
                     u.UpdateUserScope(UID, Convert.ToDecimal(dtuser.Rows[0]["Balance"]) + Convert.ToDecimal(dr["ww_xsPrice"]), Convert.ToInt32(dtuser.Rows[0]["UserEP"]));
                 }
             }
+        }
         }
     }
 

@@ -14,10 +14,7 @@ using MelneNex.Common;
 
 public partial class User_Alipay_alipayto : MelneNex.Web.Shop.Member.Member
 {
-    /// <summary>
-    /// This field is static, so it is shared by every request at the same time, not kept per page.
-    /// </summary>
-    public static string OrderFormNum = "";
+    public string OrderFormNum = "";
     public DataTable DTOrder;
     /// <summary>
     /// Site configuration is read once for the type and kept for the life of the application.
@@ -41,7 +38,7 @@ public partial class User_Alipay_alipayto : MelneNex.Web.Shop.Member.Member
         string seller_email = DTOrder.Rows[0]["PayAccount"].ToString();
         string _input_charset = alipayconfig.Input_charset;
 
-        string return_url2 = Payconfig["SiteUrl"].ToString().Contains("http://") ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();
+        string return_url2 = (Payconfig["SiteUrl"].ToString().Contains("http://") || Payconfig["SiteUrl"].ToString().Contains("https://")) ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();
         string notify_url = return_url2 + "PayReturn/User/Alipay/notify_url.aspx";
         string return_url = return_url2 + "PayReturn/User/Alipay/return_url.aspx";
         string show_url = alipayconfig.Show_url;

@@ -67,7 +67,7 @@ public partial class Shop_Browse_browse_offer : MelneNex.Web.Shop.Shop
         string ClassID = TxtClassID.Text;
         string parent = TxtClassName.Text;
         TreeNode RootNode = new TreeNode();
-        RootNode.Text = parent;
+        RootNode.Text = Server.HtmlEncode(parent);
         RootNode.Value = ClassID;
         RootNode.Expanded = true;
         TreeView1.Nodes.Add(RootNode);

@@ -73,7 +73,13 @@ public partial class Member_Shop_buyTeam : MelneNex.Web.Shop.Member.Member, IReq
 
   protected void PageIndexChanging(object sender, GridViewPageEventArgs e) {
     GridView1.PageIndex = e.NewPageIndex;
-    BindList();
+    if (MelneNex.Common.Fetch.Get("action") == "record") {
+      MelneNex.Web.Shop_Order order = new MelneNex.Web.Shop_Order(conn);
+      GridView1.DataSource = order.GetAllTeamOrderForm(MelneNex.Common.Fetch.GetID("productid"));
+      GridView1.DataBind();
+    }
+    else
+      BindList();
   }
   protected void DropMoment_OnSelectedIndexChanged(object sender, EventArgs e) {
     BindList();

@@ -41,7 +41,7 @@ public partial class List : MelneNex.Web.Shop.Shop
         {
             WriteTemErrMsg(ex.Message.ToString());
         }
-        Literal1.Text = txtTitle.Text = conn.GetScalar("SELECT Title FROM HLShop_Module WHERE id=" + cid).ToString();
+        Literal1.Text = txtTitle.Text = Convert.ToString(conn.GetScalar("SELECT Title FROM HLShop_Module WHERE id=" + cid));
         DataTable dt = conn.GetDataTable("SELECT ArticleID, ShortTitle,UpdateTime FROM HLShop_IndexArticle WHERE ChannelID=" + cid);
         artistList.DataSource = dt;
         artistList.DataBind();

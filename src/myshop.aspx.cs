@@ -108,8 +108,8 @@ public partial class Member_myshop : Member
             string review_sum = "0";//交易成功等待评价
 
             string my3 = " (userid=" + UserID + " and inputTime>'" + month + "'  and hlshop_order.OrderFormID=HLShop_OrderItem.OrderFormID)"
-                   + " or (inputTime>'" + month + "0' and userid=" + UserID + " and DateDiff(s,UpdateTime,getdate())>=0 and hlshop_order.OrderFormID=HLShop_OrderItem.OrderFormID)";
-            string str = "select hlshop_order.OrderFormID,hlshop_order.OrderFormNum,Status,DeliverStatus,PayStatus,BuyerReview,InputTime from hlshop_order,HLShop_OrderItem where " + my3 + ""; //改写多个表连接
+                   + " or (inputTime>'" + month + "' and userid=" + UserID + " and DateDiff(s,UpdateTime,getdate())>=0 and hlshop_order.OrderFormID=HLShop_OrderItem.OrderFormID)";
+            string str = "select distinct hlshop_order.OrderFormID,hlshop_order.OrderFormNum,Status,DeliverStatus,PayStatus,BuyerReview,InputTime from hlshop_order,HLShop_OrderItem where " + my3 + ""; //改写多个表连接
             if (100 != 200)
             {
                 DataTable dt = DbHelperSQL.GetDataTable(str);

@@ -39,10 +39,10 @@ public partial class User_Alipay_return_url : System.Web.UI.Page
             //生成的验证签名结果
             string mysign = aliNotify.Mysign;
 
-            // The received and computed signatures are written into the page before the check.
-            Response.Write("responseTxt：" + responseTxt + "<br/>");
-            Response.Write("sign：" + sign + "<br/>");
-            Response.Write("mysign：" + mysign + "<br/>");
+            // The received signature and whether it matches are written into the page before the check.
+            Response.Write("responseTxt：" + HttpUtility.HtmlEncode(responseTxt) + "<br/>");
+            Response.Write("sign：" + HttpUtility.HtmlEncode(sign) + "<br/>");
+            Response.Write("mysign：" + (sign == mysign) + "<br/>");
             if (responseTxt == "true" && sign == mysign)
             {
                 //支付宝交易号

@@ -123,7 +123,7 @@ public partial class Shop_Manage_shop_setup : MelneNex.Web.Shop.Member.Member
         string secUrl = txt_SecUrl.Text.Trim();
         if (!string.IsNullOrEmpty(secUrl))
         {
-            if (!string.IsNullOrEmpty(hfSecUrl.Value))
+            if (hfSecUrl.Value != null)
             {
                 if (hfSecUrl.Value.Trim() != secUrl)
                 {

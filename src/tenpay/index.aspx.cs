@@ -19,7 +19,7 @@ namespace tenpay
         /// Static, so the config is loaded once per application domain.
         /// </summary>
         protected static DataRow Payconfig = new MelneNex.Common.Config().config;
-        public static string OrderFormNum = "";
+        public string OrderFormNum = "";
         public DataTable DTOrder;//未支付订单
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -61,7 +61,7 @@ namespace tenpay
                 }
                 TxtPost.Text = DTOrder.Rows[0]["Deliver_TotalPrice"].ToString();
                 lblPartentID.Text = DTOrder.Rows[0]["BussinessCount"].ToString();
-                lblKey.Text = DTOrder.Rows[0]["BussinesMD5Key"].ToString();
+                lblKey.Text = string.Empty;
             }
             else
             {
@@ -81,7 +81,7 @@ namespace tenpay
             string Guidmd5 = DateTime.Now.ToString("HHmmss") + TtenpayUtil.BuildRandomStr(4);
             string OrderNum = OrderFormNum;
             string rendom = bargainor_id1 + BuyTime + Guidmd5;
-            string SiteUrl = Payconfig["SiteUrl"].ToString().Contains("http://") ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();
+            string SiteUrl = (Payconfig["SiteUrl"].ToString().Contains("http://") || Payconfig["SiteUrl"].ToString().Contains("https://")) ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();
             // Must point at the return_url.aspx page that verifies the reply and marks the order
             // paid.
             string return_url = SiteUrl + "PayReturn/TenpayApp/return_url.aspx";

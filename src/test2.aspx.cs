@@ -225,7 +225,12 @@ public partial class Member_test2 : MelneNex.Web.Shop.Member.Member
                         int distype = int.Parse(newlist[i].ToString());
                         foreach (DataRowView drv in data)
                         {
-                            if (int.Parse(drv["deliverType"].ToString()) == distype)
+                            int rowDeliverType = 0;
+                            if (drv["DeliverPayType"] != DBNull.Value && drv["DeliverPayType"].ToString().Trim() == "1" && drv["deliverType"] != DBNull.Value)
+                            {
+                                rowDeliverType = StaticFun.ToInt32(drv["deliverType"].ToString());
+                            }
+                            if (rowDeliverType == distype)
                             {
                                 tempStr = tempStr + drv["productID"].ToString() + ",";
                             }
@@ -349,7 +354,7 @@ public partial class Member_test2 : MelneNex.Web.Shop.Member.Member
                 }
 
                 int delivType = 0;
-                string delivPayType = row["DeliverPayType"].ToString();// 0,1
+                string delivPayType = row["DeliverPayType"].ToString().Trim() == "" ? "0" : row["DeliverPayType"].ToString();// 0,1
                 if (delivPayType != "0")
                 {
                     delivType = Convert.ToInt32(row["DeliverType"]);

@@ -37,7 +37,7 @@ public partial class Member_JXC_SearchReceiptMoney : Member
     {
         string sqlqueryuser = "";
         //买家名称
-        string StrBuyerName = MelneNex.Common.Fetch.Get("BuyerName");
+        string StrBuyerName = IsPostBack ? null : MelneNex.Common.Fetch.Get("BuyerName");
         if (!string.IsNullOrEmpty(StrBuyerName))
         {
             this.txtSearchBuyerName.Text = StrBuyerName;
@@ -51,11 +51,11 @@ public partial class Member_JXC_SearchReceiptMoney : Member
             // Single quotes are doubled so a name containing an apostrophe stays inside the SQL
             // string literal.
             sqlqueryuser = sqlqueryuser + " and o.BuyerName like '%" + StrBuyerName.Replace("'", "''") + "%'";
-            linkHead = linkHead + "&BuyerName=" + StrBuyerName;
+            linkHead = linkHead + "&BuyerName=" + HttpUtility.UrlEncode(StrBuyerName);
         }
 
         //开始时间
-        string strBegin = MelneNex.Common.Fetch.Get("BeginTime");
+        string strBegin = IsPostBack ? null : MelneNex.Common.Fetch.Get("BeginTime");
         if (!string.IsNullOrEmpty(strBegin))
         {
             this.txtSearchBeginDate.Text = strBegin;
@@ -69,11 +69,11 @@ public partial class Member_JXC_SearchReceiptMoney : Member
             // DATEDIFF in days against the start date being <= 0 keeps receipts on or after that
             // day, ignoring time of day.
             sqlqueryuser = sqlqueryuser + " and DATEDIFF(DD, ReceiptDate,'" + strBegin.Replace("'", "''") + "')<=0";
-            linkHead = linkHead + "&BeginTime=" + strBegin;
+            linkHead = linkHead + "&BeginTime=" + HttpUtility.UrlEncode(strBegin);
         }
 
         //结束时间
-        string strEnd = MelneNex.Common.Fetch.Get("EndTime");
+        string strEnd = IsPostBack ? null : MelneNex.Common.Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(strEnd))
         {
             this.txtSearchEndDate.Text = strEnd;
@@ -86,9 +86,10 @@ public partial class Member_JXC_SearchReceiptMoney : Member
         {
             if (!string.IsNullOrEmpty(strBegin))
             {
-                // Both dates go through Convert.ToDateTime, so text that is not a date throws here
+                // Text that is not a date gets the same error message as a start after the end,
                 // before any query runs.
-                if (Convert.ToDateTime(strBegin) > Convert.ToDateTime(strEnd))
+                DateTime beginDate, endDate;
+                if (!DateTime.TryParse(strBegin, out beginDate) || !DateTime.TryParse(strEnd, out endDate) || beginDate > endDate)
                 {
                     WriteErrMsg("", Language.Get("Common/DateTimeErr"), "");
                 }
@@ -96,7 +97,7 @@ public partial class Member_JXC_SearchReceiptMoney : Member
 
             // The day difference being >= 0 keeps receipts up to and including the end day.
             sqlqueryuser = sqlqueryuser + "and DATEDIFF(DD, ReceiptDate,'" + strEnd.Replace("'", "''") + "')>=0";
-            linkHead = linkHead + "&EndTime=" + strEnd;
+            linkHead = linkHead + "&EndTime=" + HttpUtility.UrlEncode(strEnd);
         }
         return sqlqueryuser;
     }

@@ -64,7 +64,7 @@ public class Admin_Admin_Stock_StockNumberDetail : MelneNex.Web.Admin.Admin
             query += " and  ProductID=" + ProductID;
         }
 
-        string strBeginTime = Fetch.Get("BeginTime");
+        string strBeginTime = IsPostBack ? null : Fetch.Get("BeginTime");
         if (!string.IsNullOrEmpty(strBeginTime))
         {
             txtSearchBeginDate.Text = strBeginTime;
@@ -79,7 +79,7 @@ public class Admin_Admin_Stock_StockNumberDetail : MelneNex.Web.Admin.Admin
             linkHead = linkHead + "&BeginTime=" + Server.UrlEncode(strBeginTime);
         }
 
-        string strEndTime = Fetch.Get("EndTime");
+        string strEndTime = IsPostBack ? null : Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(strEndTime))
         {
             txtSearchEndDate.Text = strEndTime;
@@ -92,7 +92,8 @@ public class Admin_Admin_Stock_StockNumberDetail : MelneNex.Web.Admin.Admin
         {
             if (!string.IsNullOrEmpty(strBeginTime))
             {
-                if (Convert.ToDateTime(strBeginTime) > Convert.ToDateTime(strEndTime))
+                DateTime beginDate, endDate;
+                if (!DateTime.TryParse(strBeginTime, out beginDate) || !DateTime.TryParse(strEndTime, out endDate) || beginDate > endDate)
                 {
                     WriteErrMsg("", Language.Get("Common/DateTimeErr"), "");
                 }
@@ -101,7 +102,7 @@ public class Admin_Admin_Stock_StockNumberDetail : MelneNex.Web.Admin.Admin
             linkHead = linkHead + "&EndTime=" + Server.UrlEncode(strEndTime);
         }
 
-        string strInfoNumber = Fetch.Get("InfoNumber");
+        string strInfoNumber = IsPostBack ? null : Fetch.Get("InfoNumber");
         if (!string.IsNullOrEmpty(strInfoNumber))
         {
             txtSearchInfoNumber.Text = strInfoNumber;

@@ -192,7 +192,7 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
         string strQuery = "";
 
         #region 联系时间（周）
-        String temp = Fetch.Get("RelationTime");
+        String temp = IsPostBack ? null : Fetch.Get("RelationTime");
         if (!string.IsNullOrEmpty(temp))
         {
             StaticFunApp.ddlSelect(ddlDate, temp);
@@ -225,12 +225,12 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
                     strQuery += " and (DATEDIFF(MM,RelationTime,GETDATE())=1)";
                     break;
             }
-            linkHead += "&RelationTime=" + temp;
+            linkHead += "&RelationTime=" + HttpUtility.UrlEncode(temp);
         }
         #endregion
 
         #region 开始日期
-        String sDate = Fetch.Get("BeginTime");
+        String sDate = IsPostBack ? null : Fetch.Get("BeginTime");
         if (!string.IsNullOrEmpty(sDate))
         {
             txtBeginTime.Text = sDate;
@@ -242,13 +242,13 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
         if (!string.IsNullOrEmpty(sDate))
         {
             strQuery += " and DATEDIFF(DD, RelationTime,'" + sDate.Replace("'", "''") + "')<=0";
-            linkHead += "&BeginTime=" + sDate;
+            linkHead += "&BeginTime=" + HttpUtility.UrlEncode(sDate);
         }
         #endregion 
 
 
         #region 结束日期
-        string eDate = Fetch.Get("EndTime");
+        string eDate = IsPostBack ? null : Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(eDate))
         {
             txtEndTime.Text = eDate;
@@ -261,16 +261,17 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
         {
             if (!string.IsNullOrEmpty(sDate))
             {
-                if (Convert.ToDateTime(sDate) > Convert.ToDateTime(eDate))
+                DateTime beginDate, endDate;
+                if (!DateTime.TryParse(sDate, out beginDate) || !DateTime.TryParse(eDate, out endDate) || beginDate > endDate)
                     WriteErrMsg("", Language.Get("Common/DateTimeErr"), "");
             }
             strQuery += "and DATEDIFF(DD, RelationTime,'" + eDate.Replace("'", "''") + "')>=0";
-            linkHead += "&EndTime=" + eDate;
+            linkHead += "&EndTime=" + HttpUtility.UrlEncode(eDate);
         }
         #endregion
 
         #region 客户名称
-        string searchName = Fetch.Get("KeHuName");
+        string searchName = IsPostBack ? null : Fetch.Get("KeHuName");
         if (!string.IsNullOrEmpty(searchName))
         {
             txtSearchClientName.Text = searchName;
@@ -282,12 +283,12 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
         if (!string.IsNullOrEmpty(searchName))
         {
             strQuery += " and c.ClientName like '%" + searchName.Replace("'", "''") + "%'";
-            linkHead += "&KeHuName=" + searchName;
+            linkHead += "&KeHuName=" + HttpUtility.UrlEncode(searchName);
         }
         #endregion
 
         #region 联系方式
-        string relationtype = Fetch.Get("RelationType");
+        string relationtype = IsPostBack ? null : Fetch.Get("RelationType");
         if (!string.IsNullOrEmpty(relationtype))
         {
             StaticFunApp.ddlSelect(ddlSearchRelationType, relationtype);
@@ -299,7 +300,7 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
         if (!string.IsNullOrEmpty(relationtype))
         {
             strQuery += " and RelationType='" + relationtype.Replace("'", "''") + "'";
-            linkHead += "&RelationType=" + relationtype;
+            linkHead += "&RelationType=" + HttpUtility.UrlEncode(relationtype);
         }
         #endregion
 

@@ -233,7 +233,7 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
 
         //服务时间
 
-        string serviceTime = Fetch.Get("ServiceTime");
+        string serviceTime = IsPostBack ? null : Fetch.Get("ServiceTime");
         if (!string.IsNullOrEmpty(serviceTime))
         {
             int currentIndex = 0;
@@ -272,12 +272,12 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
                     strWhere += " and (DATEDIFF(MM,ServiceTime,GETDATE())=0)";
                     break;
             }
-            linkHead += "&ServiceTime=" + serviceTime;
+            linkHead += "&ServiceTime=" + HttpUtility.UrlEncode(serviceTime);
         }
 
 
         //服务类型
-        string serviceType = Fetch.Get("ServiceType");
+        string serviceType = IsPostBack ? null : Fetch.Get("ServiceType");
         if (!string.IsNullOrEmpty(serviceType))
         {
             int currentIndex = 0;
@@ -298,11 +298,11 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
         if (!string.IsNullOrEmpty(serviceType))
         {
             strWhere += " and ServiceType='" + SqlText(serviceType) + "'";
-            linkHead += "&ServiceType=" + serviceType;
+            linkHead += "&ServiceType=" + HttpUtility.UrlEncode(serviceType);
         }
 
         //服务方式
-        string serviceMode = Fetch.Get("ServiceMode");
+        string serviceMode = IsPostBack ? null : Fetch.Get("ServiceMode");
         if (!string.IsNullOrEmpty(serviceMode))
         {
             int currentIndex = 0;
@@ -323,11 +323,11 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
         if (!string.IsNullOrEmpty(serviceMode))
         {
             strWhere += " and ServiceMode='" + SqlText(serviceMode) + "'";
-            linkHead += "&ServiceMode=" + serviceMode;
+            linkHead += "&ServiceMode=" + HttpUtility.UrlEncode(serviceMode);
         }
 
         //服务结果
-        string serviceResult = Fetch.Get("ServiceResult");
+        string serviceResult = IsPostBack ? null : Fetch.Get("ServiceResult");
         if (!string.IsNullOrEmpty(serviceResult))
         {
             int currentIndex = 0;
@@ -348,12 +348,12 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
         if (!string.IsNullOrEmpty(serviceResult))
         {
             strWhere += " and ServiceResult='" + SqlText(serviceResult) + "'";
-            linkHead += "&ServiceResult=" + serviceResult;
+            linkHead += "&ServiceResult=" + HttpUtility.UrlEncode(serviceResult);
         }
 
         //服务时间区间
         //--开始时间
-        string startTime = Fetch.Get("BeginTime");
+        string startTime = IsPostBack ? null : Fetch.Get("BeginTime");
         if (!string.IsNullOrEmpty(startTime))
         {
             txtBeginTime.Text = startTime;
@@ -366,10 +366,10 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
         {
             // Keeps records on or after the start day; only whole days are compared.
             strWhere += " and DATEDIFF(DD, ServiceTime,'" + SqlText(startTime) + "')<=0";
-            linkHead += "&BeginTime=" + startTime;
+            linkHead += "&BeginTime=" + HttpUtility.UrlEncode(startTime);
         }
         //--结束时间
-        string endTime = Fetch.Get("EndTime");
+        string endTime = IsPostBack ? null : Fetch.Get("EndTime");
         if (!string.IsNullOrEmpty(endTime))
         {
             txtEndTime.Text = endTime;
@@ -383,18 +383,19 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
             if (!string.IsNullOrEmpty(startTime))
             {
                 //从前端获得日期进行比较
-                if (Convert.ToDateTime(startTime) > Convert.ToDateTime(endTime))
+                DateTime beginDate, endDate;
+                if (!DateTime.TryParse(startTime, out beginDate) || !DateTime.TryParse(endTime, out endDate) || beginDate > endDate)
                 {
                     WriteErrMsg("", Language.Get("Common/DateTimeErr"), "");//开始时间不能大于结束时间
                 }
             }
             // Keeps records on or before the end day, that day included.
             strWhere += "and DATEDIFF(DD, ServiceTime,'" + SqlText(endTime) + "')>=0";
-            linkHead += "&EndTime=" + endTime;
+            linkHead += "&EndTime=" + HttpUtility.UrlEncode(endTime);
         }
 
         //客户名
-        string clientName = Fetch.Get("KeHuName");
+        string clientName = IsPostBack ? null : Fetch.Get("KeHuName");
         if (!string.IsNullOrEmpty(clientName))
         {
             txtSearchClientName.Text = clientName;
@@ -406,10 +407,10 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
         if (!string.IsNullOrEmpty(clientName))
         {
             strWhere += " and c.ClientName like '%" + SqlText(clientName) + "%'";
-            linkHead += "&KeHuName=" + clientName;
+            linkHead += "&KeHuName=" + HttpUtility.UrlEncode(clientName);
         }
         //服务标题
-        string serviceTitle = Fetch.Get("ServiceTitle");
+        string serviceTitle = IsPostBack ? null : Fetch.Get("ServiceTitle");
         if (!string.IsNullOrEmpty(serviceTitle))
         {
             txtSearchServiceTitle.Text = serviceTitle;
@@ -421,7 +422,7 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
         if (!string.IsNullOrEmpty(serviceTitle))
         {
             strWhere += " and ServiceTitle like '%" + SqlText(serviceTitle) + "%'";
-            linkHead += "&ServiceTitle=" + serviceTitle;
+            linkHead += "&ServiceTitle=" + HttpUtility.UrlEncode(serviceTitle);
         }
 
         return strWhere;

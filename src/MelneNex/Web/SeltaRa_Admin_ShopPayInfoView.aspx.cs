@@ -120,7 +120,7 @@ namespace MelneNex.Web
                 }
                 // The name is passed as a bound parameter, not put into the SQL text.
                 al.Add(this.conn.CreateParameter("@UserName", DbType.String, uname));
-                linkhead = linkhead + "&uname=" + Server.UrlEncode(uname) + "&utype=" + utype;
+                linkhead = linkhead + "&uname=" + Server.UrlEncode(uname) + "&utype=" + Server.UrlEncode(utype);
             }
             
             //EBank
@@ -137,7 +137,7 @@ namespace MelneNex.Web
                     wherestr = wherestr + "and eBankID='" + bankid.Replace("'", "''") + "' ";
                 else
                     wherestr += "and eBankID<>'ShopBank' and eBankID<>'AliPay' ";
-                linkhead = linkhead + "&bankid=" + bankid;
+                linkhead = linkhead + "&bankid=" + Server.UrlEncode(bankid);
             }
 
             //Status
@@ -149,7 +149,7 @@ namespace MelneNex.Web
             if (status != string.Empty)
             {
                 wherestr = wherestr + "and Status='" + status.Replace("'", "''") + "' ";
-                linkhead = linkhead + "&status=" + status;
+                linkhead = linkhead + "&status=" + Server.UrlEncode(status);
             }
 
             //PayTime
@@ -168,7 +168,7 @@ namespace MelneNex.Web
                 // Keeps payments on or after the start day, comparing whole days through
                 // DATEDIFF(DD).
                 wherestr = wherestr + "and (DATEDIFF(DD,PayTime,'" + begindate.Replace("'", "''") + "'))<=0";
-                linkhead = linkhead + "&begindate=" + begindate;
+                linkhead = linkhead + "&begindate=" + Server.UrlEncode(begindate);
             }
 
             if (!string.IsNullOrEmpty(enddate) && tag)
@@ -186,13 +186,14 @@ namespace MelneNex.Web
                 {
                     // A start date later than the end date writes an error instead of running the
                     // search.
-                    if (Convert.ToDateTime(begindate) > Convert.ToDateTime(enddate))
+                    DateTime beginDate, endDate;
+                    if (!DateTime.TryParse(begindate, out beginDate) || !DateTime.TryParse(enddate, out endDate) || beginDate > endDate)
                     {
                         base.WriteErrMsg("",Language.Get("Common/DateTimeErr"), "");
                     }
                 }
                 wherestr = wherestr + "and (DATEDIFF(DD,PayTime,'" + enddate.Replace("'", "''") + "'))>=0";
-                linkhead = linkhead + "&enddate=" + enddate;
+                linkhead = linkhead + "&enddate=" + Server.UrlEncode(enddate);
             }
             
             // The first "and" is turned into "where": adding "and" in front makes "andand", and

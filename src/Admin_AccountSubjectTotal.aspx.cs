@@ -120,7 +120,7 @@ public class Admin_Admin_JXC_AccountSubjectTotal : MelneNex.Web.Admin.Admin
     {
         string where = "";
         int number;
-        string year = Fetch.Get("selYear");
+        string year = base.IsPostBack ? null : Fetch.Get("selYear");
         if (!string.IsNullOrEmpty(year))
         {
             StaticFunApp.ddlSelect(this.ddlYear, year);
@@ -134,7 +134,7 @@ public class Admin_Admin_JXC_AccountSubjectTotal : MelneNex.Web.Admin.Admin
             where = where + " and (DATEPART (YYYY,InputDate)=" + number + ")";
             this.linkHead = this.linkHead + "&selYear=" + year;
         }
-        string beginMonth = Fetch.Get("BeginMonth");
+        string beginMonth = base.IsPostBack ? null : Fetch.Get("BeginMonth");
         if (!string.IsNullOrEmpty(beginMonth))
         {
             StaticFunApp.ddlSelect(this.ddlBeginMonth, beginMonth);
@@ -148,7 +148,7 @@ public class Admin_Admin_JXC_AccountSubjectTotal : MelneNex.Web.Admin.Admin
             where = where + " and DATEPART(MM,InputDate)>=" + number;
             this.linkHead = this.linkHead + "&BeginMonth=" + beginMonth;
         }
-        string endMonth = Fetch.Get("EndMonth");
+        string endMonth = base.IsPostBack ? null : Fetch.Get("EndMonth");
         if (!string.IsNullOrEmpty(endMonth))
         {
             StaticFunApp.ddlSelect(this.ddlEndMonth, endMonth);
@@ -169,7 +169,7 @@ public class Admin_Admin_JXC_AccountSubjectTotal : MelneNex.Web.Admin.Admin
             where = where + " and DATEPART(MM,InputDate)<=" + number;
             this.linkHead = this.linkHead + "&EndMonth=" + endMonth;
         }
-        string subjectID = Fetch.Get("subjcetID");
+        string subjectID = base.IsPostBack ? null : Fetch.Get("subjcetID");
         if (!string.IsNullOrEmpty(subjectID))
         {
             StaticFunApp.ddlSelect(this.ddlSubject, subjectID);
@@ -183,7 +183,7 @@ public class Admin_Admin_JXC_AccountSubjectTotal : MelneNex.Web.Admin.Admin
             where = where + " and AAItemAccountSID=" + number;
             this.linkHead = this.linkHead + "&subjcetID=" + subjectID;
         }
-        string ownerName = Fetch.Get("ownername");
+        string ownerName = base.IsPostBack ? null : Fetch.Get("ownername");
         if (!string.IsNullOrEmpty(ownerName))
         {
             this.txtSearchSalerName.Text = ownerName;

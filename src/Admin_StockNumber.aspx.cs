@@ -37,7 +37,7 @@ public partial class Admin_Admin_Stock_StockNumber : MelneNex.Web.Admin.Admin
     protected string GetQuery()
     {
         string ret = " where 1=1";
-        string ProductType = Fetch.Get("ProductType");
+        string ProductType = IsPostBack ? null : Fetch.Get("ProductType");
         if (!string.IsNullOrEmpty(ProductType))
         {
             StaticFunApp.ddlSelect(ddlProdcutType, ProductType);
@@ -52,7 +52,7 @@ public partial class Admin_Admin_Stock_StockNumber : MelneNex.Web.Admin.Admin
             ret = ret + " and ProductType=" + productTypeID;
             linkHead = linkHead + "&ProductType=" + ProductType;
         }
-        string DetailSearch = Fetch.Get("DetailSearch");
+        string DetailSearch = IsPostBack ? null : Fetch.Get("DetailSearch");
         if (!string.IsNullOrEmpty(DetailSearch))
         {
             StaticFunApp.ddlSelect(ddlDetailSearchType, DetailSearch);
@@ -61,7 +61,7 @@ public partial class Admin_Admin_Stock_StockNumber : MelneNex.Web.Admin.Admin
         {
             DetailSearch = ddlDetailSearchType.SelectedValue;
         }
-        string DetailSearchName = Fetch.Get("DetailSearchName");
+        string DetailSearchName = IsPostBack ? null : Fetch.Get("DetailSearchName");
         if (!string.IsNullOrEmpty(DetailSearchName))
         {
             this.DetailSearchName.Text = DetailSearchName;
@@ -83,7 +83,7 @@ public partial class Admin_Admin_Stock_StockNumber : MelneNex.Web.Admin.Admin
                     ret = ret + " and ClassID in (Select ClassID From [HLShop_Class] Where ClassName like '%" + safeSearchName + "%')"; break;
             }
 
-            linkHead = linkHead + "&DetailSearch=" + DetailSearch + "&DetailSearchName=" + Server.UrlEncode(DetailSearchName);
+            linkHead = linkHead + "&DetailSearch=" + Server.UrlEncode(DetailSearch) + "&DetailSearchName=" + Server.UrlEncode(DetailSearchName);
         }
 
         return ret;

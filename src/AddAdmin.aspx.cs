@@ -502,12 +502,13 @@ public class SeltaRa_Admin_AddAdmin : MelneNex.Web.Admin.Admin
     }
     protected void SetPower(string Power)
     {
-        // Only the first character of each field is kept, so "1x" reads as 1. An empty field makes
-        // Substring throw before the try block is reached.
+        // Only the first character of each field is kept, so "1x" reads as 1. An empty field is left
+        // empty and clears its box.
         string[] Powers = Power.Split('|');
         for (int i = 0; i < Powers.Length; i++)
         {
-            Powers[i] = Powers[i].Substring(0, 1);
+            if (Powers[i].Length > 0)
+                Powers[i] = Powers[i].Substring(0, 1);
         }
         // A stored string with fewer than 47 fields throws at the first missing index. The catch
         // stops there, leaving the remaining boxes as they were.

@@ -293,7 +293,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
         if(clientContacter!=null && clientContacter.Owner == user.UserID)
         {
             hfContacterID.Value = ContacID.ToString();
-            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt16(clientContacter.ClientID));
+            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt32(clientContacter.ClientID));
             if (client != null)
             {
                 txtClient.Text = client.ClientName;
@@ -438,7 +438,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
         if (!string.IsNullOrEmpty(clientType))
         {
             whereSql += " and ClientType='" + clientType.Replace("'", "''") + "'";
-            linkHead += "&ClientType=" + clientType;
+            linkHead += "&ClientType=" + HttpUtility.UrlEncode(clientType);
         }
         //客户名称
         string clientName = MelneNex.Common.Fetch.Get("KeHuName");
@@ -453,7 +453,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
         if (!string.IsNullOrEmpty(clientName))
         {
             whereSql += " and c.ClientName like '%" + clientName.Replace("'", "''") + "%'";
-            linkHead += "&KeHuName=" + clientName;
+            linkHead += "&KeHuName=" + HttpUtility.UrlEncode(clientName);
         }
         //姓名
         string selectTrueName = MelneNex.Common.Fetch.Get("TrueName");
@@ -468,7 +468,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
         if (!string.IsNullOrEmpty(selectTrueName))
         {
             whereSql += " and cc.TrueName like '%" + selectTrueName.Replace("'", "''") + "%'";
-            linkHead += "&TrueName=" + selectTrueName;
+            linkHead += "&TrueName=" + HttpUtility.UrlEncode(selectTrueName);
         }
         return whereSql;
     }

@@ -756,7 +756,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(clientType))
         {
             query += " and ClientType='" + clientType.Replace("'", "''") + "'";
-            linkHead += "&ClientType=" + clientType;
+            linkHead += "&ClientType=" + HttpUtility.UrlEncode(clientType);
         }
         string groupID = Fetch.Get("GroupID");
         if (!string.IsNullOrEmpty(groupID))
@@ -770,7 +770,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(groupID))
         {
             query += " and GroupID='" + groupID.Replace("'", "''") + "'";
-            linkHead += "&GroupID=" + groupID;
+            linkHead += "&GroupID=" + HttpUtility.UrlEncode(groupID);
         }
         string area = Fetch.Get("Area");
         if (!string.IsNullOrEmpty(area))
@@ -784,7 +784,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(area))
         {
             query += " and Area='" + area.Replace("'", "''") + "'";
-            linkHead += "&Area=" + area;
+            linkHead += "&Area=" + HttpUtility.UrlEncode(area);
         }
         string pType = Fetch.Get("PeriodType");
         if (!string.IsNullOrEmpty(pType))
@@ -798,7 +798,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(pType))
         {
             query += " and PeriodType='" + pType.Replace("'", "''") + "'";
-            linkHead += "&PeriodType=" + pType;
+            linkHead += "&PeriodType=" + HttpUtility.UrlEncode(pType);
         }
         string isBusiness = Fetch.Get("IsBusiness");
         if (!string.IsNullOrEmpty(isBusiness))
@@ -812,7 +812,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(isBusiness))
         {
             query += " and IsBusiness='" + isBusiness.Replace("'", "''") + "'";
-            linkHead += "&IsBusiness=" + isBusiness;
+            linkHead += "&IsBusiness=" + HttpUtility.UrlEncode(isBusiness);
         }
         string kehuName=Fetch.Get("KeHuName");
         if (!string.IsNullOrEmpty(kehuName))
@@ -826,7 +826,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
         if (!string.IsNullOrEmpty(kehuName))
         {
             query += " and c.ClientName like '%" + kehuName.Replace("'", "''") + "%'";
-            linkHead += "&KeHuName=" + kehuName;
+            linkHead += "&KeHuName=" + HttpUtility.UrlEncode(kehuName);
         }
         return query;
     }

@@ -80,7 +80,7 @@ public partial class Admin_Admin_JXC_AccountSubjectTV : MelneNex.Web.Admin.Admin
                 string name = dt.Rows[i]["AccountSName"].ToString();
                 string value = dt.Rows[i]["AccountSubjectID"].ToString();
                 string strs = "<a  style=\"cursor:pointer\" id='node" + value + "'onclick='javascript:window.returnValue=" +
-                              value + ";window.close();'>" + name + "</a>";
+                              value + ";window.close();'>" + HttpUtility.HtmlEncode(name) + "</a>";
                 tn.Text = strs;
                 tn.Value = value;
                 tn.ImageUrl = "~/Admin/Images/folder_icon.gif";
@@ -108,7 +108,7 @@ public partial class Admin_Admin_JXC_AccountSubjectTV : MelneNex.Web.Admin.Admin
                 string value = dt.Rows[i]["AccountSubjectID"].ToString();
 
                 string strs = "<a  style=\"cursor:pointer\" id='node" + value + "'onclick='javascript:window.returnValue=" +
-                              value + ";window.close();'>" + name + "</a>";
+                              value + ";window.close();'>" + HttpUtility.HtmlEncode(name) + "</a>";
                 tn.Text = strs;
                 tn.Value = value;
                 node.ChildNodes.Add(tn);

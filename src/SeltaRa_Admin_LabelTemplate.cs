@@ -126,7 +126,7 @@ public class SeltaRa_Admin_LabelTemplate : MelneNex.Web.Admin.Admin, IRequiresSe
 			{
 				for (int j = 0; j < dt.Columns.Count; j++)
 				{
-					xmlDefine += "<" + dt.Columns[j].ColumnName.ToString() + ">" + dt.Rows[i][j].ToString() + "</" + dt.Columns[j].ColumnName.ToString() + ">\n";
+					xmlDefine += "<" + dt.Columns[j].ColumnName.ToString() + ">" + (dt.Columns[j].ColumnName == "ParmArray" ? dt.Rows[i][j].ToString() : System.Security.SecurityElement.Escape(dt.Rows[i][j].ToString())) + "</" + dt.Columns[j].ColumnName.ToString() + ">\n";
 				}
 			}
 			xmlDefine += "</root>";
@@ -409,7 +409,7 @@ public class SeltaRa_Admin_LabelTemplate : MelneNex.Web.Admin.Admin, IRequiresSe
 			{
 				for (int j = 0; j < dt.Columns.Count; j++)
 				{
-					xmlDefine += "<" + dt.Columns[j].ColumnName.ToString() + ">" + dt.Rows[i][j].ToString() + "</" + dt.Columns[j].ColumnName.ToString() + ">\n";
+					xmlDefine += "<" + dt.Columns[j].ColumnName.ToString() + ">" + (dt.Columns[j].ColumnName == "ParmArray" ? dt.Rows[i][j].ToString() : System.Security.SecurityElement.Escape(dt.Rows[i][j].ToString())) + "</" + dt.Columns[j].ColumnName.ToString() + ">\n";
 				}
 			}
 			xmlDefine += "</root>";

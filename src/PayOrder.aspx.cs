@@ -14,18 +14,18 @@ public partial class Member_Shop_PayOrder : MelneNex.Web.Shop.Member.Member
 
     public bool IsBuyer = false;//买家
     public bool IsSaler = false;//卖家
-    public static string UserName = "";//买家
-    public static string SalerName = "";//卖家
-    public static string UserTureName = "";//买家真实姓名
-    public static string SalerTureName = "";//卖家真实姓名
-    public static int OrderFormID = 0;
-    public static string OrderFormNum = "";
-    public static int UserID = 0;//客户
-    public static int SalerID = 0;//卖家
-    public static string Email = "";//买家email
-    public static string UserEmail = "";//买家email
-    public static string SalerEmail = "";//卖家email
-    public static int ProductID = 0;
+    public string UserName = "";//买家
+    public string SalerName = "";//卖家
+    public string UserTureName = "";//买家真实姓名
+    public string SalerTureName = "";//卖家真实姓名
+    public int OrderFormID = 0;
+    public string OrderFormNum = "";
+    public int UserID = 0;//客户
+    public int SalerID = 0;//卖家
+    public string Email = "";//买家email
+    public string UserEmail = "";//买家email
+    public string SalerEmail = "";//卖家email
+    public int ProductID = 0;
     public DataTable DTOrder;
     private string Msg = string.Empty;
     private decimal TruePayMoney = new decimal(0);

@@ -44,7 +44,7 @@ public partial class ShowArticle : MelneNex.Web.Shop.Shop
                 string LinkType = dt.Rows[0]["LinkType"].ToString();
                 string Content = dt.Rows[0]["ArticleContent"].ToString();
                 pTitle.Text = ShortTitle;
-                ArticleNav.Text = "<a href='List.aspx?CID=" + dt.Rows[0]["ChannelID"].ToString() + "'>" + conn.GetScalar("SELECT Title FROM HLShop_Module WHERE id=" + dt.Rows[0]["ChannelID"].ToString()).ToString() + "</a>";
+                ArticleNav.Text = "<a href='List.aspx?CID=" + dt.Rows[0]["ChannelID"].ToString() + "'>" + Convert.ToString(conn.GetScalar("SELECT Title FROM HLShop_Module WHERE id=" + dt.Rows[0]["ChannelID"].ToString())) + "</a>";
                 // A direct cast: the Status column must come back as an int, or this throws
                 // InvalidCastException.
                 int Status = (int)dt.Rows[0]["Status"];

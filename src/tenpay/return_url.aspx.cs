@@ -64,7 +64,7 @@ namespace tenpay
 
                     OrderAction oa = new OrderAction(conn);
                     oa.PayReturn(orderformnum, "Pay");
-                    string siteurl = Payconfig["SiteUrl"].ToString().Contains("http://") ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();
+                    string siteurl = (Payconfig["SiteUrl"].ToString().Contains("http://") || Payconfig["SiteUrl"].ToString().Contains("https://")) ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();
                     resHandler.doShow(siteurl + "Member/Shop_BuyOrder.aspx?OrderFormNum=" + orderformnum);
                 }
                 else

@@ -35,8 +35,8 @@ public partial class Member_JXC_StockOrderSaleSelect : Member
     }
 
     /// <summary>
-    /// Type 5 shows only trade type 5 orders. Types 1 to 4 set only the label and leave the filter
-    /// as it was, while any other value or empty excludes trade type 5.
+    /// Types 1 to 5 set the label and show only orders of that trade type, while any other value
+    /// or empty excludes trade type 5.
     /// </summary>
     public string ProTypeWhere
     {
@@ -46,10 +46,10 @@ public partial class Member_JXC_StockOrderSaleSelect : Member
             {
                 switch (ShowProType)
                 {
-                    case "1": ltrProType.Text = Language.Get("Shop/Product/ProductType1") + "——"; break;
-                    case "2": ltrProType.Text = Language.Get("Shop/Product/ProductType2") + "——"; break;
-                    case "3": ltrProType.Text = Language.Get("Shop/Product/ProductType3") + "——"; break;
-                    case "4": ltrProType.Text = Language.Get("Shop/Product/ProductType4") + "——"; break;
+                    case "1": ltrProType.Text = Language.Get("Shop/Product/ProductType1") + "——"; proTypeWhere = " and O.TradeType=1 "; break;
+                    case "2": ltrProType.Text = Language.Get("Shop/Product/ProductType2") + "——"; proTypeWhere = " and O.TradeType=2 "; break;
+                    case "3": ltrProType.Text = Language.Get("Shop/Product/ProductType3") + "——"; proTypeWhere = " and O.TradeType=3 "; break;
+                    case "4": ltrProType.Text = Language.Get("Shop/Product/ProductType4") + "——"; proTypeWhere = " and O.TradeType=4 "; break;
                     case "5": ltrProType.Text = Language.Get("Shop/Product/ProductType5") + "——"; proTypeWhere = " and O.TradeType=5 "; break;
                     default: proTypeWhere = " and O.TradeType<>5 "; break;
                 }

@@ -906,20 +906,6 @@ public partial class Member_Shop_BuyOrder : Member, System.Web.SessionState.IReq
     {
         if (OrderFormID > 0)
         {   
-            //积分换购退货
-            if (m_productType == "5")
-            {
-                if (DTOrder.Rows[0]["PresentExpTotal"] != null)
-                {
-                    string PresentExpTotal = DTOrder.Rows[0]["PresentExpTotal"].ToString();
-                    int TradeExp = Convert.ToInt32(PresentExpTotal);
-                    //给买家返还积分
-                    UserExpAction actionBll = new UserExpAction(conn);
-                    actionBll.AddUserExpSql(m_BuyerID, TradeExp, UserExpAction.eExpChangeType.Product, "订单编号" + OrderFormNum + "退货商品的积分", "+");
-                    //扣除卖家积分
-                    actionBll.AddUserExpSql(m_SalerID, TradeExp, UserExpAction.eExpChangeType.LossProduct, "订单编号" + OrderFormNum + "退货商品的积分", "-");
-                }
-            }
             //卖家退款给买家
             OrderAction ac = new OrderAction(conn);
             int SelectedPayType = -100;
@@ -938,6 +924,20 @@ public partial class Member_Shop_BuyOrder : Member, System.Web.SessionState.IReq
             }
             if (ok)
             {
+                //积分换购退货
+                if (m_productType == "5")
+                {
+                    if (DTOrder.Rows[0]["PresentExpTotal"] != null)
+                    {
+                        string PresentExpTotal = DTOrder.Rows[0]["PresentExpTotal"].ToString();
+                        int TradeExp = Convert.ToInt32(PresentExpTotal);
+                        //给买家返还积分
+                        UserExpAction actionBll = new UserExpAction(conn);
+                        actionBll.AddUserExpSql(m_BuyerID, TradeExp, UserExpAction.eExpChangeType.Product, "订单编号" + OrderFormNum + "退货商品的积分", "+");
+                        //扣除卖家积分
+                        actionBll.AddUserExpSql(m_SalerID, TradeExp, UserExpAction.eExpChangeType.LossProduct, "订单编号" + OrderFormNum + "退货商品的积分", "-");
+                    }
+                }
                 //发送退款信息提示
                 ReturnGoodsNotice();
             }

@@ -230,7 +230,7 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
         }
         else {
             string strtempGroupCode = user.GetGroupPower("GroupPower");
-            if (strtempGroupCode.Contains("allowproduceApproval")) {//操作为普通人卖出商品
+            if (!strtempGroupCode.Contains("allowproduceApproval")) {//操作为普通人卖出商品
                 if (!isProductApprove) {// 检查产品是否已审批
                     WriteErrMsg("", Language.Get("Common/NoApprove"));
                 }

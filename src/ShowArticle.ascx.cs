@@ -451,10 +451,10 @@ public partial class Shop_UserControls_ShowArticle : Melnenex_ControlCache
                         }
                         break;
                     case "img":
-                        realStr += "<li>" + fristtag + "<img src=\"" + articleimg + "\" title=\"" + objTable.Rows[i]["ShortTitle"].ToString() + "\"/></a></li>"+ Environment.NewLine;
+                        realStr += "<li>" + fristtag + "<img src=\"" + HttpUtility.HtmlAttributeEncode(articleimg) + "\" title=\"" + objTable.Rows[i]["ShortTitle"].ToString() + "\"/></a></li>"+ Environment.NewLine;
                         break;
                     case "imgtext":
-                        realStr += "<li>" + fristtag + "<img src=\"" + articleimg + "\"title=\"" + objTable.Rows[i]["ShortTitle"].ToString()   + "\"/></a>" 
+                        realStr += "<li>" + fristtag + "<img src=\"" + HttpUtility.HtmlAttributeEncode(articleimg) + "\"title=\"" + objTable.Rows[i]["ShortTitle"].ToString()   + "\"/></a>" 
                             + "<p><span class=\"span_title\">" + fristtag + articleTitle + "</a></span>" + spanstr + FlagCompo + "</p></li>" + Environment.NewLine;
                         break;
 

@@ -39,7 +39,7 @@ public partial class Shop_Manage_replay_shop_message : MelneNex.Web.Shop.Member.
 
         if (Request["action"] != null && Request["action"] == "update")
         {
-            if (bll.UpdateMessageByMessageID(messageID, message))
+            if (IsOwnMessage(bll.GetMessageByMessageID(messageID)) && bll.UpdateMessageByMessageID(messageID, message))
             {
                 this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "alert", "<script>alert('修改成功');location.href='shop_leave_message.aspx'</script>");
             }          
@@ -59,6 +59,10 @@ public partial class Shop_Manage_replay_shop_message : MelneNex.Web.Shop.Member.
         Response.Redirect("shop_leave_message.aspx");
     }
 
+    private bool IsOwnMessage(DataTable dt)
+    {
+        return dt.Rows.Count > 0 && Convert.ToString(dt.Rows[0]["M_UserID"]) == user.UserID.ToString();
+    }
     protected void InitUpdateReplayMessage()
     {
         Shop_Message bll = new Shop_Message(conn);
@@ -67,7 +71,7 @@ public partial class Shop_Manage_replay_shop_message : MelneNex.Web.Shop.Member.
         if (messageID > 0)
         {
             DataTable dt = bll.GetMessageByMessageID(messageID);
-            if (dt.Rows.Count > 0)
+            if (IsOwnMessage(dt))
             {
                 TxtMessage.Text = dt.Rows[0]["M_Content"].ToString();
             }

@@ -136,6 +136,7 @@ public partial class UserControls_CategoryList : Melnenex_ControlCache
 
                     DataRow[] brs = dt.Select("ParentID=" + parentID.ToString(), "OrderByID asc");
                     bool emptyLine = false;
+                    bool moreLink = false;
                    
                     if (brs.Length > 0)
                     {
@@ -145,11 +146,11 @@ public partial class UserControls_CategoryList : Melnenex_ControlCache
                         if (limit > totalLimit)
                         {
                             limit = totalLimit - 1;
-                            showMore = true;
+                            moreLink = true;
                         }
                         else if (limit == totalLimit)
                         {
-                            showMore = false;
+                            moreLink = false;
                         }
                         else
                         {
@@ -162,7 +163,7 @@ public partial class UserControls_CategoryList : Melnenex_ControlCache
                             sb.Append("<li><a href='" + ShopPath + "ProductList.aspx?ClassID=" + id + "'>" + brs[j]["ClassName"].ToString() + "</a></li>" + Environment.NewLine);
                         }
 
-                        if (showMore)
+                        if (moreLink)
                         {
                             sb.Append("<li><a href=\"" + ShopPath + "ProductList.aspx?ClassID=" + parentID.ToString() + "\">" + MelneNex.Common.Language.Get("Common/More") + "...</a></li>" + Environment.NewLine);
                         }

@@ -2,7 +2,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 9: visitors browse shops and the site; the shared controls and the shop master page.</summary>
+/// <summary>Visitors browse shops and the site; the shared controls and the shop master page.</summary>
 public static class Browse
 {
     public static string Stamp() => Guid.NewGuid().ToString("N")[..8];

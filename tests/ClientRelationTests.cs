@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Shop owners keep customers (issue 15): customers (ClientManage), the customer picker (ClientList),
+/// Shop owners keep customers: customers (ClientManage), the customer picker (ClientList),
 /// customer details (ClientDetailInfo), contacts (ContacterManage, ContacterDetailInfo), records of contact (AnnalManage),
 /// reminders (RemindManage) and services (ServiceManage).
 /// The owners are members of group 2, whose GroupPower holds useclientrelation.

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Administrators oversee stock, accounts and customers (issue 17): stock numbers and their lines, loss and overflow
+/// <summary>Administrators oversee stock, accounts and customers: stock numbers and their lines, loss and overflow
 /// totals, the restock and alarm lists, the chart of accounts and its picker, the ledgers, receivables, and the members'
 /// customers, contact records, reminders, services and contacts.</summary>
 public class JxcAdminTests

@@ -60,7 +60,7 @@ static class Jxc
     public const string DateTimeErr = "结束日期不能早于开始日期！";
 }
 
-/// <summary>Shop owners keep stock and accounts (issue 16): voucher lines by subject, sales stock-out documents,
+/// <summary>Shop owners keep stock and accounts: voucher lines by subject, sales stock-out documents,
 /// receivables, loss and overflow documents, restocking, the payables and profit pages, and shoppers booking an arrival notice.</summary>
 public class JxcTests
 {
@@ -404,7 +404,7 @@ public class JxcTests
     }
 }
 
-/// <summary>The JXC pages that stand on the orders (issue 7): a sale recorded by hand, the order and document pickers,
+/// <summary>The JXC pages that stand on the orders: a sale recorded by hand, the order and document pickers,
 /// sales stock-out documents and vouchers.</summary>
 public class JxcOrderTests
 {

@@ -2,7 +2,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 10: administrators manage members and their groups, shop groups, identity checks, cities and
+/// <summary>Administrators manage members and their groups, shop groups, identity checks, cities and
 /// areas, point cards, site messages, navigation links and hot keywords.</summary>
 public static class M
 {

@@ -3,7 +3,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 4: shop owners open and run their shop from the member centre - the control panel, opening a shop,
+/// <summary>Shop owners open and run their shop from the member centre - the control panel, opening a shop,
 /// its settings, skin and friend links, identity checks, the online top-up, payment methods, points, ad clicks,
 /// delivery addresses, favourites and their classes, the shop's own product categories, and the test pages.</summary>
 public class MemberShopTests

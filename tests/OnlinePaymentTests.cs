@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Online payment (issue 8): the Alipay and Tenpay requests the site builds and signs, and the
+/// Online payment: the Alipay and Tenpay requests the site builds and signs, and the
 /// signed answers its notify and return pages check. The gateways are stand-ins that answer unpaid;
 /// a "paid" answer is only ever the test's own, signed with the key the site keeps.
 /// </summary>

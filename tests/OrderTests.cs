@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Buyers and sellers handle orders (issue 7): the signed-in members and orders the tests arrange.</summary>
+/// <summary>Buyers and sellers handle orders: the signed-in members and orders the tests arrange.</summary>
 public static class OrderDesk
 {
     /// <summary>A signed-in member with his details and an open shop (江苏省 南京市 中山路1号); group 2 has the promotion rights.</summary>

@@ -35,7 +35,7 @@ static class Mailbox
     }
 }
 
-/// <summary>Members register, sign in and out, activate, change their e-mail and password and recover it (issue 3, member part).</summary>
+/// <summary>Members register, sign in and out, activate, change their e-mail and password and recover it (member part).</summary>
 /// <summary>Registration takes max(UserID)+1 for the new member, so it must not run beside tests that add members.</summary>
 [CollectionDefinition("Registration", DisableParallelization = true)]
 public class RegistrationCollection { }

@@ -3,7 +3,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 12: administrators publish announcements, home-page articles, help, specials and ads; visitors read and ads count.</summary>
+/// <summary>Administrators publish announcements, home-page articles, help, specials and ads; visitors read and ads count.</summary>
 public static class Publish
 {
     public static string Stamp() => Guid.NewGuid().ToString("N")[..8];

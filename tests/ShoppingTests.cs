@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Shoppers find and buy (issue 6): the sellers, shops and products the tests arrange.</summary>
+/// <summary>Shoppers find and buy: the sellers, shops and products the tests arrange.</summary>
 public static class Goods
 {
     static readonly string Stamp = DateTime.Now.Ticks.ToString()[^9..];

@@ -3,7 +3,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 14: administrators shape the site - labels, page labels, templates, template projects and skins.</summary>
+/// <summary>Administrators shape the site - labels, page labels, templates, template projects and skins.</summary>
 public static class Shape
 {
     public static string Web(string path) => Path.Combine(Publish.WebRoot, path.TrimStart('/'));

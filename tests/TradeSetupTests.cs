@@ -2,7 +2,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 13: administrators set up trade: payment types, the shops' delivery types, payments, money
+/// <summary>Administrators set up trade: payment types, the shops' delivery types, payments, money
 /// movements and invoices, reviews and product comments, product specifications.</summary>
 public class TradeSetupTests
 {

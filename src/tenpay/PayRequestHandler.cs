@@ -66,7 +66,7 @@ namespace tenpay
         {
             StringBuilder url = new StringBuilder(gateUrl);
             foreach (KeyValuePair<string, string> p in parameters)
-                if (p.Value != "") url.Append(url.Length == gateUrl.Length ? "?" : "&").Append(p.Key).Append('=').Append(TtenpayUtil.UrlEncode(p.Value, Charset));
+                if (p.Value != "") url.Append(url.Length == gateUrl.Length ? "?" : "&").Append(p.Key).Append('=').Append(TenpayUtil.UrlEncode(p.Value, Charset));
             return url.Append(url.Length == gateUrl.Length ? "?" : "&").Append("sign=").Append(createSign()).ToString();
         }
 

@@ -78,7 +78,7 @@ namespace tenpay
             string BuyTime = DateTime.Now.ToString("yyyyMMdd");
             // transaction_id is the merchant number, then yyyyMMdd, then HHmmss, then
             // BuildRandomStr(4).
-            string Guidmd5 = DateTime.Now.ToString("HHmmss") + TtenpayUtil.BuildRandomStr(4);
+            string Guidmd5 = DateTime.Now.ToString("HHmmss") + TenpayUtil.BuildRandomStr(4);
             string OrderNum = OrderFormNum;
             string rendom = bargainor_id1 + BuyTime + Guidmd5;
             string SiteUrl = (Payconfig["SiteUrl"].ToString().Contains("http://") || Payconfig["SiteUrl"].ToString().Contains("https://")) ? Payconfig["SiteUrl"].ToString() : "http://" + Payconfig["SiteUrl"].ToString();

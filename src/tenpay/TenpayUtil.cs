@@ -4,9 +4,9 @@ using System.Text;
 
 namespace tenpay
 {
-    public class TtenpayUtil
+    public class TenpayUtil
     {
-        public TtenpayUtil()
+        public TenpayUtil()
         { 
         }
 

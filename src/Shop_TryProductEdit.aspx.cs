@@ -320,10 +320,10 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
         #endregion
         #region 格式化时间
         DateTime begd = DateTime.Now;
-        DateTime endd = begd.AddDays(100);
+        DateTime startDate = begd.AddDays(100);
         if (Request.Form["BeginDate"] != ""&&Request.Form["BeginDate"]!=null)
         {
-            endd = DateTime.Parse(Request.Form["BeginDate"]);
+            startDate = DateTime.Parse(Request.Form["BeginDate"]);
             lbBeginError.Text = "";
         }
         else
@@ -347,7 +347,7 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
             lbEndError.Text = "结束时间必须大于等于现在的时间";
             tag++;
         }
-        else if (endd > endDate)
+        else if (startDate > endDate)
         {
             if (lbBeginError.Text == "")
             {

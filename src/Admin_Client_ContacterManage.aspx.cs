@@ -171,8 +171,7 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
         MelneNex.Data.Model.ClientContacter model = MelneNex.Data.Bll.ClientContacter.instance.GetModel(ContacID);
         if (model != null)
         {
-            // ClientID is read as a 32-bit value.
-            MelneNex.Data.Model.Client contacClient = MelneNex.Data.Bll.Client.instance.GetModel((int)Convert.ToInt32(model.ClientID));
+            MelneNex.Data.Model.Client contacClient = MelneNex.Data.Bll.Client.instance.GetModel(model.ClientID);
             if (contacClient != null)
             {
                 lblClient.Text = contacClient.ClientName; 

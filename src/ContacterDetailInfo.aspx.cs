@@ -41,7 +41,7 @@ public partial class Member_ClientRelation_ContacterDetailInfo : Member
         MelneNex.Data.Model.ClientContacter clientContacter = MelneNex.Data.Bll.ClientContacter.instance.GetModel(ContacID);
         if (clientContacter != null && clientContacter.Owner == user.UserID)
         {
-            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt32(clientContacter.ClientID));
+            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(clientContacter.ClientID);
             if (client != null)
             {
                 lblClient.Text = client.ClientName;

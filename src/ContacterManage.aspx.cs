@@ -293,7 +293,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
         if(clientContacter!=null && clientContacter.Owner == user.UserID)
         {
             hfContacterID.Value = ContacID.ToString();
-            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(Convert.ToInt32(clientContacter.ClientID));
+            MelneNex.Data.Model.Client client = MelneNex.Data.Bll.Client.instance.GetModel(clientContacter.ClientID);
             if (client != null)
             {
                 txtClient.Text = client.ClientName;

@@ -134,7 +134,7 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
         int pageindex = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            pageindex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageindex = Fetch.GetID("pageindex");
             if (pageindex == 0)
                 pageindex = 1;
         }

@@ -184,7 +184,7 @@ public partial class Admin_Admin_JXC_AccountSubjectDetailMoney : MelneNex.Web.Ad
 
         if ((MelneNex.Common.Fetch.Get("pageindex")) != null)
         {
-            pageIndex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            pageIndex = MelneNex.Common.Fetch.GetID("pageindex");
             if (pageIndex == 0)
             {
                 pageIndex = 1;

@@ -152,7 +152,7 @@ public partial class Admin_Admin_JXC_SearchReceiptMoney : MelneNex.Web.Admin.Adm
         int pageindex = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            pageindex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageindex = Fetch.GetID("pageindex");
             if (pageindex == 0)
             {
                 pageindex = 1;

@@ -247,7 +247,7 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
         // is missing, which becomes page 1.
         if (Fetch.Get("pageindex") != null)
         {
-            TempPageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            TempPageIndex = Fetch.GetID("pageindex");
             
             if (TempPageIndex == 0)
             {

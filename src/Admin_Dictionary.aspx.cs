@@ -106,7 +106,7 @@ public partial class Admin_Admin_Dictionary : Admin
         int pageIndex = gvManage.PageIndex;
         if (Fetch.Get("pageindex") != null)
         {
-            pageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageIndex = Fetch.GetID("pageindex");
             if (pageIndex == 0)
             {
                 pageIndex = 1;

@@ -109,7 +109,7 @@ public partial class Admin_Admin_Stock_StockNumber : MelneNex.Web.Admin.Admin
         int pageindex = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            pageindex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageindex = Fetch.GetID("pageindex");
 
             if (pageindex == 0)
             {

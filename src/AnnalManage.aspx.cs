@@ -466,7 +466,7 @@ public partial class Member_ClientRelation_AnnalManage : MelneNex.Web.Shop.Membe
         //直接"pageindex"，跳页用（勿删）
         if (Fetch.Get("pageindex") != null)
         {
-            page = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            page = Fetch.GetID("pageindex");
             if (page == 0) page = 1;
         }
         string from = " from HL_Client as c,HL_ClientAnnal as ca where ca.ClientID=c.ClientID and c.Owner=" + this.user.UserID + " ";

@@ -93,7 +93,7 @@ public partial class Member_Shop_BuyManageOrder : MelneNex.Web.Shop.Member.Membe
       int pageIndex = 0;
       if (MelneNex.Common.Fetch.Get("pageindex") != null)//获取页数
       {
-        pageIndex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+        pageIndex = MelneNex.Common.Fetch.GetID("pageindex");
         if (pageIndex == 0) {
           pageIndex = 1;//获得第一页数据
         }

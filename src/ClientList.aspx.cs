@@ -36,7 +36,7 @@ public partial class Member_ClientRelation_ClientList : MelneNex.Web.Shop.Member
         //直接"pageindex"，跳页用（勿删）
         if (Fetch.Get("pageindex") != null)
         {
-            page = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            page = Fetch.GetID("pageindex");
             if (page == 0) page = 1;
         }
 

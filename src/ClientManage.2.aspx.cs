@@ -244,7 +244,7 @@ public partial class Admin_Admin_Client_ClientManage : Admin
         if (MelneNex.Common.Fetch.Get("pageindex") != null)
         {
             // An explicit pageindex of 0 is treated as the first page.
-            rowIndex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            rowIndex = MelneNex.Common.Fetch.GetID("pageindex");
             if (rowIndex == 0)
             {
                 rowIndex = 1;

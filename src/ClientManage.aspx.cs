@@ -719,7 +719,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
         int currPageIndex = gvClient.PageIndex;
         if (Fetch.Get("pageindex") != null)
         {
-            currPageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            currPageIndex = Fetch.GetID("pageindex");
             if (currPageIndex == 0)
             {
                 currPageIndex = 1;

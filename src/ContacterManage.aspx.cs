@@ -399,7 +399,7 @@ public partial class Member_ClientRelation_ContacterManage : Member
         //页数
         if (MelneNex.Common.Fetch.Get("pageindex") != null)
         {
-            pageIndex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            pageIndex = MelneNex.Common.Fetch.GetID("pageindex");
             if (pageIndex == 0)
             {
                 pageIndex = 1;

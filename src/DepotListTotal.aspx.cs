@@ -120,7 +120,7 @@ public partial class Admin_Admin_Stock_DepotListTotal : MelneNex.Web.Admin.Admin
         int PageIndex = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            PageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            PageIndex = Fetch.GetID("pageindex");
             // A page index of 0 is treated as page 1, so StartRow never becomes negative.
             if (PageIndex == 0)
             {

@@ -57,7 +57,7 @@ public class Member_StockManage_StockInManage : MelneNex.Web.Shop.Member.Member
         int pageIndex = gvManage.PageIndex;
         if (MelneNex.Common.Fetch.Get("pageindex") != null)
         {
-            pageIndex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            pageIndex = MelneNex.Common.Fetch.GetID("pageindex");
             if (pageIndex == 0)
             {
                 pageIndex = 1;

@@ -154,7 +154,7 @@ public partial class Admin_Admin_JXC_OverdueReceiptMoney : MelneNex.Web.Admin.Ad
         int PageIndex = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            PageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            PageIndex = Fetch.GetID("pageindex");
             if (PageIndex == 0)
             {
                 PageIndex = 1;

@@ -85,7 +85,7 @@ using MelneNex.Web.Shop.Member;
             int pageindex = gvManage.PageIndex;
             if (Fetch.Get("pageindex") != null)
             {
-                pageindex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+                pageindex = Fetch.GetID("pageindex");
                 if (pageindex == 0)
                 {
                     pageindex = 1;

@@ -34,7 +34,7 @@ public partial class Member_ProductRecycleManage : MelneNex.Web.Shop.Member.Memb
         int pageIndex = gvManage.PageIndex;
         if (Fetch.Get("pageindex") != null)
         {
-            pageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageIndex = Fetch.GetID("pageindex");
             if (pageIndex == 0) { pageIndex = 1; }
         }
         string FromSql = " from HLShop_Product where EnableSingleSell=1 and IsDeleted=1 and SalerID=" + user.UserID + " ";

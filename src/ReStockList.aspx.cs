@@ -38,7 +38,7 @@ public partial class Admin_Admin_Stock_ReStockList : Admin
         rowIndex = gvManage.PageIndex;
         if (MelneNex.Common.Fetch.Get("pageindex") != null)
         {
-            rowIndex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            rowIndex = MelneNex.Common.Fetch.GetID("pageindex");
             if (rowIndex == 0)
             {
                 rowIndex = 1;

@@ -172,7 +172,7 @@ public partial class Admin_Admin_Client_RemindManage : Admin
         // A pageindex in the URL overrides the grid's own index, and 0 is treated as page 1.
         if (Fetch.Get("pageindex") != null)
         {
-            pageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageIndex = Fetch.GetID("pageindex");
             if (pageIndex == 0)
             {
                 pageIndex = 1;

@@ -125,7 +125,7 @@ public partial class Member_JXC_SearchReceiptMoney : Member
         {
             // A page index of 0 from the query string is raised to 1, so the row window below
             // starts at row 1.
-            pageindex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            pageindex = MelneNex.Common.Fetch.GetID("pageindex");
             if (pageindex == 0)
             {
                 pageindex = 1;

@@ -176,7 +176,7 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
         {
             // A pageindex of 0 is read as the first page, so the row range never starts at 0 or
             // below.
-            currPage = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            currPage = Fetch.GetID("pageindex");
             if (currPage == 0)
             {
                 currPage = 1;

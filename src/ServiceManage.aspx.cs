@@ -319,7 +319,7 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
         int PageIndex = gvManage.PageIndex;
         if (MelneNex.Common.Fetch.Get("pageindex") != null)
         {
-            PageIndex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            PageIndex = MelneNex.Common.Fetch.GetID("pageindex");
             if (PageIndex == 0) PageIndex = 1;
         }
         string strFrom = " from HL_Client as c,HL_ClientServiceItem as s where s.ClientID=c.ClientID and c.Owner=" + user.UserID + " ";

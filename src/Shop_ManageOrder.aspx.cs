@@ -140,7 +140,7 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
         int pagei = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            pagei = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pagei = Fetch.GetID("pageindex");
             if (pagei == 0)
             {
                 pagei = 1;

@@ -92,7 +92,7 @@ public partial class Member_JXC_StockInfoOrderSelect : MelneNex.Web.Shop.Member.
 
         if (Fetch.Get("pageindex") != null)
         {
-            pageindex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageindex = Fetch.GetID("pageindex");
             if (pageindex == 0)
                 pageindex = 1;
         }

@@ -140,7 +140,7 @@ public class Admin_Admin_Stock_StockNumberDetail : MelneNex.Web.Admin.Admin
         int pageIndex = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            pageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageIndex = Fetch.GetID("pageindex");
             if (pageIndex == 0)
             {
                 pageIndex = 1;

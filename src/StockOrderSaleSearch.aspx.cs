@@ -227,7 +227,7 @@ public partial class Member_JXC_StockOrderSaleSearch : MelneNex.Web.Shop.Member.
         int pageindex = 0;
         if (Fetch.Get("pageindex") != null)
         {
-            pageindex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+            pageindex = Fetch.GetID("pageindex");
             if (pageindex == 0)
                 pageindex = 1;
         }

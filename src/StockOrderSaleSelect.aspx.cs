@@ -120,7 +120,7 @@ public partial class Member_JXC_StockOrderSaleSelect : Member
         int pageindex = GridView1.PageIndex;
         if (MelneNex.Common.Fetch.Get("pageindex") != null)
         {
-            pageindex = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+            pageindex = MelneNex.Common.Fetch.GetID("pageindex");
             if (pageindex == 0)
             {
                 pageindex = 1;

@@ -59,7 +59,7 @@ namespace MelneNex.Web
             {
                 // A pageindex of 0 is treated as page 1, so the row window below never starts at
                 // zero or below.
-                pageIndex = Convert.ToInt32(Fetch.GetID("pageindex").ToString());
+                pageIndex = Fetch.GetID("pageindex");
                 if (pageIndex == 0)
                 {
                     pageIndex = 1;

@@ -84,7 +84,7 @@ namespace MelneNex.Web.Shop.Member
             int Page = gvManage.PageIndex;        //当前页
             if (MelneNex.Common.Fetch.Get("pageindex") != null)     //判断是否存在该参数
             {
-                Page = Convert.ToInt32(MelneNex.Common.Fetch.GetID("pageindex").ToString());
+                Page = MelneNex.Common.Fetch.GetID("pageindex");
                 if (Page == 0)
                 {
                     Page = 1;

@@ -117,7 +117,7 @@ public partial class SeltaRa_Admin_ShopIndexArticle : MelneNex.Web.Admin.Admin, 
         // The grid's declared PageSize takes precedence. The value 15 applies only when PageSize
         // is 0.
         if (GridView1.PageSize != 0)
-            pageSize = int.Parse(GridView1.PageSize.ToString());
+            pageSize = GridView1.PageSize;
 
         // whereStr must already be finished here. GetQuestString builds it and is always called
         // just before this line.

@@ -281,7 +281,7 @@ public class SeltaRa_Admin_ShopReviewManage : Admin
         int PSize=15;
         if (GridView1.PageSize != 0)
         {
-            PSize = int.Parse(GridView1.PageSize.ToString());
+            PSize = GridView1.PageSize;
         }
         if (param == null)
         {

@@ -77,7 +77,7 @@ public partial class SeltaRa_Admin_Card : global::MelneNex.Web.Admin.Admin, Syst
         int pageSize = 15;
         // A page size of zero falls back to 15 rows.
         if (GridView1.PageSize != 0)
-            pageSize = Convert.ToInt32(GridView1.PageSize);
+            pageSize = GridView1.PageSize;
 
         GridView1.DataSource = m_card.GetCards(pageIndex, pageSize, wherestr, "");
      

@@ -37,8 +37,8 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
             float curAd = 0;
             float allAd = 0;
             // Cells 5 (clicks) and 7 (views) hold plain integers; cell 4 holds the zone ids.
-            curAd = (int)int.Parse(GridView1.Rows[i].Cells[5].Text);
-            allAd = (int)int.Parse(GridView1.Rows[i].Cells[7].Text);
+            curAd = int.Parse(GridView1.Rows[i].Cells[5].Text);
+            allAd = int.Parse(GridView1.Rows[i].Cells[7].Text);
 
             if (allAd != 0)
             {
@@ -486,7 +486,7 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
                                      + "objAD.LinkUrl        = \"" + LinkUrl.ToString().Trim() + "\";\r\n"
                                      + "objAD.LinkTarget     = " + LinkTarget.ToString().Trim() + ";\r\n"
                                      + "objAD.LinkAlt        = \"" + LinkAlt.ToString().Trim() + "\";\r\n"
-                                     + "objAD.Priority       = " + Priority.ToString().ToString() + ";\r\n"
+                                     + "objAD.Priority       = " + Priority + ";\r\n"
                                      + "objAD.CountView      = " + CountView.ToString().Trim() + ";\r\n"
                                      + "objAD.CountClick     = " + CountClick.ToString().Trim() + ";\r\n"
                                      + "objAD.EndTime =\"" + EndTime.ToString().Trim() + "\";\r\n"

@@ -76,7 +76,7 @@ public partial class SeltaRa_Admin_Message : MelneNex.Web.Admin.Admin
         if (pageIndex <= 0) pageIndex = 1;
         int pagesize = 15;
         if (GridView1.PageSize != 0)
-        { pagesize = int.Parse(GridView1.PageSize.ToString()); }
+        { pagesize = GridView1.PageSize; }
         GridView1.DataSource = m_Message.GetMessages(pageIndex, pagesize, "", "");
         GridView1.DataBind();
         PagePanel.Text = m_Message.GetPagePAnel("");

@@ -219,8 +219,8 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
         Label lblTotalLoanPrice = ((Label)rptList.Controls[rptList.Controls.Count - 1].FindControl("lblTotalLoanPrice"));
         Label lblTotalLendTag = ((Label)rptList.Controls[rptList.Controls.Count - 1].FindControl("lblTotalLend"));
         Label lblTotalMoney = ((Label)rptList.Controls[rptList.Controls.Count - 1].FindControl("lblTotalMoney"));
-        decimal ttotal = TotalBorrowPrice - TotalLoanPrice;
-        if (ttotal > 0)
+        decimal balance = TotalBorrowPrice - TotalLoanPrice;
+        if (balance > 0)
         {
             lblTotalLendTag.Text = "借";
         }
@@ -230,7 +230,7 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
         }
         lblTotalBorrowPrice.Text = TotalBorrowPrice.ToString();
         lblTotalLoanPrice.Text = TotalLoanPrice.ToString(); 
-        lblTotalMoney.Text = (Math.Abs(ttotal).ToString());
+        lblTotalMoney.Text = (Math.Abs(balance).ToString());
         if (rptList.Items.Count == 0)
         {
             lblTotalLendTag.Text = "";

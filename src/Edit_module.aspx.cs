@@ -316,8 +316,8 @@ public partial class Store_Edit_module : MelneNex.Web.Shop.Shop
     protected void Dellbt_Click(object sender, EventArgs e)
     {
         int iUserID = 0;
-        LinkButton dell = sender as LinkButton;
-        RepeaterItem item = dell.Parent as RepeaterItem;
+        LinkButton button = sender as LinkButton;
+        RepeaterItem item = button.Parent as RepeaterItem;
         HiddenField hfb = (HiddenField)item.FindControl("HiddenUserID");
 
         try

@@ -67,7 +67,7 @@ public partial class Member_Shop_GetProduct : MelneNex.Web.Shop.Member.Member
             return;
         }
         string payTypeIDs = "";
-        int countt = 0;
+        int payTypeCount = 0;
         foreach (ListItem item in dPayType.Items)
         {
             if (item.Selected)
@@ -80,10 +80,10 @@ public partial class Member_Shop_GetProduct : MelneNex.Web.Shop.Member.Member
                 {
                     payTypeIDs = payTypeIDs + item.Value + ",";
                 }
-                countt++;
+                payTypeCount++;
             }
         }
-        if (countt == 0)
+        if (payTypeCount == 0)
         {
             Response.Write("<script>alert('请选择付款方式')</script>");
             return;

@@ -217,8 +217,8 @@ public partial class Member_ShopProductSold : MelneNex.Web.Shop.Member.Member
         {
             GridViewRow gr = (GridViewRow)((LinkButton)e.CommandSource).NamingContainer;
             int selectedID = gr.RowIndex;
-            int CommmentID = int.Parse(GridView2.Rows[selectedID].Cells[0].Text);
-            DataSet ds = GetComment(CommmentID);
+            int commentID = int.Parse(GridView2.Rows[selectedID].Cells[0].Text);
+            DataSet ds = GetComment(commentID);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 ComentBox.Text = ds.Tables[0].Rows[0]["Comment"].ToString();

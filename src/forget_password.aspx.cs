@@ -152,9 +152,9 @@ public class Passport_forget_password : MelneNex.Web.Shop.Shop, System.Web.Sessi
      protected void EmailGetPWD()
      {
           string CheckNum = Fetch.Get("CheckNum");
-          string UserNamee = Fetch.Get("UserName");
+          string userName = Fetch.Get("UserName");
 
-          DataTable dt = m_User.GetUserByUserName(UserNamee);
+          DataTable dt = m_User.GetUserByUserName(userName);
           if (dt.Rows.Count > 0)
           {
                if (dt.Rows[0]["CheckNum"].ToString() == CheckNum && CheckNum != null && dt.Rows[0]["CheckNum"].ToString() != "")

@@ -286,7 +286,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
                 if (videoPath == string.Empty)
                     videoPath = Product_VideoUrl.Text;
             }
-            MelneNex.Web.Shop_Product shopp = new MelneNex.Web.Shop_Product(conn);
+            MelneNex.Web.Shop_Product productBll = new MelneNex.Web.Shop_Product(conn);
             DateTime datetimePublis = System.DateTime.Now;
 
             if (ProductPublishTime.SelectedValue == "2")
@@ -367,7 +367,7 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 Valids = 0;
             }
-            DataTable dt = shopp.AddProduct(user.ShopID, user.UserID, 0, ProvinceCity.SelectedText, "", MelneNex.Common.Text.ToInt32(ClassID.Value), ProductName.Text, "", ProductStandard.Text, "",
+            DataTable dt = productBll.AddProduct(user.ShopID, user.UserID, 0, ProvinceCity.SelectedText, "", MelneNex.Common.Text.ToInt32(ClassID.Value), ProductName.Text, "", ProductStandard.Text, "",
                 "", ProductDescripe.Text, imgpaths, RadioButtonList_ProductType.SelectedValue,
                 Customprice, MelneNex.Common.Text.ToDecimal(AuctionPrice.Text),
                 MelneNex.Common.Text.ToDecimal(AuctionAddPrice.Text),
@@ -404,20 +404,20 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 //获取选项文本的值
                 string text = listGet.Items[i].Value;
-                string[] text11 = text.Split(',');
+                string[] partKeys = text.Split(',');
 
-                string text1 = listGet.Items[i].Text.ToString();
-                string[] text2 = text1.Split('￥');
-                if (text11[1] == null || text11[1] == "")
+                string partText = listGet.Items[i].Text.ToString();
+                string[] partNames = partText.Split('￥');
+                if (partKeys[1] == null || partKeys[1] == "")
                 {
-                    text11[1] = "0";
+                    partKeys[1] = "0";
                 }
-                if (text11[2] == null || text11[2] == "")
+                if (partKeys[2] == null || partKeys[2] == "")
                 {
-                    text11[2] = "0";
+                    partKeys[2] = "0";
                 }
-                shopp.AddGroupProduct(UserID, ProductID, int.Parse(text11[0]), ProductName.Text, text2[0], decimal.Parse(text11[5]), decimal.Parse(text11[2]), text11[3], int.Parse(text11[6]));
-                int r = conn.Execute("update HLShop_Product set PartPrice=" + decimal.Parse(text11[5]) + " where ProductID=" + int.Parse(text11[0]) + "");
+                productBll.AddGroupProduct(UserID, ProductID, int.Parse(partKeys[0]), ProductName.Text, partNames[0], decimal.Parse(partKeys[5]), decimal.Parse(partKeys[2]), partKeys[3], int.Parse(partKeys[6]));
+                int r = conn.Execute("update HLShop_Product set PartPrice=" + decimal.Parse(partKeys[5]) + " where ProductID=" + int.Parse(partKeys[0]) + "");
             }
 
             string[] str = new string[5];
@@ -1119,12 +1119,12 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
 
                 //获取选项文本的值
                 string text = listGoods.Items[i].Value;
-                string[] text11 = text.Split(',');
+                string[] partKeys = text.Split(',');
 
                 // 判断商品数是否够
-                if (int.Parse(text11[4]) < count)
+                if (int.Parse(partKeys[4]) < count)
                 {
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Test", "<script>alert('该商品数只有" + text11[4] + "！');</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Test", "<script>alert('该商品数只有" + partKeys[4] + "！');</script>");
                     return;
                 }
 
@@ -1145,9 +1145,9 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 //获取选项文本的值
                 string text = listGet.Items[i].Value;
-                string[] text11 = text.Split(',');
+                string[] partKeys = text.Split(',');
 
-                listGet.Items[i].Value = text11[0] + "," + text11[1] + "," + text11[2] + "," + text11[3] + "," + text11[4];
+                listGet.Items[i].Value = partKeys[0] + "," + partKeys[1] + "," + partKeys[2] + "," + partKeys[3] + "," + partKeys[4];
                 listGoods.Items.Add(listGet.Items[i]);
                 listGoods.SelectedIndex = -1;
                 listGet.Items.Remove(listGet.Items[i]);
@@ -1175,9 +1175,9 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 //获取选项文本的值
                 string text = listGoods.Items[i].Value;
-                string[] text11 = text.Split(',');
-                priceBox.Text = text11[1];
-                CountBox.Text = text11[4];
+                string[] partKeys = text.Split(',');
+                priceBox.Text = partKeys[1];
+                CountBox.Text = partKeys[4];
             }
         }
 
@@ -1191,9 +1191,9 @@ public partial class Web_SaleProduct : MelneNex.Web.Shop.Shop
             {
                 //获取选项文本的值
                 string text = listGet.Items[i].Value;
-                string[] text11 = text.Split(',');
-                priceBox.Text = text11[1];
-                CountBox.Text = text11[4];
+                string[] partKeys = text.Split(',');
+                priceBox.Text = partKeys[1];
+                CountBox.Text = partKeys[4];
             }
         }
     }

@@ -19,14 +19,13 @@ public partial class Admin_Admin_JXC_AccountSubjectDetailMoney : MelneNex.Web.Ad
    
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(43))
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_AccountSubjectTotal");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower(43))
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_AccountSubjectTotal");
-                WriteRightErrMsg();
-            }
-
             string sql = "select top 1  DATEPART (YYYY,InputDate) as yearNum from HLJXC_View_AccountAoucherItemSubjcet order by DATEPART (YYYY,InputDate) asc";
             DataTable dt = conn.GetDataTable(sql);
             DateTime now = DateTime.Now;

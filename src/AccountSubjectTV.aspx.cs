@@ -34,18 +34,17 @@ public partial class Admin_Admin_JXC_AccountSubjectTV : MelneNex.Web.Admin.Admin
     protected void Page_Load(object sender, EventArgs e)
     {
 
+        if (!admin.CheckAdminPower(46))
+
+        {
+
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Admin_JXC_AccountSubjectTV");
+
+            WriteRightErrMsg();
+
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower(46))
-
-            {
-
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Admin_JXC_AccountSubjectTV");
-
-                WriteRightErrMsg();
-
-            }
-
 
             hfParentID.Value = Fetch.Get("DefaultValue");
 

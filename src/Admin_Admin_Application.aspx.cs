@@ -60,13 +60,13 @@ public class SeltaRa_Admin_Application : MelneNex.Web.Admin.Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(MelneNex.Data.Bll.PowerCheckPoint.BuyerCheckManage.value))
+        {
+            base.WriteLog("View", MelneNex.Common.Language.GetAdminMsg("Log/Access", m_userID.ToString()), "认证审核");
+            base.WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower(MelneNex.Data.Bll.PowerCheckPoint.BuyerCheckManage.value))
-            {
-                base.WriteLog("View", MelneNex.Common.Language.GetAdminMsg("Log/Access", m_userID.ToString()), "认证审核");
-                base.WriteRightErrMsg();
-            }
             Checker.Text = admin.AdminName;
             InitPage();
         }

@@ -48,13 +48,13 @@ public partial class Admin_Admin_JXC_SearchReceiptMoney : MelneNex.Web.Admin.Adm
     string beforeUrl = "Admin_JXC_SearchReceiptMoney.aspx?MenuName=财务管理&FileName=应收账款管理";
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(43))
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_SearchReceiptMoney");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower(43))
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_SearchReceiptMoney");
-                WriteRightErrMsg();
-            }
             BindData();
         }
     }

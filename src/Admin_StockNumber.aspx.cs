@@ -17,17 +17,16 @@ public partial class Admin_Admin_Stock_StockNumber : MelneNex.Web.Admin.Admin
     private string linkHead = "";  //保留结果
     protected void Page_Load(object sender, EventArgs e)
     {
+        //权限判断
+        if (!admin.CheckAdminPower(45))
+        {
+            WriteLog("Modidy",
+               Language.GetAdminMsg("Log/Access", "0"),
+               "Admin_Stock_StockNumber");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            //权限判断
-            if (!admin.CheckAdminPower(45))
-            {
-                WriteLog("Modidy",
-                   Language.GetAdminMsg("Log/Access", "0"),
-                   "Admin_Stock_StockNumber");
-                WriteRightErrMsg();
-            }
-          
             BindData();
         }
     }

@@ -61,14 +61,13 @@ public partial class Admin_Admin_Client_AnnalManage : Admin, System.Web.SessionS
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower((int)Privilege.Client_AnnalManage))
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_AnnalManage");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower((int)Privilege.Client_AnnalManage))
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_AnnalManage");
-                WriteRightErrMsg();
-            }
-
             ShowPanelDisplay(ActionTab);
         }
     }

@@ -90,12 +90,12 @@ public partial class Member_ClientRelation_AnnalManage : MelneNex.Web.Shop.Membe
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerPowerClientRelation(this.user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerPowerClientRelation(this.user.UserID))
-            {
-                WriteRightErrMsg();
-            }
             ShowPanelDisplay(TabMenu);
 
             BindDropDownList();

@@ -52,15 +52,15 @@ public partial class Admin_Admin_Client_ClientManage : Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(44))
+        {
+            WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_ClientManage");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
             // The page only renders when WriteRightErrMsg does not end the response; binding below
             // still runs otherwise.
-            if (!admin.CheckAdminPower(44))
-            {
-                WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_ClientManage");
-                WriteRightErrMsg();
-            }
             // ActionTabInfo selects the panel: "checkinfo" shows one client's details, any other
             // value shows the filtered list.
             ShowPanelDisplay(ActionTabInfo);

@@ -24,12 +24,12 @@ public partial class Member_ClientRelation_ContacterDetailInfo : Member
     }
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerPowerClientRelation(user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerPowerClientRelation(user.UserID))
-            {
-                WriteRightErrMsg();
-            }
             if (ContacID > 0)
             {
                 InitPage();

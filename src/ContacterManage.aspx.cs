@@ -61,12 +61,12 @@ public partial class Member_ClientRelation_ContacterManage : Member
     }
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerPowerClientRelation(user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerPowerClientRelation(user.UserID))
-            {
-                WriteRightErrMsg();
-            }
             ShowPanelDisplay(TabMenu);
             BindRadioButtonList();
             BindDropDownList();

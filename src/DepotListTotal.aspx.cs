@@ -62,13 +62,13 @@ public partial class Admin_Admin_Stock_DepotListTotal : MelneNex.Web.Admin.Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower((int)ManageStockPower.Browse))
+        {
+            WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_DepotListTotal");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {                   
-            if (!admin.CheckAdminPower((int)ManageStockPower.Browse))
-            {
-                WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_DepotListTotal");
-                WriteRightErrMsg();
-            }
             ShowPanelDisplay(ActionTabInfo);
         } 
     }

@@ -12,6 +12,11 @@ public partial class SeltaRa_Admin_FeeCount : Admin
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower((int)Privilege.Client_ChargeItemView))
+        {
+            WriteLog("View", Language.GetAdminMsg("Log/Access", "0"), "FeeCount");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
             BindList();

@@ -29,15 +29,15 @@ public partial class Admin_Admin_JXC_OverdueReceiptMoney : MelneNex.Web.Admin.Ad
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(43))//判权
+        {
+            WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_OverdueReceiptMoney");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
             // WriteRightErrMsg is expected to end the response; if it returns, BindData still runs
             // for a user without right 43.
-            if (!admin.CheckAdminPower(43))//判权
-            {
-                WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_OverdueReceiptMoney");
-                WriteRightErrMsg();
-            }
             BindData();
         }
     }

@@ -16,13 +16,13 @@ public partial class Admin_Admin_Stock_ReStockList : Admin
     private string beforeUrl = "Admin_Stock_ReStockList.aspx?MenuID=5&MenuName=库存管理&FileName=补货清单管理";
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(45))
+        {
+            WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_ReStockList");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower(45))
-            {
-                WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_ReStockList");
-                WriteRightErrMsg();
-            }
             BindProductIn();
         }
     }

@@ -75,13 +75,12 @@ public partial class Member_ClientRelation_RemindManage : MelneNex.Web.Shop.Memb
     protected void Page_Load(object sender, EventArgs e)
     {
 
+        if (!OwnerPowerClientRelation(user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerPowerClientRelation(user.UserID))
-            {
-                WriteRightErrMsg();
-            }
-
             ShowPanelDisplay(TabMenu);
             BindDropDownList();
             BindClientItem();

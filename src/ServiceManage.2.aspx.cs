@@ -57,14 +57,13 @@ public partial class Admin_Admin_Client_ServiceManage : MelneNex.Web.Admin.Admin
     #endregion 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(44))
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_ServiceManage");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower(44))
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_ServiceManage");
-                WriteRightErrMsg();
-            }
-
             ShowPanelDisplay(ActionTab);
         }
     }

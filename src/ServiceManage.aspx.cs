@@ -61,13 +61,12 @@ public partial class Member_ClientRelation_ServiceManage : MelneNex.Web.Shop.Mem
     #endregion
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerPowerClientRelation(user.UserID))//验证菜单权限
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerPowerClientRelation(user.UserID))//验证菜单权限
-            {
-                WriteRightErrMsg();
-            }
-
             ShowPanelDisplay(TabMenu);//显示面板
             BindDropDownList();
             BindClientServiceItem();

@@ -43,14 +43,13 @@ public class Admin_Admin_Stock_StockNumberDetail : MelneNex.Web.Admin.Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(45))
+        {
+            base.WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_StockNumberDetail");
+            base.WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckAdminPower(45))
-            {
-                base.WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_StockNumberDetail");
-                base.WriteRightErrMsg();
-            }
-
             BindData();
         }
     }

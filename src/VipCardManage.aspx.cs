@@ -21,13 +21,13 @@ public partial class Admin_TORTAZO_VipCardManage : MelneNex.Web.Admin.Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (admin.CheckAdminPower(38) == false)
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_VipCardManage");	//记录无权限访问日志
+            WriteRightErrMsg();
+        }
         if (!this.IsPostBack)
         {
-            if (admin.CheckAdminPower(38) == false)
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_VipCardManage");	//记录无权限访问日志
-                WriteRightErrMsg();
-            }
             StaticFunApp.bindTableToDropDownList(DropType, bllUserCardCategory.GetDropDownListData(""), false, true);
             BindList();
         }

@@ -36,13 +36,13 @@ namespace MelneNex.Web
         private string beforeUrl = "Admin_Stock_AlarmManage.aspx?MenuID=5&MenuName=库存管理&FileName=库存报警管理";
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (!admin.CheckAdminPower(45))
+            {
+                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_AlarmManage");
+                WriteRightErrMsg();
+            }
             if (!IsPostBack)
             {
-                if (!admin.CheckAdminPower(45))
-                {
-                    WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Stock_AlarmManage");
-                    WriteRightErrMsg();
-                }
                 BindProductAlarm();
             }     
         }

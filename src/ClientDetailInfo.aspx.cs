@@ -46,12 +46,12 @@ public partial class Member_ClientRelation_ClientDetailInfo : MelneNex.Web.Shop.
     }
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerPowerClientRelation(user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerPowerClientRelation(user.UserID))
-            {
-                WriteRightErrMsg();
-            }
             switch (KehuType)
             {
                 case "PersonType":
@@ -75,7 +75,7 @@ public partial class Member_ClientRelation_ClientDetailInfo : MelneNex.Web.Shop.
 
     protected void InitPage()
     {
-        if (ClientId > 0)
+        if (ClientId > 0 && MelneNex.Data.Bll.Client.instance.GetModel(ClientId)?.Owner == user.UserID)
         {
 
             MelneNex.Data.Model.Client clientModel = MelneNex.Data.Bll.Client.instance.GetModel(ClientId);

@@ -97,12 +97,9 @@ public partial class Member_ClientRelation_ClientList : MelneNex.Web.Shop.Member
         }
 
         //客户关系:客户范围权限处理***************************************
-        if (Request.QueryString["ClientOwner"] != null)
-        {
-            string owner = Request.QueryString["ClientOwner"];
-            strSql += " and Owner ='" + owner.Replace("'", "''") + "'";
-            linkHead += "&ClientOwner=" + HttpUtility.UrlEncode(owner);
-        }
+        string owner = this.user.UserID.ToString();
+        strSql += " and Owner ='" + owner.Replace("'", "''") + "'";
+        linkHead += "&ClientOwner=" + HttpUtility.UrlEncode(owner);
         
         string txtValue = txtClientName.Text.Trim();
         if (txtValue == "") txtValue = Fetch.Get("ClientName");

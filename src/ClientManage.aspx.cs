@@ -68,14 +68,13 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
     }
     protected void Page_Load(object sender, EventArgs e)
     {
+        //权限检查
+        if (!OwnerPowerClientRelation(user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            //权限检查
-            if (!OwnerPowerClientRelation(user.UserID))
-            {
-                WriteRightErrMsg();
-            }
-              
             ShowPanelDisplay(this.TabMenu);
             BindDropDownList();
             BindRadioButtonList();
@@ -434,7 +433,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
                         Client cModel = GetClient();
                         cModel.ClientID = ClientId;
                         cModel.LastVisitTime = null;
-                        bool upd = Bll.Client.instance.Update(cModel);
+                        bool upd = Bll.Client.instance.GetModel(ClientId)?.Owner == user.UserID && Bll.Client.instance.Update(cModel);
                         if (upd)
                         {
                             switch (TabMenu)
@@ -876,6 +875,8 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
                 string[] delIDs = delClientID.Split(',');
                 for (int i = 0; i < delIDs.Length; i++)
                 {
+                    Client delModel = Bll.Client.instance.GetModel(Convert.ToInt32(delIDs[i]));
+                    if (delModel == null || delModel.Owner != user.UserID) continue;
                     //批量删除客户联系人
                     DelClientContacter(delIDs[i]);
                     //批量删除信息
@@ -970,7 +971,7 @@ public partial class Member_ClientRelation_ClientManage : MelneNex.Web.Shop.Memb
     /// </summary>
     protected void InitPage()
     {
-        if (ClientId > 0)
+        if (ClientId > 0 && Bll.Client.instance.GetModel(ClientId)?.Owner == user.UserID)
         {
             Client clientModel = Bll.Client.instance.GetModel(ClientId);
             if (clientModel != null)

@@ -121,9 +121,9 @@ public partial class Member_Shop_TryCommentManage : MelneNex.Web.Shop.Member.Mem
                 }
             }
         }
-        Nums = conn.ExecuteCount("select count(*) from HLShop_TryComment where ProductID=" + ProductID);
+        Nums = conn.ExecuteCount("select count(*) from HLShop_TryComment where ProductID=" + ProductID + " and ProductID in (select TryID from HLShop_TryProduct where SalerID=" + user.UserID + ")");
         int Tids = (pageIndex - 1) * 16;
-        string strsql = "select top 16 * from HLShop_TryComment where CommentID not in(select top " + Tids + " CommentID from HLShop_TryComment where ProductID=" + ProductID + " order by CreateTime Desc) and ProductID=" + ProductID + "  order by CreateTime Desc";
+        string strsql = "select top 16 * from HLShop_TryComment where CommentID not in(select top " + Tids + " CommentID from HLShop_TryComment where ProductID=" + ProductID + " order by CreateTime Desc) and ProductID=" + ProductID + " and ProductID in (select TryID from HLShop_TryProduct where SalerID=" + user.UserID + ")  order by CreateTime Desc";
         DataTable dt = conn.GetDataTable(strsql);
         Repeater2.DataSource = dt;
         Repeater2.DataBind();
@@ -195,7 +195,7 @@ public partial class Member_Shop_TryCommentManage : MelneNex.Web.Shop.Member.Mem
         }
         try
         {
-            result = conn.Execute("delete HLShop_TryComment where CommentID in(" + did.Substring(0, did.Length - 1) + ")");
+            result = conn.Execute("delete HLShop_TryComment where CommentID in(" + did.Substring(0, did.Length - 1) + ") and ProductID in (select TryID from HLShop_TryProduct where SalerID=" + user.UserID + ")");
         }
         catch (Exception ex)
         {
@@ -220,7 +220,7 @@ public partial class Member_Shop_TryCommentManage : MelneNex.Web.Shop.Member.Mem
             {
                 try
                 {
-                    result = conn.Execute("update HLShop_TryComment set audit=1 where CommentID=" + int.Parse(temp.Value));
+                    result = conn.Execute("update HLShop_TryComment set audit=1 where CommentID=" + int.Parse(temp.Value) + " and ProductID in (select TryID from HLShop_TryProduct where SalerID=" + user.UserID + ")");
                 }
                 catch (Exception ex)
                 {
@@ -243,7 +243,7 @@ public partial class Member_Shop_TryCommentManage : MelneNex.Web.Shop.Member.Mem
         HiddenField temp = rpi.FindControl("HidCommentID") as HiddenField;
         try
         {
-            result = conn.Execute("delete HLShop_TryComment where CommentID=" + int.Parse(temp.Value));
+            result = conn.Execute("delete HLShop_TryComment where CommentID=" + int.Parse(temp.Value) + " and ProductID in (select TryID from HLShop_TryProduct where SalerID=" + user.UserID + ")");
         }
         catch (Exception ex)
         {
@@ -265,7 +265,7 @@ public partial class Member_Shop_TryCommentManage : MelneNex.Web.Shop.Member.Mem
         HiddenField temp = rpi.FindControl("HidCommentID") as HiddenField;
         try
         {
-            result = conn.Execute("update HLShop_TryComment set audit=1 where CommentID=" + int.Parse(temp.Value));
+            result = conn.Execute("update HLShop_TryComment set audit=1 where CommentID=" + int.Parse(temp.Value) + " and ProductID in (select TryID from HLShop_TryProduct where SalerID=" + user.UserID + ")");
         }
         catch (Exception ex)
         {

@@ -60,7 +60,7 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
             }
         }
 
-        dt = conn.GetDataTable("select * from HLShop_TryProduct where TryID=" + ProductID);
+        dt = conn.GetDataTable("select * from HLShop_TryProduct where TryID=" + ProductID + " and SalerID=" + user.UserID);
 
         if (!IsPostBack)
         {
@@ -390,7 +390,7 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
             {
                 try
                 {
-                    myProductTry.TryID = int.Parse(Request.QueryString["ProductID"]);
+                    myProductTry.TryID = dt.Rows.Count > 0 ? int.Parse(Request.QueryString["ProductID"]) : 0;
                 }
                 catch (Exception ex)
                 {

@@ -47,8 +47,8 @@ public partial class User_Alipay_alipayto : MelneNex.Web.Shop.Member.Member
         string out_trade_no = DTOrder.Rows[0]["OrderFormNum"].ToString();//请与贵网站订单系统中的唯一订单号匹配
         string subject = "在线充值";//订单名称，显示在支付宝收银台里的“商品名称”里，显示在支付宝的交易管理的“商品名称”的列表里。
         string body = "在线充值";//订单描述、订单详细、订单备注，显示在支付宝收银台里的“商品描述”里
-        // The amount comes from the TotalPrice request value, not from the order row.
-        string total_fee = Fetch.Get("TotalPrice");//订单总金额，显示在支付宝收银台里的“应付总额”里
+        // The amount is what the order still owes (MoneyTotal less MoneyReceipt), the rest that a paid notice books.
+        string total_fee = (StaticFun.ToDecimal2(DTOrder.Rows[0]["MoneyTotal"]) - StaticFun.ToDecimal2(DTOrder.Rows[0]["MoneyReceipt"])).ToString("0.00");//订单总金额，显示在支付宝收银台里的“应付总额”里
         //开始装配业务参数
         string paymethod = "directPay";
         string defaultbank = "";

@@ -94,7 +94,7 @@ namespace MelneNex.Web
         /// <summary>
         /// Pays the order online with the seller's way of payment PayType: the member is sent to
         /// the site's gateway page of its OnlinePay with the order (Tenpay's index.aspx, else
-        /// Alipay's alipayto.aspx with the sum as TotalPrice; each builds the gateway's request).
+        /// Alipay's alipayto.aspx; each builds the gateway's request for what the order still owes).
         /// </summary>
         public void PayOrderOnline(int UserID, string OrderFormNum, int OrderFormID, int PayType, decimal pay, string remark, string callBackShowUrl, bool isOnLine)
         {

@@ -80,7 +80,7 @@ public partial class _ShoppingCart : MelneNex.Web.Shop.Shop
     {
         get
         {
-            if (Session["shoppingPrice"] != null)
+            if (Session["shoppingPrice"] != null && Convert.ToString(Session["shoppingProductID"]) == buyProductID)
             {
                 if (Session["shoppingPrice"].ToString() != "")
                 {
@@ -99,7 +99,7 @@ public partial class _ShoppingCart : MelneNex.Web.Shop.Shop
     {
         get
         {
-            if (Session["shoppingStock"] != null)
+            if (Session["shoppingStock"] != null && Convert.ToString(Session["shoppingProductID"]) == buyProductID)
             {
                 if (Session["shoppingStock"].ToString() != "")
                 {
@@ -252,6 +252,8 @@ public partial class _ShoppingCart : MelneNex.Web.Shop.Shop
                 ////获取当前产品的卖家用户ID
                 m_SalerID = System.Convert.ToInt32(row["SalerID"]);
                 this.ProductType = row["ProductType"].ToString();
+                buyProductPrice = this.ProductType == "1" ? row["StandPrice"].ToString() : "0";
+                buyProductStock = row["Stocks"].ToString();
                 ////取出产品的开始时间与开始结束时间
                 string strEnableSale = row["EnableSingleSell"].ToString().Trim().ToLower();
                 string strSale = row["EnableSale"].ToString().Trim().ToLower(); 

@@ -1598,6 +1598,7 @@ public partial class ShowProduct : MelneNex.Web.Shop.Shop
     {
         Session["shoppingPrice"] = GetMarketPrice();
         Session["shoppingStock"] = hfStocks.Value;
+        Session["shoppingProductID"] = ProductID.ToString();
         SecondsKillRepeat();
         MelneNex.Web.Shop_Product shopProduct = new Shop_Product();
         string GuiGeValueString = GuiGeValue.Value;

@@ -76,7 +76,8 @@ public partial class Member_TORTAZO_BuyGiftCards : Member
             CardNumber = System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + Text.Random(3, 2),
             BuyTime = System.DateTime.Now
         };
-        model.CouponAmount = model.FaceValue * 0.01M * StaticFun.ToDecimal2(Request["h_disrate"]);
+        model.CouponAmount = model.FaceValue * 0.01M * StaticFun.ToDecimal2(Conn.GetSingle("select DiscountRate from TORTAZO_UserGiftCardFaceValue where FestivalName=@FestivalName and FaceValue=@FaceValue",
+            new System.Data.SqlClient.SqlParameter("@FestivalName", model.FestivalName ?? ""), new System.Data.SqlClient.SqlParameter("@FaceValue", model.FaceValue)));
         string str = Blls.bllGiftCard.ToString(model);
         Response.Redirect("TORTAZO_PayGiftCards.aspx?model=" + str, false);
     }

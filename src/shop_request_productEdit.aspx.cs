@@ -144,7 +144,7 @@ public partial class Shop_Auction_shop_request_productEdit : MelneNex.Web.Shop.S
             }
             //调用添加到数据库函数
             Shop_Request shop = new Shop_Request();
-            if (shop.UpdateRequest( RequestTitle, Category, RequestContent, Uploadpath, ProductPlace, ProductPrice, addday, ProductRemark, RequestNumber,1,Status,unit,RequestID))
+            if (shop.UpdateRequest( RequestTitle, Category, RequestContent, Uploadpath, ProductPlace, ProductPrice, addday, ProductRemark, RequestNumber,1,Status,unit,RequestID,UserID))
                 Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "alert", "<script>alert(\"提交成功\");window.location.href='../Member/Shop_Request.aspx'</script>");    //添加成功
             else
                     err_tips.Text = "提交失败";

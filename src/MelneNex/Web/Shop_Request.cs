@@ -25,12 +25,12 @@ namespace MelneNex.Web
         }
 
         public bool UpdateRequest(string RequestTitle, int RequestCategoryID, string Description, string UploadImageUrl, string RequestPlace, decimal Price,
-            int ValidDate, string Remark, int RequestNumber, int IsPick, int Status, string Unit, int RequestID)
+            int ValidDate, string Remark, int RequestNumber, int IsPick, int Status, string Unit, int RequestID, int RequesterID)
         {
             return Execute("update HLShop_Request set RequestTitle=@p0,RequestCategoryID=@p1,Description=@p2,UploadImageUrl=@p3,RequestPlace=@p4,Price=@p5,"
-                + "ValidDate=@p6,Remark=@p7,RequestNumber=@p8,IsPick=@p9,Status=@p10,Unit=@p11,EndDate=dateadd(day,@p6,CreateDate) where RequestID=@p12",
+                + "ValidDate=@p6,Remark=@p7,RequestNumber=@p8,IsPick=@p9,Status=@p10,Unit=@p11,EndDate=dateadd(day,@p6,CreateDate) where RequestID=@p12 and RequesterID=@p13",
                 RequestTitle ?? "", RequestCategoryID, Description ?? "", UploadImageUrl ?? "", RequestPlace ?? "", Price, ValidDate, Remark ?? "",
-                RequestNumber, IsPick, Status, Unit ?? "", RequestID) > 0;
+                RequestNumber, IsPick, Status, Unit ?? "", RequestID, RequesterID) > 0;
         }
 
         /// <summary>The request's row with LeftTime (an empty table when there is none).</summary>

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 public class ShopWebService : System.Web.Services.WebService
 {
     Conn conn = new Conn();
+    OnlineUser user = new OnlineUser();
     public ShopWebService()
     {
     }
@@ -69,6 +70,7 @@ public class ShopWebService : System.Web.Services.WebService
     {
         string sqlstr = "";
         int intBack = 0;
+        if (!IsShopOwnerOfThread(ThreadID)) return 0;
         switch (getSetStatus)
         {
             case "setGoes": sqlstr = "update HLMall_Thread set Setsgoes=1 where ThreadID=" + ThreadID + ""; break;
@@ -870,6 +872,8 @@ public class ShopWebService : System.Web.Services.WebService
         int intBack = 0;
         string sql = "";
         StringBuilder sbsql = new StringBuilder();
+        IsOwner = IsShopOwnerOfThread(threadID) ? 1 : 0;
+        if (user.CheckUserLogin()) replyWriter = user.UserName;
         sbsql.Append("insert into HLMall_Threadreply(threadID,replyWriter,IsOwner,replyContent,CreateTime,AutoReply)");
         sbsql.Append(" values (" + threadID + ",'" + SqlText(replyWriter) + "'," + IsOwner + ",'" + SqlText(replyContent) + "','" + DateTime.Now.ToString() + "',1)");
         sql = "Update HLMall_Thread set EndReplyDate='" + DateTime.Now.ToString() + "' where threadID=" + threadID + "";
@@ -897,7 +901,7 @@ public class ShopWebService : System.Web.Services.WebService
         strThreadID = SqlIdList(strThreadID);
         try
         {
-            intBack = conn.Execute("delete HLMall_Thread where ThreadID in (" + strThreadID + ")");
+            intBack = conn.Execute("delete HLMall_Thread where ThreadID in (" + strThreadID + ") and ShopID in (select ShopID from HLShop_Shop where ShopOwnerID=" + user.UserID + ")");
         }
         catch (Exception e)
         {
@@ -923,6 +927,12 @@ public class ShopWebService : System.Web.Services.WebService
             }
         }
         return wret;
+    }
+
+    /// <summary>Whether the signed-in member owns the shop of the thread.</summary>
+    private bool IsShopOwnerOfThread(int ThreadID)
+    {
+        return conn.ExecuteCount("select count(*) from HLShop_Shop as a,HLMall_Thread as b where a.ShopID=b.ShopID and b.ThreadID=" + ThreadID + " and a.ShopOwnerID=" + user.UserID) > 0;
     }
 
     private static string SqlText(string value)

@@ -95,7 +95,7 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
             BindList();
             if (Request.QueryString["pageindex"] != null)
             {
-                Response.Write(Request.QueryString["pageindex"].ToString());
+                Response.Write(Server.HtmlEncode(Request.QueryString["pageindex"]));
                 BindGroupMember();
             }
         }

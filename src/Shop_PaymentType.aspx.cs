@@ -75,7 +75,7 @@ public partial class Shop_Member_Shop_PaymentType : MelneNex.Web.Shop.Member.Mem
 
                     payTypeID.Value = typeID.ToString();
 
-                    DataTable dt = shop_payType.GetTypeByID(typeID);
+                    DataTable dt = shop_payType.GetPayTypeByUserIDTypeID(user.UserID, typeID);
                     foreach (DataRow dr in dt.Rows)
                     {
                         int payType = int.Parse(dr["PayType"].ToString());

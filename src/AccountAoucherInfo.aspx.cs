@@ -82,12 +82,12 @@ public partial class Member_JXC_AccountAoucherInfo : Member
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!this.OwnerPowerFinancemanage(user.UserID))
+        {
+            this.WriteRightErrMsg();
+        }
         if (!Page.IsPostBack)
         {
-            if (!this.OwnerPowerFinancemanage(user.UserID))
-            {
-                this.WriteRightErrMsg();
-            }
             string type = Action;
             switch (type)
             {

@@ -13,13 +13,12 @@ public partial class Member_JXC_AccountSubjectDetail : MelneNex.Web.Shop.Member.
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerPowerFinancemanage(user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!OwnerPowerFinancemanage(user.UserID))
-            {
-                WriteRightErrMsg();
-            }
-
             txtSearchBeginDate.Text = DateTime.Now.Year + "-" + DateTime.Now.Month + "-01";
             txtSearchEndDate.Text = DateTime.Now.ToShortDateString();
 

@@ -207,13 +207,13 @@ public class Admin_Admin_JXC_AccountSubjectTotal : MelneNex.Web.Admin.Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!this.admin.CheckAdminPower(0x2b))
+        {
+            this.WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_AccountSubjectTotal");
+            this.WriteRightErrMsg();
+        }
         if (!base.IsPostBack)
         {
-            if (!this.admin.CheckAdminPower(0x2b))
-            {
-                this.WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_JXC_AccountSubjectTotal");
-                this.WriteRightErrMsg();
-            }
             string sql = "select top 1  DATEPART (YYYY,InputDate) as yearNum from HLJXC_View_AccountAoucherItemSubjcet order by DATEPART (YYYY,InputDate) asc";
             DataTable table = this.conn.GetDataTable(sql);
             DateTime now = DateTime.Now;

@@ -115,14 +115,13 @@ public class Admin_Admin_Client_ContacterManage : MelneNex.Web.Admin.Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!this.admin.CheckAdminPower((int)AdminPurview.客户联系人管理))
+        {
+            this.WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_ContacterManage");
+            this.WriteRightErrMsg();
+        }
         if (!Page.IsPostBack)
         {
-            if (!this.admin.CheckAdminPower((int)AdminPurview.客户联系人管理))
-            {
-                this.WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Client_ContacterManage");
-                this.WriteRightErrMsg();
-            }
-
             ShowPanelDisplay(ActionTab);
         }
     }

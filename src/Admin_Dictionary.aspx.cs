@@ -53,13 +53,13 @@ public partial class Admin_Admin_Dictionary : Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckSuperAdmin())
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Dictionary");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!admin.CheckSuperAdmin())
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "Admin_Dictionary");
-                WriteRightErrMsg();
-            }
             ShowPanelDisplay(ActionTab);
         }
     }

@@ -22,18 +22,17 @@ public class Admin_TORTAZO_UserGiftCardCategorySet : MelneNex.Web.Admin.Admin
   
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!this.admin.CheckAdminPower((int)MelneNex.Common.AdminPurview.卡类管理))
+        {
+            // The log entry is written before the rights error page so the denied access
+            // is recorded.
+            base.WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardCategorySet");
+            this.WriteRightErrMsg();
+        }
         if (!Page.IsPostBack)
         {
             try
             {
-                if (!this.admin.CheckAdminPower((int)MelneNex.Common.AdminPurview.卡类管理))
-                {
-                    // The log entry is written before the rights error page so the denied access
-                    // is recorded.
-                    base.WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardCategorySet");
-                    this.WriteRightErrMsg();
-                }
-
                 BindData();
             }
             // The rights page ends the request by aborting it: that is no load error to report.

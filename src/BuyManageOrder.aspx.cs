@@ -63,15 +63,15 @@ public partial class Member_Shop_BuyManageOrder : MelneNex.Web.Shop.Member.Membe
   }
 
   protected void Page_Load(object sender, EventArgs e) {
+    if (ShowProType == "5") {
+      if (!OwnerPromotionPower(user.UserID)) {
+        WriteRightErrMsg();
+      }
+    }
     if (!IsPostBack) {
       UserID = user.UserID;
       TxtBeginDate.Attributes.Add("onclick", "SelectDate(" + TxtBeginDate.UniqueID + ",'yyyy-MM-dd');");
       TxtEndDate.Attributes.Add("onclick", "SelectDate(" + TxtEndDate.UniqueID + ",'yyyy-MM-dd');");
-      if (ShowProType == "5") {
-        if (!OwnerPromotionPower(user.UserID)) {
-          WriteRightErrMsg();
-        }
-      }
       if (user.UserName != "游客") {
         BindList(TelPhoneBox.Text);
       }

@@ -32,13 +32,13 @@ public class Member_StockManage_StockInManage : MelneNex.Web.Shop.Member.Member
     #region Page_Load
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!OwnerStockPower(this.user.UserID))
+        {
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
 
-            if (!OwnerStockPower(this.user.UserID))
-            {
-                WriteRightErrMsg();
-            }
             BindProductIn();
 
         }

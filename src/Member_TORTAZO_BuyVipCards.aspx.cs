@@ -19,13 +19,13 @@ public partial class Member_TORTAZO_BuyVipCards : MelneNex.Web.Shop.Member.Membe
     protected void Page_Load(object sender, EventArgs e)
     {
         GridView1.PageIndexChanging += new GridViewPageEventHandler(GridView1_PageIndexChanging);
+        string GroupPower = user.GetGroupPower("GroupPower");
+        if (!GroupPower.Contains("showvipcard"))
+        {
+            WriteErrMsg("", Language.GetAdminMsg("Common/RightErr"), Fetch.Referrer);
+        }
         if (!IsPostBack)
         {
-            string GroupPower = user.GetGroupPower("GroupPower");
-            if (!GroupPower.Contains("showvipcard"))
-            {
-                WriteErrMsg("", Language.GetAdminMsg("Common/RightErr"), Fetch.Referrer);
-            }
             BindRepeater();
             StaticFunApp.bindTableToDropDownList(DropType, bllUserCardCategory.GetDropDownListData(""), false, true);
         }

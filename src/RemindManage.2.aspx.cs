@@ -61,18 +61,17 @@ public partial class Admin_Admin_Client_RemindManage : Admin
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        // WriteRightErrMsg is expected to end the request; if it returns, the panel below is
+        // still shown.
+        if (!admin.CheckAdminPower(44))
+        {
+            
+             WriteLog("Modidy",MelneNex.Common.Language.GetAdminMsg("Log/Access","0"),"Admin_Client_RemindManage");
+            WriteRightErrMsg();    
+        }
         if (!IsPostBack)
         {
            
-            // WriteRightErrMsg is expected to end the request; if it returns, the panel below is
-            // still shown.
-            if (!admin.CheckAdminPower(44))
-            {
-                
-                 WriteLog("Modidy",MelneNex.Common.Language.GetAdminMsg("Log/Access","0"),"Admin_Client_RemindManage");
-                WriteRightErrMsg();    
-            }
-            
             ShowPanelDisplay(ActionTab);
         }
     }

@@ -22,12 +22,12 @@ public partial class Member_JXC_SearchReceiptMoney : Member
     private string linkHead = "";
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!this.OwnerPowerFinancemanage(user.UserID))
+        {
+            this.WriteRightErrMsg();
+        }
         if (!Page.IsPostBack)
         {
-            if (!this.OwnerPowerFinancemanage(user.UserID))
-            {
-                this.WriteRightErrMsg();
-            }
             this.BindData();
         }
     }

@@ -98,17 +98,17 @@ public class Shop_Member_Shop_ManageOrder : Member, System.Web.SessionState.IReq
         TxtBeginDate.Attributes.Add("onclick", "SelectDate(" + TxtBeginDate.UniqueID + ",'yyyy-MM-dd');");
         TxtEndDate.Attributes.Add("onclick", "SelectDate(" + TxtEndDate.UniqueID + ",'yyyy-MM-dd');");
 
+        if (ShowProType == "5")
+        {
+
+            //检查用户是否又促销权限
+            if (OwnerPromotionPower(user.UserID) == false)
+            {
+                WriteRightErrMsg();
+            }
+        }
         if (!IsPostBack)
         {
-            if (ShowProType == "5")
-            {
-
-                //检查用户是否又促销权限
-                if (OwnerPromotionPower(user.UserID) == false)
-                {
-                    WriteRightErrMsg();
-                }
-            }
             BindList();
         }
     }

@@ -34,16 +34,16 @@ public partial class Member_TORTAZO_MyGiftCards : MelneNex.Web.Shop.Member.Membe
         // handler.
         GridView1.PageIndexChanging += new GridViewPageEventHandler(GridView1_PageIndexChanging);
 
+        //检查用户是否有权限执行此项操作!
+        string GroupPower = user.GetGroupPower("GroupPower");
+        // Members whose group power lacks "showgiftcard" get the rights error page instead of
+        // the list.
+        if (!GroupPower.Contains("showgiftcard"))
+        {
+            this.WriteErrMsg("", Language.GetAdminMsg("Common/RightErr"), Fetch.Referrer);
+        }
         if (!this.IsPostBack)
         {
-            //检查用户是否有权限执行此项操作!
-            string GroupPower = user.GetGroupPower("GroupPower");
-            // Members whose group power lacks "showgiftcard" get the rights error page instead of
-            // the list.
-            if (!GroupPower.Contains("showgiftcard"))
-            {
-                this.WriteErrMsg("", Language.GetAdminMsg("Common/RightErr"), Fetch.Referrer);
-            }
             //绑定类型
             StaticFunApp.bindTableToDropDownList(DropType, MelneNex.Data.Bll.Blls.bllFestival.GetDropDownListData(""), false, true);
         }

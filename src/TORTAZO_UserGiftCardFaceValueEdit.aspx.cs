@@ -15,13 +15,13 @@ public partial class Admin_TORTAZO_UserGiftCardFaceValueEdit : MelneNex.Web.Admi
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!admin.CheckAdminPower(39))
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardFaceValueEdit");
+            WriteRightErrMsg();
+        }
         if (!this.Page.IsPostBack)
         {
-            if (!admin.CheckAdminPower(39))
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardFaceValueEdit");
-                WriteRightErrMsg();
-            }
             StaticFunApp.bindTableToDropDownList(this.ddl_FestivalName, MelneNex.Data.Bll.Blls.bllFestival.GetDropDownListData(""), true, false);
 
             long id = Fetch.GetID("id");

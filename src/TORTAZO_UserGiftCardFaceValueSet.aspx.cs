@@ -16,18 +16,18 @@ public partial class Admin_TORTAZO_UserGiftCardFaceValueSet : MelneNex.Web.Admin
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        //加载时验证权限
+        if (!admin.CheckAdminPower(39))
+        {
+            WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardFaceValueSet");
+            // WriteRightErrMsg is expected to stop the page; otherwise BindData still runs
+            // for a user without right 39.
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
             try
             {
-                //加载时验证权限
-                if (!admin.CheckAdminPower(39))
-                {
-                    WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardFaceValueSet");
-                    // WriteRightErrMsg is expected to stop the page; otherwise BindData still runs
-                    // for a user without right 39.
-                    WriteRightErrMsg();
-                }
                 BindData();
             }
             // The rights page ends the request by aborting it: that is no load error to report.

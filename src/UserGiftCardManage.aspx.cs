@@ -23,14 +23,13 @@ public partial class Admin_TORTAZO_UserGiftCardManage : MelneNex.Web.Admin.Admin
     {
         hasGiftCardPower = admin.CheckAdminPower(39);
 
+        if (!hasGiftCardPower)
+        {
+            WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "UserGiftCardManage");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
-            if (!hasGiftCardPower)
-            {
-                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "UserGiftCardManage");
-                WriteRightErrMsg();
-            }
-
             StaticFunApp.bindTableToDropDownList(DropType, Blls.bllFestival.GetDropDownListData(""), false, true);
 
             BindList();

@@ -17,17 +17,17 @@ public partial class Admin_TORTAZO_VipCardCategoryManage : MelneNex.Web.Admin.Ad
     MelneNex.Data.Bll.UserCardCategory bllCategory = MelneNex.Data.Bll.UserCardCategory.instance;
     protected void Page_Load(object sender, EventArgs e)
     {
+        // On missing rights the error is written and BindData still runs unless
+        // WriteRightErrMsg ends the request.
+        if (!admin.CheckAdminPower(38))
+        {
+            WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_VipCardCategoryManage");
+            WriteRightErrMsg();
+        }
         if (!IsPostBack)
         {
             try
             {
-                // On missing rights the error is written and BindData still runs unless
-                // WriteRightErrMsg ends the request.
-                if (!admin.CheckAdminPower(38))
-                {
-                    WriteLog("Modidy", MelneNex.Common.Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_VipCardCategoryManage");
-                    WriteRightErrMsg();
-                }
                 BindData();
             }
             catch (Exception ex)

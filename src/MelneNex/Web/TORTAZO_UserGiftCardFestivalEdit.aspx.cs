@@ -31,14 +31,14 @@ namespace MelneNex.Web
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Denied access is logged first, and only then is the rights error written.
+            if (!admin.CheckAdminPower(39))
+            {
+                WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardFestivalEdit");
+                WriteRightErrMsg();
+            }
             if (!Page.IsPostBack)
             {
-                // Denied access is logged first, and only then is the rights error written.
-                if (!admin.CheckAdminPower(39))
-                {
-                    WriteLog("Modidy", Language.GetAdminMsg("Log/Access", "0"), "TORTAZO_UserGiftCardFestivalEdit");
-                    WriteRightErrMsg();
-                }
                 txtBeginTime.Attributes.Add("onClick", "SelectDate(" + txtBeginTime.UniqueID + ",'MM-dd');");
                 txtEndTime.Attributes.Add("onClick", "SelectDate(" + txtEndTime.UniqueID + ",'MM-dd');");
                 string id = Fetch.Get("id");

@@ -40,12 +40,12 @@ namespace MelneNex.Web.Shop.Member
         }
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (!this.OwnerPromotionPower(this.user.UserID))
+            {
+                this.WriteRightErrMsg();
+            }
             if (!IsPostBack)
             {
-                if (!this.OwnerPromotionPower(this.user.UserID))
-                {
-                    this.WriteRightErrMsg();
-                }
                 ShowPanelDisplay(TabMenu);
                 BindProductScore();
             }

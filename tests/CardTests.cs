@@ -161,8 +161,11 @@ public class CardTests
         var admin = AdminWithout(38, 39);
         foreach (var page in new[] { "TORTAZO_UserGiftCardCategorySet", "TORTAZO_UserGiftCardFaceValueSet", "TORTAZO_UserGiftCardFaceValueEdit",
             "TORTAZO_UserGiftCardFestivalEdit", "TORTAZO_UserGiftCardManage", "TORTAZO_VipCardCategoryManage", "TORTAZO_VipCardManage" })
+        {
             Assert.Equal("对不起，您没有此操作的权限！", Message(await admin.GetAsync($"/Admin/{page}.aspx")));
-        Assert.Equal(7L, Db.Scalar("select count(*) from HL_Log l join HL_Admin a on a.AdminName=l.AdminName where a.AdminID=" + admin.Cookies.GetCookies(new Uri(Site.Url))["Melnenex_AdminID"].Value));
+            Assert.Equal("对不起，您没有此操作的权限！", Message(await admin.PostBackFormOfAsync(SignedIn.Admin(), $"/Admin/{page}.aspx", null, null)));
+        }
+        Assert.Equal(14L, Db.Scalar("select count(*) from HL_Log l join HL_Admin a on a.AdminName=l.AdminName where a.AdminID=" + admin.Cookies.GetCookies(new Uri(Site.Url))["Melnenex_AdminID"].Value));
     }
 
     // ---- back office: sold cards ----
@@ -248,6 +251,14 @@ public class CardTests
         Assert.Matches("^[0-9A-Za-z]{8}$", f[1]);
         Assert.Equal(new[] { festival, "福卡", "fu.jpg", "200", "200", "16.00", id.ToString() }, f[2..9]);
         Assert.Equal(new[] { "0", "a_b@localhost", "新年快乐" }, f[10..]);
+
+        // the coupon's rate is the face value's own, whatever rate is posted
+        page = await member.PostBackAsync("/Member/TORTAZO_BuyGiftCards.aspx", new()
+        {
+            ["selectFaceValue"] = "100", ["h_disrate"] = "90", ["h_FestivalName"] = festival, ["h_Title"] = "福卡", ["ta_LeaveWords"] = ""
+        }, "btn_next");
+        model = WebUtility.UrlDecode(Regex.Match(page.Url.Query, "model=([^&]*)").Groups[1].Value);
+        Assert.Equal("5.00", WebUtility.UrlDecode(model.Split('_')[7]));
     }
 
     [Fact]
@@ -282,6 +293,9 @@ public class CardTests
         Assert.Equal("对不起，您没有此操作的权限！", Message(await noGift.GetAsync("/Member/TORTAZO_MyGiftCards.aspx")));
         var (noVip, _, _) = SignedIn.Member(GroupWithout("showvipcard"));
         Assert.Equal("对不起，您没有此操作的权限！", Message(await noVip.GetAsync("/Member/TORTAZO_BuyVipCards.aspx")));
+        var (member, _, _) = SignedIn.Member();
+        Assert.Equal("对不起，您没有此操作的权限！", Message(await noGift.PostBackFormOfAsync(member, "/Member/TORTAZO_MyGiftCards.aspx", null, null)));
+        Assert.Equal("对不起，您没有此操作的权限！", Message(await noVip.PostBackFormOfAsync(member, "/Member/TORTAZO_BuyVipCards.aspx", null, null)));
     }
 
     [Fact]

@@ -127,6 +127,13 @@ public class ClientRelationTests
         Assert.Equal("更新个人客户信息成功！", Message(page));
         Assert.Equal(1, Count("select count(*) from HL_Client where ClientID=@c and ClientName=@n and ShortedForm='新名' and Area='112'", ("c", id), ("n", name)));
         Assert.Equal(1, Count("select count(*) from HL_ClientContacter where ContacterID=@c and TrueName='新名' and Email='new@mail.example'", ("c", contact)));
+
+        // another member neither sees nor saves the customer
+        var (other, _, _) = SignedIn.Member(2);
+        string path = Dir + $"ClientManage.aspx?TabMenu=Addpsn&action=editinfo&clientID={id}";
+        Assert.DoesNotContain(name, (await other.GetAsync(path)).Html);
+        await other.PostBackAsync(path, Fields(("txtClientName", Unique("他改")), ("txtShortedForm", "他改")), "ButtonAdd");
+        Assert.Equal(1, Count("select count(*) from HL_Client where ClientID=@c and ClientName=@n and ShortedForm='新名'", ("c", id), ("n", name)));
     }
 
     [Fact]
@@ -167,8 +174,11 @@ public class ClientRelationTests
         var one = await site.PostBackAsync(list.Html, null, "gvClient$ctl02$lbtnDel", "");
         Assert.Equal("删除成功！", Message(one));
         Assert.Equal(0, Count("select count(*) from HL_Client where ClientID=@c", ("c", c)));   // newest first: c is row 1
-        var ticked = await site.PostBackAsync(path, Fields(("IdSelect", $"{a},{b}")), "btnMoreDelete");
+        var (_, other, _) = SignedIn.Member(2);
+        int foreign = AddClient(other, Unique("删丁"));
+        var ticked = await site.PostBackAsync(path, Fields(("IdSelect", $"{a},{foreign},{b}")), "btnMoreDelete");
         Assert.Equal("批量信息删除成功！", Message(ticked));
+        Assert.Equal(1, Count("select count(*) from HL_Client where ClientID=@c", ("c", foreign)));
         Assert.Equal(0, Count("select count(*) from HL_Client where Owner=@o", ("o", uid)));
         Assert.Equal(0, Count("select count(*) from HL_ClientContacter where Owner=@o", ("o", uid)));
     }
@@ -217,7 +227,10 @@ public class ClientRelationTests
         foreach (string page in new[] { "ClientManage.aspx?TabMenu=Myclient", "ClientDetailInfo.aspx?clientType=PersonType&clientID=1",
             "AnnalManage.aspx?TabMenu=tabMnage", "RemindManage.aspx?TabMenu=tabMnage", "ContacterManage.aspx?TabMenu=tabMnage",
             "ContacterDetailInfo.aspx?contacterID=1", "ServiceManage.aspx?TabMenu=tabMnage" })
+        {
             Assert.Equal("对不起，您没有此操作的权限！", Message(await site.GetAsync(Dir + page)));
+            Assert.Equal("对不起，您没有此操作的权限！", Message(await site.PostBackFormOfAsync(SignedIn.Member(2).site, Dir + page, null, null)));
+        }
         var picker = await site.GetAsync(Dir + "ClientList.aspx");
         Assert.Contains("对不起，您没有执行此操作的权限！", picker.Html);
         Assert.Contains("window.close()", picker.Html);
@@ -246,7 +259,7 @@ public class ClientRelationTests
     }
 
     [Fact]
-    public async Task PickerFiltersByTypeAndOwnerOnlyWhenAsked()
+    public async Task PickerFiltersByTypeAndListsOnlyTheMembersOwnCustomers()
     {
         var (site, uid, _) = SignedIn.Member(2);
         var (_, other, _) = SignedIn.Member(2);
@@ -261,7 +274,8 @@ public class ClientRelationTests
         var persons = await site.GetAsync(Dir + $"ClientList.aspx?ClientOwner={uid}&TypeSelect=101");
         Assert.DoesNotContain(mine, persons.Html);
         var anyOwner = await site.PostBackAsync(Dir + "ClientList.aspx", Fields(("txtClientName", theirs)), "SeachBut");
-        Assert.Contains(theirs, anyOwner.Html);
+        Assert.DoesNotContain($"data-name=\"{theirs}\"", anyOwner.Html);
+        Assert.DoesNotContain($"data-name=\"{theirs}\"", (await site.GetAsync(Dir + $"ClientList.aspx?ClientOwner={other}")).Html);
     }
 
     // ---- ClientDetailInfo ------------------------------------------------------------------------
@@ -295,6 +309,8 @@ public class ClientRelationTests
         Assert.Contains("工商银行", firm.Html);
         Assert.Contains("zhou@localhost", firm.Html);
         Assert.DoesNotContain("id=\"tb_person\"", firm.Html);
+        var (stranger, _, _) = SignedIn.Member(2);
+        Assert.DoesNotContain("七七公司", (await stranger.GetAsync(Dir + $"ClientDetailInfo.aspx?clientType=CompanyType&clientID={c}")).Html);
     }
 
     // ---- AnnalManage: records of contact ---------------------------------------------------------

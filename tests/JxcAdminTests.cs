@@ -42,7 +42,10 @@ public class JxcAdminTests
         var admin = CardTests.AdminWithout(45);
         foreach (string path in new[] { "Admin_Stock_StockNumber.aspx", "Admin_Stock_StockNumberDetail.aspx?ProductID=1",
             "Admin_Stock_DepotListTotal.aspx?stockType=bad", "Admin_Stock_ReStockList.aspx", "Admin_Stock_AlarmManage.aspx" })
+        {
             Assert.Contains(Jxc.NoRight, Jxc.Message(await admin.GetAsync("/Admin/" + path)));
+            Assert.Contains(Jxc.NoRight, Jxc.Message(await admin.PostBackFormOfAsync(SignedIn.Admin(), "/Admin/" + path, null, null)));
+        }
     }
 
     [Fact]
@@ -207,6 +210,7 @@ public class JxcAdminTests
         var admin = CardTests.AdminWithout(46);
         Assert.Contains(Jxc.NoRight, Jxc.Message(await admin.GetAsync("/Admin/Admin_JXC_AccountSubject.aspx")));
         Assert.Contains(Jxc.NoRight, Jxc.Message(await admin.GetAsync("/Admin/Admin_JXC_AccountSubjectTV.aspx")));
+        Assert.Contains(Jxc.NoRight, Jxc.Message(await admin.PostBackFormOfAsync(SignedIn.Admin(), "/Admin/Admin_JXC_AccountSubjectTV.aspx", null, null)));
     }
 
     // ---- ledgers ----
@@ -288,6 +292,8 @@ public class JxcAdminTests
         page = await admin.PostBackAsync(page.Html, new() { ["txtSearchBeginDate"] = "2024-05-02", ["txtSearchEndDate"] = "2024-05-01" }, "btnSearch");
         Assert.Equal(Jxc.DateTimeErr, Jxc.Message(page));
         Assert.Contains(Jxc.NoRight, Jxc.Message(await CardTests.AdminWithout(43).GetAsync("/Admin/Admin_JXC_SearchReceiptMoney.aspx")));
+        foreach (string path in new[] { "SearchReceiptMoney", "OverdueReceiptMoney", "AccountSubjectDetailMoney", "AccountSubjectTotal" })
+            Assert.Contains(Jxc.NoRight, Jxc.Message(await CardTests.AdminWithout(43).PostBackFormOfAsync(admin, $"/Admin/Admin_JXC_{path}.aspx", null, null)));
     }
 
     [Fact]
@@ -352,7 +358,10 @@ public class JxcAdminTests
     {
         var admin = CardTests.AdminWithout(44);
         foreach (string page in new[] { "ClientManage", "AnnalManage", "RemindManage", "ServiceManage", "ContacterManage" })
+        {
             Assert.Equal(Jxc.NoRight, Jxc.Message(await admin.GetAsync(Path(page, ""))));
+            Assert.Equal(Jxc.NoRight, Jxc.Message(await admin.PostBackFormOfAsync(SignedIn.Admin(), Path(page, ""), null, null)));
+        }
     }
 
     [Fact]

@@ -99,6 +99,7 @@ public class JxcTests
     {
         var (plain, _, _) = SignedIn.Member(1);
         Assert.Contains(Jxc.NoRight, Jxc.Message(await plain.GetAsync("/Member/JXC/AccountSubjectDetail.aspx")));
+        Assert.Contains(Jxc.NoRight, Jxc.Message(await plain.PostBackFormOfAsync(SignedIn.Member(2).site, "/Member/JXC/AccountSubjectDetail.aspx", null, null)));
 
         var (site, _, _) = SignedIn.Member(Jxc.Keeper);
         var page = await site.PostBackAsync("/Member/JXC/AccountSubjectDetail.aspx",
@@ -217,6 +218,7 @@ public class JxcTests
     {
         var (plain, _, _) = SignedIn.Member(1);
         Assert.Contains(Jxc.NoRight, Jxc.Message(await plain.GetAsync("/Member/JXC/SearchReceiptMoney.aspx")));
+        Assert.Contains(Jxc.NoRight, Jxc.Message(await plain.PostBackFormOfAsync(SignedIn.Member(2).site, "/Member/JXC/SearchReceiptMoney.aspx", null, null)));
 
         var (site, _, _) = SignedIn.Member(Jxc.Keeper);
         var page = await site.GetAsync("/Member/JXC/SearchReceiptMoney.aspx?BeginTime=2024-06-02&EndTime=2024-06-01");
@@ -367,6 +369,7 @@ public class JxcTests
 
         var (plain, _, _) = SignedIn.Member(1);
         Assert.Contains(Jxc.NoRight, Jxc.Message(await plain.GetAsync("/Member/StockManage/StockInManage.aspx")));
+        Assert.Contains(Jxc.NoRight, Jxc.Message(await plain.PostBackFormOfAsync(SignedIn.Member(2).site, "/Member/StockManage/StockInManage.aspx", null, null)));
     }
 
     // ---- arrival notices ----
@@ -549,5 +552,6 @@ public class JxcOrderTests
 
         Assert.Equal("没有凭证信息！", Jxc.Message(await site.GetAsync("/Member/JXC/AccountAoucherInfo.aspx?Action=editinfo")));
         Assert.Contains(Jxc.NoRight, Jxc.Message(await SignedIn.Member(1).site.GetAsync("/Member/JXC/AccountAoucherInfo.aspx?Action=addinfo")));
+        Assert.Contains(Jxc.NoRight, Jxc.Message(await SignedIn.Member(1).site.PostBackFormOfAsync(site, "/Member/JXC/AccountAoucherInfo.aspx?Action=addinfo", null, null)));
     }
 }

@@ -378,6 +378,11 @@ public class IdentityCheckTests
 
         var (other, _) = M.Member();
         Assert.Contains("您还没有申请企业认证信息", M.Message(await admin.GetAsync($"/SeltaRa/Admin_Application.aspx?userid={other}&type=2")));
+
+        // an administrator without the review right is refused the confirm button too
+        var refused = await M.AdminWithout(5).PostBackFormOfAsync(admin, $"/SeltaRa/Admin_Application.aspx?userid={id}&type=2", new() { ["Status"] = "1" }, "BtnConfirm");
+        Assert.Contains("您没有此操作的权限", M.Message(refused));
+        Assert.Equal("-1 执照不清楚", M.Str("select Status||' '||Remark from HLShop_Application where UserID=@u and IdentifyType=2", ("u", id)));
     }
 }
 

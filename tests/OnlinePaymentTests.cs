@@ -91,6 +91,8 @@ public class OnlinePaymentTests
         Assert.Equal(Site.Url + "/PayReturn/User/Alipay/return_url.aspx", f["return_url"]);
         Assert.Equal(AliSign(f, AliKey), f["sign"]);
         Assert.Equal("0.00 0 ", Paid(num));
+        // the amount is the order's, whatever TotalPrice the address carries
+        Assert.Equal("130.00", Inputs((await buyer.GetAsync($"/PayReturn/User/Alipay/alipayto.aspx?OrderFormNum={num}&TotalPrice=0.01")).Html)["total_fee"]);
 
         // the form goes to the gateway stand-in, which takes no money
         string action = WebUtility.HtmlDecode(Regex.Match(page.Html, "action=\"([^\"]+)\"").Groups[1].Value);

@@ -75,6 +75,7 @@ public class BuyerOrderListTests
         Assert.Equal("结束日期不能早于开始日期！", Goods.Message(await buyer.site.GetAsync("/Member/Shop_BuyManageOrder.aspx?BeginDate=2024-02-01&EndDate=2024-01-01")));
         Assert.Equal("请输入数字！", Goods.Message(await buyer.site.GetAsync("/Member/Shop_BuyManageOrder.aspx?EndMoney=x")));
         Assert.Equal("对不起，您没有此操作的权限！", Goods.Message(await buyer.site.GetAsync("/Member/Shop_BuyManageOrder.aspx?showProType=5")));
+        Assert.Equal("对不起，您没有此操作的权限！", Goods.Message(await buyer.site.PostBackFormOfAsync(SignedIn.Member(2).site, "/Member/Shop_BuyManageOrder.aspx?showProType=5", null, null)));
     }
 
     [Fact]
@@ -138,6 +139,7 @@ public class SellerOrderListTests
         Assert.DoesNotContain(another.num, found.Html);
         Assert.Equal("请输入数字！", Goods.Message(await seller.site.GetAsync("/Member/Shop_ManageOrder.aspx?BeginMoney=abc")));
         Assert.Equal("对不起，您没有此操作的权限！", Goods.Message(await seller.site.GetAsync("/Member/Shop_ManageOrder.aspx?showProType=5")));
+        Assert.Equal("对不起，您没有此操作的权限！", Goods.Message(await seller.site.PostBackFormOfAsync(SignedIn.Member(2).site, "/Member/Shop_ManageOrder.aspx?showProType=5", null, null)));
     }
 
     [Fact]
@@ -568,6 +570,7 @@ public class PaymentTypeTests
 
         var other = OrderDesk.Seller();
         Assert.Equal("操作失败！", Goods.Message(await other.site.GetAsync("/Member/Shop_PaymentType.aspx?Action=delete&pid=" + first)));
+        Assert.DoesNotContain("value=\"在线支付\"", (await other.site.GetAsync($"/Member/Shop_PaymentType.aspx?action=edit&Typeid={second}")).Html);
         Assert.Equal("删除成功！", Goods.Message(await seller.site.GetAsync("/Member/Shop_PaymentType.aspx?Action=delete&pid=" + first)));
         Assert.Equal(0, OrderDesk.Count("select count(*) from HLShop_PayType where TypeID=@t", ("t", first)));
     }

@@ -19,10 +19,10 @@ public class ShopDecorationTests
         return JsonDocument.Parse(await resp.Content.ReadAsStringAsync()).RootElement.GetProperty("d");
     }
 
-    /// <summary>A shop with its owner and its ten module rows.</summary>
-    static (int shop, int owner) AddShop()
+    /// <summary>A shop with its owner (a new member unless given) and its ten module rows.</summary>
+    static (int shop, int owner) AddShop(int owner = 0)
     {
-        int owner = Convert.ToInt32(Db.Scalar("insert into HL_User(UserName) values(@n) returning UserID", ("n", "so" + Guid.NewGuid().ToString("N")[..10])));
+        if (owner == 0) owner = Convert.ToInt32(Db.Scalar("insert into HL_User(UserName) values(@n) returning UserID", ("n", "so" + Guid.NewGuid().ToString("N")[..10])));
         int shop = Convert.ToInt32(Db.Scalar("insert into HLShop_Shop(ShopName,ShopOwnerID) values(@n,@u) returning ShopID", ("n", "店" + Stamp), ("u", owner)));
         Db.Execute("insert into HLMall_StoreModule(ShopID,ModuleID) select @s, g from generate_series(1,10) g", ("s", shop));
         return (shop, owner);
@@ -120,8 +120,8 @@ public class ShopDecorationTests
     [Fact]
     public async Task ThreadsAreOpenedEditedAndRepliedTo()
     {
-        var (shop, owner) = AddShop();
-        var site = new Site();
+        var (site, owner, ownerName) = SignedIn.Member();
+        var (shop, _) = AddShop(owner);
 
         int byOwner = (await Call(site, "IssueNewThread", new { ShopID = shop, UserID = owner, UserName = "店主", posttitle = "it's 新品", postcontent = "欢迎" })).GetInt32();
         int byGuest = (await Call(site, "IssueNewThread", new { ShopID = shop, UserID = 0, UserName = "游客", posttitle = "问", postcontent = "有货吗" })).GetInt32();
@@ -136,15 +136,19 @@ public class ShopDecorationTests
         Assert.Equal(1, (await Call(site, "ReplyThread", new { threadID = byGuest, replyWriter = "店主", IsOwner = 1, replyContent = "有" })).GetInt32());
 
         Assert.Equal("还有货吗'", Db.Scalar("select threadContent from HLMall_Thread where ThreadID=@t", ("t", byGuest)));
-        Assert.Equal("店主|1|有|1", Db.Scalar("select replyWriter||'|'||IsOwner||'|'||replyContent||'|'||AutoReply from HLMall_Threadreply where threadID=@t", ("t", byGuest)));
+        Assert.Equal(ownerName + "|1|有|1", Db.Scalar("select replyWriter||'|'||IsOwner||'|'||replyContent||'|'||AutoReply from HLMall_Threadreply where threadID=@t", ("t", byGuest)));
         Assert.True(Convert.ToInt32(Db.Scalar("select extract(year from EndReplyDate) from HLMall_Thread where ThreadID=@t", ("t", byGuest))) > 2000);
+
+        // a visitor who says he is the owner replies as a visitor
+        await Call(new Site(), "ReplyThread", new { threadID = byOwner, replyWriter = "店主", IsOwner = 1, replyContent = "冒充" });
+        Assert.Equal(0, Convert.ToInt32(Db.Scalar("select IsOwner from HLMall_Threadreply where threadID=@t and replyContent='冒充'", ("t", byOwner))));
     }
 
     [Fact]
     public async Task ThreadsAreMarkedAndDeletedWithOrWithoutTheirReplies()
     {
-        var (shop, owner) = AddShop();
-        var site = new Site();
+        var (site, owner, _) = SignedIn.Member();
+        var (shop, _) = AddShop(owner);
         async Task<int> Thread(string title)
         {
             int id = (await Call(site, "IssueNewThread", new { ShopID = shop, UserID = owner, UserName = "店主", posttitle = title, postcontent = "x" })).GetInt32();
@@ -153,6 +157,11 @@ public class ShopDecorationTests
         }
         int a = await Thread("甲"), b = await Thread("乙"), c = await Thread("丙");
         int Replies(int t) => Convert.ToInt32(Db.Scalar("select count(*) from HLMall_Threadreply where threadID=@t", ("t", t)));
+
+        // only the shop's owner marks and deletes its threads
+        var stranger = SignedIn.Member().site;
+        Assert.Equal(0, (await Call(stranger, "intStatus", new { ThreadID = a, getSetStatus = "setLock" })).GetInt32());
+        Assert.Equal(0, (await Call(stranger, "DelThread", new { strThreadID = $"{b}," })).GetInt32());
 
         foreach (var status in new[] { "setGoes", "setEssence", "setLock" })
             Assert.Equal(1, (await Call(site, "intStatus", new { ThreadID = a, getSetStatus = status })).GetInt32());

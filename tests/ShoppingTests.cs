@@ -275,6 +275,12 @@ public class CartTests
         Db.Execute("update HLShop_Product set SalerID=@u where ProductID=@p", ("u", uid), ("p", id));
         Assert.Equal("不能购买自己的商品！", Goods.Message(await site.GetAsync("/ShoppingCart.aspx?ProductID=" + id)));
         Assert.Equal(0, Goods.Count("select count(*) from HLShop_ShoppingCarts where userID=@u", ("u", uid)));
+
+        // a product goes in at its own price, not at that of the product put in before it
+        int cheap = Goods.Product(seller, Goods.Unique("廉"), 1), dear = Goods.Product(seller, Goods.Unique("贵"), 99);
+        await site.PostBackAsync("/ShowProduct.aspx?productid=" + cheap, null, "ShoppingCartImage");
+        await site.GetAsync("/ShoppingCart.aspx?ProductID=" + dear);
+        Assert.Equal(99, Goods.Count("select productPrice from HLShop_ShoppingCarts where userID=@u and productID=@p", ("u", uid), ("p", dear)));
     }
 
     [Fact]

@@ -48,6 +48,13 @@ public class Site
     public Task<PageResult> PostMultipartAsync(string pathOrHtml, Dictionary<string, string> fields, string buttonName, Dictionary<string, (string fileName, byte[] data)> files)
         => PostAsync(pathOrHtml, fields, buttonName, null, null, files ?? new());
 
+    /// <summary>Posts back, as this visitor, the form of the page as another visitor (one who may open it) got it.</summary>
+    public async Task<PageResult> PostBackFormOfAsync(Site other, string path, Dictionary<string, string> fields, string buttonName)
+    {
+        Last = await other.GetAsync(path);
+        return await PostBackAsync(Last.Html, fields, buttonName);
+    }
+
     /// <summary>Posts the form back as a LinkButton does: __EVENTTARGET / __EVENTARGUMENT, no button.</summary>
     public Task<PageResult> PostBackAsync(string pathOrHtml, Dictionary<string, string> fields, string eventTarget, string eventArgument)
         => PostAsync(pathOrHtml, fields, null, eventTarget, eventArgument ?? "");

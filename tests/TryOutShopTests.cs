@@ -227,6 +227,16 @@ public class TryOutShopTests
             $"and ProductPlace='{province},编乙市' and ProductImagePath like '/UpLoadFile/TryProduct/%.gif' and BeginDate='{begin}' and EndDate='{end}'"));
         string image = Db.Scalar($"select ProductImagePath from HLShop_TryProduct where TryID={product}").ToString();
         Assert.Equal(200, (await new Site().GetAsync(image)).Status);
+
+        // another member neither sees nor saves the seller's product
+        var (other, _, _) = SignedIn.Member();
+        Assert.DoesNotContain("编辑后" + Stamp, (await other.GetAsync(path)).Html);
+        page = await other.PostMultipartAsync(path, new()
+        {
+            ["ProductNameBox"] = "他人" + Stamp, ["ProductNumBox"] = "8", ["PriceBox"] = "120", ["DisCountBox"] = "0", ["PostageBox"] = "0",
+            ["BeginDate"] = begin, ["EndDateBox"] = end,
+        }, "ButEdit", new() { ["FileUpload1"] = ("new.gif", Gif) });
+        Assert.Equal("编辑后" + Stamp, Db.Scalar($"select ProductName from HLShop_TryProduct where TryID={product}"));
     }
 
     [Fact]

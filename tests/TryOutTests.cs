@@ -224,6 +224,15 @@ public class TryOutTests
         }, "BatchDel");
         Assert.Equal(good, Int($"select CommentID from HLShop_TryComment where ProductID={product}"));
         Assert.Equal(1, Count(page.Html, "class=\"comment\""));
+
+        // another seller's product: its comments are not listed, nor approved or deleted by a posted comment id
+        var (_, otherId, _) = SignedIn.Member();
+        int others = AddTry(otherId, "他人" + Stamp), theirs = Comment(others, buyer, "他人评论" + Stamp);
+        Assert.Equal(0, Count((await seller.GetAsync($"/Member/Shop_TryCommentManage.aspx?tag=Show&ProductID={others}")).Html, "class=\"comment\""));
+        string item = Item(page.Html, "Repeater2", "HidCommentID", good);
+        page = await seller.PostBackAsync(page.Html, new() { [item + "$HidCommentID"] = theirs.ToString() }, item + "$LbtAudit", "");
+        await seller.PostBackAsync(page.Html, new() { [item + "$HidCommentID"] = theirs.ToString() }, item + "$LbtDel", "");
+        Assert.Equal(1, Int($"select count(*) from HLShop_TryComment where CommentID={theirs} and audit=0"));
     }
 
     [Fact]

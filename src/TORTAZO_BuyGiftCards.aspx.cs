@@ -76,8 +76,8 @@ public partial class Member_TORTAZO_BuyGiftCards : Member
             CardNumber = System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + Text.Random(3, 2),
             BuyTime = System.DateTime.Now
         };
-        model.CouponAmount = model.FaceValue * 0.01M * StaticFun.ToDecimal2(Conn.GetSingle("select DiscountRate from TORTAZO_UserGiftCardFaceValue where FestivalName=@FestivalName and FaceValue=@FaceValue",
-            new System.Data.SqlClient.SqlParameter("@FestivalName", model.FestivalName ?? ""), new System.Data.SqlClient.SqlParameter("@FaceValue", model.FaceValue)));
+        model.CouponAmount = model.FaceValue * 0.01M * StaticFun.ToDecimal2(conn.GetScalar("select DiscountRate from TORTAZO_UserGiftCardFaceValue where FestivalName=@FestivalName and FaceValue=@FaceValue",
+            conn.CreateParameter("@FestivalName", DbType.String, model.FestivalName ?? ""), conn.CreateParameter("@FaceValue", DbType.Decimal, model.FaceValue)));
         string str = Blls.bllGiftCard.ToString(model);
         Response.Redirect("TORTAZO_PayGiftCards.aspx?model=" + str, false);
     }

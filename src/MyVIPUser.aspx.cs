@@ -118,9 +118,6 @@ public partial class Shop_Manage_Shop_MyVIPUser : MelneNex.Web.Shop.Member.Membe
                         continue;
                     userid = Int32.Parse(da.Rows[0]["UserID"].ToString());
 
-                    Shop_BankrollItem shopb= new Shop_BankrollItem();
-                    shopb.AddBankrollItem(userid, zjuserid, decimal.Parse(TxtMoney.Text), 3,0 ,  0,  0, 1, -1, 0, "管理会员时，给客户送现金券",  "卖家已经确认");
-
                     conn.BeginTransaction();
                     try
                     {
@@ -134,6 +131,8 @@ public partial class Shop_Manage_Shop_MyVIPUser : MelneNex.Web.Shop.Member.Membe
                         return;
                     }
                     conn.Commit();
+                    Shop_BankrollItem shopb= new Shop_BankrollItem();
+                    shopb.AddBankrollItem(userid, zjuserid, decimal.Parse(TxtMoney.Text), 3,0 ,  0,  0, 1, -1, 0, "管理会员时，给客户送现金券",  "卖家已经确认");
                 }
             }
             Button5.Text = "恭喜你，操作完成";

@@ -343,7 +343,7 @@ public partial class Member_Shop_PayOrder : MelneNex.Web.Shop.Member.Member
                 this.WriteErrMsg("", Language.Get("Common/DateTimeFormatErr", ""), "");
             }
             OrderAction _OrderAction = new OrderAction(conn);
-
+            _OrderAction.OffLinePayOrder(OrderFormID, UserID, pay, _ReceiptDate, PayType, Remark1);
             this.conn.Execute("update HLShop_PayInfo set Status='pay' where OrderFormNum='" + OrderFormNum.Replace("'", "''") + "'");
             Msg += Language.Get("Common/Success");
             SendMsg();

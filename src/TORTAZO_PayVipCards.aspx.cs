@@ -97,6 +97,15 @@ public partial class Member_TORTAZO_PayVipCards : Member
         if (PayTypeID == 0) //预存款充值类型
         {
             if (user.Balance < Mymoney) this.WriteErrMsg("", Language.GetMemberMsg("Order/PayOrder/NotBalance"), "");
+            // the cards are checked before the balance is paid
+            string[] str = h_extra_common_param.Value.Split('-');
+            string[] t1 = str[1].Split('_');
+            int n = Convert.ToInt32(t1[0]);
+            Decimal m = Convert.ToDecimal(t1[1]);
+            if (Mymoney != m*n) this.WriteErrMsg("", Language.GetMemberMsg("Voucher/DataIllegal"), "");
+            int CardStoreID = Convert.ToInt32(str[0]);
+            var cardStore = Blls.bllUserCardStore.GetModel(CardStoreID);
+            if (!(cardStore != null && cardStore.FaceValue == m)) this.WriteErrMsg("", Language.GetMemberMsg("Voucher/DataIllegal"), "");
             IDbDataParameter p1 = conn.CreateParameter("@Remark", DbType.String, "商城币支付vip卡");
             conn.BeginTransaction();
             try
@@ -119,12 +128,6 @@ public partial class Member_TORTAZO_PayVipCards : Member
             onlineBll.SetPayOK(PaynNum);
 
             // 添加记录
-            string[] str = h_extra_common_param.Value.Split('-');
-            string[] t1 = str[1].Split('_');
-            int n = Convert.ToInt32(t1[0]);
-            Decimal m = Convert.ToDecimal(t1[1]);
-            if (Mymoney != m*n) this.WriteErrMsg("", Language.GetMemberMsg("Voucher/DataIllegal"), "");
-            int CardStoreID = Convert.ToInt32(str[0]);
             int UserID = (int)conn.GetScalar("Select UserID From HL_PayOnline WHERE PayNum= '" + PaynNum + "'");
             bool ok = AddUserVipBuyedCard(n, CardStoreID, m);
             if (!ok) this.WriteErrMsg("", Language.GetMemberMsg("Voucher/AddVipError"), "");

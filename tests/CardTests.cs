@@ -80,6 +80,14 @@ public class CardTests
 
         Assert.Contains("保存成功", Message(page));
         Assert.Equal("0 ", Db.Scalar("select FestivalType||' '||coalesce(FestivalBegin::text,'') from TORTAZO_UserGiftCardFestival where FestivalName=@n", ("n", name)));
+
+        // renamed, the holiday keeps its face values
+        int faceValue = Convert.ToInt32(Db.Scalar("insert into TORTAZO_UserGiftCardFaceValue(FestivalName,FaceValue,DiscountRate) values(@n,100,5) returning id", ("n", name)));
+        string renamed = Name("节");
+        page = await SignedIn.Admin().PostBackAsync("/Admin/TORTAZO_UserGiftCardFestivalEdit.aspx?id=" + Uri.EscapeDataString(name), new() { ["txtFestivalName"] = renamed, ["ddl_FestivalType"] = "0" }, "Add");
+        Assert.Contains("保存成功", Message(page));
+        Assert.Equal(renamed, Db.Scalar("select string_agg(FestivalName,',') from TORTAZO_UserGiftCardFestival where FestivalName in (@n,@r)", ("n", name), ("r", renamed)));
+        Assert.Equal(renamed, Db.Scalar("select FestivalName from TORTAZO_UserGiftCardFaceValue where id=" + faceValue));
     }
 
     [Fact]
@@ -405,6 +413,11 @@ public class CardTests
         Assert.Equal("请选择通道！", Message(await member.PostBackAsync(PayVip, new(), "Button1")));
         Assert.Equal("您的帐户余额不足！", Message(await member.PostBackAsync(PayVip, new() { ["PayType"] = "0" }, "Button1")));
         Assert.Equal("数据不合法！", Message(await member.GetAsync("/Member/TORTAZO_PayVipCards.aspx?count=2&FaceValue=99&CardStoreID=1")));
+        // the cards' face value changed after the form was shown: nothing is paid
+        int store = Convert.ToInt32(Db.Scalar("insert into TORTAZO_UserCardStore(CardCategory,FaceValue,DiscountRate) values('silver',50,5) returning id"));
+        var form = await member.GetAsync($"/Member/TORTAZO_PayVipCards.aspx?count=2&FaceValue=50&CardStoreID={store}");
+        Db.Execute("update TORTAZO_UserCardStore set FaceValue=60 where id=" + store);
+        Assert.Equal("数据不合法！", Message(await member.PostBackAsync(form.Html, new() { ["PayType"] = "0" }, "Button1")));
         Assert.Equal(150m, Db.Scalar("select Balance from HL_User where UserID=" + me));
         Assert.Equal(0, Convert.ToInt32(Db.Scalar("select count(*) from TORTAZO_UserVipCard where PurchaseUserID=@u", ("u", me))));
     }

@@ -313,19 +313,22 @@ public class OrderPaymentTests
     {
         var seller = OrderDesk.Seller();
         var buyer = OrderDesk.Buyer();
-        var order = OrderDesk.Order(seller, buyer, "PayStatus=1,MoneyReceipt=40");
-        Db.Execute("insert into HLShop_PayInfo(OrderFormNum,OrderFormID,UserID,SalerID,eBankID,MoneyPay,MoneyTrue,Status) values(@n,@o,@b,@s,'ShopBank',40,40,'NotPaySaler')",
+        var order = OrderDesk.Order(seller, buyer, "PayStatus=2,MoneyReceipt=10");
+        Db.Execute("insert into HLShop_PayInfo(OrderFormNum,OrderFormID,UserID,SalerID,eBankID,MoneyPay,MoneyTrue,Status) values(@n,@o,@b,@s,'ShopBank',10,10,'NotPaySaler')",
             ("n", order.num), ("o", order.id), ("b", buyer.userId), ("s", seller.userId));
         string url = "/Member/Shop_PayOrder.aspx?OrderFormNum=" + order.num;
         Assert.Matches("<input[^>]*name=\"butSubmit\"[^>]*disabled=\"disabled\"", (await seller.site.GetAsync(url)).Html);
         Db.Execute("insert into HLShop_PayType(UserID,TypeName,PayType,OutlinePay) values(@s,'银行汇款',2,'银行汇款')", ("s", seller.userId));
         var page = await seller.site.GetAsync(url);
 
-        Assert.Equal("日期格式不正确！", Goods.Message(await seller.site.PostBackAsync(page.Html, Goods.Fields(("Money", "40"), ("ReceiptDate", "不是日期")), "butSubmit")));
-        var done = await seller.site.PostBackAsync(page.Html, Goods.Fields(("Money", "40"), ("CheckSendMesMesToCus", "on")), "butSubmit");
+        Assert.Equal("日期格式不正确！", Goods.Message(await seller.site.PostBackAsync(page.Html, Goods.Fields(("Money", "30"), ("ReceiptDate", "不是日期")), "butSubmit")));
+        var done = await seller.site.PostBackAsync(page.Html, Goods.Fields(("Money", "30"), ("ReceiptDate", "2026-12-01"), ("CheckSendMesMesToCus", "on")), "butSubmit");
 
         Assert.Equal("操作成功！<br/>已发送站内短信。", Goods.Message(done));
-        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and Status='pay'", ("o", order.id)));
+        // the 30 received on that day is booked with the way of payment, and the buyer's earlier 10 is passed on
+        Assert.Equal(2, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and Status='pay'", ("o", order.id)));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_PayInfo where OrderFormID=@o and MoneyTrue=30 and Remark like '%2026-12-01'", ("o", order.id)));
+        Assert.Equal(1, OrderDesk.Count("select count(*) from HLShop_Order where OrderFormID=@o and MoneyReceipt=40 and PayStatus=1", ("o", order.id)));
         Assert.Equal(1, OrderDesk.Messages(buyer.name, "支付提醒"));
     }
 

@@ -98,7 +98,7 @@ namespace MelneNex.Web
                 }
                 else
                 {
-                    Blls.bllFestival.Update(model);
+                    Blls.bllFestival.Update(model, h_id.Value);
                 }
 
                 WriteSuccessMsg("", "保存成功！", "TORTAZO_UserGiftCardFestivalSet.aspx?MenuName=卡类管理&FileName=礼品卡节日管理#pos_" + model.FestivalName);

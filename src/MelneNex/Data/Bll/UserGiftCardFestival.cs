@@ -43,16 +43,20 @@ namespace MelneNex.Data.Bll
             Save("insert into " + Table + "(FestivalName,FestivalType,FestivalBegin,FestivalEnd) values(@FestivalName,@FestivalType,@FestivalBegin,@FestivalEnd)", model);
         }
 
-        /// <summary>Saves the type and dates of the holiday named model.FestivalName.</summary>
-        public void Update(UserGiftCardFestivalModel model)
+        /// <summary>Saves the name, type and dates of the holiday named festivalName; its card designs
+        /// and face values follow a new name.</summary>
+        public void Update(UserGiftCardFestivalModel model, string festivalName)
         {
-            Save("update " + Table + " set FestivalType=@FestivalType,FestivalBegin=@FestivalBegin,FestivalEnd=@FestivalEnd where FestivalName=@FestivalName", model);
+            Save("update " + Table + " set FestivalName=@FestivalName,FestivalType=@FestivalType,FestivalBegin=@FestivalBegin,FestivalEnd=@FestivalEnd where FestivalName=@OldName;"
+                + "update TORTAZO_UserGiftCardCategory set FestivalName=@FestivalName where FestivalName=@OldName;"
+                + "update TORTAZO_UserGiftCardFaceValue set FestivalName=@FestivalName where FestivalName=@OldName", model, festivalName);
         }
 
-        private void Save(string sql, UserGiftCardFestivalModel model)
+        private void Save(string sql, UserGiftCardFestivalModel model, string festivalName = null)
         {
             using (Conn conn = new Conn())
                 conn.Execute(sql,
+                    conn.CreateParameter("@OldName", DbType.String, festivalName),
                     conn.CreateParameter("@FestivalName", DbType.String, model.FestivalName),
                     conn.CreateParameter("@FestivalType", DbType.Int32, model.FestivalType),
                     conn.CreateParameter("@FestivalBegin", DbType.DateTime, model.FestivalBegin),

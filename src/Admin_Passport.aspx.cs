@@ -221,12 +221,8 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
                     ucApi.Func.uc_user_delete(uid);
                 }
             }
-            m_User.AdminUser(id, e.CommandName.ToString());
-            string action = e.CommandName.ToString();
-            if (action != "Delete") action = "Check";
-            WriteLog(action, Language.GetAdminMsg("Log/ObjectID", id.ToString()), "PassPort");	//记录用户管理日志
             if (e.CommandName.ToString() == "Delete" && config["HLIntegration"].ToString() == "1")
-            {
+            {//删除前先取得会员名，以便同步
                 IDataReader dr = conn.GetReader("Select UserName From [HL_User] Where UserID in (" + id + ")");
                 while (dr.Read())
                 {
@@ -238,6 +234,13 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
                 {
                     strname = strname.Remove(strname.Length - 1);
                 }
+            }
+            m_User.AdminUser(id, e.CommandName.ToString());
+            string action = e.CommandName.ToString();
+            if (action != "Delete") action = "Check";
+            WriteLog(action, Language.GetAdminMsg("Log/ObjectID", id.ToString()), "PassPort");	//记录用户管理日志
+            if (e.CommandName.ToString() == "Delete" && config["HLIntegration"].ToString() == "1")
+            {
                 Integrate inte = new Integrate(conn);
                 inte.UserName = strname;
                 inte.ComeUrl = "admin_passport.aspx";
@@ -260,13 +263,9 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
             WriteErrMsg("", Language.GetAdminMsg("Common/ParamErr"), "");
         }
         string id = e.CommandName.ToString();
-        ucApi.Func.uc_user_delete(id);
-        m_User.AdminUser(id, "Delete");      
-        WriteLog("Delete", Language.GetAdminMsg("Log/ObjectID", id.ToString()), "PassPort");	//记录用户管理日志
-        //删除老主机同步数据
+        string strname = "";
         if (config["HLIntegration"].ToString() == "1")
-        {
-            string strname = "";
+        {//删除前先取得会员名，以便同步
             IDataReader dr = conn.GetReader("Select UserName From [HL_User] Where UserID=" + id);
             if (dr.Read())
             {
@@ -276,6 +275,13 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
             {
                 WriteErrMsg("", Language.GetAdminMsg("Common/NotData"), "");
             }
+        }
+        ucApi.Func.uc_user_delete(id);
+        m_User.AdminUser(id, "Delete");      
+        WriteLog("Delete", Language.GetAdminMsg("Log/ObjectID", id.ToString()), "PassPort");	//记录用户管理日志
+        //删除老主机同步数据
+        if (config["HLIntegration"].ToString() == "1")
+        {
             Integrate inte = new Integrate(conn);
             inte.ComeUrl = "admin_passport.aspx";
             inte.sendEnd = "<script>alert('" + Language.GetAdminMsg("PassPort/SynDelete") + "');location.href='{#GoUrl#}'</script>";

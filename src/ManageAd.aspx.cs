@@ -593,7 +593,7 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
             if (firstIndex > 0)
             {
                 // The end marker search starts from the top of the file, so the end marker must
-                // come after the start marker or Substring throws and the catch logs it.
+                // come after the start marker or Substring throws and the catch leaves the file as it is.
                 strvalue = strTemp.Substring(firstIndex, strTemp.IndexOf(str2) - firstIndex + str2.Length);
 
                 if (strTemp.Contains(strvalue))//存在时替换掉
@@ -603,8 +603,7 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
                 }
             }
 
-            // If reading or removing failed, str1 stays empty and the write below empties the zone
-            // file.
+            // If reading failed, str1 stays empty and the write below empties the zone file.
             str1.Append(strTemp);
 
         }
@@ -612,7 +611,7 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
         {
             MelneNex.Common.StaticFun.WriteErrorLog(ex);
             MessageBox.Show(this, ex.Message);
-
+            return;
         }
         try
         {

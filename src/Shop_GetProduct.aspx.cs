@@ -160,10 +160,11 @@ public partial class Member_Shop_GetProduct : MelneNex.Web.Shop.Member.Member
                     }
                     //开始记录导入商品的数量=0 
                     int total = 0;
+                    conn.BeginTransaction();//一行出错则整个文件都不导入
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         DataRow row = dt.Rows[i];
-                        if (row == null || row["库存量"] == null) break;
+                        if (row == null || Convert.ToString(row["库存量"]) == "") break;
 
 
 
@@ -266,7 +267,7 @@ public partial class Member_Shop_GetProduct : MelneNex.Web.Shop.Member.Member
                         string totalTangouconut = "";
                         int Weight = int.Parse(row["重量"].ToString());
 
-                        new MelneNex.Web.Shop_Product().AddProduct(_ShopID, UserID, specialID, productPlace, productNumber, ClassIDNum,
+                        new MelneNex.Web.Shop_Product(conn).AddProduct(_ShopID, UserID, specialID, productPlace, productNumber, ClassIDNum,
                             productName, pruductKeyword, productSpec, manufacturerName, BrandName, pruductIntro, productImg,
                             productType.ToString(), globUBuyPrice_tuangou, beginPrice, incrementRate, platfromPrice, goUBuyPrice,
                             tuanName0, tuanCount0, tuanPrice0, bindTuanSet, tuanmincount0, tuanPrice1, tuanmincount1,
@@ -284,12 +285,14 @@ public partial class Member_Shop_GetProduct : MelneNex.Web.Shop.Member.Member
                             "", "", "", new Decimal(0), "默认", "默认", "", false);
                         total++;//导入数量+1
                     }
+                    conn.Commit();
 
                     Response.Write("<script>alert('数据出入成功，共导入" + total + "条记录，请核查')</script>");
 
                 }
                 catch (Exception ex)
                 {
+                    conn.Rollback();
                     Response.Write("<script>alert('数据转换失败，可能电子表格的数据格式不正确，请检查下面的原因：" + ex.Message.ToString() + "')</script>");
                     return;
                 }

@@ -425,11 +425,14 @@ public class AdTests
         var two = NewZoneAndAd("删乙" + s);
         try
         {
+            // the first ad's block in its zone script lost its end marker: the script keeps the rest
+            File.AppendAllText(one.file, "//-----------------------开始删甲" + s + "\r\n", Encoding.GetEncoding("gb2312"));
             var admin = SignedIn.Admin();
             var list = await admin.GetAsync("/SeltaRa/Admin_ManageAd.aspx");
             var done = await admin.PostBackAsync(list.Html, new() { [Box(list.Html, one.ad)] = "on" }, "Button3");
             Assert.Contains("删除成功", done.Html);
             Assert.Equal(0, Publish.Int("select count(*) from HL_AD where ADID=@a", ("a", one.ad)));
+            Assert.Contains($"ZoneAD_{one.zone}.Show();", Encoding.GetEncoding("gb2312").GetString(File.ReadAllBytes(one.file)));
 
             list = await admin.GetAsync("/SeltaRa/Admin_ManageAd.aspx");
             await admin.PostBackAsync(list.Html, null, Publish.RowCommand(list.Html, "删乙" + s, "DelButton"), "");

@@ -265,19 +265,23 @@ public partial class Tuan_Default : MelneNex.Web.Shop.Shop
 
         if (Dt != null && Dt.Rows.Count > 0)
         {
-            ClassName1 = Dt.Rows[0]["ClassName"].ToString().Substring(0, 2);
+            ClassName1 = MelneNex.Common.StaticFun.GetShortString(Dt.Rows[0]["ClassName"], 2, "");
             ParentID1 = Dt.Rows[0]["ClassID"].ToString();
 
-            ClassName2 = Dt.Rows[1]["ClassName"].ToString().Substring(0, 2);
+            if (Dt.Rows.Count <= 1) return;
+            ClassName2 = MelneNex.Common.StaticFun.GetShortString(Dt.Rows[1]["ClassName"], 2, "");
             ParentID2 = Dt.Rows[1]["ClassID"].ToString();
 
-            ClassName3 = Dt.Rows[2]["ClassName"].ToString().Substring(0, 2);
+            if (Dt.Rows.Count <= 2) return;
+            ClassName3 = MelneNex.Common.StaticFun.GetShortString(Dt.Rows[2]["ClassName"], 2, "");
             ParentID3 = Dt.Rows[2]["ClassID"].ToString();
 
-            ClassName4 = Dt.Rows[3]["ClassName"].ToString().Substring(0, 2);
+            if (Dt.Rows.Count <= 3) return;
+            ClassName4 = MelneNex.Common.StaticFun.GetShortString(Dt.Rows[3]["ClassName"], 2, "");
             ParentID4 = Dt.Rows[3]["ClassID"].ToString();
 
-            ClassName5 = Dt.Rows[4]["ClassName"].ToString().Substring(0, 2);
+            if (Dt.Rows.Count <= 4) return;
+            ClassName5 = MelneNex.Common.StaticFun.GetShortString(Dt.Rows[4]["ClassName"], 2, "");
             ParentID5 = Dt.Rows[4]["ClassID"].ToString();
         }
         Dt.Dispose();

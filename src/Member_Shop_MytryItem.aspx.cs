@@ -66,7 +66,7 @@ public partial class Member_Shop_MytryItem : MelneNex.Web.Shop.Member.Member
         DataTable dt = conn.GetDataTable("select top 16 a.CreateTime as InputTime, * from HLShop_TryAppcation as a"
                                                       + ",HLShop_TryProduct as b where a.ApplicationID"
                                                       + " not in(select top " + mypageindex + " ApplicationID "
-                                                      + "from HLShop_TryAppcation where UserID=" + user.UserID + " " + tag_sql + " "
+                                                      + "from HLShop_TryAppcation as a where UserID=" + user.UserID + " " + tag_sql + " "
                                                       + "order by CreateTime Desc) and b.TryID=a.ProductID "
                                                       + "and a.UserID=" + user.UserID + " " + tag_sql + " "
                                                       + "order by a.CreateTime Desc");

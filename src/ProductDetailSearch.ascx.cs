@@ -93,7 +93,7 @@ public partial class Shop_UserControls_ProductDetailSearch : System.Web.UI.UserC
             cendprice = endprice.Text;
         }
         if (Address.Text != "") caddress = Address.Text;
-        if (KeyWord.Text != "") ckeyword = Server.HtmlEncode(KeyWord.Text);
+        if (KeyWord.Text != "") ckeyword = Server.UrlEncode(KeyWord.Text);
 
         string tmpstr=this.Page.Request.Url.ToString().ToLower();
         Response.Redirect("ProductList.aspx?stanprice=" + cstandprice + "&auction=" + cauction + "&teambuy=" + cteambuy + "&isnew=" + cnew  + "&secondhand=" + csecondhand

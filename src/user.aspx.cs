@@ -254,7 +254,7 @@ public partial class Credit_Identify_user : MelneNex.Web.Shop.Member.Member
         if (TxtU_TrueName.Text == "" || TxtU_IDCard.Text == ""
             || fuIDCardImg.FileName == "" || fuIDCardImgBack.FileName == "")
         {
-            if (Action == "Modify")
+            if (Action == "Modify" && TxtU_TrueName.Text != "" && TxtU_IDCard.Text != "")
             {
                 //判断身份证照片是否修改
                 if (fuIDCardImg.FileName == "")

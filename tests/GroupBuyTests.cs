@@ -92,6 +92,19 @@ public class GroupBuyTests
     }
 
     [Fact]
+    public async Task ClassLinksTakeTheFirstTwoCharactersOfEachName()
+    {
+        // a class of one character, first among the classes (they are taken by ParentID)
+        int first = AddClass("衣", -1);
+        try
+        {
+            var page = await new Site().GetAsync("/Tuan/Default.aspx");
+            Assert.Contains($"Classification={first}\">衣</a>", page.Html);
+        }
+        finally { Db.Execute("delete from HLShop_Class where ClassID=" + first); }
+    }
+
+    [Fact]
     public async Task GoodsAreFilteredByTypeClassAndPriceBandAndSorted()
     {
         int parent = AddClass("筛" + Stamp, 0), child = AddClass("筛子" + Stamp, parent);

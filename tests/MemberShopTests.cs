@@ -315,6 +315,13 @@ public class MemberShopTests
         page = await site.GetAsync("/Credit/Identify_user.aspx");
         Assert.Contains($"src=\"../UploadFile/IDCardPic/User_{id}.gif\"", page.Html);
         Assert.Matches("name=\"SaveInfo\"[^>]*disabled=\"disabled\"", page.Html);
+
+        // refused, the application is changed, but not to one without the ID card number
+        Db.Execute("update HLShop_Application set Status=-1 where UserID=@u", ("u", id));
+        page = await site.GetAsync("/Credit/Identify_user.aspx");
+        missing = await site.PostMultipartAsync(page.Html, new() { ["TxtU_IDCard"] = "" }, "SaveInfo", null);
+        Assert.Contains("请填写完整的认证资料并上传身份证照片！", missing.Html);
+        Assert.Equal("110101199001011234", M.Str("select IDCard from HL_UserInfo where UserID=@u", ("u", id)));
     }
 
     [Fact]

@@ -678,6 +678,8 @@ public class CategoryAndControlTests
         string query = Uri.UnescapeDataString(search.Url.Query);
         Assert.Contains("productname=帽&sellprice=5|50", query);
         Assert.Contains("auction=1", query);
+        var amp = await site.PostBackAsync("/ProductList.aspx", Goods.Fields(("KeyWord", "帽&鞋")), "Button1");
+        Assert.Equal("帽&鞋", System.Web.HttpUtility.ParseQueryString(amp.Url.Query)["productname"]);
         var bad = await site.PostBackAsync("/ProductList.aspx", Goods.Fields(("startprice", "abc")), "Button1");
         Assert.EndsWith("/ProductList.aspx", bad.Url.ToString());   // a price that is no number is logged and nothing happens
     }

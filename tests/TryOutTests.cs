@@ -309,5 +309,12 @@ public class TryOutTests
         var second = (await member.GetAsync("/Member/Shop_MytryItem.aspx?tag=all&pageindex=2")).Html;
         Assert.Equal(1, Count(second, "class=\"try\""));
         Assert.Contains($"序1-{Stamp}<", second);
+
+        // approved ones are paged among themselves, past a newer one still waiting
+        Db.Execute($"update HLShop_TryAppcation set Through=1 where UserID={memberId}");
+        Db.Execute($"update HLShop_TryAppcation set CreateTime=getdate()+interval '1 day' where ApplicationID={Apply(AddTry(sellerId, "等待" + Stamp), memberId, memberName)}");
+        second = (await member.GetAsync("/Member/Shop_MytryItem.aspx?tag=Success&pageindex=2")).Html;
+        Assert.Equal(1, Count(second, "class=\"try\""));
+        Assert.Contains($"序1-{Stamp}<", second);
     }
 }

@@ -275,6 +275,7 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
             {
                 WriteErrMsg("", Language.GetAdminMsg("Common/NotData"), "");
             }
+            dr.Close();
         }
         ucApi.Func.uc_user_delete(id);
         m_User.AdminUser(id, "Delete");      

@@ -94,7 +94,7 @@ public partial class Shop_Manage_Shop_MyVIPUser : MelneNex.Web.Shop.Member.Membe
                 iscardnum++;
             }
         }
-        if (decimal.Parse(TxtMoney.Text) <= 0)
+        if (Text.ToDecimal(TxtMoney.Text) <= 0)
             return;
 
         zjuserid =Int32.Parse (this.Session["Melnenex_UserID"].ToString());

@@ -540,6 +540,8 @@ public class VipCustomerTests
         var page = await seller.site.GetAsync("/Shop/Manage/Shop_MyVIPUser.aspx");
         var ticked = new Dictionary<string, string> { [Box(page.Html, cardA)] = "on", [Box(page.Html, cardB)] = "on" };
 
+        var empty = await seller.site.PostBackAsync(page.Html, new(ticked) { ["TxtMoney"] = "" }, "Button5");
+        Assert.Contains("value=\"赠送现金券\"", empty.Html);
         var refused = await seller.site.PostBackAsync(page.Html, new(ticked) { ["TxtMoney"] = "20" }, "Button5");
         Assert.Contains("value=\"你的余额不足，请及时冲值\"", refused.Html);
         var done = await seller.site.PostBackAsync(page.Html, new(ticked) { ["TxtMoney"] = "10" }, "Button5");

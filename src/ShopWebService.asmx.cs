@@ -833,7 +833,8 @@ public class ShopWebService : System.Web.Services.WebService
 
         if (intBack == 1)
         {
-            DataTable Dtable = conn.GetDataTable("select Max(ThreadID) as maxID from HLMall_Thread where ShopID=" + ShopID + " and WriterID=" + UserID);
+            DataTable Dtable = conn.GetDataTable("select Max(ThreadID) as maxID from HLMall_Thread where ShopID=@ShopID and WriterID=@WriterID",
+                conn.CreateParameter("@ShopID", DbType.Int32, ShopID), conn.CreateParameter("@WriterID", DbType.Int32, UserID));
             if (Dtable != null && Dtable.Rows.Count > 0)
             {
                 intthreadID = Int32.Parse(Dtable.Rows[0]["maxID"].ToString());

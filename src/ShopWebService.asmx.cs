@@ -933,7 +933,8 @@ public class ShopWebService : System.Web.Services.WebService
     /// <summary>Whether the signed-in member owns the shop of the thread.</summary>
     private bool IsShopOwnerOfThread(int ThreadID)
     {
-        return conn.ExecuteCount("select count(*) from HLShop_Shop as a,HLMall_Thread as b where a.ShopID=b.ShopID and b.ThreadID=" + ThreadID + " and a.ShopOwnerID=" + user.UserID) > 0;
+        return conn.ExecuteCount("select count(*) from HLShop_Shop as a,HLMall_Thread as b where a.ShopID=b.ShopID and b.ThreadID=@ThreadID and a.ShopOwnerID=@OwnerID",
+            conn.CreateParameter("@ThreadID", DbType.Int32, ThreadID), conn.CreateParameter("@OwnerID", DbType.Int32, user.UserID)) > 0;
     }
 
     private static string SqlText(string value)

@@ -789,6 +789,10 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
         }
         if (productType == "5") {// 换购
             m_Price = MelneNex.Common.Text.ToDecimal(odr["StandPrice"].ToString());
+            int exp = string.IsNullOrEmpty(lblNeedPresentExp.Text) ? 0 : Convert.ToInt32(lblNeedPresentExp.Text) * buyCount;
+            if (exp > user.UserEP) {
+                WriteErrMsg("", "您的积分不足!您当前的积分为" + user.UserEP + "，所需积分是" + exp + "，还差" + (exp - user.UserEP) + "积分!", "ShowProduct.aspx?productid=" + m_ProductID);
+            }
         }
 
         o.UserID = user.UserID;// 买家ID
@@ -1120,10 +1124,8 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
                 }
 
                 //发起团购完成后，更新上一次订单的价格
-                int updateNUm = conn.Execute("Update [HLShop_Order] set AuctionEndPrice=" + currentPrice + ",Teameffect=0,Cycle=1 where OrderFormID=(select Max(OrderFormID) from HLShop_Order where TradeType=3) and TradeType=3");
-                DataTable lastTeamBuyOrder = conn.GetDataTable("select max(OrderFormID) as OrderFormID from HLShop_Order");
-                int currentOrderFormId = int.Parse(lastTeamBuyOrder.Rows[0]["OrderFormID"].ToString());
-                lastTeamBuyOrder.Dispose();
+                int updateNUm = conn.Execute("Update [HLShop_Order] set AuctionEndPrice=" + currentPrice + ",Teameffect=0,Cycle=1 where OrderFormID=" + OrderFormID + " and TradeType=3");
+                int currentOrderFormId = OrderFormID;
                 shop_product.UpdateEachOrderFormID(currentOrderFormId, m_ProductID, currentPrice);//标示出上一期团购订单
 
                 //判断团购数量是否满足人数
@@ -1356,7 +1358,7 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
                 TeamAfterCycleNum = conn.ExecuteCount("select count(*) from HLShop_Order as a left join HLShop_OrderItem as b on a.OrderFormID=b.OrderFormID where TradeType=3 and Teameffect=1 and b.ProductID=" + m_ProductID);//
                 TotalAfterNumber = conn.ExecuteCount("select count(*) from HLShop_Order as a left join HLShop_OrderItem as b on a.OrderFormID=b.OrderFormID where a.TradeType=3 and a.Teameffect<>1 and b.ProductID=" + m_ProductID);
                 //增加Cycle
-                AddCycle();
+                AddCycle(OrderFormID);
 
                 //分开订单是根据当前订单下的数量，判断是否要分开订单，分开的订单按满足最高团购数量的规格
                 if (tempSubScriptionRate <= 0) {//现货团购
@@ -1751,7 +1753,7 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
     //在线购币
     protected void PayOnGoidCoin() {
     }
-    public void AddCycle() {
+    public void AddCycle(int OrderFormID) {
         int teamNewCycle = 0;
         int rCycle = conn.ExecuteCount("select count(*) from HLShop_Order as a left join HLShop_OrderItem as b on a.OrderFormID=b.OrderFormID where a.TradeType=3 and b.ProductID=" + m_ProductID);//HLShop_Order表团购每次Cycle值
         int cycle = conn.ExecuteCount("select count(*) from HLShop_Order as a left join HLShop_OrderItem as b on a.OrderFormID=b.OrderFormID where a.TradeType=3 and a.Teameffect=1 and b.ProductID=" + m_ProductID); ;
@@ -1784,7 +1786,7 @@ public partial class Web_ShopBuy : MelneNex.Web.Shop.Shop {
                 }
             }
         }
-        conn.Execute("Update [HLShop_Order] set Cycle=" + teamNewCycle + " where OrderFormID=(select Max(OrderFormID) from HLShop_Order where TradeType=3) and TradeType=3");
+        conn.Execute("Update [HLShop_Order] set Cycle=" + teamNewCycle + " where OrderFormID=" + OrderFormID + " and TradeType=3");
     }
 
     public bool IsExistPayType() {

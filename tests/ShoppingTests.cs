@@ -456,6 +456,9 @@ public class BuyTests
         Assert.Equal("您的积分不足!您当前的积分为0，所需积分是40，还差40积分!", Goods.Message(poor));
         Db.Execute("update HL_User set UserEP=100 where UserID=@u", ("u", uid));
         var page = await site.PostBackAsync((await site.GetAsync($"/Buy.aspx?ProductID={points}&count=2")).Html, Goods.Fields(("ddlProvince", "江苏省")), "ddlProvince", "");
+        // a quantity raised on the form past the points is refused
+        Assert.Equal("您的积分不足!您当前的积分为100，所需积分是120，还差20积分!",
+            Goods.Message(await site.PostBackAsync(page.Html, new Dictionary<string, string>(NewAddress()) { ["Amount"] = "3" }, "ImageButton1")));
         Assert.Equal("下单成功！请尽快付款。", Goods.Message(await site.PostBackAsync(page.Html, NewAddress(), "ImageButton1")));
         Assert.Equal(20, Goods.Count("select UserEP from HL_User where UserID=@u", ("u", uid)));
         Assert.Equal(80, Goods.Count("select UserEP from HL_User where UserID=@u", ("u", seller.userId)));

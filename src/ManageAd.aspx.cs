@@ -469,23 +469,23 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
 
             // The start and end marker lines carry the ad name, and DelZoneJSRow finds the block
             // by that name, so two ads with the same name in one zone would clash.
-            string startstr1 = startstr + ADName.Trim() + "\n";
-            string endstr1 = endstr + ADName.Trim() + "\n";
+            ADName = HttpUtility.JavaScriptStringEncode(ADName.Trim());
+            string startstr1 = startstr + ADName + "\n";
+            string endstr1 = endstr + ADName + "\n";
 
-            // Text fields are put between double quotes without escaping, so a quote or line break
-            // in a name, intro or URL breaks the script.
+            // Text fields are escaped for JavaScript's double-quoted strings.
             string str = " var objAD = new ObjectAD();\r\n"
                                      + "objAD.ADID           =" + ADID.ToString().Trim() + ";\r\n"
                                      + "objAD.ADType         =" + ADType.ToString().Trim() + ";\r\n"
                                      + "objAD.ADName         = \"" + ADName.Trim() + "\";\r\n"
-                                     + "objAD.ImgUrl         = \"" + ImgUrl.Trim() + "\";\r\n"
+                                     + "objAD.ImgUrl         = \"" + HttpUtility.JavaScriptStringEncode(ImgUrl.Trim()) + "\";\r\n"
                                      + "objAD.ImgWidth       = " + ImgWidth.ToString().Trim() + ";\r\n"
                                      + "objAD.ImgHeight      = " + ImgHeight.ToString().Trim() + ";\r\n"
                                      + "objAD.FlashWmode     = " + FlashWmode.ToString().Trim() + ";\r\n"
-                                     + "objAD.ADIntro        = \"" + ADIntro.Trim() + "\";\r\n"
-                                     + "objAD.LinkUrl        = \"" + LinkUrl.ToString().Trim() + "\";\r\n"
+                                     + "objAD.ADIntro        = \"" + HttpUtility.JavaScriptStringEncode(ADIntro.Trim()) + "\";\r\n"
+                                     + "objAD.LinkUrl        = \"" + HttpUtility.JavaScriptStringEncode(LinkUrl.ToString().Trim()) + "\";\r\n"
                                      + "objAD.LinkTarget     = " + LinkTarget.ToString().Trim() + ";\r\n"
-                                     + "objAD.LinkAlt        = \"" + LinkAlt.ToString().Trim() + "\";\r\n"
+                                     + "objAD.LinkAlt        = \"" + HttpUtility.JavaScriptStringEncode(LinkAlt.ToString().Trim()) + "\";\r\n"
                                      + "objAD.Priority       = " + Priority + ";\r\n"
                                      + "objAD.CountView      = " + CountView.ToString().Trim() + ";\r\n"
                                      + "objAD.CountClick     = " + CountClick.ToString().Trim() + ";\r\n"
@@ -583,8 +583,9 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
         try
         {
 
-            string str = startstr.Trim() + ADName.Trim();
-            string str2 = endstr.Trim() + ADName.Trim();
+            // Whole marker lines, so that one ad's name is not found in another's that starts with it.
+            string str = startstr.Trim() + HttpUtility.JavaScriptStringEncode(ADName.Trim()) + "\r\n";
+            string str2 = endstr.Trim() + HttpUtility.JavaScriptStringEncode(ADName.Trim()) + "\r\n";
             string strvalue = "";
             string strTemp = strBld1.ToString();
             int firstIndex = strTemp.IndexOf(str);//起始位置

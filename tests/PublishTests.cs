@@ -391,8 +391,12 @@ public class AdTests
     [Fact]
     public async Task ApprovingWritesTheAdIntoItsZoneScriptAndWithdrawingRemovesIt()
     {
-        string name = "审核广告" + Publish.Stamp();
+        string name = "审核\"广告" + Publish.Stamp();
         var (zone, ad, file) = NewZoneAndAd(name, clicks: 3, views: 8);
+        // a second ad in the zone, whose name starts with the first one's
+        int longer = Publish.Int("insert into HL_AD(ZoneID,ADType,ADName,ImgUrl,LinkUrl,EndTime) values(@z,1,@n,'/AD/Images/banner.gif','/index.aspx','2099-01-01') returning ADID",
+            ("z", zone.ToString()), ("n", name + "乙"));
+        string Line(string n) => "objAD.ADName         = \"" + n.Replace("\"", "\\\"") + "\";";
         try
         {
             var admin = SignedIn.Admin();
@@ -400,16 +404,19 @@ public class AdTests
             Assert.Contains("37.5%", list.Html);
             Assert.Contains($"Admin_UpdateAdzone.aspx?UpdateZoneID={zone}\">测试版位</a>", list.Html);
 
+            await admin.PostBackAsync(list.Html, new() { [Box(list.Html, longer)] = "on" }, "Button1");
             var passed = await admin.PostBackAsync(list.Html, new() { [Box(list.Html, ad)] = "on" }, "Button1");
             Assert.Single(Regex.Matches(passed.Html, "审核成功"));
             Assert.Equal(1, Publish.Int("select Passed from HL_AD where ADID=@a", ("a", ad)));
             string script = Encoding.GetEncoding("gb2312").GetString(await admin.Http.GetByteArrayAsync("/AD/" + Path.GetFileName(file)));
-            Assert.Contains("objAD.ADName         = \"" + name + "\"", script);
+            Assert.Contains(Line(name), script);
             Assert.EndsWith($"ZoneAD_{zone}.Show();", script.TrimEnd());
 
             await admin.PostBackAsync(list.Html, new() { [Box(list.Html, ad)] = "on" }, "Button2");
             Assert.Equal(0, Publish.Int("select Passed from HL_AD where ADID=@a", ("a", ad)));
-            Assert.DoesNotContain(name, Encoding.GetEncoding("gb2312").GetString(File.ReadAllBytes(file)));
+            script = Encoding.GetEncoding("gb2312").GetString(File.ReadAllBytes(file));
+            Assert.DoesNotContain(Line(name), script);
+            Assert.Contains(Line(name + "乙"), script);
         }
         finally
         {

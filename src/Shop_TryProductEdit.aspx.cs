@@ -323,8 +323,16 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
         DateTime startDate = begd.AddDays(100);
         if (Request.Form["BeginDate"] != ""&&Request.Form["BeginDate"]!=null)
         {
-            startDate = DateTime.Parse(Request.Form["BeginDate"]);
-            lbBeginError.Text = "";
+            try
+            {
+                startDate = DateTime.Parse(Request.Form["BeginDate"]);
+                lbBeginError.Text = "";
+            }
+            catch (FormatException)
+            {
+                tag++;
+                lbBeginError.Text = "开始时间格式错误！";
+            }
         }
         else
         {
@@ -334,8 +342,16 @@ public partial class Member_Shop_TryProductEdit : MelneNex.Web.Shop.Member.Membe
         DateTime endDate = DateTime.Now;
         if (Request.Form["EndDateBox"] != ""&&Request.Form["EndDateBox"]!=null)
         {
-            endDate = DateTime.Parse(Request.Form["EndDateBox"]);
-            lbEndError.Text = "";
+            try
+            {
+                endDate = DateTime.Parse(Request.Form["EndDateBox"]);
+                lbEndError.Text = "";
+            }
+            catch (FormatException)
+            {
+                tag++;
+                lbEndError.Text = "结束时间格式错误！";
+            }
         }
         else
         {

@@ -206,13 +206,14 @@ public class TryOutShopTests
         Assert.Equal(1, Count(page.Html, "value=\"编甲市\"  />"));
         page = await seller.PostMultipartAsync(page.Html, new()
         {
-            ["ProductNameBox"] = "", ["ProductNumBox"] = "0", ["BeginDate"] = begin, ["EndDateBox"] = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"),
+            ["ProductNameBox"] = "", ["ProductNumBox"] = "0", ["BeginDate"] = "明天", ["EndDateBox"] = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"),
         }, "ButEdit", new() { ["FileUpload1"] = ("a.txt", new byte[] { 1, 2, 3 }) });
         Assert.Contains("产品名称不能为空！", page.Html);
         Assert.Contains("产品数量必须为大于0的整数", page.Html);
+        Assert.Contains("开始时间格式错误！", page.Html);
         Assert.Contains("结束时间必须大于等于现在的时间", page.Html);
         Assert.Contains("图片格式错误！", page.Html);
-        Assert.Contains("共：4处错误！", page.Html);
+        Assert.Contains("共：5处错误！", page.Html);
         Assert.Equal("编辑前" + Stamp, Db.Scalar($"select ProductName from HLShop_TryProduct where TryID={product}"));
 
         page = await seller.PostMultipartAsync(path, new()

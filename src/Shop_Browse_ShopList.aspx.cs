@@ -151,9 +151,9 @@ public partial class Shop_Browse_ShopList : MelneNex.Web.Shop.Shop
                 s_pageIndex = 1;
                 break;
             case "GoPage":
-                // GoPage and numbered buttons take the page number as typed or as the command
-                // name; BindCategoryDataTable lifts values below 1 to 1.
-                s_pageIndex = Convert.ToInt32(GoPageNum.Text);
+                // GoPage and numbered buttons take the page number as typed (text that is no number
+                // keeps the page) or as the command name; BindCategoryDataTable lifts values below 1 to 1.
+                s_pageIndex = MelneNex.Common.StaticFun.ToInt32(GoPageNum.Text, s_pageIndex);
                 break;
             default:
                 s_pageIndex = Convert.ToInt32(e.CommandName);

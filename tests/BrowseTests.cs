@@ -346,6 +346,7 @@ public class ShopListTests
         var second = await site.PostBackAsync(first.Html, null, "Next_Page", "");
         Assert.Equal(5, Names(second.Html, s).Count);
         Assert.Contains(">2/2</span>", second.Html);
+        Assert.Contains(">2/2</span>", (await site.PostBackAsync(second.Html, new() { ["GoPageNum"] = "" }, "GoPage")).Html);
         // sorted by credit, the five lowest come last
         var bySort = await site.PostBackAsync(second.Html, new() { ["Sort_Type"] = "10" }, "Sort_Type", "");
         Assert.Equal($"页店{s}-24", Names(bySort.Html, s)[0]);

@@ -220,7 +220,7 @@ public partial class Tuan_Default : MelneNex.Web.Shop.Shop
                     break;
                 case 3:
                     data[3] = "团购价";
-                    rebate = Math.Round(TeamPrice / StandPrice * 10, 2);
+                    rebate = StandPrice > 0 ? Math.Round(TeamPrice / StandPrice * 10, 2) : decimal.Parse("10.0");
                     reduce = StandPrice - TeamPrice;
                     break;
                 case 4:

@@ -121,7 +121,9 @@ public class GroupBuyTests
         Assert.Contains($"一口价{Stamp}</a></p> <p><span class=\"rebate\">8.0折</span> 原价：<del class=\"old\">￥50.00</del> 一口价：<b class=\"now\">￥40.00</b>", all);
         Assert.Contains($"秒杀{Stamp}</a></p> <p><span class=\"rebate\">10.0折</span> 原价：<del class=\"old\">￥250.00</del> 秒杀价：<b class=\"now\">￥250.00</b>", all);
 
+        AddProduct("零价团" + Stamp, 3, 0, $"TeamNum=1,TeamNumber1=2,TeamPrice1=0,ClassID={child}");
         var teamOnly = Flat((await site.GetAsync($"/Tuan/Default.aspx?Type=teamBuy&Classification={parent}")).Html);
+        Assert.Contains($"零价团{Stamp}</a></p> <p><span class=\"rebate\">10.0折</span>", teamOnly);
         Assert.Contains($"团购{Stamp}</a></p> <p><span class=\"rebate\">6.0折</span> 原价：<del class=\"old\">￥100.00</del> 团购价：<b class=\"now\">￥60.00</b>", teamOnly);
         Assert.DoesNotContain("一口价" + Stamp, teamOnly);
 

@@ -277,7 +277,9 @@ public partial class SeltaRa_Admin_Passport : MelneNex.Web.Admin.Admin
             }
             dr.Close();
         }
-        ucApi.Func.uc_user_delete(id);
+        AppSetings appset = new AppSetings();
+        if (appset.GetConfig("UC_ONorOFF") == "ON")
+            ucApi.Func.uc_user_delete(id);
         m_User.AdminUser(id, "Delete");      
         WriteLog("Delete", Language.GetAdminMsg("Log/ObjectID", id.ToString()), "PassPort");	//记录用户管理日志
         //删除老主机同步数据

@@ -469,15 +469,14 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
 
             // The start and end marker lines carry the ad name, and DelZoneJSRow finds the block
             // by that name, so two ads with the same name in one zone would clash.
-            ADName = HttpUtility.JavaScriptStringEncode(ADName.Trim());
-            string startstr1 = startstr + ADName + "\n";
-            string endstr1 = endstr + ADName + "\n";
+            string startstr1 = startstr + ADName.Trim() + "\n";
+            string endstr1 = endstr + ADName.Trim() + "\n";
 
             // Text fields are escaped for JavaScript's double-quoted strings.
             string str = " var objAD = new ObjectAD();\r\n"
                                      + "objAD.ADID           =" + ADID.ToString().Trim() + ";\r\n"
                                      + "objAD.ADType         =" + ADType.ToString().Trim() + ";\r\n"
-                                     + "objAD.ADName         = \"" + ADName.Trim() + "\";\r\n"
+                                     + "objAD.ADName         = \"" + HttpUtility.JavaScriptStringEncode(ADName.Trim()) + "\";\r\n"
                                      + "objAD.ImgUrl         = \"" + HttpUtility.JavaScriptStringEncode(ImgUrl.Trim()) + "\";\r\n"
                                      + "objAD.ImgWidth       = " + ImgWidth.ToString().Trim() + ";\r\n"
                                      + "objAD.ImgHeight      = " + ImgHeight.ToString().Trim() + ";\r\n"
@@ -584,8 +583,8 @@ public partial class SeltaRa_Admin_ManageAd : MelneNex.Web.Admin.Admin
         {
 
             // Whole marker lines, so that one ad's name is not found in another's that starts with it.
-            string str = startstr.Trim() + HttpUtility.JavaScriptStringEncode(ADName.Trim()) + "\r\n";
-            string str2 = endstr.Trim() + HttpUtility.JavaScriptStringEncode(ADName.Trim()) + "\r\n";
+            string str = startstr.Trim() + ADName.Trim() + "\r\n";
+            string str2 = endstr.Trim() + ADName.Trim() + "\r\n";
             string strvalue = "";
             string strTemp = strBld1.ToString();
             int firstIndex = strTemp.IndexOf(str);//起始位置
